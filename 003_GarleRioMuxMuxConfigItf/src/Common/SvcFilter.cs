@@ -1,0 +1,33 @@
+using System.Reflection;
+
+namespace GarleRio.Mux.MuxConfigItf.Common
+{
+    /// <summary>
+    /// ServiceFilters is a collection of service filters. ServiceFilter can act as white or
+    /// black lists, depending on the filter type.
+    /// <para/>When in white-list mode, an input service id is allowed if it matching with an entry in the collection. If the filter collection is empty, input services are blocked.
+    /// <para/>When in black-list mode, an input service id is allow if it matching with an entry in the collection. If the filter collection is empty, input services are passed.
+    /// </summary>
+    [DefaultMember("Item")]
+    public class SvcFilter : SvcSelCollection
+    {
+        // Implementation notes: we combine WHITELIST - BLACKLIST. The default is WHITELIST.
+        // This default is selected is the filter-collection is empty.
+        CommonTypes.SelectionMethod m_FilterType;
+
+        /// <summary>The filter type</summary>
+        public CommonTypes.SelectionMethod FilterType { get { return m_FilterType; } set { m_FilterType = value; } }
+
+        public SvcFilter()
+        {
+            FilterType = CommonTypes.SelectionMethod.WHITELIST;
+        }
+
+        /// <summary>Clear the content of the collection</summary>
+        new public void Clear()
+        {
+            base.Clear();
+            FilterType = CommonTypes.SelectionMethod.WHITELIST;
+        }
+   }
+}

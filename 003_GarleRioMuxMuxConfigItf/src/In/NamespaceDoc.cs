@@ -1,0 +1,6 @@
+using System.Runtime.InteropServices;
+
+namespace GarleRio.Mux.MuxConfigItf.In
+{
+    internal class NamespaceDoc { }
+}

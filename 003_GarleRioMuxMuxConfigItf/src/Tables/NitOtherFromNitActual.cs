@@ -1,0 +1,17 @@
+using GarleRio.Mux.CommonTypes;
+using System;
+
+namespace GarleRio.Mux.MuxConfigItf.Tables
+{
+    /// <summary>Assembly structure for a NIT-Other table with predefined NIT-actual table</summary>
+    public class NitOtherFromNitActual : MarshalByRefObject, NitOtherSubtableAssembly
+    {
+        private TsSelType m_NitActualTsSel;
+
+        /// <summary><c>TsSel</c> predifined NIT-actual table</summary>
+        public TsSelType NitActualTsSel { get { return m_NitActualTsSel; } private set { m_NitActualTsSel = value; } }
+        
+        /// <summary>Internal constructor</summary>
+        internal NitOtherFromNitActual(TsSelType tsSel) { NitActualTsSel = tsSel; }
+    }
+}

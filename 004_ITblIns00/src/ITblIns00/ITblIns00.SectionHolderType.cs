@@ -1,0 +1,5 @@
+namespace ITblIns00;
+public struct SectionHolderType
+{
+	public byte[] gSectionData;
+}

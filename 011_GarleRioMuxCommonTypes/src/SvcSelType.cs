@@ -1,0 +1,8 @@
+namespace GarleRio.Mux.CommonTypes
+{
+    /// <summary>Service selection type</summary>
+    public interface SvcSelType : ItemSelType
+    {
+        SvcIdType SvcId { get; }
+    }
+}

@@ -1,0 +1,258 @@
+namespace RemuxControls
+{
+    using GarleRio.Mux.CommonTypes;
+
+    using ITblIns00;
+
+    using System;
+    using System.Runtime.ExceptionServices;
+    using System.Runtime.InteropServices;
+    using System.Windows.Forms;
+
+    /// <summary>Control to display stream status.</summary>
+    public partial class StreamStatus : UserControl
+    {
+        private String m_StreamInfo = "";
+        private String m_LabelText = "";
+
+        private IpLinkStatus m_IpLinkStatus = 0;
+
+        //========================================================================
+        // CONSTRUCTORS
+        //========================================================================
+        public StreamStatus()
+        {
+            try
+            {
+                this.InitializeComponent();
+                this.UserInit();
+            }
+            catch
+            {
+                base.Dispose(true);
+                throw;
+            }
+        }
+
+        //========================================================================
+        // OTHER PUBLIC FUNCTIONS
+        //========================================================================
+        public void SetIpLinkStatus(IpLinkStatus ipLinkStatus)
+        {
+            this.m_IpLinkStatus = ipLinkStatus;
+        }
+
+        public void SetInStreamStatus(
+                                PacketSize PckSize,
+                                InvalidBytes NumInv,
+                                ClockDetect ClockDetect,
+                                ClockLock AsiLock,
+                                RateStatus RateOk,
+                                SignalInvert AsiInvert,
+                                VrSptsStatus SptsStatus)
+        {
+            // Create new status string and set status image
+
+            // Create new status info string
+            String NewInfoString = "Stream Status\n";
+
+            #region Set Status String
+            if (PckSize != PacketSize.PCK_NA)
+            {
+                NewInfoString += "  Packet Size\t\t: ";
+                if (PckSize == PacketSize.PCK_188BYTES)
+                    NewInfoString += " 188 Bytes\n";
+                else if (PckSize == PacketSize.PCK_204BYTES)
+                    NewInfoString += " 204 Bytes\n";
+                else
+                    NewInfoString += " Invalid\n";
+            }
+
+            if (NumInv != InvalidBytes.INV_NA)
+            {
+                NewInfoString += "  Invalid Bytes/packet\t: ";
+                if (NumInv == InvalidBytes.INV_16BYTES)
+                    NewInfoString += " 16 Bytes\n";
+                else if (NumInv == InvalidBytes.INV_0BYTES)
+                    NewInfoString += " 0 Bytes\n";
+                else if (NumInv == InvalidBytes.INV_OTHERBYTES)
+                    NewInfoString += " Other than 0 and 16 Bytes\n";
+                else
+                    NewInfoString += " Invalid\n";
+            }
+
+            if (ClockDetect != ClockDetect.CD_NA)
+            {
+                NewInfoString += "  Clock Detection Status\t: ";
+                if (ClockDetect == ClockDetect.CD_OK)
+                    NewInfoString += " OK\n";
+                else if (ClockDetect == ClockDetect.CD_NOCLOCK)
+                    NewInfoString += " No Clock\n";
+                else
+                    NewInfoString += " Invalid\n";
+            }
+
+            if (RateOk != RateStatus.RATE_NA)
+            {
+                NewInfoString += "  Bitrate Status\t\t: ";
+                if (RateOk == RateStatus.RATE_OK)
+                    NewInfoString += " OK\n";
+                else if (RateOk == RateStatus.RATE_TOOLOW)
+                    NewInfoString += " Rate too Low\n";
+                else
+                    NewInfoString += " Invalid\n";
+            }
+
+            if (AsiInvert != SignalInvert.SIGNAL_NA)
+            {
+                NewInfoString += "  Signal Invert Status\t: ";
+                if (AsiInvert == SignalInvert.SIGNAL_INV)
+                    NewInfoString += " Inverted\n";
+                else if (AsiInvert == SignalInvert.SIGNAL_NORM)
+                    NewInfoString += " Normal\n";
+                else
+                    NewInfoString += " Invalid\n";
+            }
+
+            if (SptsStatus != VrSptsStatus.SPTS_NONE)
+            {
+                NewInfoString += "  SPTS Status\t\t: ";
+                if (SptsStatus == VrSptsStatus.SPTS_OK)
+                    NewInfoString += " OK\n";
+                else if ((SptsStatus & VrSptsStatus.SPTS_NO_PCR_FOUND) != 0)
+                    NewInfoString += " Invalid (No PCRs found)\n";
+                else if ((SptsStatus & VrSptsStatus.SPTS_PCR_FREQ_ERROR) != 0)
+                    NewInfoString += " Unreliable (PCR frequency error)\n";
+                else if ((SptsStatus & VrSptsStatus.SPTS_PCR_OUT_OF_RANGE) != 0)
+                    NewInfoString += " Unreliable (Some PCRs out of range)\n";
+                else
+                    NewInfoString += " Unknown\n";
+            }
+
+
+
+            m_StreamInfo = NewInfoString;
+            if (    PckSize == 0 ||
+                    ClockDetect == ClockDetect.CD_NOCLOCK ||
+                    RateOk == RateStatus.RATE_TOOLOW ||
+                    (SptsStatus != VrSptsStatus.SPTS_NONE && SptsStatus != VrSptsStatus.SPTS_OK))
+            {
+                StreamStatusPictureBox.Image = StatusImageList.Images[0];
+            }
+            else
+            {
+                StreamStatusPictureBox.Image = StatusImageList.Images[1];
+            }
+            #endregion
+        }
+
+        public void SetOutStreamStatus(
+                int iNetTsBitrate,
+                int iLayerARate,
+                int iLayerBRate,
+                int iLayerCRate,
+                [MarshalAs(UnmanagedType.U1)]bool bOverflow,
+                int iPsiSiRate,
+                CycleBoundType PsiCyclingStatus,
+                CycleBoundType PsiDroppingStatus)
+        {
+            // Create new status info string
+            String NewInfoString = "Stream Status\n";
+
+            #region Set Status String
+            NewInfoString += "  Net Out rate\t\t: " + iNetTsBitrate.ToString("###,###,##0") + " bps\n";
+            NewInfoString += "  Net Layer A rate\t: " + iLayerARate.ToString("###,###,##0") + " bps\n";
+            NewInfoString += "  Net Layer B rate\t: " + iLayerBRate.ToString("###,###,##0") + " bps\n";
+            NewInfoString += "  Net Layer C rate\t: " + iLayerCRate.ToString("###,###,##0") + " bps\n";
+            if (bOverflow)
+                NewInfoString += "  Mux Status\t\t: MUX overflow\n";
+            else
+                NewInfoString += "  Mux Status\t\t: OK\n";
+            NewInfoString += "  PSI/SI rate\t\t: " + iPsiSiRate.ToString("###,###,##0") + " bps\n";
+            if (PsiCyclingStatus == 0 && PsiDroppingStatus == 0)
+                NewInfoString += "  PSI/SI Status\t\t: OK";
+            else if ((PsiDroppingStatus & CycleBoundType.DropRateStatus) != 0)
+                NewInfoString += "  PSI/SI Status\t\t: Tables are dropped. Max PSI/SI rate is too low.";
+            else if ((PsiDroppingStatus & CycleBoundType.DropLowerBoundStatus) != 0)
+                NewInfoString += "  PSI/SI Status\t\t: Tables are dropped.";
+            else if ((PsiCyclingStatus & CycleBoundType.CycleRateStatus) != 0)
+                NewInfoString += "  PSI/SI Status\t\t: Cycle rate lower than target. Max PSI/SI rate is too low.";
+            else if ((PsiCyclingStatus & CycleBoundType.CycleLowerBoundStatus) != 0)
+                NewInfoString += "  PSI/SI Status\t\t: Cycle rate lower than target.";
+            else
+                NewInfoString += "  PSI/SI Status\t\t: Unknown";
+
+            m_StreamInfo = NewInfoString;
+            if (    bOverflow ||
+                    PsiCyclingStatus != 0 ||
+                    PsiDroppingStatus != 0)
+            {
+                StreamStatusPictureBox.Image = StatusImageList.Images[0];
+            }
+            else
+            {
+                StreamStatusPictureBox.Image = StatusImageList.Images[1];
+            }
+            #endregion
+        }
+
+        public void SetFileStreamStatus([MarshalAs(UnmanagedType.U1)]bool underflow)
+        {
+            // Create new status string and set status image
+            String NewInfoString = "File Player Status\t: ";
+
+            // File player control
+            if (underflow)
+            {
+                NewInfoString += "File read underflow\n";
+                StreamStatusPictureBox.Image = StatusImageList.Images[0];
+            }
+            else
+            {
+                NewInfoString += "OK\n";
+                StreamStatusPictureBox.Image = StatusImageList.Images[1];
+            }
+
+            m_StreamInfo = NewInfoString;
+        }
+        //========================================================================
+        // LOCAL FUNCTIONS
+        //========================================================================
+        [HandleProcessCorruptedStateExceptions]
+        protected override void Dispose(
+            [MarshalAs(UnmanagedType.U1)]
+            bool          A_0)
+        {
+            if (A_0)
+            {
+                try
+                {
+                    if (components != null)
+                    {
+                        components.Dispose();
+                    }
+
+                }
+                finally
+                {
+                    base.Dispose(A_0);
+                }
+            }
+            else
+            {
+                base.Dispose(A_0);
+            }
+        }
+        void UserInit()
+        {
+            m_StreamInfo = "";
+
+            m_IpLinkStatus = (IpLinkStatus) (-1);
+        }
+
+        private void StreamStatusPictureBox_MouseHover(object sender, EventArgs e)
+        {
+            StreamStatusToolTip.SetToolTip(StreamStatusPictureBox, m_StreamInfo);
+        }
+    }
+}

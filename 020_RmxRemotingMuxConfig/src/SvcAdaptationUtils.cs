@@ -1,0 +1,5 @@
+using GarleRio.Mux.MuxConfigItf.Out;
+
+namespace RmxRemotingMuxConfig {
+    public class SvcAdaptationUtils {}
+}

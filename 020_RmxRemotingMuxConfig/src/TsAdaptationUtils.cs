@@ -1,0 +1,73 @@
+using GarleRio.Mux.CommonTypes;
+using GarleRio.Mux.MuxConfigItf.Common;
+using GarleRio.Mux.MuxConfigItf.Out;
+using TsAdapter;
+
+namespace RmxRemotingMuxConfig {
+    public class TsAdaptationUtils {
+        public static TsAdaptationType ConvertTsAdaptation(TsAdaptation tsAdap) {
+            ComponentAdaptationType[] tsWideAdaps = CompAdaptationUtils.ConvertCompAdaps(tsAdap.TsWideComps);
+            int svcCounter = 0;
+            for (int index = 0; index < tsAdap.Svcs.Count; ++index)
+                svcCounter = tsAdap.Svcs[index].SvcComps.Count + svcCounter;
+            var svcCompAdaps = new System.ValueType[svcCounter];
+            int svcCompCounter = 0;
+            for (int index = 0; index < tsAdap.Svcs.Count; ++index) {
+                for (int index2 = 0; index2 < tsAdap.Svcs[index].SvcComps.Count; ++index2) {
+                    ComponentAdaptationType[] list = CompAdaptationUtils.ConvertCompAdap(tsAdap.Svcs[index].SvcComps[index2]);
+                    if (list.Length > 0) {
+                        SvcComponentAdaptationType temp = new SvcComponentAdaptationType(tsAdap.Svcs[index].SvcSel, list);
+                        svcCompAdaps[svcCompCounter] = temp;
+                        ++svcCompCounter;
+                    }
+                }
+            }
+            var svcCompAdapsTemp = new System.ValueType[svcCompCounter];
+            System.Array.Copy(svcCompAdaps, svcCompAdapsTemp, svcCompCounter);
+            PcrAdaptationType[] newPcrPidAdaptations = new PcrAdaptationType[tsAdap.Svcs.Count];
+            int newPcrPidCounter = 0;
+            for (int index = 0; index < tsAdap.Svcs.Count; ++index) {
+                if (!(tsAdap.Svcs[index].NewPcrPid).IsUndefined) {
+                    NewPcrPidType newPcrPidAdaptation = new NewPcrPidType(tsAdap.Svcs[index].SvcSel,
+                        tsAdap.Svcs[index].NewPcrPid, tsAdap.Svcs[index].NewPcrPidAssignment);
+                    newPcrPidAdaptations[newPcrPidCounter] = newPcrPidAdaptation;
+                    ++newPcrPidCounter;
+                }
+            }
+            System.Array.Resize(ref newPcrPidAdaptations, newPcrPidCounter);
+            ElemAdaptationType[] newEsPidAdaptations = new ElemAdaptationType[tsAdap.UnrefPids.Count];
+            for (int index = 0; index < tsAdap.UnrefPids.Count; ++index) {
+                NewElemPidType newEsPidAdaptation = new NewElemPidType(tsAdap.UnrefPids[index].PidSel,
+                    tsAdap.UnrefPids[index].NewPid, tsAdap.UnrefPids[index].NewPidAssignment);
+                newEsPidAdaptations[index] = newEsPidAdaptation;
+            }
+            CaCompAdaptationType[] newEmmPidAdaptations = new CaCompAdaptationType[tsAdap.Emms.Count];
+            for (int index = 0; index < tsAdap.Emms.Count; ++index) {
+                NewCaCompPidType newEmmPidAdaptation = new NewCaCompPidType(tsAdap.Emms[index].CaCompSel,
+                    tsAdap.Emms[index].NewPid, tsAdap.Emms[index].NewPidAssignment);
+                newEmmPidAdaptations[index] = newEmmPidAdaptation;
+            }
+            var ecmAdaptations = new System.ValueType[tsAdap.Svcs.Count];
+            int ecmCounter = 0;
+            for (int index = 0; index < tsAdap.Svcs.Count; ++index) {
+                if (tsAdap.Svcs[index].Ecms.Count > 0) {
+                    CaCompAdaptationType[] caCompAdaptations = new CaCompAdaptationType[tsAdap.Svcs[index].Ecms.Count];
+                    for (int index2 = 0; index2 < tsAdap.Svcs[index].Ecms.Count; ++index2) {
+                        NewCaCompPidType caCompAdaptation = new NewCaCompPidType(tsAdap.Svcs[index].Ecms[index2].CaCompSel,
+                            tsAdap.Svcs[index].Ecms[index2].NewPid, tsAdap.Svcs[index].Ecms[index2].NewPidAssignment);
+                        caCompAdaptations[index2] = caCompAdaptation;
+                    }
+                    EcmAdaptationType ecmAdaptatio = new EcmAdaptationType(tsAdap.Svcs[index].SvcSel, caCompAdaptations);
+                    ecmAdaptations[ecmCounter] = ecmAdaptatio;
+                    ++ecmCounter;
+                }
+            }
+            var ecmAdapstationsTemp = new System.ValueType[ecmCounter];
+            System.Array.Copy(ecmAdaptations, ecmAdapstationsTemp, ecmCounter);
+            SvcAdaptationType[] svcAdaptations = SvcAdaptationUtils.ConvertSvcAdaptations(tsAdap.Svcs);
+            TsAdaptationType adaptType = new TsAdaptationType(tsWideAdaps, svcCompAdapsTemp, svcAdaptations,
+                newPcrPidAdaptations, newEsPidAdaptations, newEmmPidAdaptations, ecmAdapstationsTemp);
+            return adaptType;
+        }
+    }
+}

@@ -1,0 +1,5 @@
+using GarleRio.Mux.CommonTypes;
+
+namespace TableAssembler
+{
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace TableDefinitions
+{
+	public struct SectionHolderType
+	{
+		public Byte[] m_gSectionData;
+	}
+}

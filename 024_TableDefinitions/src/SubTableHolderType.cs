@@ -1,0 +1,7 @@
+namespace TableDefinitions
+{
+	public struct SubTableHolderType
+	{
+		public SectionHolderType[] m_gSectionHolders;
+	}
+}
