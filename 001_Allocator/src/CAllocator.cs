@@ -306,7 +306,7 @@ namespace Allocator
                 {
                     CCaCompCollection gTmpEcms = null;
                     CaCompSubsetSelType gSelect = new CaCompSubsetSelType(
-                        SelectionMethod.ThatAreNotSkipped, null);
+                        SelectionMethod.Negative, null);
                     gTmpEcms = gSvc.SvcEcms.GetCaComps(gSelect);
                     foreach (CCaComp gEcm in gTmpEcms)
                     {
@@ -316,7 +316,7 @@ namespace Allocator
                     foreach (CComp gComp in gSvc.SvcComps)
                     {
                         CaCompSubsetSelType gSel = new CaCompSubsetSelType(
-                            SelectionMethod.ThatAreNotSkipped, null);
+                            SelectionMethod.Negative, null);
                         gTmpEcms = gComp.CompEcms.GetCaComps(gSel);
                         foreach (CCaComp gEcm in gTmpEcms)
                         {

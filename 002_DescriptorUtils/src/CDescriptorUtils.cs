@@ -335,7 +335,7 @@ namespace DescriptorUtils
             if (gSelSvc == null)
             {
                 // Try current component
-                if ((gComp != null) && gComp.IsSelected(SelectionMethod.None, gCompSel))
+                if ((gComp != null) && gComp.IsSelected(SelectionMethod.Positive, gCompSel))
                 {
                     return gComp;
                 }
@@ -401,7 +401,7 @@ namespace DescriptorUtils
             else
             {
                 // Try default service
-                if (gSvc != null && gSvc.IsSelected(SelectionMethod.None, gSvcSel))
+                if (gSvc != null && gSvc.IsSelected(SelectionMethod.Positive, gSvcSel))
                 {
                     gSelSvc = gSvc;
                 }
@@ -439,7 +439,7 @@ namespace DescriptorUtils
             }
             else if (gTs != null)
             {
-                if (gTs.IsSelected(SelectionMethod.None, gTsSel))
+                if (gTs.IsSelected(SelectionMethod.Positive, gTsSel))
                     gSelTs = gTs;
                 else
                     gSelTs = gTss.GetTs(gTsSel);
@@ -707,7 +707,7 @@ namespace DescriptorUtils
                 DvbSvcSelType gSvcSel = new DvbSvcSelType(gOnwId, gTsId, gSvcId);
 
                 // Check if default service matches criteria
-                if (gSvc != null && gSvc.IsSelected(SelectionMethod.None, ((SvcSelType)gSvcSel)))
+                if (gSvc != null && gSvc.IsSelected(SelectionMethod.Positive, ((SvcSelType)gSvcSel)))
                     gSelSvc = gSvc;
 
                 if (gSelSvc == null)
@@ -1036,7 +1036,7 @@ namespace DescriptorUtils
                 DvbSvcSelType gSvcSel = new DvbSvcSelType(gOnwId, gTsId, gSvcId);
 
                 // Check if default service matches criteria
-                if (gSvc != null && gSvc.IsSelected(SelectionMethod.None, ((SvcSelType)gSvcSel)))
+                if (gSvc != null && gSvc.IsSelected(SelectionMethod.Positive, ((SvcSelType)gSvcSel)))
                 {
                     gSelSvc = gSvc;
                 }

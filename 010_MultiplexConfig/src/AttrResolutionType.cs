@@ -99,6 +99,12 @@ namespace MultiplexConfig
             // lengths.
             m_gSvcSel = gSvcSel;
         }
+
+        /// <summary>Copy of this resolution (a value type: boxing copies it).</summary>
+        public AttrResolutionType DeepCopy()
+        {
+            return this;
+        }
     }
 
     /// <summary>
@@ -165,6 +171,12 @@ namespace MultiplexConfig
             // a compile error.
             m_gTsSel = gTsSel;
         }
+
+        /// <summary>Copy of this resolution (a value type: boxing copies it).</summary>
+        public AttrResolutionType DeepCopy()
+        {
+            return this;
+        }
     }
 
     /// <summary>
@@ -209,6 +221,12 @@ namespace MultiplexConfig
             // Assigning the selector completes the fields. A default instance made without this
             // constructor has zero offsets and lengths.
             m_gNwSel = gNwSel;
+        }
+
+        /// <summary>Copy of this resolution (a value type: boxing copies it).</summary>
+        public AttrResolutionType DeepCopy()
+        {
+            return this;
         }
     }
 
@@ -285,6 +303,12 @@ namespace MultiplexConfig
             // each field is written exactly once.
             m_gCompSel = gCompSel;
         }
+
+        /// <summary>Copy of this resolution (a value type: boxing copies it).</summary>
+        public AttrResolutionType DeepCopy()
+        {
+            return this;
+        }
     }
 
     /// <summary>
@@ -330,6 +354,12 @@ namespace MultiplexConfig
             // The PID selector completes the assignment of every field, which the struct
             // constructor rule requires.
             m_gElemSel = gElemSel;
+        }
+
+        /// <summary>Copy of this resolution (a value type: boxing copies it).</summary>
+        public AttrResolutionType DeepCopy()
+        {
+            return this;
         }
     }
 }

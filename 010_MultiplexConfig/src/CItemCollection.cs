@@ -327,7 +327,7 @@ namespace MultiplexConfig
             // Returns the first match in array order, which after SortItems is sort order, and
             // always tests with INCLUSIVE.
             for (int i = 0; i < m_gItems.Length; i++)
-                if (m_gItems[i].IsSelected(SelectionMethod.INCLUSIVE, gItemSel))
+                if (m_gItems[i].IsSelected(SelectionMethod.Positive, gItemSel))
                     return m_gItems[i];
 
             // If item not found return null.
@@ -339,7 +339,7 @@ namespace MultiplexConfig
         {
             // Wraps the single selector in an inclusive subset so the selection logic lives only
             // in GetItems.
-            var gRet = GetItems(new ItemSubsetSelType(SelectionMethod.INCLUSIVE, new ItemSelType[] { gItemSel }));
+            var gRet = GetItems(new ItemSubsetSelType(SelectionMethod.Positive, new ItemSelType[] { gItemSel }));
             // Keeps this instance reachable until GetItems has returned.
             GC.KeepAlive(this);
             return gRet;
@@ -359,8 +359,8 @@ namespace MultiplexConfig
                 bool bSelected = m_gItems[iCurItemIdx].IsSelected(ItemSubsetSel.SelMethod, ItemSubsetSel.ItemSels);
                 // An entry is kept when IsSelected is true under INCLUSIVE or false under
                 // EXCLUSIVE. Any other SelMethod value keeps nothing.
-                if ((bSelected && (ItemSubsetSel.SelMethod == SelectionMethod.INCLUSIVE)) ||
-                  (!bSelected && (ItemSubsetSel.SelMethod == SelectionMethod.EXCLUSIVE)))
+                if ((bSelected && (ItemSubsetSel.SelMethod == SelectionMethod.Positive)) ||
+                  (!bSelected && (ItemSubsetSel.SelMethod == SelectionMethod.Negative)))
                 {
                     aItem[iSize] = m_gItems[iCurItemIdx];
                     iSize++;
@@ -385,8 +385,8 @@ namespace MultiplexConfig
             {
                 bool bSelected = m_gItems[iCurItemIdx].IsSelected(ItemSubsetSel.SelMethod, ItemSubsetSel.ItemSels);
                 // Same keep rule as GetItems.
-                if ((bSelected && (ItemSubsetSel.SelMethod == SelectionMethod.INCLUSIVE)) ||
-                  (!bSelected && (ItemSubsetSel.SelMethod == SelectionMethod.EXCLUSIVE)))
+                if ((bSelected && (ItemSubsetSel.SelMethod == SelectionMethod.Positive)) ||
+                  (!bSelected && (ItemSubsetSel.SelMethod == SelectionMethod.Negative)))
                 {
                     aItem[iSize] = m_gItems[iCurItemIdx];
                     iSize++;

@@ -12,11 +12,6 @@ namespace GarleRio.Mux.CommonTypes
     [Serializable] public enum AssignmentType { Preferred, Mandatory };
 
     /// <summary>
-    /// Selection method
-    /// </summary>
-    [Serializable] public enum SelectionMethod { Include, Exclude };
-
-    /// <summary>
     /// Component selection by DVB data broadcast id and number of components in group
     /// </summary>
     [Serializable]

@@ -57,7 +57,7 @@ namespace PidLayerMapper
                 m_gLogging.DebugLog(2, "EmmsPidLayerMapping()");
             foreach (CCaComp ccc in tsCompose.TsEmms.GetCaComps(emmSubset.EmmSubset))
             {
-                if (ccc.ElemStream != null && new CTs(((COrgTs)ccc.ElemStream).OnwId, ((COrgTs)ccc.ElemStream).TsId, ((COrgTs)ccc.ElemStream).LogTsId).IsSelected(SelectionMethod.OperatorSel, emmSubset.TsSel))
+                if (ccc.ElemStream != null && new CTs(((COrgTs)ccc.ElemStream).OnwId, ((COrgTs)ccc.ElemStream).TsId, ((COrgTs)ccc.ElemStream).LogTsId).IsSelected(SelectionMethod.Positive, emmSubset.TsSel))
                     SetLayerMapping(ccc.ElemStream, layer);
             }
             GC.KeepAlive(this);

@@ -103,7 +103,7 @@ namespace RemuxConfigReader
         public static NwSubsetSelType GetNwSubsetSelector(XmlNode gNode)
         {
             if (gNode == null)
-                return new NwSubsetSelType(SelectionMethod.Drop, null);
+                return new NwSubsetSelType(SelectionMethod.Negative, null);
 
             XmlNodeList nodeList = gNode.SelectNodes("NwSelector");
             NwSelType[] nwSels = null;
@@ -122,12 +122,12 @@ namespace RemuxConfigReader
         {
             if (parentNode == null)
                 return;
-            if ((nwSubsetSel.SelMethod == SelectionMethod.Drop)
+            if ((nwSubsetSel.SelMethod == SelectionMethod.Negative)
                     && (nwSubsetSel.NwSels == null || nwSubsetSel.NwSels.Length == 0))
                 return;
 
             String comments;
-            if (nwSubsetSel.SelMethod == SelectionMethod.Drop)
+            if (nwSubsetSel.SelMethod == SelectionMethod.Negative)
                 comments="Selection of networks to exclude";
             else
                 comments="Selection of networks to include";
@@ -152,7 +152,7 @@ namespace RemuxConfigReader
         public static TsSubsetSelType GetTsSubsetSelector(XmlNode gNode)
         {
             if (gNode == null)
-                return new TsSubsetSelType(SelectionMethod.Drop, null);
+                return new TsSubsetSelType(SelectionMethod.Negative, null);
 
             XmlNodeList nodeList = gNode.SelectNodes("TsSelector");
             TsSelType[] tsSels = null;
@@ -175,12 +175,12 @@ namespace RemuxConfigReader
         {
             if (parentNode == null)
                 return;
-            if ((tsSubsetSel.SelMethod == SelectionMethod.Drop)
+            if ((tsSubsetSel.SelMethod == SelectionMethod.Negative)
                     && (tsSubsetSel.TsSels == null || tsSubsetSel.TsSels.Length == 0))
                 return;
 
             String comments;
-            if (tsSubsetSel.SelMethod == SelectionMethod.Drop)
+            if (tsSubsetSel.SelMethod == SelectionMethod.Negative)
                 comments="Selection of transport streams to exclude";
             else
                 comments="Selection of transport streams to include";
@@ -206,7 +206,7 @@ namespace RemuxConfigReader
         public static TsSubsetSelType GetDvbTsSubsetSelector(XmlNode gNode)
         {
             if (gNode == null)
-                return new TsSubsetSelType(SelectionMethod.Drop, null);
+                return new TsSubsetSelType(SelectionMethod.Negative, null);
 
             XmlNodeList nodeList = gNode.SelectNodes("DvbTsSelector");
             TsSelType[] tsSels = null;
@@ -225,12 +225,12 @@ namespace RemuxConfigReader
         {
             if (parentNode == null)
                 return;
-            if ((tsSubsetSel.SelMethod == SelectionMethod.Drop)
+            if ((tsSubsetSel.SelMethod == SelectionMethod.Negative)
                     && (tsSubsetSel.TsSels == null || tsSubsetSel.TsSels.Length == 0))
                 return;
 
             String comments;
-            if (tsSubsetSel.SelMethod == SelectionMethod.Drop)
+            if (tsSubsetSel.SelMethod == SelectionMethod.Negative)
                 comments="Selection of transport streams to exclude";
             else
                 comments="Selection of transport streams to include";
@@ -255,7 +255,7 @@ namespace RemuxConfigReader
         public static SvcSubsetSelType GetSvcSubsetSelector(XmlNode gNode)
         {
             if (gNode == null)
-                return new SvcSubsetSelType(SelectionMethod.Drop, null);
+                return new SvcSubsetSelType(SelectionMethod.Negative, null);
 
             XmlNodeList nodeList = gNode.SelectNodes("SvcSelector");
             SvcSelType[] svcSels = null;
@@ -277,12 +277,12 @@ namespace RemuxConfigReader
         {
             if (parentNode == null)
                 return;
-            if ((svcSubsetSel.SelMethod == SelectionMethod.Drop)
+            if ((svcSubsetSel.SelMethod == SelectionMethod.Negative)
                     && (svcSubsetSel.SvcSels == null || svcSubsetSel.SvcSels.Length == 0))
                 return;
 
             String comments;
-            if (svcSubsetSel.SelMethod == SelectionMethod.Drop)
+            if (svcSubsetSel.SelMethod == SelectionMethod.Negative)
                 comments="Selection of services to drop";
             else
                 comments="Selection of services to pass";
@@ -304,7 +304,7 @@ namespace RemuxConfigReader
         public static CompSubsetSelType GetCompSubsetSelector(XmlNode gNode)
         {
             if (gNode == null)
-                return new CompSubsetSelType(SelectionMethod.Drop, null);
+                return new CompSubsetSelType(SelectionMethod.Negative, null);
             
             XmlNodeList nodeList = gNode.SelectNodes("CompSelector");
             CompSelType[] compSels = null;
@@ -324,12 +324,12 @@ namespace RemuxConfigReader
         {
             if (parentNode == null)
                 return;
-            if ((compSubsetSel.SelMethod == SelectionMethod.Drop)
+            if ((compSubsetSel.SelMethod == SelectionMethod.Negative)
                     && (compSubsetSel.CompSels == null || compSubsetSel.CompSels.Length == 0))
                 return;
 
             String comments;
-            if (compSubsetSel.SelMethod == SelectionMethod.Drop)
+            if (compSubsetSel.SelMethod == SelectionMethod.Negative)
                 comments="Selection of components to drop";
             else
                 comments="Selection of components to pass";
@@ -351,7 +351,7 @@ namespace RemuxConfigReader
         public static CaCompSubsetSelType GetCaCompSubsetSelector(XmlNode gNode)
         {
             if (gNode == null)
-                return new CaCompSubsetSelType(SelectionMethod.Drop, null);
+                return new CaCompSubsetSelType(SelectionMethod.Negative, null);
 
             XmlNodeList nodeList = gNode.SelectNodes("CaCompSelector");
             CaCompSelType[] caCompSels = null;
@@ -371,12 +371,12 @@ namespace RemuxConfigReader
         {
             if (parentNode == null)
                 return;
-            if ((caCompSubsetSel.SelMethod == SelectionMethod.Drop)
+            if ((caCompSubsetSel.SelMethod == SelectionMethod.Negative)
                     && (caCompSubsetSel.CaCompSels == null || caCompSubsetSel.CaCompSels.Length == 0))
                 return;
 
             String comments;
-            if (caCompSubsetSel.SelMethod == SelectionMethod.Drop)
+            if (caCompSubsetSel.SelMethod == SelectionMethod.Negative)
                 comments="Selection of CA-components to drop";
             else
                 comments="Selection of CA-components to pass";
@@ -401,7 +401,7 @@ namespace RemuxConfigReader
         public static DescrSubsetSelType GetDescrSubsetSelector(XmlNode gNode)
         {
             if (gNode == null)
-                return new DescrSubsetSelType(SelectionMethod.Drop, null);
+                return new DescrSubsetSelType(SelectionMethod.Negative, null);
 
             XmlNodeList nodeList = gNode.SelectNodes("DescrSelector");
             DescrSelType[] descrSels = null;
@@ -421,12 +421,12 @@ namespace RemuxConfigReader
         {
             if (parentNode == null)
                 return;
-            if ((descrSubsetSel.SelMethod == SelectionMethod.Drop)
+            if ((descrSubsetSel.SelMethod == SelectionMethod.Negative)
                     && (descrSubsetSel.DescrSels == null || descrSubsetSel.DescrSels.Length == 0))
                 return;
 
             String comments;
-            if (descrSubsetSel.SelMethod == SelectionMethod.Drop)
+            if (descrSubsetSel.SelMethod == SelectionMethod.Negative)
                 comments="Selection of descriptors to drop";
             else
                 comments="Selection of descriptors to pass";

@@ -20,7 +20,7 @@ namespace RmxRemotingMuxConfig {
 
         public static SvcSubsetSelType ConvertSvcFilter(SvcFilter svcs) {
             if (svcs == null)
-                return new SvcSubsetSelType(SelectionMethod.BlackList, null);
+                return new SvcSubsetSelType(SelectionMethod.Negative, null);
             SvcSelType[] filterSvcs = new SvcSelType[svcs.Count];
             for (int i = 0; i < svcs.Count; ++i)
                 filterSvcs[i] = svcs[i];
@@ -44,7 +44,7 @@ namespace RmxRemotingMuxConfig {
 
         public static TsSubsetSelType ConvertTsFilter(TsFilter tss) {
             if (tss == null)
-                return new TsSubsetSelType(SelectionMethod.BlackList, null);
+                return new TsSubsetSelType(SelectionMethod.Negative, null);
             TsSelType[] filterTss = new TsSelType[tss.Count];
             for (int i = 0; i < tss.Count; ++i)
                 filterTss[i] = tss[i];
@@ -53,7 +53,7 @@ namespace RmxRemotingMuxConfig {
 
         public static NwSubsetSelType ConvertNwFilter(NwFilter nws) {
             if (nws == null)
-                return new NwSubsetSelType(SelectionMethod.BlackList, null);
+                return new NwSubsetSelType(SelectionMethod.Negative, null);
             NwSelType[] filterTss = new NwSelType[nws.Count];
             for (int i = 0; i < nws.Count; ++i)
                 filterTss[i] = nws[i];
@@ -62,7 +62,7 @@ namespace RmxRemotingMuxConfig {
 
         public static CompSubsetSelType ConvertCompFilter(CompFilter comps) {
             if (comps == null)
-                return new CompSubsetSelType(SelectionMethod.BlackList, null);
+                return new CompSubsetSelType(SelectionMethod.Negative, null);
             CompSelType[] filterComps = new CompSelType[comps.Count];
             for (int i = 0; i < comps.Count; ++i)
                 filterComps[i] = comps[i];
@@ -71,7 +71,7 @@ namespace RmxRemotingMuxConfig {
 
         public static CaCompSubsetSelType ConvertCaCompFilter(CaCompFilter caComps) {
             if (caComps == null)
-                return new CaCompSubsetSelType(SelectionMethod.BlackList, null);
+                return new CaCompSubsetSelType(SelectionMethod.Negative, null);
             CaCompSelType[] filterCaComps = new CaCompSelType[caComps.Count];
             for (int i = 0; i < caComps.Count; ++i)
                 filterCaComps[i] = caComps[i];

@@ -971,7 +971,7 @@ namespace TableAssembler
                     var nwId = gTsNit.NwId;
                     DvbNwSelType dvbNwSel = new DvbNwSelType(nwId);
                     NwSels[0] = (NwSelType) (dvbNwSel);
-					NwSubsetSelType tempNwSubtSel = new NwSubsetSelType(SelectionMethod.Use, NwSels);
+					NwSubsetSelType tempNwSubtSel = new NwSubsetSelType(SelectionMethod.Positive, NwSels);
 					ss.FilterNws(tempNwSubtSel);
          
 

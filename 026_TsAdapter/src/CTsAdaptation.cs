@@ -343,7 +343,7 @@ namespace TsAdapter
                                     gDescrsWithInsertMode[iDescr].gDescr.TagScope, PrivDataSpecifier);
                                 gPrivDataSpecSelArray[0] = (DescrSelType)gTagDescrSel;
                                 DescrSubsetSelType gDescrSubsetSel = new DescrSubsetSelType(
-                                                                            SelectionMethod.mTagDescrSel,
+                                                                            SelectionMethod.Negative,
                                                                             gPrivDataSpecSelArray);
                                 gCompGroup[iComp].NewPmt2LoopDescrs.FilterDescrs(gDescrSubsetSel);
                             } // Add descriptor in all cases, even if we removed other instances
@@ -835,7 +835,7 @@ namespace TsAdapter
                                 gDescrsWithInsertMode[iDescr].gDescr.TagScope, PrivDataSpecifier);
                             gPrivDataSpecSelArray[0] = (DescrSelType)gTagDescrSel;
                             DescrSubsetSelType gDescrSubsetSel = new DescrSubsetSelType(
-                                                                        SelectionMethod.mTagDescrSel,
+                                                                        SelectionMethod.Negative,
                                                                         gPrivDataSpecSelArray);
                             gCompGroup[iComp].NewPmt2LoopDescrs.FilterDescrs(gDescrSubsetSel);
                         }
@@ -1093,7 +1093,7 @@ namespace TsAdapter
                             gDescrsWithInsertMode[iDescr].gDescr.TagScope, PrivDataSpecifier);
                         gPrivDataSpecSelArray[0] = (DescrSelType)gTagDescrSel;
                         DescrSubsetSelType gDescrSubsetSel = new DescrSubsetSelType(
-                                                                    SelectionMethod.mTagDescrSel,
+                                                                    SelectionMethod.Negative,
                                                                     gPrivDataSpecSelArray);
                         gSvcAdapt.NewPmt1LoopDescrs.FilterDescrs(gDescrSubsetSel);
                     }
@@ -1189,7 +1189,7 @@ namespace TsAdapter
                         DescrSelType[] gPrivDataSpecSelArray = new DescrSelType[1];
                         gPrivDataSpecSelArray[0] = (DescrSelType)gTagDescrSel;
                         DescrSubsetSelType gDescrSubsetSel = new DescrSubsetSelType(
-                                                                    SelectionMethod.mTagDescrSel,
+                                                                    SelectionMethod.Negative,
                                                                     gPrivDataSpecSelArray);
                         gSvcAdapt.NewSdtLoopDescrs.FilterDescrs(gDescrSubsetSel);
                     }

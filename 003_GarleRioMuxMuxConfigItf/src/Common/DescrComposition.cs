@@ -19,7 +19,7 @@ namespace GarleRio.Mux.MuxConfigItf.Common
         public void Clear()
         {
             LoopDescrFilter.Clear();
-            LoopDescrFilter.FilterType = SelectionMethod.WHITELIST;
+            LoopDescrFilter.FilterType = SelectionMethod.Positive;
             NewDescrs.Clear();
             System.GC.KeepAlive(this);
         }

@@ -18,7 +18,7 @@ namespace GarleRio.Mux.MuxConfigItf.Common
         public DescrFilter()
         {
             m_DescrSels = new ItemCollection();
-            FilterType = SelectionMethod.WHITELIST;
+            FilterType = SelectionMethod.Positive;
         }
 
         /// <summary>Return the number of elements in the collection</summary>
@@ -53,7 +53,7 @@ namespace GarleRio.Mux.MuxConfigItf.Common
         public void Clear()
         {
             m_DescrSels.ClearItems();
-            FilterType = CommonTypes.SelectionMethod.WHITELIST;
+            FilterType = CommonTypes.SelectionMethod.Positive;
         }
 
         /// <summary>

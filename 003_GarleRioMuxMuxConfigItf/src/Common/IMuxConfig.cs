@@ -189,7 +189,7 @@ namespace GarleRio.Mux.MuxConfigItf.Common
             // FilterType has an internal setter, so code outside this assembly can only read the
             // mode. Every CaCompFilter, including those created by EmmSel, SvcAndCompsSel and the
             // composition classes, therefore begins as Exclude.
-            FilterType= SelectionMethod.Exclude;
+            FilterType= SelectionMethod.Negative;
         }
         #endregion
         #region Methods
@@ -206,7 +206,7 @@ namespace GarleRio.Mux.MuxConfigItf.Common
             base.Clear();
             // Puts the mode back to the constructor default, so a cleared filter behaves like a
             // new one.
-            FilterType = SelectionMethod.Exclude;
+            FilterType = SelectionMethod.Negative;
         }
         #endregion
 

@@ -21,14 +21,14 @@ namespace GarleRio.Mux.MuxConfigItf.Common
 
         public NwFilter()
         {
-            FilterType = SelectionMethod.WHITELIST;
+            FilterType = SelectionMethod.Positive;
         }
 
         /// <summary>Clear the content of the filter collection</summary>
         new public void Clear()
         {
             base.Clear();
-            FilterType = CommonTypes.SelectionMethod.WHITELIST;
+            FilterType = CommonTypes.SelectionMethod.Positive;
         }
     }
 }

@@ -20,14 +20,14 @@ namespace GarleRio.Mux.MuxConfigItf.Common
 
         public SvcFilter()
         {
-            FilterType = CommonTypes.SelectionMethod.WHITELIST;
+            FilterType = CommonTypes.SelectionMethod.Positive;
         }
 
         /// <summary>Clear the content of the collection</summary>
         new public void Clear()
         {
             base.Clear();
-            FilterType = CommonTypes.SelectionMethod.WHITELIST;
+            FilterType = CommonTypes.SelectionMethod.Positive;
         }
    }
 }

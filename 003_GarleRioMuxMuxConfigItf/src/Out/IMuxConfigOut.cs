@@ -135,16 +135,16 @@ namespace GarleRio.Mux.MuxConfigItf.Out
             // Emptying this filter and resetting its FilterType are two separate steps, so that
             // both its selections and its mode return to the state Clear documents.
             TsInsSvcFilter.Clear();
-            TsInsSvcFilter.FilterType = SelectionMethod.Exclude;
+            TsInsSvcFilter.FilterType = SelectionMethod.Negative;
             SvcsToIncludeInTsOut.Clear();
             // The component filter is treated the same way: empty the selections, then put the
             // mode back to Exclude.
             TsWideCompFilter.Clear();
-            TsWideCompFilter.FilterType = SelectionMethod.Exclude;
+            TsWideCompFilter.FilterType = SelectionMethod.Negative;
             // TsWideEcmFilter is typed CaCompFilter, so its hiding Clear runs and already resets
             // FilterType; the next line sets the same value again.
             TsWideEcmFilter.Clear();
-            TsWideEcmFilter.FilterType = SelectionMethod.Exclude;
+            TsWideEcmFilter.FilterType = SelectionMethod.Negative;
             // Emptying the EMM collection discards each EmmSel together with its EmmFilter.
             EmmsToIncludeInTsOut.Clear();
             UnrefPidsToIncludeInTsOut.Clear();

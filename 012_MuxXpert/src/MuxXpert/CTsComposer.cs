@@ -232,11 +232,11 @@ namespace MuxXpert
     {
       lock (m_Lock)
       {
-        SvcSubsetSelType sel = new SvcSubsetSelType(SelectionMethod.SelectList, addSvcSels);
+        SvcSubsetSelType sel = new SvcSubsetSelType(SelectionMethod.Positive, addSvcSels);
         MultiplexConfig.CSvcCollection addSvcs = gTssIn.GetSvcs(sel);
         gTsCompose.TsSvcs.AddSvcs(addSvcs.DeepCopySvcs());
 
-        sel = new SvcSubsetSelType(SelectionMethod.ExcludeList, removeSvcSels);
+        sel = new SvcSubsetSelType(SelectionMethod.Negative, removeSvcSels);
         gTsCompose.TsSvcs.FilterSvcs(sel); 
 
         m_ChangedSvcSelsFromGui = false;
