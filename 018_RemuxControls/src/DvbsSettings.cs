@@ -4,9 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using GarleRio.Mux.CommonTypes;
-using GarleRio.Tools.CtrlWrapper;
-using GarleRio.Tools.MpegGui;
-using GarleRio.Tools.CtrlWrapper.Mux;
 
 namespace RemuxControls
 {

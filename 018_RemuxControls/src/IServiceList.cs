@@ -25,12 +25,4 @@ namespace RemuxControls
         char_table_arib = 21,
         char_table_auto_detect = 22
     }
-
-    public interface IServiceList
-    {
-        void ClearTsInfo();
-        void InsertTsInfo(MultiplexConfig.CTs gTs);
-        void SetCharCodeTable(DvbCharTable codeTable);
-        void UpdateTsBitrateInfo(int[] gPidBitrates);
-    }
 }

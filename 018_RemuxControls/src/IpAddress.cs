@@ -7,7 +7,6 @@
  * box commits the edit. A changed address is offered through NewIpAddrSet, and the boxes are
  * rewritten from the stored fields unless a handler sets Accepted.
  */
-using MuxCommonTypes;
 using System;
 using System.ComponentModel;
 using System.Drawing;

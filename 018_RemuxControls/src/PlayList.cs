@@ -8,7 +8,6 @@ using System.Runtime.CompilerServices;
 using ITsFileIn00;
 
 
-using GlobalConstants;
 using System.Runtime.ExceptionServices;
 
 

@@ -114,7 +114,7 @@ namespace RemuxControls
             this.serviceList1.AllowSvcAdd = false;
             this.serviceList1.AllowSvcCopy = false;
             this.serviceList1.AllowSvcRemove = false;
-            this.serviceList1.CharCodeTable = GarleRio.Mux.CommonTypes.DvbCharTable.char_table_auto_detect;
+            this.serviceList1.CharCodeTable = DvbCharTable.char_table_auto_detect;
             this.serviceList1.Location = new System.Drawing.Point(72, 14);
             this.serviceList1.Name = "serviceList1";
             this.serviceList1.Size = new System.Drawing.Size(302, 166);

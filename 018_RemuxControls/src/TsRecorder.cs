@@ -3,10 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using GarleRio.TsAdapter;
-using GarleRio.Mux.Composer;
-using GarleRio.Mux.Insertion;
-using GarleRio.Mux.Utils;
 using GarleRio.Mux.CommonTypes;
 
 namespace RemuxControls

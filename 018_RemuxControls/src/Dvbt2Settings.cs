@@ -1,0 +1,7 @@
+namespace RemuxControls
+{
+	public class Dvbt2Settings : System.Windows.Forms.Form
+	{
+		public struct Dvbt2ParsType { }
+	}
+}
