@@ -1802,11 +1802,11 @@ namespace Allocator
                         && ((gComp.AssignedStreamType != new StreamTypeType(6)) ||
                            (null == gComp.AssignedPmt2LoopDescrs.GetDescrSingle(
                                new TagDescrSelType(new DescrTagType(86),
-                               DescrTagScope.ProgramLoop,
+                               DescrTagScope.Public,
                                PrivDataSpecifierType.Undefined)) &&
                            null == gComp.AssignedPmt2LoopDescrs.GetDescrSingle(
                                new TagDescrSelType(new DescrTagType(106),
-                               DescrTagScope.ProgramLoop,
+                               DescrTagScope.Public,
                                PrivDataSpecifierType.Undefined))))
                     )
                     {

@@ -113,10 +113,10 @@ namespace DescriptorUtils
             // Unless the first sorting item addresses the undefined scope, sort that scope first.
             if (gDescrSortOrders == null ||
                gDescrSortOrders.Length == 0 ||
-               gDescrSortOrders[0].m_DescrTagScope != DescrTagScope.Undefined)
+               gDescrSortOrders[0].m_DescrTagScope != DescrTagScope.Public)
             {
                 // clean up the sort list.
-                DescrSortOrderType gDummySort = new DescrSortOrderType(DescrTagScope.Undefined, PrivDataSpecifierType.Undefined, null);
+                DescrSortOrderType gDummySort = new DescrSortOrderType(DescrTagScope.Public, PrivDataSpecifierType.Undefined, null);
                 SortDescrInScope(gListDescrs_UnSorted, gDummySort, ref rgDescrs, ref iSrtIdx);
             }
 
@@ -167,7 +167,7 @@ namespace DescriptorUtils
 
             // Done with input check.
 
-            if (gDescrSortOrder.m_DescrTagScope == DescrTagScope.In)
+            if (gDescrSortOrder.m_DescrTagScope == DescrTagScope.Private)
             {
                 // This is a special case to translate a PDS into an in statement descriptor
                 byte[] bBytes = new byte[4];
@@ -178,7 +178,7 @@ namespace DescriptorUtils
 
                 // Private data specifier descriptor
                 CDescr gInStatmentDescr = new CDescr(new DescrTagType(0x5F),
-                                                    gDescrSortOrder.m_PrivDataSpecifier, DescrTagScope.In, bBytes, false);
+                                                    gDescrSortOrder.m_PrivDataSpecifier, DescrTagScope.Private, bBytes, false);
                 if (rgSortedDescr.Length < (riSrtIdx + 1))
                 {
                     Array.Resize(ref rgSortedDescr, (riSrtIdx + 1));
@@ -199,7 +199,7 @@ namespace DescriptorUtils
                     // Order by tag and specified scope (and PDS)
                     if (gUnsortedSortedDescrs[iDescrSrchIdx].DescrTag == gDescrSortOrder.m_gTags[iTagIdx] &&
                         gUnsortedSortedDescrs[iDescrSrchIdx].TagScope == gDescrSortOrder.m_DescrTagScope &&
-                        (gUnsortedSortedDescrs[iDescrSrchIdx].TagScope == DescrTagScope.Undefined ||
+                        (gUnsortedSortedDescrs[iDescrSrchIdx].TagScope == DescrTagScope.Public ||
                           (gUnsortedSortedDescrs[iDescrSrchIdx].PrivDataSpecifier == gDescrSortOrder.m_PrivDataSpecifier)))
                     { // If a match is found put the matching descriptor in the order array. Remove the  descriptor from the sort array.
                         if (new DescrTagType(0x5F) !=
@@ -224,7 +224,7 @@ namespace DescriptorUtils
             {
                 // Order by scope and scope specific specifier.
                 if (gUnsortedSortedDescrs[iDescrSrchIdx].TagScope == gDescrSortOrder.m_DescrTagScope &&
-                    (gUnsortedSortedDescrs[iDescrSrchIdx].TagScope == DescrTagScope.Undefined ||
+                    (gUnsortedSortedDescrs[iDescrSrchIdx].TagScope == DescrTagScope.Public ||
                      (gUnsortedSortedDescrs[iDescrSrchIdx].PrivDataSpecifier == gDescrSortOrder.m_PrivDataSpecifier)))
                 {
                     // move mathing descriptor from unsorted to sorted list.
@@ -343,7 +343,7 @@ namespace DescriptorUtils
             }
 
             // Collecting components
-            if (gCompSel.SingleGroup != CompSelMode.List)
+            if (gCompSel.SingleGroup != CompSelMode.Single)
             {
                 if (m_gLogging.IsInLevel((int)Logger.CLogging.DebugLoggingLevel.NORMAL))
                 {
@@ -357,7 +357,7 @@ namespace DescriptorUtils
             if (gCompCollection.NumComps > 0)
                 gSelectedComp = gCompCollection[0];
 
-            if ((gCompCollection.NumComps > 1) && (gCompSel.SingleGroup == CompSelMode.List))
+            if ((gCompCollection.NumComps > 1) && (gCompSel.SingleGroup == CompSelMode.Single))
             {
                 if (m_gLogging.IsInLevel((int)Logger.CLogging.DebugLoggingLevel.NORMAL))
                 {
@@ -1404,7 +1404,7 @@ namespace DescriptorUtils
 
                 // Service list descriptor
                 gResultDescr = new CDescr(new DescrTagType(0x41),
-                                          PrivDataSpecifierType.Undefined, DescrTagScope.Undefined, data, false);
+                                          PrivDataSpecifierType.Undefined, DescrTagScope.Public, data, false);
 
             }
             else

@@ -103,7 +103,7 @@ namespace MultiplexConfig
         }
 
         //! Add collection of items to the current collection.
-        protected void AddItems(CItemCollection gItems)
+        protected internal void AddItems(CItemCollection gItems)
         {
             // If pointer is valid
             if (gItems != null)
@@ -318,7 +318,7 @@ namespace MultiplexConfig
         }
 
         //! Get the first item from the collection that matches item selector criterium or return nullptr.
-        protected IItem GetItemSingle(ItemSelType gItemSel)
+        protected internal IItem GetItemSingle(ItemSelType gItemSel)
         {
             // Check inputs
             if (gItemSel == null)
@@ -335,7 +335,7 @@ namespace MultiplexConfig
         }
 
         //! Get a subset from the items matcher a certain criterium.
-        protected CItemCollection GetItemGroup(ItemSelType gItemSel)
+        protected internal CItemCollection GetItemGroup(ItemSelType gItemSel)
         {
             // Wraps the single selector in an inclusive subset so the selection logic lives only
             // in GetItems.

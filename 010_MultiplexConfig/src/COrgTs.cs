@@ -13,16 +13,16 @@ using GarleRio.Mux.CommonTypes;
 
 namespace MultiplexConfig
 {  
-public class COrgTs
+public partial class COrgTs
 {
     #region Data members
     /// <summary>
     /// These are the originally parsed ids. Public setters can write them, so they are not fixed
     /// after construction.
     /// </summary>
-    protected LogTsIdType m_LogTsId;
-    protected NwIdType m_OnwId;
-    protected TsIdType m_TsId;
+    protected internal LogTsIdType m_LogTsId;
+    protected internal NwIdType m_OnwId;
+    protected internal TsIdType m_TsId;
     #endregion
 
     #region New ID members
@@ -30,9 +30,9 @@ public class COrgTs
     /// These are the reassigned ids. Undefined means no reassignment, and the Assigned… properties
     /// use that to fall back to the originals.
     /// </summary>
-    protected LogTsIdType m_NewLogTsId;
-    protected NwIdType m_NewOnwId;
-    protected TsIdType m_NewTsId;
+    protected internal LogTsIdType m_NewLogTsId;
+    protected internal NwIdType m_NewOnwId;
+    protected internal TsIdType m_NewTsId;
     #endregion
 
     #region PUBLIC INTERFACE

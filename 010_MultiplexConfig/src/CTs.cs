@@ -18,7 +18,7 @@ namespace MultiplexConfig
 	/// <history>
 	///	1. 27-01-2006: Created
 	/// </history>
-	public class CTs : COrgTs, IItem
+	public partial class CTs : COrgTs, IItem
 	{
 		#region Private Data Members
 

@@ -37,6 +37,25 @@ namespace PidLayerMapper
             }
         }
 
+
+        public void SvcWidePidLayerMapping(CTs tsCompose, ValueType svcCompsSel, IsdbtLayer layer)
+        {
+            if (m_gLogging.IsInLevel(2))
+                m_gLogging.DebugLog(2, "SvcWidePidLayerMapping()");
+
+            if (svcCompsSel is SvcCompSelType)
+            {
+                SvcCompSelType svcCompSel = (SvcCompSelType)svcCompsSel;
+                foreach (CSvc svc in tsCompose.TsSvcs.GetSvcs(new SvcSubsetSelType(SelectionMethod.Positive, new SvcSelType[] { svcCompSel.SvcSel })))
+                {
+                    svc.PmtPidLayer = layer;
+                    foreach (CComp comp in svc.SvcComps.GetCompGroup(svcCompSel.CompSel))
+                        SetLayerMapping(comp.ElemStream, layer);
+                }
+            }
+            GC.KeepAlive(this);
+        }
+
         
         public void EmmsPidLayerMappings(CTs tsCompose, TsEmmSubsetType[] emmSubsets, IsdbtLayer layer)
         {
@@ -95,7 +114,7 @@ namespace PidLayerMapper
         {
             if (elem != null)
             {
-                if (elem.PidLayer == IsdbtLayer.LayerNone)
+                if (elem.PidLayer == IsdbtLayer.Undefined)
                 {
                     elem.PidLayer = layer;
                 }
