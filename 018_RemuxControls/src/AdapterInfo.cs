@@ -237,7 +237,7 @@ namespace RemuxControls
                 lsSubType = new string((char)(SubType + 64), 1); // A, B, C, ...
             }
 
-            if (HwCat == HwCategory.HwCat_PcieDta)
+            if (HwCat == HwCategory.Pci)
             {
                 lsInfoText += "  Type\t\t: DTA-" + TypeNumber + lsSubType + "\n";
                 lsInfoText += "  Serial#\t\t: " + Serial + "\n";
@@ -245,21 +245,21 @@ namespace RemuxControls
                 lsInfoText += "  Slot\t\t: " + SlotNumber + "\n";
                 lsInfoText += "  Port\t\t: " + PortNr;
             }
-            else if (HwCat == HwCategory.HwCat_Usb)
+            else if (HwCat == HwCategory.Usb)
             {
                 lsInfoText += "  Type\t\t: DTU-" + TypeNumber + lsSubType + "\n";
                 lsInfoText += "  Serial#\t\t: " + Serial + "\n";
                 lsInfoText += "  USB Address\t: " + UsbAddress + "\n";
                 lsInfoText += "  Port\t\t: " + PortNr;
             }
-            else if (HwCat == HwCategory.HwCat_Net)
+            else if (HwCat == HwCategory.Ip)
             {
                 lsInfoText += "  Type\t\t: DTE-" + TypeNumber + lsSubType + "\n";
                 lsInfoText += "  Serial#\t\t: " + Serial + "\n";
                 lsInfoText += "  IP Address\t: " + IpAddr + "\n";
                 lsInfoText += "  Port\t\t: " + PortNr;
             }
-            else if (HwCat == HwCategory.HwCat_LocalNw)
+            else if (HwCat == HwCategory.Nic)
             {
                 // external information
                 var mac = string.Format("{0:X2}-{1:X2}-{2:X2}-{3:X2}-{4:X2}-{5:X2}",

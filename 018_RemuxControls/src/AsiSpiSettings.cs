@@ -104,9 +104,9 @@ namespace RemuxControls
 
         private void UserInit( IoItfType ioItf )
         {
-            if( ioItf == IoItfType.Asi )
+            if( ioItf == IoItfType.AsiOut )
                 this.Text = "ASI Settings";
-            else if( ioItf == IoItfType.Spi )
+            else if( ioItf == IoItfType.SpiOut )
                 this.Text = "SPI Settings";
             m_ioItf = ioItf;
             rate1.InitRate( false, "Out rate", "bps", false, false, 0 );

@@ -148,8 +148,8 @@ namespace RemuxControls
 			//
 			// init Atsc constellation type
 			//
-			m_AtscConstellation = GarleRio.Mux.CommonTypes.AtscModPar.M8_VSB;
-			genSelConstType.Init("Constellation", new System.ValueType[] {GarleRio.Mux.CommonTypes.AtscModPar.M8_VSB, GarleRio.Mux.CommonTypes.AtscModPar.M16_VSB},
+			m_AtscConstellation = GarleRio.Mux.CommonTypes.AtscModPar.VSB8;
+			genSelConstType.Init("Constellation", new System.ValueType[] {GarleRio.Mux.CommonTypes.AtscModPar.VSB8, GarleRio.Mux.CommonTypes.AtscModPar.VSB16},
 													new string[] {"8-VSB", "16-VSB"}, 0);
 		}
 

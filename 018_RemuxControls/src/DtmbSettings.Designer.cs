@@ -203,10 +203,10 @@ namespace RemuxControls
       rfLevel.Init("RF level", "dBm", levelAsInt, levelAsString, 0);
 
       // Init combo box for bandwidth DTMB
-      object[] ItemValues = new object[] { DtmbModPars.DTMB_BW_5M,
-                                           DtmbModPars.DTMB_BW_6M,
-                                           DtmbModPars.DTMB_BW_7M,
-                                           DtmbModPars.DTMB_BW_8M, };
+      object[] ItemValues = new object[] { DtmbModPars.BW_5MHZ,
+                                           DtmbModPars.BW_6MHZ,
+                                           DtmbModPars.BW_7MHZ,
+                                           DtmbModPars.BW_8MHZ, };
       string[] ItemNames = new string[] { "5MHz", "6MHz", "7MHz", "8MHz", };
       genSelBandwidth.Init("Bandwidth"
         , ItemValues
@@ -214,11 +214,11 @@ namespace RemuxControls
         , 0);
 
       // Init combo box for constel DTMB
-      ItemValues = new object[] { DtmbModPars.DTMB_CON_QAM4NR,
-                                  DtmbModPars.DTMB_CON_QAM4,
-                                  DtmbModPars.DTMB_CON_QAM16,
-                                  DtmbModPars.DTMB_CON_QAM32,
-                                  DtmbModPars.DTMB_CON_QAM64, };
+      ItemValues = new object[] { DtmbModPars.QAM4NR,
+                                  DtmbModPars.QAM4,
+                                  DtmbModPars.QAM16,
+                                  DtmbModPars.QAM32,
+                                  DtmbModPars.QAM64, };
       ItemNames = new string[] { "QAM4NR", "QAM4", "QAM16", "QAM32", "QAM64", };
       genSelConstel.Init("Constellation"
         , ItemValues
@@ -226,9 +226,9 @@ namespace RemuxControls
         , 0);
 
       // Init combo box for code rate DTMB
-      ItemValues = new object[] { DtmbModPars.DTMB_CR_0_4,
-                                  DtmbModPars.DTMB_CR_0_6,
-                                  DtmbModPars.DTMB_CR_0_8, };
+      ItemValues = new object[] { DtmbModPars.CR_0_4,
+                                  DtmbModPars.CR_0_6,
+                                  DtmbModPars.CR_0_8, };
       ItemNames = new string[] { 0.4.ToString(), 0.6.ToString(), 0.8.ToString(), };
       genSelCodeRate.Init("FEC code rate"
         , ItemValues
@@ -236,8 +236,8 @@ namespace RemuxControls
         , 2);
 
       // Init combo box for frame hdr mode DTMB
-      ItemValues = new object[] { DtmbModPars.DTMB_FH_PN420,
-                                  DtmbModPars.DTMB_FH_PN945, };
+      ItemValues = new object[] { DtmbModPars.PN420,
+                                  DtmbModPars.PN945, };
       ItemNames = new string[] { "PN420", "PN945", };
       genSelFrameHdrMode.Init("Frame header"
         , ItemValues
@@ -245,8 +245,8 @@ namespace RemuxControls
         , 0);
 
       // Init combo box for il mode DTMB
-      ItemValues = new object[] { DtmbModPars.DTMB_IL_NORMAL,
-                                  DtmbModPars.DTMB_IL_720, };
+      ItemValues = new object[] { DtmbModPars.IL_1,
+                                  DtmbModPars.IL_2, };
       ItemNames = new string[] { "IL 1", "IL 2", };
       genSelIlMode.Init("Interlvr mode"
         , ItemValues
@@ -254,8 +254,8 @@ namespace RemuxControls
         , 0);
 
       // Init combo box for frame nrs DTMB
-      ItemValues = new object[] { DtmbModPars.DTMB_FNUM_OFF,
-                                  DtmbModPars.DTMB_FNUM_ON, };
+      ItemValues = new object[] { DtmbModPars.FrameNoOff,
+                                  DtmbModPars.FrameNoOn, };
       ItemNames = new string[] { "Off", "On", };
       genSelFrameNrs.Init("Frame numbers"
         , ItemValues
@@ -263,11 +263,11 @@ namespace RemuxControls
         , 0);
 
       // Set modulation standard
-      m_ItfType = IoItfType.IO_ITF_TYPE_DTMB;
+      m_ItfType = IoItfType.DmbthOut;
 
       // Init combo box for pilots DTMB
-      ItemValues = new object[] { DtmbModPars.DTMB_PIL_OFF,
-                                  DtmbModPars.DTMB_PIL_ON, };
+      ItemValues = new object[] { DtmbModPars.PilotsOff,
+                                  DtmbModPars.PilotsOn, };
       ItemNames = new string[] { "Off", "On", };
       genSelPilots.Init("Pilots"
         , ItemValues
@@ -326,7 +326,7 @@ namespace RemuxControls
           + "  Frame numbering" + "\t" + ": " + sSetting5;
 
       // ADTB-T settings
-      if (m_ItfType == IoItfType.IO_ITF_TYPE_ADTBT)
+      if (m_ItfType == IoItfType.AdtbtOut)
       {
         msg = msg
             + newLine + "  Pilots"           + "\t" + "\t" + ": " + sSetting6;
@@ -337,16 +337,16 @@ namespace RemuxControls
     {
       // Init depending on mod standard
       m_ItfType = ioItf;
-      if (ioItf == IoItfType.IO_ITF_TYPE_DTMB)
+      if (ioItf == IoItfType.DmbthOut)
         this.Text = "DMB-T/H Settings";
-      else if (ioItf == IoItfType.IO_ITF_TYPE_ADTBT)
+      else if (ioItf == IoItfType.AdtbtOut)
       {
         this.Text = "ADTB-T Settings";
 
         // Update frame header mode setting
-        object[] ItemValues = new object[] { DtmbModPars.DTMB_FH_PN420,
-                                             DtmbModPars.DTMB_FH_PN595,
-                                             DtmbModPars.DTMB_FH_PN945, };
+        object[] ItemValues = new object[] { DtmbModPars.PN420,
+                                             DtmbModPars.PN595,
+                                             DtmbModPars.PN945, };
         string[] ItemNames = new string[] { "PN420", "PN595", "PN945", };
         genSelFrameHdrMode.Init("Frame header", ItemValues, ItemNames, 0);
 
@@ -411,12 +411,12 @@ namespace RemuxControls
       genSelCodeRate.GetSelection(ref CodeRate);
 
       // Update code rates based on constellation
-      if (constel != DtmbModPars.DTMB_CON_QAM4NR && constel != DtmbModPars.DTMB_CON_QAM32)
+      if (constel != DtmbModPars.QAM4NR && constel != DtmbModPars.QAM32)
       {
         // All codes rates are valid
-        object[] ItemValues = new object[] { DtmbModPars.DTMB_CR_0_4,
-                                             DtmbModPars.DTMB_CR_0_6,
-                                             DtmbModPars.DTMB_CR_0_8, };
+        object[] ItemValues = new object[] { DtmbModPars.CR_0_4,
+                                             DtmbModPars.CR_0_6,
+                                             DtmbModPars.CR_0_8, };
         string[] ItemNames = new string[] { 0.4.ToString(), 0.6.ToString(), 0.8.ToString(), };
         genSelCodeRate.Init("FEC code rate"
                   , ItemValues
@@ -426,7 +426,7 @@ namespace RemuxControls
       else
       {
         // Only code rate 0.8 is available
-        object[] ItemValues = new object[] { DtmbModPars.DTMB_CR_0_8, };
+        object[] ItemValues = new object[] { DtmbModPars.CR_0_8, };
         string[] ItemNames = new string[] { 0.8.ToString(), };
         genSelCodeRate.Init("FEC code rate"
                   , ItemValues
@@ -451,14 +451,14 @@ namespace RemuxControls
       genSelConstel.GetSelection(ref constel);
 
       // Update constels based on code rate
-      if (codeRate == DtmbModPars.DTMB_CR_0_8)
+      if (codeRate == DtmbModPars.CR_0_8)
       {
         // Add additional constellations QAM4_NR and QAM32
-        object[] ItemValues = new object[] { DtmbModPars.DTMB_CON_QAM4NR,
-                                             DtmbModPars.DTMB_CON_QAM4,
-                                             DtmbModPars.DTMB_CON_QAM16,
-                                             DtmbModPars.DTMB_CON_QAM32,
-                                             DtmbModPars.DTMB_CON_QAM64, };
+        object[] ItemValues = new object[] { DtmbModPars.QAM4NR,
+                                             DtmbModPars.QAM4,
+                                             DtmbModPars.QAM16,
+                                             DtmbModPars.QAM32,
+                                             DtmbModPars.QAM64, };
         string[] ItemNames = new string[] { "QAM4NR", "QAM4", "QAM16", "QAM32", "QAM64", };
         genSelConstel.Init("Constellation"
                   , ItemValues
@@ -468,9 +468,9 @@ namespace RemuxControls
       else
       {
         // Only QAM4, QAM16 and QAM64 are supported
-        object[] ItemValues = new object[] { DtmbModPars.DTMB_CON_QAM4,
-                                             DtmbModPars.DTMB_CON_QAM16,
-                                             DtmbModPars.DTMB_CON_QAM64, };
+        object[] ItemValues = new object[] { DtmbModPars.QAM4,
+                                             DtmbModPars.QAM16,
+                                             DtmbModPars.QAM64, };
         string[] ItemNames = new string[] { "QAM4", "QAM16", "QAM64", };
         genSelConstel.Init("Constellation"
                     , ItemValues
@@ -511,7 +511,7 @@ namespace RemuxControls
     }
     public void SetDtmbPilots(DtmbModPars pilots)
     {
-      if(m_ItfType == IoItfType.IO_ITF_TYPE_ADTBT)
+      if(m_ItfType == IoItfType.AdtbtOut)
         genSelPilots.SetSelection(pilots);
     }
     public void SetDtmbPilotsChangedEventHandler(GenSelector.NewGenSelectorEventHandler eventHandler)

@@ -148,8 +148,8 @@ namespace RemuxControls
             }
             rfLevel.Init("RF level", "dBm", rfLevels, rfLevelStrs, 0);
 
-            m_ItfType = IoItfType.IoItfTypeQamAnnexA;
-            object[] modTypes = { ModType.ModQam16, ModType.ModQam32, ModType.ModQam64, ModType.ModQam128, ModType.ModQam256 };
+            m_ItfType = IoItfType.DvbcOut;
+            object[] modTypes = { ModType.QAM16, ModType.QAM32, ModType.QAM64, ModType.QAM128, ModType.QAM256 };
             string[] modTypeStrs = { "QAM16", "QAM32", "QAM64", "QAM128", "QAM256" };
             genSelModType.Init("Mod type", modTypes, modTypeStrs, 0);
         }
@@ -159,34 +159,34 @@ namespace RemuxControls
             m_ItfType = ioItf;
             switch (ioItf)
             {
-                case IoItfType.IoItfTypeQamAnnexA:
+                case IoItfType.DvbcOut:
                     Text = "DVB-C Settings";
-                    object[] modTypes = { ModType.ModQam16, ModType.ModQam32, ModType.ModQam64, ModType.ModQam128, ModType.ModQam256 };
+                    object[] modTypes = { ModType.QAM16, ModType.QAM32, ModType.QAM64, ModType.QAM128, ModType.QAM256 };
                     String[] modTypeStrs = { "QAM16", "QAM32", "QAM64", "QAM128", "QAM256" };
                     genSelModType.Init("Mod type", modTypes, modTypeStrs, 0);
                     genSelInterleaving.Enable(false);
                     genSelInterleaving.Visible(false);
                     break;
 
-                case IoItfType.IoItfTypeQamAnnexB:
+                case IoItfType.QambOut:
                     Text = "QAM-B Settings";
                     rate1.InitRate(false, "Sym rate", "bd", true, false, 0);
-                    object[] modTypes2 = { ModType.ModQam64, ModType.ModQam256 };
+                    object[] modTypes2 = { ModType.QAM64, ModType.QAM256 };
                     String[] modTypeStrs2 = { "QAM64", "QAM256" };
                     genSelModType.Init("Mod type", modTypes2, modTypeStrs2, 0);
-                    object[]  interleaving = { QambInterleaving.QambAnnexBI128J1NI,
-                                                         QambInterleaving.QambAnnexBI64J2NI,
-                                                         QambInterleaving.QambAnnexBI32J4NI,
-                                                         QambInterleaving.QambAnnexBI16J8NI,
-                                                         QambInterleaving.QambAnnexBI8J16NI,
-                                                         QambInterleaving.QambAnnexBI128J1I,
-                                                         QambInterleaving.QambAnnexBI128J2I,
-                                                         QambInterleaving.QambAnnexBI128J3I,
-                                                         QambInterleaving.QambAnnexBI128J4I,
-                                                         QambInterleaving.QambAnnexBI128J5I,
-                                                         QambInterleaving.QambAnnexBI128J6I,
-                                                         QambInterleaving.QambAnnexBI128J7I,
-                                                         QambInterleaving.QambAnnexBI128J8I};
+                    object[]  interleaving = { QambInterleaving.I128_J1D,
+                                                         QambInterleaving.I64_J2,
+                                                         QambInterleaving.I32_J4,
+                                                         QambInterleaving.I16_J8,
+                                                         QambInterleaving.I8_J16,
+                                                         QambInterleaving.I128_J1,
+                                                         QambInterleaving.I128_J2,
+                                                         QambInterleaving.I128_J3,
+                                                         QambInterleaving.I128_J4,
+                                                         QambInterleaving.I128_J5,
+                                                         QambInterleaving.I128_J6,
+                                                         QambInterleaving.I128_J7,
+                                                         QambInterleaving.I128_J8};
 
                     String[] interleavingStrs = { "CW=0001 I=128 J=1",
                                                   "CW=0011 I=64  J=2",
@@ -204,13 +204,13 @@ namespace RemuxControls
                     genSelInterleaving.Init("IL mode", interleaving, interleavingStrs, 0, 35, 48);
                     break;
 
-                case IoItfType.IoItfTypeQamAnnexC:
+                case IoItfType.QamcOut:
                     Text = "QAM-C Settings";
-                    modTypes = new object[] { ModType.ModQam16,
-                                                ModType.ModQam32,
-                                                ModType.ModQam64,
-                                                ModType.ModQam128,
-                                                ModType.ModQam256};
+                    modTypes = new object[] { ModType.QAM16,
+                                                ModType.QAM32,
+                                                ModType.QAM64,
+                                                ModType.QAM128,
+                                                ModType.QAM256};
                     modTypeStrs = new String[] {"QAM16",
                                                  "QAM32",
                                                  "QAM64",
@@ -247,7 +247,7 @@ namespace RemuxControls
             }
             msg += "  Modulation type\t\t: " + modStr;
 
-            if (m_ItfType == IoItfType.IoItfTypeQamAnnexB)
+            if (m_ItfType == IoItfType.QambOut)
             {
                 interleavingStr = null;
                 genSelInterleaving.GetSelection(ref interleavingStr);
@@ -309,7 +309,7 @@ namespace RemuxControls
 
         public void SetQambInterleaving(QambInterleaving interleaving)
         {
-            if (m_ItfType == IoItfType.IoItfTypeQamAnnexB)
+            if (m_ItfType == IoItfType.QambOut)
                 genSelInterleaving.SetSelection(interleaving);
         }
 

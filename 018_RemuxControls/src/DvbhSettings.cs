@@ -193,7 +193,7 @@ namespace RemuxControls
             this.Text = "DVB-H Settings";
 
             // Initialize OFDM Modulation and transmission controls and its controls
-            ofdmModControl1.InitOfdmMode(IoItfType.DvbC2);
+            ofdmModControl1.InitOfdmMode(IoItfType.DvbhOut);
 
             // Set bitrate control
             rate1.InitRate(false, "Out rate", "bps", true, false,0);

@@ -150,7 +150,7 @@ namespace RemuxControls
             // Initialize controls
             SetLnbEnable(false);
             SetLnbTone(false);
-            SetLnbPolarisation(Polarisation.DTAPI_POL_HORIZONTAL);
+            SetLnbPolarisation(Polarisation.Horz);
             // Register LNB enable changed handler
             cbLnbEnable.CheckStateChanged += OnLnbEnableChanged;
             // Prevention of recursion
@@ -169,7 +169,7 @@ namespace RemuxControls
             rfRate.GetRate(ref rfRateStr);
             GetLnbEnable(ref lnbEnable);
             GetLnbTone(ref lnbTone);
-            polarisation = Polarisation.DTAPI_POL_HORIZONTAL;
+            polarisation = Polarisation.Horz;
             GetLnbPolarisation(ref polarisation);
 
             s = "DVB-S/S2 Settings:\n" +
@@ -184,7 +184,7 @@ namespace RemuxControls
                 msg = s + "  LNB 22kHz tone\t: " + " on \n";
             else
                 msg = s + "  LNB 22kHz tone\t: " + " off \n";
-            if (polarisation == Polarisation.DTAPI_POL_HORIZONTAL)
+            if (polarisation == Polarisation.Horz)
                 msg = msg + "  LNB polarisation\t: " + " horizontal \n";
             else
                 msg = msg + "  LNB polarisation\t: " + " vertical \n";
@@ -273,15 +273,15 @@ namespace RemuxControls
 
         public void SetLnbPolarisation(Polarisation LnbPolarisation)
         {
-            byte byIM = (byte)(LnbPolarisation == Polarisation.DTAPI_POL_HORIZONTAL ? 1 : 0);
+            byte byIM = (byte)(LnbPolarisation == Polarisation.Horz ? 1 : 0);
             rbPolHorz.Checked = (byIM == 0) ? false : true;
-            byIM = (byte)(LnbPolarisation == Polarisation.DTAPI_POL_VERTICAL ? 1 : 0);
+            byIM = (byte)(LnbPolarisation == Polarisation.Vert ? 1 : 0);
             rbPolVert.Checked = (byIM == 0) ? false : true;
         }
 
         public void GetLnbPolarisation(ref Polarisation LnbPolarisation)
         {
-            LnbPolarisation = rbPolHorz.Checked ? Polarisation.DTAPI_POL_HORIZONTAL : Polarisation.DTAPI_POL_VERTICAL;
+            LnbPolarisation = rbPolHorz.Checked ? Polarisation.Horz : Polarisation.Vert;
         }
 
         #endregion Public methods

@@ -189,11 +189,11 @@ namespace RemuxControls
             rate1.InitRate(false, "Sym rate", "bd", false, false, 0);
 
             rfRate.InitRate(false, "RF freq", "kHz", false, false, 0);
-            object[] ObjArr = new object[1] { ModType.QPSK };
+            object[] ObjArr = new object[1] { ModType.Dvbs_QPSK };
             string[] StrArr = new string[1] { "QPSK" };
             genSelModType.Init("Mod type", ObjArr, StrArr, 0);
 
-            object[] ObjArr2 = new object[5] { ModCodeRate.C_1_2, ModCodeRate.C_2_3, ModCodeRate.C_3_4, ModCodeRate.C_5_6, ModCodeRate.C_7_8 };
+            object[] ObjArr2 = new object[5] { ModCodeRate.CR_1_2, ModCodeRate.CR_2_3, ModCodeRate.CR_3_4, ModCodeRate.CR_5_6, ModCodeRate.CR_7_8 };
             string[] StrArr2 = new string[5] { "1/2", "2/3", "3/4", "5/6", "7/8" };
             genSelCodeRate.Init("Code rate", ObjArr2, StrArr2, 0);
 
@@ -207,21 +207,21 @@ namespace RemuxControls
             rfLevel.Init("RF level", "dBm", rfLevelArr, rfLevelStrArr, 0);
 
             // FEC size
-            object[] fecObjArr = new object[2] { DvbS2ModPars.FECSize_64800, DvbS2ModPars.FECSize_16200 };
+            object[] fecObjArr = new object[2] { DvbS2ModPars.LongFrame, DvbS2ModPars.ShortFrame };
             string[] fecStrArr = new string[2] { "Long", "Short" };
             genSelFec.Init("FEC size", fecObjArr, fecStrArr, 0);
             genSelFec.Visible(false);
             genSelFec.Enable(false);
 
             // Pilots
-            object[] pilotsObjArr = new object[2] { DvbS2ModPars.Pilots_Off, DvbS2ModPars.Pilots_On };
+            object[] pilotsObjArr = new object[2] { DvbS2ModPars.PilotsOff, DvbS2ModPars.PilotsOn };
             string[] pilotsStrArr = new string[2] { "Off", "On" };
             genSelPilots.Init("Pilots", pilotsObjArr, pilotsStrArr, 0);
             genSelPilots.Visible(false);
             genSelPilots.Enable(false);
             
             // Rolloff
-            object[] rolloffObjArr = new object[4] {DvbS2Rolloff.Auto, DvbS2Rolloff.R20, DvbS2Rolloff.R25, DvbS2Rolloff.R35 };
+            object[] rolloffObjArr = new object[4] {DvbS2Rolloff.Rolloff_Auto, DvbS2Rolloff.Rolloff_20pct, DvbS2Rolloff.Rolloff_25pct, DvbS2Rolloff.Rolloff_35pct };
             string[] rolloffStrArr = new string[4] { "Auto", "20%", "25%", "35%" };
             genSelRolloff.Init("Roll-off", rolloffObjArr, rolloffStrArr, 0);
             genSelRolloff.Enable(false);
@@ -239,18 +239,18 @@ namespace RemuxControls
         /// <param name="supS2Apsk">if set to <c>true</c> APSK modulations are supported.</param>
         public void SetModStandard(IoItfType ioItf, [MarshalAs(UnmanagedType.U1)] Boolean supS2Apsk)
         {
-            if (ioItf == IoItfType.DvbSQpsk)
+            if (ioItf == IoItfType.DvbsOut)
             {
                 Text = "DVB-S Settings";
-                object[] modTypeObjArr = new object[1] { ModType.QPSK };
+                object[] modTypeObjArr = new object[1] { ModType.Dvbs_QPSK };
                 string[] modTypeStrArr = new string[1] { "QPSK" };
                 genSelModType.Init("Mod type", modTypeObjArr, modTypeStrArr, 0);
                 
-                object[] Obj = new object[5] { ModCodeRate.C_1_2, ModCodeRate.C_2_3, ModCodeRate.C_3_4, ModCodeRate.C_5_6, ModCodeRate.C_7_8 };
+                object[] Obj = new object[5] { ModCodeRate.CR_1_2, ModCodeRate.CR_2_3, ModCodeRate.CR_3_4, ModCodeRate.CR_5_6, ModCodeRate.CR_7_8 };
                 string[] Str = new string[5] { "1/2", "2/3", "3/4", "5/6", "7/8" };
                 genSelCodeRate.Init("Code rate", Obj, Str, 0);
 
-                object[] objArrRolloff = new object[4] { DvbsRolloff.Auto, DvbsRolloff.R20, DvbsRolloff.R25, DvbsRolloff.R35 };
+                object[] objArrRolloff = new object[4] { DvbsRolloff.Rolloff_Auto, DvbsRolloff.Rolloff_20pct, DvbsRolloff.Rolloff_25pct, DvbsRolloff.Rolloff_35pct };
                 string[] strArrRolloff = new string[4] { "Auto", "20%", "25%", "35%" };
                 genSelRolloff.Init("Roll-off", objArrRolloff, strArrRolloff, 0);
                 genSelFec.Visible(false);
@@ -258,31 +258,31 @@ namespace RemuxControls
                 genSelPilots.Visible(false);
                 genSelPilots.Enable(false);
             }
-            else if (ioItf == IoItfType.DvbS2)
+            else if (ioItf == IoItfType.Dvbs2Out)
             {
 
                 Text = "DVB-S.2 Settings";
 
                 if (!supS2Apsk)
                 {
-                    object[] objArr = new object[2] { ModType.S2_QPSK, ModType.S2_8PSK };
+                    object[] objArr = new object[2] { ModType.Dvbs2_QPSK, ModType.Dvbs2_8PSK };
                     string[] strArr = new string[2] { "QPSK", "8-PSK" };
                     genSelModType.Init("Mod type", objArr, strArr, 0);
                 }
                 else
                 {
-                    object[] objArr = new object[4] { ModType.S2_QPSK, ModType.S2_8PSK, ModType.S2_16APSK, ModType.S2_32APSK };
+                    object[] objArr = new object[4] { ModType.Dvbs2_QPSK, ModType.Dvbs2_8PSK, ModType.Dvbs2_16APSK, ModType.Dvbs2_32APSK };
                     string[] strArr = new string[4] { "QPSK", "8-PSK", "16-APSK", "32-APSK" };
                     genSelModType.Init("Mod type", objArr, strArr, 0);
                 } // if-else
 
 
-                object[] Obj = new object[11] {	ModCodeRate.C_1_4, ModCodeRate.C_1_3, ModCodeRate.C_2_5, ModCodeRate.C_1_2, ModCodeRate.C_3_5, 
-                                                    ModCodeRate.C_2_3, ModCodeRate.C_3_4, ModCodeRate.C_4_5, ModCodeRate.C_5_6, ModCodeRate.C_8_9, ModCodeRate.C_9_10};
+                object[] Obj = new object[11] {	ModCodeRate.CR_1_4, ModCodeRate.CR_1_3, ModCodeRate.CR_2_5, ModCodeRate.CR_1_2, ModCodeRate.CR_3_5, 
+                                                    ModCodeRate.CR_2_3, ModCodeRate.CR_3_4, ModCodeRate.CR_4_5, ModCodeRate.CR_5_6, ModCodeRate.CR_8_9, ModCodeRate.CR_9_10};
                 string[] Str = new string[11] { "1/4", "1/3", "2/5", "1/2", "3/5", "2/3", "3/4", "4/5", "5/6", "8/9", "9/10" };
 
                 genSelCodeRate.Init("Code rate", Obj, Str, 0);
-                object[] objArrRolloff = new object[4] { DvbS2Rolloff.Auto, DvbS2Rolloff.R20, DvbS2Rolloff.R25, DvbS2Rolloff.R35 };
+                object[] objArrRolloff = new object[4] { DvbS2Rolloff.Rolloff_Auto, DvbS2Rolloff.Rolloff_20pct, DvbS2Rolloff.Rolloff_25pct, DvbS2Rolloff.Rolloff_35pct };
                 string[] strArrRolloff = new string[4] { "Auto", "20%", "25%", "35%" };
                 genSelRolloff.Init("Roll-off", objArrRolloff, strArrRolloff, 0);
                 genSelFec.Visible(true);
@@ -290,29 +290,29 @@ namespace RemuxControls
                 genSelPilots.Visible(true);
                 genSelPilots.Enable(true);
             }
-            else if (ioItf == IoItfType.DvbS2X)
+            else if (ioItf == IoItfType.Dvbs2XOut)
             {
                 Text = "DVB-S.2X Settings";
-                object[] objArr = new object[12] { ModType.S2_QPSK, ModType.S2_8PSK, ModType.S2X_8APSKL,
-                                                              ModType.S2_16APSK,ModType.S2X_16APSKL, ModType.S2_32APSK, ModType.S2X_32APSKL,
-                                                              ModType.S2X_64APSK, ModType.S2X_64APSKL, ModType.S2X_128APSK, ModType.S2X_256APSK,
-                                                              ModType.S2X_256APSKL };
+                object[] objArr = new object[12] { ModType.Dvbs2_QPSK, ModType.Dvbs2_8PSK, ModType.Dvbs2X_8APSK_L,
+                                                              ModType.Dvbs2_16APSK,ModType.Dvbs2X_16APSK_L, ModType.Dvbs2_32APSK, ModType.Dvbs2X_32APSK_L,
+                                                              ModType.Dvbs2X_64APSK, ModType.Dvbs2X_64APSK_L, ModType.Dvbs2X_128APSK, ModType.Dvbs2X_256APSK,
+                                                              ModType.Dvbs2X_256APSK_L };
                 
                 string[] strArr = new string[12] {  "QPSK", "8-PSK", "8-APSK-L", "16-APSK","16-APSK-L", "32-APSK",
                                                             "32-APSK-L","64-APSK","64-APSK-L","128-APSK","256-APSK","256-APSK-L" };
                 genSelModType.Init("Mod type", objArr, strArr, 0);
 
-                object[] Obj = new object[20] {	ModCodeRate.C_1_4, ModCodeRate.C_1_3, ModCodeRate.C_2_5, ModCodeRate.C_1_2, ModCodeRate.C_3_5,
-                                                        ModCodeRate.C_2_3, ModCodeRate.C_3_4, ModCodeRate.C_4_5, ModCodeRate.C_5_6, ModCodeRate.C_8_9, 
-                                                ModCodeRate.C_9_10, ModCodeRate.C_13_45, ModCodeRate.C_9_20, ModCodeRate.C_11_20, ModCodeRate.C_11_45, 
-                                                ModCodeRate.C_4_15, ModCodeRate.C_14_45, ModCodeRate.C_7_15, ModCodeRate.C_8_15, ModCodeRate.C_32_45 
+                object[] Obj = new object[20] {	ModCodeRate.CR_1_4, ModCodeRate.CR_1_3, ModCodeRate.CR_2_5, ModCodeRate.CR_1_2, ModCodeRate.CR_3_5,
+                                                        ModCodeRate.CR_2_3, ModCodeRate.CR_3_4, ModCodeRate.CR_4_5, ModCodeRate.CR_5_6, ModCodeRate.CR_8_9, 
+                                                ModCodeRate.CR_9_10, ModCodeRate.CR_13_45, ModCodeRate.CR_9_20, ModCodeRate.CR_11_20, ModCodeRate.CR_11_45, 
+                                                ModCodeRate.CR_4_15, ModCodeRate.CR_14_45, ModCodeRate.CR_7_15, ModCodeRate.CR_8_15, ModCodeRate.CR_32_45 
                 };
                 string[] Str = new string[20] { "1/4", "1/3", "2/5", "1/2", "3/5", "2/3", "3/4", "4/5", "5/6", "8/9", "9/10", "13_45",
                     "9_20", "11_20", "11_45","4_15", "14_45","7_15", "8_15", "32_45"};
                 genSelCodeRate.Init("Code rate", Obj, Str, 0);
 
-                object[] objArr2 = new object[7] { DvbS2Rolloff.Auto, DvbS2Rolloff.R5, DvbS2Rolloff.R10, DvbS2Rolloff.R15,
-                                                  DvbS2Rolloff.R20, DvbS2Rolloff.R25, DvbS2Rolloff.R35};
+                object[] objArr2 = new object[7] { DvbS2Rolloff.Rolloff_Auto, DvbS2Rolloff.Rolloff_5pct, DvbS2Rolloff.Rolloff_10pct, DvbS2Rolloff.Rolloff_15pct,
+                                                  DvbS2Rolloff.Rolloff_20pct, DvbS2Rolloff.Rolloff_25pct, DvbS2Rolloff.Rolloff_35pct};
                 string[] strArr2 = new string[7] { "Auto", "5%", "10%", "15%", "20%", "25%", "35%" };
                 genSelRolloff.Init("Roll-off", objArr2, strArr2, 0);
                 genSelFec.Visible(true);
@@ -394,23 +394,23 @@ namespace RemuxControls
         /// <param name="Modulation"></param>
         public void SetDvbsModType(IoItfType ioItf, ModType Modulation)
         {
-            if (Modulation == ModType.S2_QPSK)
+            if (Modulation == ModType.Dvbs2_QPSK)
             {
-                if (ioItf == IoItfType.DvbS2)
+                if (ioItf == IoItfType.Dvbs2Out)
                 {
-                    object[] crObjArr = new object[11]	{   ModCodeRate.C_1_4, ModCodeRate.C_1_3, ModCodeRate.C_2_5, ModCodeRate.C_1_2,
-                                                            ModCodeRate.C_3_5, ModCodeRate.C_2_3, ModCodeRate.C_3_4, ModCodeRate.C_4_5, 
-                                                            ModCodeRate.C_5_6, ModCodeRate.C_8_9, ModCodeRate.C_9_10};
+                    object[] crObjArr = new object[11]	{   ModCodeRate.CR_1_4, ModCodeRate.CR_1_3, ModCodeRate.CR_2_5, ModCodeRate.CR_1_2,
+                                                            ModCodeRate.CR_3_5, ModCodeRate.CR_2_3, ModCodeRate.CR_3_4, ModCodeRate.CR_4_5, 
+                                                            ModCodeRate.CR_5_6, ModCodeRate.CR_8_9, ModCodeRate.CR_9_10};
                     string[] crStrArr = new string[11] { "1/4", "1/3", "2/5", "1/2", "3/5", "2/3", "3/4", "4/5", "5/6", "8/9", "9/10" };
                     genSelCodeRate.Init("Code rate", crObjArr, crStrArr, 0);
                 }
-                else if (ioItf == IoItfType.DvbS2X)
+                else if (ioItf == IoItfType.Dvbs2XOut)
                 {
-                    object[] crObjArr = new object[20]	{   ModCodeRate.C_1_4, ModCodeRate.C_1_3, ModCodeRate.C_2_5, ModCodeRate.C_1_2,
-                                                            ModCodeRate.C_3_5, ModCodeRate.C_2_3, ModCodeRate.C_3_4, ModCodeRate.C_4_5, 
-                                                            ModCodeRate.C_5_6, ModCodeRate.C_8_9, ModCodeRate.C_9_10, ModCodeRate.C_13_45,
-                                                            ModCodeRate.C_9_20, ModCodeRate.C_11_20, ModCodeRate.C_11_45, ModCodeRate.C_4_15,
-                                                            ModCodeRate.C_14_45, ModCodeRate.C_7_15, ModCodeRate.C_8_15, ModCodeRate.C_32_45 
+                    object[] crObjArr = new object[20]	{   ModCodeRate.CR_1_4, ModCodeRate.CR_1_3, ModCodeRate.CR_2_5, ModCodeRate.CR_1_2,
+                                                            ModCodeRate.CR_3_5, ModCodeRate.CR_2_3, ModCodeRate.CR_3_4, ModCodeRate.CR_4_5, 
+                                                            ModCodeRate.CR_5_6, ModCodeRate.CR_8_9, ModCodeRate.CR_9_10, ModCodeRate.CR_13_45,
+                                                            ModCodeRate.CR_9_20, ModCodeRate.CR_11_20, ModCodeRate.CR_11_45, ModCodeRate.CR_4_15,
+                                                            ModCodeRate.CR_14_45, ModCodeRate.CR_7_15, ModCodeRate.CR_8_15, ModCodeRate.CR_32_45 
                     };
                     string[] crStrArr = new string[20] { "1/4", "1/3", "2/5", "1/2", "3/5", "2/3", "3/4", "4/5", "5/6", "8/9", "9/10", 
                         "13/45", "9/20", "11/20", "11/45", "4/15", "14/45", "7/15", "8/15", "32/45"
@@ -419,139 +419,139 @@ namespace RemuxControls
 
                 }
             }
-            else if (Modulation == ModType.S2_8PSK)
+            else if (Modulation == ModType.Dvbs2_8PSK)
             {
                
-                if (ioItf == IoItfType.DvbS2)
+                if (ioItf == IoItfType.Dvbs2Out)
                 {
-                    object[] crObjArr = new object[6]	{   ModCodeRate.C_3_5, ModCodeRate.C_2_3, ModCodeRate.C_3_4, ModCodeRate.C_5_6,
-                                                            ModCodeRate.C_8_9, ModCodeRate.C_9_10};
+                    object[] crObjArr = new object[6]	{   ModCodeRate.CR_3_5, ModCodeRate.CR_2_3, ModCodeRate.CR_3_4, ModCodeRate.CR_5_6,
+                                                            ModCodeRate.CR_8_9, ModCodeRate.CR_9_10};
                     string[] crStrArr = new string[6] { "3/5", "2/3", "3/4", "5/6", "8/9", "9/10" };
                     genSelCodeRate.Init("Code rate", crObjArr, crStrArr, 0);
                 }
-                else if (ioItf == IoItfType.DvbS2X)
+                else if (ioItf == IoItfType.Dvbs2XOut)
                 {
-                    object[] crObjArr = new object[13]	{   ModCodeRate.C_3_5, ModCodeRate.C_2_3, ModCodeRate.C_3_4, ModCodeRate.C_5_6,
-                                                            ModCodeRate.C_8_9, ModCodeRate.C_9_10, ModCodeRate.C_23_36, ModCodeRate.C_25_36,
-                                                            ModCodeRate.C_13_18, ModCodeRate.C_7_15, ModCodeRate.C_8_15, ModCodeRate.C_26_45,
-                                                            ModCodeRate.C_32_45};
+                    object[] crObjArr = new object[13]	{   ModCodeRate.CR_3_5, ModCodeRate.CR_2_3, ModCodeRate.CR_3_4, ModCodeRate.CR_5_6,
+                                                            ModCodeRate.CR_8_9, ModCodeRate.CR_9_10, ModCodeRate.CR_23_36, ModCodeRate.CR_25_36,
+                                                            ModCodeRate.CR_13_18, ModCodeRate.CR_7_15, ModCodeRate.CR_8_15, ModCodeRate.CR_26_45,
+                                                            ModCodeRate.CR_32_45};
                     string[] crStrArr = new string[13] { "3/5", "2/3", "3/4", "5/6", "8/9", "9/10", "23/36", "25/36", "13/18", "7/15",
                         "8/15", "26/45", "32/45" };
                     genSelCodeRate.Init("Code rate", crObjArr, crStrArr, 0);
                 }
             }
             //S2X
-            else if (Modulation == ModType.S2X_8APSKL)
+            else if (Modulation == ModType.Dvbs2X_8APSK_L)
             {
-                if (ioItf == IoItfType.DvbS2X)
+                if (ioItf == IoItfType.Dvbs2XOut)
                 {
-                    object[] crObjArr = new object[2]	{ ModCodeRate.C_5_9_L, ModCodeRate.C_26_45};
+                    object[] crObjArr = new object[2]	{ ModCodeRate.CR_5_9, ModCodeRate.CR_26_45};
                     string[] crStrArr = new string[2] { "5/9", "26/45" };
                     genSelCodeRate.Init("Code rate", crObjArr, crStrArr, 0);
                 }
             }
-            else if (Modulation == ModType.S2_16APSK)
+            else if (Modulation == ModType.Dvbs2_16APSK)
             {
-                if (ioItf == IoItfType.DvbS2)
+                if (ioItf == IoItfType.Dvbs2Out)
                 {
-                    object[] crObjArr = new object[6]	{ ModCodeRate.C_2_3, ModCodeRate.C_3_4, ModCodeRate.C_4_5, ModCodeRate.C_5_6,
-                                                            ModCodeRate.C_8_9, ModCodeRate.C_9_10};
+                    object[] crObjArr = new object[6]	{ ModCodeRate.CR_2_3, ModCodeRate.CR_3_4, ModCodeRate.CR_4_5, ModCodeRate.CR_5_6,
+                                                            ModCodeRate.CR_8_9, ModCodeRate.CR_9_10};
                     string[] crStrArr = new string[6] { "2/3", "3/4", "4/5", "5/6", "8/9", "9/10" };
                     genSelCodeRate.Init("Code rate", crObjArr, crStrArr, 0);
                 }
-                else if (ioItf == IoItfType.DvbS2X)
+                else if (ioItf == IoItfType.Dvbs2XOut)
                 {
-                    object[] crObjArr = new object[19]	{   ModCodeRate.C_2_3, ModCodeRate.C_3_4, ModCodeRate.C_4_5, ModCodeRate.C_5_6,
-                                                            ModCodeRate.C_8_9, ModCodeRate.C_9_10,ModCodeRate.C_26_45, ModCodeRate.C_3_5,
-                        ModCodeRate.C_28_45, ModCodeRate.C_23_36, ModCodeRate.C_25_36, ModCodeRate.C_13_18, 
-                        ModCodeRate.C_7_9, ModCodeRate.C_77_90, ModCodeRate.C_7_15, ModCodeRate.C_8_15, 
-                        ModCodeRate.C_26_45, ModCodeRate.C_3_5, ModCodeRate.C_32_45
+                    object[] crObjArr = new object[19]	{   ModCodeRate.CR_2_3, ModCodeRate.CR_3_4, ModCodeRate.CR_4_5, ModCodeRate.CR_5_6,
+                                                            ModCodeRate.CR_8_9, ModCodeRate.CR_9_10,ModCodeRate.CR_26_45, ModCodeRate.CR_3_5,
+                        ModCodeRate.CR_28_45, ModCodeRate.CR_23_36, ModCodeRate.CR_25_36, ModCodeRate.CR_13_18, 
+                        ModCodeRate.CR_7_9, ModCodeRate.CR_77_90, ModCodeRate.CR_7_15, ModCodeRate.CR_8_15, 
+                        ModCodeRate.CR_26_45, ModCodeRate.CR_3_5, ModCodeRate.CR_32_45
                     };
                     string[] crStrArr = new string[19] { "2/3", "3/4", "4/5", "5/6", "8/9", "9/10", "26/45", "3/5", "28/45",
                         "23/36", "25/36", "13/18", "7/9", "77/90", "7/15", "8/15", "26/45", "3/5", "32/45" };
                     genSelCodeRate.Init("Code rate", crObjArr, crStrArr, 0);
                 }
             }
-            else if (Modulation == ModType.S2X_16APSKL)
+            else if (Modulation == ModType.Dvbs2X_16APSK_L)
             {
-                if (ioItf == IoItfType.DvbS2X)
+                if (ioItf == IoItfType.Dvbs2XOut)
                 {
-                    object[] crObjArr = new object[5]	{ ModCodeRate.C_1_2, ModCodeRate.C_8_15, ModCodeRate.C_5_9_L, ModCodeRate.C_3_5,
-                        ModCodeRate.C_2_3};
+                    object[] crObjArr = new object[5]	{ ModCodeRate.CR_1_2, ModCodeRate.CR_8_15, ModCodeRate.CR_5_9, ModCodeRate.CR_3_5,
+                        ModCodeRate.CR_2_3};
                     string[] crStrArr = new string[5] { "1/2", "8/15", "5/9", "3/5", "2/3" };
                     genSelCodeRate.Init("Code rate", crObjArr, crStrArr, 0);
                 }
             }
-            else if (Modulation == ModType.S2_32APSK)
+            else if (Modulation == ModType.Dvbs2_32APSK)
             {
-                if (ioItf == IoItfType.DvbS2)
+                if (ioItf == IoItfType.Dvbs2Out)
                 {
-                    object[] crObjArr = new object[5]	{ ModCodeRate.C_3_4, ModCodeRate.C_4_5, ModCodeRate.C_5_6,
-                        ModCodeRate.C_8_9, ModCodeRate.C_9_10 };
+                    object[] crObjArr = new object[5]	{ ModCodeRate.CR_3_4, ModCodeRate.CR_4_5, ModCodeRate.CR_5_6,
+                        ModCodeRate.CR_8_9, ModCodeRate.CR_9_10 };
                     string[] crStrArr = new string[5] { "3/4", "4/5", "5/6", "8/9", "9/10" };
                     genSelCodeRate.Init("Code rate", crObjArr, crStrArr, 0);
                 }
-                else if (ioItf == IoItfType.DvbS2X)
+                else if (ioItf == IoItfType.Dvbs2XOut)
                 {
-                    object[] crObjArr = new object[10]	{   ModCodeRate.C_3_4, ModCodeRate.C_4_5, ModCodeRate.C_5_6,
-                                                            ModCodeRate.C_8_9, ModCodeRate.C_9_10, ModCodeRate.C_32_45,
-                        ModCodeRate.C_11_15, ModCodeRate.C_7_9, ModCodeRate.C_2_3, ModCodeRate.C_32_45};
+                    object[] crObjArr = new object[10]	{   ModCodeRate.CR_3_4, ModCodeRate.CR_4_5, ModCodeRate.CR_5_6,
+                                                            ModCodeRate.CR_8_9, ModCodeRate.CR_9_10, ModCodeRate.CR_32_45,
+                        ModCodeRate.CR_11_15, ModCodeRate.CR_7_9, ModCodeRate.CR_2_3, ModCodeRate.CR_32_45};
                     string[] crStrArr = new string[10] { "3/4", "4/5", "5/6", "8/9", "9/10", "32/45", "11/15",
                         "7/9", "2/3", "32/45"};
                     genSelCodeRate.Init("Code rate", crObjArr, crStrArr, 0);
 
                 }
             }
-            else if (Modulation == ModType.S2X_32APSKL)
+            else if (Modulation == ModType.Dvbs2X_32APSK_L)
             {
-                if (ioItf == IoItfType.DvbS2X)
+                if (ioItf == IoItfType.Dvbs2XOut)
                 {
-                    object[] crObjArr = new object[1]	{ ModCodeRate.C_2_3 };
+                    object[] crObjArr = new object[1]	{ ModCodeRate.CR_2_3 };
                     string[] crStrArr = new string[1] { "2/3" };
                     genSelCodeRate.Init("Code rate", crObjArr, crStrArr, 0);
                 }
             }
-            else if (Modulation == ModType.S2X_64APSKL)
+            else if (Modulation == ModType.Dvbs2X_64APSK_L)
             {
-                if (ioItf == IoItfType.DvbS2X)
+                if (ioItf == IoItfType.Dvbs2XOut)
                 {
-                    object[] crObjArr = new object[1]	{ ModCodeRate.C_32_45 };
+                    object[] crObjArr = new object[1]	{ ModCodeRate.CR_32_45 };
                     string[] crStrArr = new string[1] { "32/45" };
                     genSelCodeRate.Init("Code rate", crObjArr, crStrArr, 0);
                 }
             }
-            else if (Modulation == ModType.S2X_64APSK)
+            else if (Modulation == ModType.Dvbs2X_64APSK)
             {
-                if (ioItf == IoItfType.DvbS2X)
+                if (ioItf == IoItfType.Dvbs2XOut)
                 {
-                    object[] crObjArr = new object[4]	{ ModCodeRate.C_11_15, ModCodeRate.C_7_9, ModCodeRate.C_4_5, ModCodeRate.C_5_6 };
+                    object[] crObjArr = new object[4]	{ ModCodeRate.CR_11_15, ModCodeRate.CR_7_9, ModCodeRate.CR_4_5, ModCodeRate.CR_5_6 };
                     string[] crStrArr = new string[4] { "11/15", "7/9", "4/5", "5/6" };
                     genSelCodeRate.Init("Code rate", crObjArr, crStrArr, 0);
                 }
             }
-            else if (Modulation == ModType.S2X_128APSK)
+            else if (Modulation == ModType.Dvbs2X_128APSK)
             {
-                if (ioItf == IoItfType.DvbS2X)
+                if (ioItf == IoItfType.Dvbs2XOut)
                 {
-                    object[] crObjArr = new object[2]	{ ModCodeRate.C_3_4, ModCodeRate.C_7_9 };
+                    object[] crObjArr = new object[2]	{ ModCodeRate.CR_3_4, ModCodeRate.CR_7_9 };
                     string[] crStrArr = new string[2] { "3/4", "7/9" };
                     genSelCodeRate.Init("Code rate", crObjArr, crStrArr, 0);
                 }
             }
-            else if (Modulation == ModType.S2X_256APSK)
+            else if (Modulation == ModType.Dvbs2X_256APSK)
             {
-                if (ioItf == IoItfType.DvbS2X)
+                if (ioItf == IoItfType.Dvbs2XOut)
                 {
-                    object[] crObjArr = new object[2]	{ ModCodeRate.C_32_45, ModCodeRate.C_3_4 };
+                    object[] crObjArr = new object[2]	{ ModCodeRate.CR_32_45, ModCodeRate.CR_3_4 };
                     string[] crStrArr = new string[2] { "32/45", "3/4" };
                     genSelCodeRate.Init("Code rate", crObjArr, crStrArr, 0);
                 }
             }
-            else if (Modulation == ModType.S2X_256APSKL)
+            else if (Modulation == ModType.Dvbs2X_256APSK_L)
             {
-                if (ioItf == IoItfType.DvbS2X)
+                if (ioItf == IoItfType.Dvbs2XOut)
                 {
-                    object[] crObjArr = new object[4]	{ ModCodeRate.C_29_45_L, ModCodeRate.C_2_3, ModCodeRate.C_31_45_L, ModCodeRate.C_11_15 };
+                    object[] crObjArr = new object[4]	{ ModCodeRate.CR_29_45, ModCodeRate.CR_2_3, ModCodeRate.CR_31_45, ModCodeRate.CR_11_15 };
                     string[] crStrArr = new string[4] { "29/45", "2/3", "31/45", "11/15" };
                     genSelCodeRate.Init("Code rate", crObjArr, crStrArr, 0);
                 }

@@ -174,7 +174,7 @@ namespace RemuxControls
         {
             this.Text = "DVB-T Settings";
             this.rfRate.InitRate(false, "Tuner freq.", "kHz", false, false, 0);
-            this.genSelBandwidth.Init("Bandwidth", new object[] { OfdmBandwidth.Bw6MHz, OfdmBandwidth.Bw7MHz, OfdmBandwidth.Bw8MHz }, new string[] { "6 MHz", "7 MHz", "8 MHz" }, 2);
+            this.genSelBandwidth.Init("Bandwidth", new object[] { OfdmBandwidth.BW_6MHZ, OfdmBandwidth.BW_7MHZ, OfdmBandwidth.BW_8MHZ }, new string[] { "6 MHz", "7 MHz", "8 MHz" }, 2);
             this.cbAntPower.Enabled = false;
             this.cbAntPower.Visible = false;
             this.cbAntPower.Checked = false;

@@ -194,7 +194,7 @@ namespace RemuxControls
         private void UserInit()
         {
             this.Text = "DVB-T Settings";
-            this.ofdmModControl1.InitOfdmMode(IoItfType.TerrestrialRx);
+            this.ofdmModControl1.InitOfdmMode(IoItfType.DvbtOut);
             this.rate1.InitRate(false, "Out rate", "bps", true, false, 0);
             this.rfRate.InitRate(false, "RF freq", "kHz", false, false, 0);
             int length = 0xc9;

@@ -37,7 +37,7 @@ namespace RemuxControls
             if (this.m_iSelectedFecMode != this.FecModeComboBox.SelectedIndex)
             {
                 NewFecModeEventArgs args = new NewFecModeEventArgs();
-                IpFecMode fecMode = IpFecMode.NoFec;
+                IpFecMode fecMode = IpFecMode.Disable;
                 int num2 = 0;
                 int num = 0;
                 this.Sel2FecMode(this.FecModeComboBox.SelectedIndex, ref fecMode, ref num2, ref num);
@@ -91,7 +91,7 @@ namespace RemuxControls
 
         private int IpFecMode2Sel(IpFecMode fecMode, int numRows, int numCols)
         {
-            if (fecMode == IpFecMode.NoFec)
+            if (fecMode == IpFecMode.Disable)
             {
                 if ((numRows == 0) && (numCols == 0))
                 {

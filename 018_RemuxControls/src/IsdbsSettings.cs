@@ -163,13 +163,13 @@ namespace RemuxControls
 
       rfRate.InitRate(false, "RF freq", "kHz", false, false, 0); // readonly, label, units, isSps, isDynamic
 
-      object[] validMap = { IsdbsModCod.MODCOD_BPSK_1_2,
-                            IsdbsModCod.MODCOD_QPSK_1_2,
-                            IsdbsModCod.MODCOD_QPSK_2_3,
-                            IsdbsModCod.MODCOD_QPSK_3_4,
-                            IsdbsModCod.MODCOD_QPSK_5_6,
-                            IsdbsModCod.MODCOD_QPSK_7_8,
-                            IsdbsModCod.MODCOD_8PSK_2_3 };
+      object[] validMap = { IsdbsModCod.MC_BPSK_1_2,
+                            IsdbsModCod.MC_QPSK_1_2,
+                            IsdbsModCod.MC_QPSK_2_3,
+                            IsdbsModCod.MC_QPSK_3_4,
+                            IsdbsModCod.MC_QPSK_5_6,
+                            IsdbsModCod.MC_QPSK_7_8,
+                            IsdbsModCod.MC_8PSK_2_3 };
       String[] validStrings = {"BPSK 1/2", "QPSK 1/2", "QPSK 2/3", "QPSK 3/4",
                                       "QPSK 5/6", "QPSK 7/8", "8PSK 2/3"};
       genSelModCodType.Init("Mod/Cod type", validMap, validStrings, 0); // iCurrent

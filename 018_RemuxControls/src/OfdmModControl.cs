@@ -391,7 +391,7 @@ namespace RemuxControls
         /// </summary>
         public void InitOfdmMode(GarleRio.Mux.CommonTypes.IoItfType ioItf)
         {
-            if (ioItf == GarleRio.Mux.CommonTypes.IoItfType.FpsdrDvbt)
+            if (ioItf == GarleRio.Mux.CommonTypes.IoItfType.DvbtOut)
             {
                 label6.Enabled = false;
                 InterleavingComboBox.Enabled = false;
@@ -432,23 +432,23 @@ namespace RemuxControls
 
             switch (codeRate)
             {
-                case ModCodeRate.Crate1D2:
+                case ModCodeRate.CR_1_2:
                     m_iSelectedCodeRate = cCrSel1_2;
                     break;
 
-                case ModCodeRate.Crate2D3:
+                case ModCodeRate.CR_2_3:
                     m_iSelectedCodeRate = cCrSel2_3;
                     break;
 
-                case ModCodeRate.Crate3D4:
+                case ModCodeRate.CR_3_4:
                     m_iSelectedCodeRate = cCrSel3_4;
                     break;
 
-                case ModCodeRate.Crate5D6:
+                case ModCodeRate.CR_5_6:
                     m_iSelectedCodeRate = cCrSel5_6;
                     break;
 
-                case ModCodeRate.Crate7D8:
+                case ModCodeRate.CR_7_8:
                     m_iSelectedCodeRate = cCrSel7_8;
                     break;
                 default:
@@ -458,19 +458,19 @@ namespace RemuxControls
 
             switch (bandwidth)
             {
-                case OfdmBandwidth.BwBw5MHz:
+                case OfdmBandwidth.BW_5MHZ:
                     m_iSelectedBandwidth = cBwSel5MHz;
                     break;
 
-                case OfdmBandwidth.BwBw6MHz:
+                case OfdmBandwidth.BW_6MHZ:
                     m_iSelectedBandwidth = cBwSel6MHz;
                     break;
 
-                case OfdmBandwidth.BwBw7MHz:
+                case OfdmBandwidth.BW_7MHZ:
                     m_iSelectedBandwidth = cBwSel7MHz;
                     break;
 
-                case OfdmBandwidth.BwBw8MHz:
+                case OfdmBandwidth.BW_8MHZ:
                     m_iSelectedBandwidth = cBwSel8MHz;
                     break;
                 default:
@@ -480,15 +480,15 @@ namespace RemuxControls
 
             switch (constellation)
             {
-                case OfdmConstellation.OfdmCstQpsk:
+                case OfdmConstellation.QPSK:
                     m_iSelectedConstellation = cConsSelQpsk;
                     break;
 
-                case OfdmConstellation.OfdmCstQam16:
+                case OfdmConstellation.QAM16:
                     m_iSelectedConstellation = cConsSelQam16;
                     break;
 
-                case OfdmConstellation.OfdmCstQam64:
+                case OfdmConstellation.QAM64:
                     m_iSelectedConstellation = cConsSelQam64;
                     break;
 
@@ -499,19 +499,19 @@ namespace RemuxControls
 
             switch (guardInterval)
             {
-                case OfdmGuardInterval.OfdmGi1D4:
+                case OfdmGuardInterval.G_1_4:
                     m_iSelectedGuardInterval = cGiSel1_4;
                     break;
 
-                case OfdmGuardInterval.OfdmGi1D8:
+                case OfdmGuardInterval.G_1_8:
                     m_iSelectedGuardInterval = cGiSel1_8;
                     break;
 
-                case OfdmGuardInterval.OfdmGi1D16:
+                case OfdmGuardInterval.G_1_16:
                     m_iSelectedGuardInterval = cGiSel1_16;
                     break;
 
-                case OfdmGuardInterval.OfdmGi1D32:
+                case OfdmGuardInterval.G_1_32:
                     m_iSelectedGuardInterval = cGiSel1_32;
                     break;
 
@@ -522,11 +522,11 @@ namespace RemuxControls
 
             switch (interleaving)
             {
-                case OfdmInterleaving.OfdmIlIndepth:
+                case OfdmInterleaving.Indepth:
                     m_iSelectedInterleaving = cIlSelIndepth;
                     break;
 
-                case OfdmInterleaving.OfdmIlNative:
+                case OfdmInterleaving.Native:
                     m_iSelectedInterleaving = cIlSelNative;
                     break;
 
@@ -535,15 +535,15 @@ namespace RemuxControls
             }
             m_Interleaving = interleaving;
 
-            if (m_ioItf == GarleRio.Mux.CommonTypes.IoItfType.FpsdrDvbt)
+            if (m_ioItf == GarleRio.Mux.CommonTypes.IoItfType.DvbtOut)
             {
                 switch (transMode)
                 {
-                    case OfdmTransmissionMode.OfdmTm2k:
+                    case OfdmTransmissionMode.TM_2K:
                         m_iSelectedTransMode = cTmtSel2k;
                         break;
 
-                    case OfdmTransmissionMode.OfdmTm8k:
+                    case OfdmTransmissionMode.TM_8K:
                         m_iSelectedTransMode = cTmtSel8k;
                         break;
 
@@ -556,15 +556,15 @@ namespace RemuxControls
             {
                 switch (transMode)
                 {
-                    case OfdmTransmissionMode.OfdmTm2k:
+                    case OfdmTransmissionMode.TM_2K:
                         m_iSelectedTransMode = cTmhSel2k;
                         break;
 
-                    case OfdmTransmissionMode.OfdmTm4k:
+                    case OfdmTransmissionMode.TM_4K:
                         m_iSelectedTransMode = cTmhSel4k;
                         break;
 
-                    case OfdmTransmissionMode.OfdmTm8k:
+                    case OfdmTransmissionMode.TM_8K:
                         m_iSelectedTransMode = cTmhSel8k;
                         break;
 
@@ -644,23 +644,23 @@ namespace RemuxControls
             switch (CodeRateComboBox.SelectedIndex)
             {
                 case cCrSel1_2:
-                    codeRate = ModCodeRate.Crate1D2;
+                    codeRate = ModCodeRate.CR_1_2;
                     break;
 
                 case cCrSel2_3:
-                    codeRate = ModCodeRate.Crate2D3;
+                    codeRate = ModCodeRate.CR_2_3;
                     break;
 
                 case cCrSel3_4:
-                    codeRate = ModCodeRate.Crate3D4;
+                    codeRate = ModCodeRate.CR_3_4;
                     break;
 
                 case cCrSel5_6:
-                    codeRate = ModCodeRate.Crate5D6;
+                    codeRate = ModCodeRate.CR_5_6;
                     break;
 
                 case cCrSel7_8:
-                    codeRate = ModCodeRate.Crate7D8;
+                    codeRate = ModCodeRate.CR_7_8;
                     break;
 
                 default:
@@ -670,19 +670,19 @@ namespace RemuxControls
             switch (BandwidthComboBox.SelectedIndex)
             {
                 case cBwSel5MHz:
-                    bandwidth = OfdmBandwidth.BwBw5MHz;
+                    bandwidth = OfdmBandwidth.BW_5MHZ;
                     break;
 
                 case cBwSel6MHz:
-                    bandwidth = OfdmBandwidth.BwBw6MHz;
+                    bandwidth = OfdmBandwidth.BW_6MHZ;
                     break;
 
                 case cBwSel7MHz:
-                    bandwidth = OfdmBandwidth.BwBw7MHz;
+                    bandwidth = OfdmBandwidth.BW_7MHZ;
                     break;
 
                 case cBwSel8MHz:
-                    bandwidth = OfdmBandwidth.BwBw8MHz;
+                    bandwidth = OfdmBandwidth.BW_8MHZ;
                     break;
 
                 default:
@@ -692,15 +692,15 @@ namespace RemuxControls
             switch (ConstellationComboBox.SelectedIndex)
             {
                 case cConsSelQpsk:
-                    constellation = OfdmConstellation.OfdmCstQpsk;
+                    constellation = OfdmConstellation.QPSK;
                     break;
 
                 case cConsSelQam16:
-                    constellation = OfdmConstellation.OfdmCstQam16;
+                    constellation = OfdmConstellation.QAM16;
                     break;
 
                 case cConsSelQam64:
-                    constellation = OfdmConstellation.OfdmCstQam64;
+                    constellation = OfdmConstellation.QAM64;
                     break;
 
                 default:
@@ -710,19 +710,19 @@ namespace RemuxControls
             switch (GuardIntervalComboBox.SelectedIndex)
             {
                 case cGiSel1_4:
-                    guardInterval = OfdmGuardInterval.OfdmGi1D4;
+                    guardInterval = OfdmGuardInterval.G_1_4;
                     break;
 
                 case cGiSel1_8:
-                    guardInterval = OfdmGuardInterval.OfdmGi1D8;
+                    guardInterval = OfdmGuardInterval.G_1_8;
                     break;
 
                 case cGiSel1_16:
-                    guardInterval = OfdmGuardInterval.OfdmGi1D16;
+                    guardInterval = OfdmGuardInterval.G_1_16;
                     break;
 
                 case cGiSel1_32:
-                    guardInterval = OfdmGuardInterval.OfdmGi1D32;
+                    guardInterval = OfdmGuardInterval.G_1_32;
                     break;
 
                 default:
@@ -732,27 +732,27 @@ namespace RemuxControls
             switch (InterleavingComboBox.SelectedIndex)
             {
                 case cIlSelIndepth:
-                    interleaving = OfdmInterleaving.OfdmIlIndepth;
+                    interleaving = OfdmInterleaving.Indepth;
                     break;
 
                 case cIlSelNative:
-                    interleaving = OfdmInterleaving.OfdmIlNative;
+                    interleaving = OfdmInterleaving.Native;
                     break;
 
                 default:
                     throw new RemuxControlsException("Invalid interleaving");
             }
 
-            if (m_ioItf == GarleRio.Mux.CommonTypes.IoItfType.FpsdrDvbt)
+            if (m_ioItf == GarleRio.Mux.CommonTypes.IoItfType.DvbtOut)
             {
                 switch (TransModeComboBox.SelectedIndex)
                 {
                     case cTmtSel2k:
-                        transMode = OfdmTransmissionMode.OfdmTm2k;
+                        transMode = OfdmTransmissionMode.TM_2K;
                         break;
 
                     case cTmtSel8k:
-                        transMode = OfdmTransmissionMode.OfdmTm8k;
+                        transMode = OfdmTransmissionMode.TM_8K;
                         break;
 
                     default:
@@ -764,15 +764,15 @@ namespace RemuxControls
                 switch (TransModeComboBox.SelectedIndex)
                 {
                     case cTmhSel2k:
-                        transMode = OfdmTransmissionMode.OfdmTm2k;
+                        transMode = OfdmTransmissionMode.TM_2K;
                         break;
 
                     case cTmhSel4k:
-                        transMode = OfdmTransmissionMode.OfdmTm4k;
+                        transMode = OfdmTransmissionMode.TM_4K;
                         break;
 
                     case cTmhSel8k:
-                        transMode = OfdmTransmissionMode.OfdmTm8k;
+                        transMode = OfdmTransmissionMode.TM_8K;
                         break;
 
                     default:
@@ -781,7 +781,7 @@ namespace RemuxControls
             }
 
             NewOfdmModControlEventArgs e_new = new NewOfdmModControlEventArgs();
-            e_new.NewModType = ModType.ModTypeDvbt;
+            e_new.NewModType = ModType.Dvbt;
             e_new.NewCodeRate = codeRate;
             e_new.NewBandwidth = bandwidth;
             e_new.NewConstellation = constellation;
@@ -800,7 +800,7 @@ namespace RemuxControls
                 m_iSelectedGuardInterval = GuardIntervalComboBox.SelectedIndex;
                 m_iSelectedInterleaving = InterleavingComboBox.SelectedIndex;
                 m_iSelectedTransMode = TransModeComboBox.SelectedIndex;
-                m_ModType = ModType.ModTypeDvbt;
+                m_ModType = ModType.Dvbt;
                 m_CodeRate = codeRate;
                 m_Bandwidth = bandwidth;
                 m_Constellation = constellation;

@@ -107,16 +107,16 @@ namespace RemuxControls {
 
         private void UserInit() {
             rfRate.InitRate(false, "Tuner freq.", "kHz", false, false, 0);
-            SetModStandard(IoItfType.DektailDvbC);
+            SetModStandard(IoItfType.DvbcIn);
         }
 
         public void SetModStandard(IoItfType ioItf) {
             switch (ioItf) {
-                case IoItfType.DektailDvbC: this.Text = "DVB-C Settings"; break;
-                case IoItfType.DektailQamB: this.Text = "QAM-B Settings"; break;
-                case IoItfType.DektailQamC: this.Text = "QAM-C Settings"; break;
-                case IoItfType.DektailDvbC2: this.Text = "DVB-C2 Settings"; break;
-                case IoItfType.DektailDvbT2: this.Text = "DVB-T2 Settings"; break;
+                case IoItfType.DvbcIn: this.Text = "DVB-C Settings"; break;
+                case IoItfType.QambIn: this.Text = "QAM-B Settings"; break;
+                case IoItfType.QamcIn: this.Text = "QAM-C Settings"; break;
+                case IoItfType.Dvbc2In: this.Text = "DVB-C2 Settings"; break;
+                case IoItfType.Dvbt2In: this.Text = "DVB-T2 Settings"; break;
                 default: break;
             }
             m_IoItf = ioItf;
@@ -134,16 +134,16 @@ namespace RemuxControls {
             rfRateString = null;
             rfRate.GetRate(ref rfRateString);
             switch (m_IoItf) {
-                case IoItfType.DektailDvbC:
-                case IoItfType.DektailQamB:
-                case IoItfType.DektailQamC:
+                case IoItfType.DvbcIn:
+                case IoItfType.QambIn:
+                case IoItfType.QamcIn:
                     msg = 
                         this.Text + ":\n" +
                         "  RF freq\t\t\t: " + rfRateString + " kHz\n" +
                         "  Modulation type\t\t: " + demodPar1String;
                     break;
-                case IoItfType.DektailDvbC2:
-                case IoItfType.DektailDvbT2:
+                case IoItfType.Dvbc2In:
+                case IoItfType.Dvbt2In:
                     msg = 
                         this.Text + ":\n" +
                         "  RF freq\t\t\t: " + rfRateString + " kHz\n" +
@@ -165,14 +165,14 @@ namespace RemuxControls {
             bool disable = !enable;
 
             switch (m_IoItf) {
-                case IoItfType.DektailDvbC:
+                case IoItfType.DvbcIn:
                     // Prepare selection lists
                     string[] modListForInputType2;
                     Object[] modValueListForInputType2;
                     if (disable) {
                         // Disable all combo boxes by offering one to choose from called 'Auto'
                         modValueListForInputType2 = new Object[1];
-                        modValueListForInputType2[0] = ModType.Auto;
+                        modValueListForInputType2[0] = ModType.QAM_AUTO;
 
                         modListForInputType2 = new string[1];
                         modListForInputType2[0] = "Auto";
@@ -199,12 +199,12 @@ namespace RemuxControls {
                     genSelDemodPar2.Visible(false);
                     break;
 
-                case IoItfType.DektailQamB:
+                case IoItfType.QambIn:
                     // Prepare selection lists
                     if (disable) {
                         // Disable all combo boxes by offering one to choose from called 'Auto'
                         modValueListForInputType2 = new Object[1];
-                        modValueListForInputType2[0] = ModType.Auto;
+                        modValueListForInputType2[0] = ModType.QAM_AUTO;
 
                         modListForInputType2 = new string[1];
                         modListForInputType2[0] = "Auto";
@@ -225,12 +225,12 @@ namespace RemuxControls {
                     genSelDemodPar2.Visible(false);
                     break;
 
-                case IoItfType.DektailQamC:
+                case IoItfType.QamcIn:
                     // Prepare selection lists
                     if (disable) {
                         // Disable all combo boxes by offering one to choose from called 'Auto'
                         modValueListForInputType2 = new Object[1];
-                        modValueListForInputType2[0] = ModType.Auto;
+                        modValueListForInputType2[0] = ModType.QAM_AUTO;
 
                         modListForInputType2 = new string[1];
                         modListForInputType2[0] = "Auto";
@@ -257,11 +257,11 @@ namespace RemuxControls {
                     genSelDemodPar2.Visible(false);
                     break;
 
-                case IoItfType.DektailDvbC2:
+                case IoItfType.Dvbc2In:
                     // Prepare selection lists
                     Object[] Dvbc2BwValueList = new Object[2];
-                    Dvbc2BwValueList[0] = Dvbc2Bandwidth.Dvbc2_Bw_6;
-                    Dvbc2BwValueList[1] = Dvbc2Bandwidth.Dvbc2_Bw_8;
+                    Dvbc2BwValueList[0] = Dvbc2Bandwidth.BW_6MHZ;
+                    Dvbc2BwValueList[1] = Dvbc2Bandwidth.BW_8MHZ;
 
                     string[] Dvbc2BwList = new string[2];
                     Dvbc2BwList[0] = "6MHz";
@@ -284,13 +284,13 @@ namespace RemuxControls {
                     genSelDemodPar2.Init("PLP-ID", DvbPlpIdValueList, DvbPlpIdList, 0); // 0 is default
                     break;
 
-                case IoItfType.DektailDvbT2:
+                case IoItfType.Dvbt2In:
                     // Prepare selection lists
                     Object[] Dvbt2BwValueList = new Object[4];
-                    Dvbt2BwValueList[0] = Dvbt2Bandwidth.Dvbt2_Bw_5;
-                    Dvbt2BwValueList[1] = Dvbt2Bandwidth.Dvbt2_Bw_6;
-                    Dvbt2BwValueList[2] = Dvbt2Bandwidth.Dvbt2_Bw_7;
-                    Dvbt2BwValueList[3] = Dvbt2Bandwidth.Dvbt2_Bw_8;
+                    Dvbt2BwValueList[0] = Dvbt2Bandwidth.BW_5MHZ;
+                    Dvbt2BwValueList[1] = Dvbt2Bandwidth.BW_6MHZ;
+                    Dvbt2BwValueList[2] = Dvbt2Bandwidth.BW_7MHZ;
+                    Dvbt2BwValueList[3] = Dvbt2Bandwidth.BW_8MHZ;
 
                     string[] Dvbt2BwList = new string[4];
                     Dvbt2BwList[0] = "5MHz";

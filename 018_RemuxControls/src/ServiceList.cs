@@ -983,7 +983,7 @@ namespace RemuxControls
 		private void GetSvcNameSvcProvider(CSvc gSvc, ref string rgSvcName, ref string rgSvcProvider)
 		{
 			DescrTagType type = new DescrTagType(0x48);
-			TagDescrSelType gDescrSel = new TagDescrSelType(type, DescrTagScope.ScopedToProgram, PrivDataSpecifierType.Undefined);
+			TagDescrSelType gDescrSel = new TagDescrSelType(type, DescrTagScope.Public, PrivDataSpecifierType.Undefined);
 			CDescr descrSingle = gSvc.AssignedSdtLoopDescrs.GetDescrSingle(gDescrSel);
 			if (descrSingle == null)
 			{

@@ -57,73 +57,73 @@ namespace RemuxControls
             String NewInfoString = "Stream Status\n";
 
             #region Set Status String
-            if (PckSize != PacketSize.PCK_NA)
+            if (PckSize != PacketSize.NotSupported)
             {
                 NewInfoString += "  Packet Size\t\t: ";
-                if (PckSize == PacketSize.PCK_188BYTES)
+                if (PckSize == PacketSize.Size188)
                     NewInfoString += " 188 Bytes\n";
-                else if (PckSize == PacketSize.PCK_204BYTES)
+                else if (PckSize == PacketSize.Size204)
                     NewInfoString += " 204 Bytes\n";
                 else
                     NewInfoString += " Invalid\n";
             }
 
-            if (NumInv != InvalidBytes.INV_NA)
+            if (NumInv != InvalidBytes.NotSupported)
             {
                 NewInfoString += "  Invalid Bytes/packet\t: ";
-                if (NumInv == InvalidBytes.INV_16BYTES)
+                if (NumInv == InvalidBytes.Invalid16)
                     NewInfoString += " 16 Bytes\n";
-                else if (NumInv == InvalidBytes.INV_0BYTES)
+                else if (NumInv == InvalidBytes.None)
                     NewInfoString += " 0 Bytes\n";
-                else if (NumInv == InvalidBytes.INV_OTHERBYTES)
+                else if (NumInv == InvalidBytes.InvalidOther)
                     NewInfoString += " Other than 0 and 16 Bytes\n";
                 else
                     NewInfoString += " Invalid\n";
             }
 
-            if (ClockDetect != ClockDetect.CD_NA)
+            if (ClockDetect != ClockDetect.NotSupported)
             {
                 NewInfoString += "  Clock Detection Status\t: ";
-                if (ClockDetect == ClockDetect.CD_OK)
+                if (ClockDetect == ClockDetect.ClockOk)
                     NewInfoString += " OK\n";
-                else if (ClockDetect == ClockDetect.CD_NOCLOCK)
+                else if (ClockDetect == ClockDetect.NoClock)
                     NewInfoString += " No Clock\n";
                 else
                     NewInfoString += " Invalid\n";
             }
 
-            if (RateOk != RateStatus.RATE_NA)
+            if (RateOk != RateStatus.NotSupported)
             {
                 NewInfoString += "  Bitrate Status\t\t: ";
-                if (RateOk == RateStatus.RATE_OK)
+                if (RateOk == RateStatus.RateOk)
                     NewInfoString += " OK\n";
-                else if (RateOk == RateStatus.RATE_TOOLOW)
+                else if (RateOk == RateStatus.RateTooLow)
                     NewInfoString += " Rate too Low\n";
                 else
                     NewInfoString += " Invalid\n";
             }
 
-            if (AsiInvert != SignalInvert.SIGNAL_NA)
+            if (AsiInvert != SignalInvert.NotSupported)
             {
                 NewInfoString += "  Signal Invert Status\t: ";
-                if (AsiInvert == SignalInvert.SIGNAL_INV)
+                if (AsiInvert == SignalInvert.Invert)
                     NewInfoString += " Inverted\n";
-                else if (AsiInvert == SignalInvert.SIGNAL_NORM)
+                else if (AsiInvert == SignalInvert.Normal)
                     NewInfoString += " Normal\n";
                 else
                     NewInfoString += " Invalid\n";
             }
 
-            if (SptsStatus != VrSptsStatus.SPTS_NONE)
+            if (SptsStatus != VrSptsStatus.NotSupported)
             {
                 NewInfoString += "  SPTS Status\t\t: ";
-                if (SptsStatus == VrSptsStatus.SPTS_OK)
+                if (SptsStatus == VrSptsStatus.Ok)
                     NewInfoString += " OK\n";
-                else if ((SptsStatus & VrSptsStatus.SPTS_NO_PCR_FOUND) != 0)
+                else if ((SptsStatus & VrSptsStatus.NoPcrsInTs) != 0)
                     NewInfoString += " Invalid (No PCRs found)\n";
-                else if ((SptsStatus & VrSptsStatus.SPTS_PCR_FREQ_ERROR) != 0)
+                else if ((SptsStatus & VrSptsStatus.PcrFreqInvalid) != 0)
                     NewInfoString += " Unreliable (PCR frequency error)\n";
-                else if ((SptsStatus & VrSptsStatus.SPTS_PCR_OUT_OF_RANGE) != 0)
+                else if ((SptsStatus & VrSptsStatus.PcrsIgnored) != 0)
                     NewInfoString += " Unreliable (Some PCRs out of range)\n";
                 else
                     NewInfoString += " Unknown\n";
@@ -133,9 +133,9 @@ namespace RemuxControls
 
             m_StreamInfo = NewInfoString;
             if (    PckSize == 0 ||
-                    ClockDetect == ClockDetect.CD_NOCLOCK ||
-                    RateOk == RateStatus.RATE_TOOLOW ||
-                    (SptsStatus != VrSptsStatus.SPTS_NONE && SptsStatus != VrSptsStatus.SPTS_OK))
+                    ClockDetect == ClockDetect.NoClock ||
+                    RateOk == RateStatus.RateTooLow ||
+                    (SptsStatus != VrSptsStatus.NotSupported && SptsStatus != VrSptsStatus.Ok))
             {
                 StreamStatusPictureBox.Image = StatusImageList.Images[0];
             }
@@ -171,13 +171,13 @@ namespace RemuxControls
             NewInfoString += "  PSI/SI rate\t\t: " + iPsiSiRate.ToString("###,###,##0") + " bps\n";
             if (PsiCyclingStatus == 0 && PsiDroppingStatus == 0)
                 NewInfoString += "  PSI/SI Status\t\t: OK";
-            else if ((PsiDroppingStatus & CycleBoundType.DropRateStatus) != 0)
+            else if ((PsiDroppingStatus & CycleBoundType.BitrateBound) != 0)
                 NewInfoString += "  PSI/SI Status\t\t: Tables are dropped. Max PSI/SI rate is too low.";
-            else if ((PsiDroppingStatus & CycleBoundType.DropLowerBoundStatus) != 0)
+            else if ((PsiDroppingStatus & CycleBoundType.DistanceBound) != 0)
                 NewInfoString += "  PSI/SI Status\t\t: Tables are dropped.";
-            else if ((PsiCyclingStatus & CycleBoundType.CycleRateStatus) != 0)
+            else if ((PsiCyclingStatus & CycleBoundType.BitrateBound) != 0)
                 NewInfoString += "  PSI/SI Status\t\t: Cycle rate lower than target. Max PSI/SI rate is too low.";
-            else if ((PsiCyclingStatus & CycleBoundType.CycleLowerBoundStatus) != 0)
+            else if ((PsiCyclingStatus & CycleBoundType.DistanceBound) != 0)
                 NewInfoString += "  PSI/SI Status\t\t: Cycle rate lower than target.";
             else
                 NewInfoString += "  PSI/SI Status\t\t: Unknown";

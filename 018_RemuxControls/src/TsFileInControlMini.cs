@@ -227,7 +227,7 @@ namespace RemuxControls
     }
 
     public virtual void SetPlayerState(ITsFileIn00.PlayerStatusType Status, string filename, long offset) {
-      if (((Status != ITsFileIn00.PlayerStatusType.Stopped) && (filename != null)) && (filename != "")) {
+      if (((Status != ITsFileIn00.PlayerStatusType.Idle) && (filename != null)) && (filename != "")) {
         if (Status == ITsFileIn00.PlayerStatusType.Playing) {
           this.pictureBox1.Image = this.imgListPlayState.Images[0];
         }

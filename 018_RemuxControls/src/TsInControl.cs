@@ -160,7 +160,7 @@ namespace RemuxControls
         #region Local functions
         private void UserInit()
         {
-            m_ioItf = IoItfType.ioItfTypeNoItemSelected;
+            m_ioItf = IoItfType.None;
             SettingsButton.Enabled = false;
             SettingsButton.Visible = false;
             m_gAtscSettingsForm = new AtscInSettings();
@@ -181,91 +181,43 @@ namespace RemuxControls
         {
             switch (ioItf)
             {
-                case IoItfType.ioItfTypeNoItemSelected:
-                case IoItfType.ioItfTypeAsiTxTs:
-                case IoItfType.ioItfTypeIpEncap:
+                case IoItfType.None:
                     SettingsButton.Enabled = false;
                     SettingsButton.Visible = false;
                     break;
-                case IoItfType.ioItfTypeAsi:
+                case IoItfType.AsiIn:
                     break;
-                case IoItfType.ioItfTypeSdi:
-                    break;
-                case IoItfType.ioItfTypeNtv:
-                    break;
-                case IoItfType.ioItfTypeAtsc:
-                case IoItfType.ioItfTypeDvbs:
-                case IoItfType.ioItfTypeDvbt:
-                case IoItfType.ioItfTypeIp:
+                case IoItfType.AtscIn:
+                case IoItfType.DvbsIn:
+                case IoItfType.DvbtIn:
+                case IoItfType.TsIpIn:
                     SettingsButton.Enabled = true;
                     SettingsButton.Visible = true;
                     break;
-                case IoItfType.ioItfTypeAsiTx:
-                    break;
-                case IoItfType.ioItfTypeSdiTx:
-                    break;
-                case IoItfType.ioItfTypeNtvTx:
-                    break;
-                case IoItfType.ioItfTypeDvbc:
-                case IoItfType.ioItfTypeQam:
+                case IoItfType.DvbcIn:
+                case IoItfType.QambIn:
                     m_gQamSettingsForm.SetModStandard(ioItf);
                     SettingsButton.Enabled = true;
                     SettingsButton.Visible = true;
                     break;
-                case IoItfType.ioItfTypeDemodC2:
+                case IoItfType.Dvbc2In:
                     m_gQamSettingsForm.SetModStandard(ioItf);
                     SettingsButton.Enabled = true;
                     SettingsButton.Visible = true;
                     break;
-                case IoItfType.ioItfTypeDemodIsdbC:
+                case IoItfType.QamcIn:
                     m_gQamSettingsForm.SetModStandard(ioItf);
                     SettingsButton.Enabled = true;
                     SettingsButton.Visible = true;
                     break;
-                case IoItfType.ioItfTypeDvbs2:
+                case IoItfType.Dvbs2In:
                     SettingsButton.Enabled = true;
                     SettingsButton.Visible = true;
                     break;
-                case IoItfType.ioItfTypeDemodT2:
+                case IoItfType.Dvbt2In:
                     m_gQamSettingsForm.SetModStandard(ioItf);
                     SettingsButton.Enabled = true;
                     SettingsButton.Visible = true;
-                    break;
-                case IoItfType.ioItfTypeQamTx:
-                    break;
-                case IoItfType.ioItfTypeNull0:
-                    break;
-                case IoItfType.ioItfTypeGig_E:
-                    break;
-                case IoItfType.ioItfTypeAsi240:
-                    break;
-                case IoItfType.ioItfTypeInternal:
-                    break;
-                case IoItfType.ioItfTypeModulator:
-                    break;
-                case IoItfType.ioItfTypeDeviceOutputStreams:
-                    break;
-                case IoItfType.ioItfTypeDvbs2Tx:
-                    break;
-                case IoItfType.ioItfTypeModulatorT2:
-                    break;
-                case IoItfType.ioItfTypeAtscTx:
-                    break;
-                case IoItfType.ioItfTypeDvbcTx:
-                    break;
-                case IoItfType.ioItfTypeDvbtTx:
-                    break;
-                case IoItfType.ioItfTypeIpTx:
-                    break;
-                case IoItfType.ioItfTypeModulatorC2:
-                    break;
-                case IoItfType.ioItfTypeModulatorIsdbC:
-                    break;
-                case IoItfType.ioItfTypeWave:
-                    break;
-                case IoItfType.ioItfTypeDeviceInputStreams:
-                    break;
-                case IoItfType.ioItfTypeLast:
                     break;
                 default:
                     break;
@@ -589,24 +541,24 @@ namespace RemuxControls
             int xOffset;
             switch (m_ioItf)
             {
-                case IoItfType.ioItfTypeAtsc:
+                case IoItfType.AtscIn:
                     settingsForm = m_gAtscSettingsForm;
                     break;
-                case IoItfType.ioItfTypeDvbs:
-                case IoItfType.ioItfTypeDvbs2:
+                case IoItfType.DvbsIn:
+                case IoItfType.Dvbs2In:
                     settingsForm = m_gDvbs2SettingsForm;
                     break;
-                case IoItfType.ioItfTypeDvbt:
+                case IoItfType.DvbtIn:
                     settingsForm = m_gDvbtSettingsForm;
                     break;
-                case IoItfType.ioItfTypeQam:
-                case IoItfType.ioItfTypeDemodC2:
-                case IoItfType.ioItfTypeDvbc:
-                case IoItfType.ioItfTypeDemodT2:
-                case IoItfType.ioItfTypeDemodIsdbC:
+                case IoItfType.QambIn:
+                case IoItfType.Dvbc2In:
+                case IoItfType.DvbcIn:
+                case IoItfType.Dvbt2In:
+                case IoItfType.QamcIn:
                     settingsForm = m_gQamSettingsForm;
                     break;
-                case IoItfType.ioItfTypeIp:
+                case IoItfType.TsIpIn:
                     settingsForm = m_gIpSettingsForm;
                     break;
             }
@@ -627,24 +579,24 @@ namespace RemuxControls
             String msg = "";
             switch (m_ioItf)
             {
-                case IoItfType.ioItfTypeAtsc:
+                case IoItfType.AtscIn:
                     m_gAtscSettingsForm.CreateSettingMsg(ref msg);
                     break;
-                case IoItfType.ioItfTypeDvbs:
-                case IoItfType.ioItfTypeDvbs2:
+                case IoItfType.DvbsIn:
+                case IoItfType.Dvbs2In:
                     m_gDvbs2SettingsForm.CreateSettingMsg(ref msg);
                     break;
-                case IoItfType.ioItfTypeDvbt:
+                case IoItfType.DvbtIn:
                     m_gDvbtSettingsForm.CreateSettingMsg(ref msg);
                     break;
-                case IoItfType.ioItfTypeQam:
-                case IoItfType.ioItfTypeDemodC2:
-                case IoItfType.ioItfTypeDvbc:
-                case IoItfType.ioItfTypeDemodT2:
-                case IoItfType.ioItfTypeDemodIsdbC:
+                case IoItfType.QambIn:
+                case IoItfType.Dvbc2In:
+                case IoItfType.DvbcIn:
+                case IoItfType.Dvbt2In:
+                case IoItfType.QamcIn:
                     m_gQamSettingsForm.CreateSettingMsg(ref msg);
                     break;
-                case IoItfType.ioItfTypeIp:
+                case IoItfType.TsIpIn:
                     m_gIpSettingsForm.CreateSettingMsg(ref msg);
                     break;
             }

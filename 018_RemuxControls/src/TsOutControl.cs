@@ -339,25 +339,25 @@ namespace RemuxControls
 
             switch (m_ioItf)
             {
-                case IoItfType.TxAsi: gSettingsForm = m_gAsiSettingsForm; break;
-                case IoItfType.TxAtsc: gSettingsForm = m_gAtscSettingsForm; break;
-                case IoItfType.TxSpi: gSettingsForm = m_gSpiSettingsForm; break;
-                case IoItfType.TxDvbc2: gSettingsForm = m_gDvbc2SettingsForm; break;
+                case IoItfType.AsiOut: gSettingsForm = m_gAsiSettingsForm; break;
+                case IoItfType.AtscOut: gSettingsForm = m_gAtscSettingsForm; break;
+                case IoItfType.SpiOut: gSettingsForm = m_gSpiSettingsForm; break;
+                case IoItfType.Dvbc2Out: gSettingsForm = m_gDvbc2SettingsForm; break;
 
-                case IoItfType.TxDvbt2: gSettingsForm = m_gDvbt2SettingsForm; break;
-                case IoItfType.TxDvbca:
-                case IoItfType.TxDvbcb:
-                case IoItfType.TxDvbcc: gSettingsForm = m_gJ83SettingsForm; break;
-                case IoItfType.TxDtmb: 
-                case IoItfType.TxDtmbCh8M: gSettingsForm = m_gDtmbSettingsForm; break;
-                case IoItfType.TxDvbt: gSettingsForm = m_gDvbtSettingsForm; break;
-                case IoItfType.TxDvbs2:
-                case IoItfType.TxDvbs2X:
-                case IoItfType.TxDvbs: gSettingsForm = m_gDvbsSettingsForm; break;
-                case IoItfType.TxDvbh: gSettingsForm = m_gDvbhSettingsForm; break;
-                case IoItfType.TxIp: gSettingsForm = m_gIpSettingsForm; break;
-                case IoItfType.TxIsdbs: gSettingsForm = m_gIsdbsSettingsForm; break;
-                case IoItfType.TxIsdbt: gSettingsForm = m_gIsdbtSettingsForm; break;
+                case IoItfType.Dvbt2Out: gSettingsForm = m_gDvbt2SettingsForm; break;
+                case IoItfType.DvbcOut:
+                case IoItfType.QambOut:
+                case IoItfType.QamcOut: gSettingsForm = m_gJ83SettingsForm; break;
+                case IoItfType.DmbthOut: 
+                case IoItfType.AdtbtOut: gSettingsForm = m_gDtmbSettingsForm; break;
+                case IoItfType.DvbtOut: gSettingsForm = m_gDvbtSettingsForm; break;
+                case IoItfType.Dvbs2Out:
+                case IoItfType.Dvbs2XOut:
+                case IoItfType.DvbsOut: gSettingsForm = m_gDvbsSettingsForm; break;
+                case IoItfType.DvbhOut: gSettingsForm = m_gDvbhSettingsForm; break;
+                case IoItfType.TsIpOut: gSettingsForm = m_gIpSettingsForm; break;
+                case IoItfType.IsdbsOut: gSettingsForm = m_gIsdbsSettingsForm; break;
+                case IoItfType.IsdbtOut: gSettingsForm = m_gIsdbtSettingsForm; break;
             }
 
             if (gSettingsForm != null)
@@ -386,47 +386,47 @@ namespace RemuxControls
 
             switch (m_ioItf)
             {
-                case IoItfType.TxAsi:
+                case IoItfType.AsiOut:
                     m_gAsiSettingsForm.CreateSettingMsg(ref strMessage);
                     break;
-                case IoItfType.TxAtsc:
+                case IoItfType.AtscOut:
                     m_gAtscSettingsForm.CreateSettingMsg(ref strMessage);
                     break;
-                case IoItfType.TxSpi:
+                case IoItfType.SpiOut:
                     m_gSpiSettingsForm.CreateSettingMsg(ref strMessage);
                     break;
-                case IoItfType.TxDvbc2:
+                case IoItfType.Dvbc2Out:
                     m_gDvbc2SettingsForm.CreateSettingMsg(ref strMessage);
                     break;
-                case IoItfType.TxDvbt2:
+                case IoItfType.Dvbt2Out:
                     m_gDvbt2SettingsForm.CreateSettingMsg(ref strMessage);
                     break;
-                case IoItfType.TxDvbca:
-                case IoItfType.TxDvbcb:
-                case IoItfType.TxDvbcc:
+                case IoItfType.DvbcOut:
+                case IoItfType.QambOut:
+                case IoItfType.QamcOut:
                     m_gJ83SettingsForm.CreateSettingMsg(ref strMessage);
                     break;
-                case IoItfType.TxDtmb: 
-                case IoItfType.TxDtmbCh8M:
+                case IoItfType.DmbthOut: 
+                case IoItfType.AdtbtOut:
                     m_gDtmbSettingsForm.CreateSettingMsg(ref strMessage); break;
-                case IoItfType.TxDvbt:
+                case IoItfType.DvbtOut:
                     m_gDvbtSettingsForm.CreateSettingMsg(ref strMessage);
                     break;
-                case IoItfType.TxDvbs2:
-                case IoItfType.TxDvbs2X:
-                case IoItfType.TxDvbs:
+                case IoItfType.Dvbs2Out:
+                case IoItfType.Dvbs2XOut:
+                case IoItfType.DvbsOut:
                     m_gDvbsSettingsForm.CreateSettingMsg(ref strMessage);
                     break;
-                case IoItfType.TxDvbh:
+                case IoItfType.DvbhOut:
                     m_gDvbhSettingsForm.CreateSettingMsg(ref strMessage);
                     break;
-                case IoItfType.TxIp:
+                case IoItfType.TsIpOut:
                     m_gIpSettingsForm.CreateSettingMsg(ref strMessage);
                     break;
-                case IoItfType.TxIsdbs:
+                case IoItfType.IsdbsOut:
                     m_gIsdbsSettingsForm.CreateSettingMsg(ref strMessage);
                     break;
-                case IoItfType.TxIsdbt:
+                case IoItfType.IsdbtOut:
                     m_gIsdbtSettingsForm.CreateSettingMsg(ref strMessage);
                     break;
             }
@@ -478,7 +478,7 @@ namespace RemuxControls
         private void UserInit()
         {
             // Create setting forms
-            m_gAsiSettingsForm = new AsiSpiSettings(IoItfType.TxAsi);
+            m_gAsiSettingsForm = new AsiSpiSettings(IoItfType.AsiOut);
             m_gAtscSettingsForm = new AtscSettings();
             m_gDtmbSettingsForm = new DtmbSettings();
             m_gDvbc2SettingsForm = new Dvbc2Settings();
@@ -490,9 +490,9 @@ namespace RemuxControls
             m_gIsdbsSettingsForm = new IsdbsSettings();
             m_gIsdbtSettingsForm = new IsdbtSettings();
             m_gJ83SettingsForm = new DvbcSettings();
-            m_gSpiSettingsForm = new AsiSpiSettings(IoItfType.TxSpi);
+            m_gSpiSettingsForm = new AsiSpiSettings(IoItfType.SpiOut);
 
-            m_ioItf = IoItfType.TxAsi;
+            m_ioItf = IoItfType.AsiOut;
             m_iNetTsRate        = 0;    // No TS yet
             m_iLayerARate       = 0;    // No TS yet
             m_iLayerBRate       = 0;    // No TS yet
@@ -500,8 +500,8 @@ namespace RemuxControls
             m_bMuxOverflow      = false;// No mux overflow yet
 
             m_iCurPsiSiRate     = 0;    // No TS Over Time yet
-            m_PsiCyclingStatus  = CycleBoundType.ctbNoCycling;
-            m_PsiDroppingStatus = CycleBoundType.ctbNoCycling;
+            m_PsiCyclingStatus  = CycleBoundType.None;
+            m_PsiDroppingStatus = CycleBoundType.None;
 
             // Start of with no copy allowed
             this.serviceList1.AllowSvcCopy = false;
@@ -526,20 +526,20 @@ namespace RemuxControls
             {
                 switch (ioItf)
                 {
-                    case IoItfType.TxDtmb:
-                    case IoItfType.TxDtmbCh8M:
+                    case IoItfType.DmbthOut:
+                    case IoItfType.AdtbtOut:
                         m_gDtmbSettingsForm.SetModStandard(ioItf);
                         break;
 
-                    case IoItfType.TxDvbca:
-                    case IoItfType.TxDvbcb:
-                    case IoItfType.TxDvbcc:
+                    case IoItfType.DvbcOut:
+                    case IoItfType.QambOut:
+                    case IoItfType.QamcOut:
                         m_gJ83SettingsForm.SetModStandard(ioItf);
                         break;
 
-                    case IoItfType.TxDvbs:
-                    case IoItfType.TxDvbs2:
-                    case IoItfType.TxDvbs2X:
+                    case IoItfType.DvbsOut:
+                    case IoItfType.Dvbs2Out:
+                    case IoItfType.Dvbs2XOut:
                         m_gDvbsSettingsForm.SetModStandard(ioItf, supS2Apsk);
                         break;
                 }
@@ -559,52 +559,52 @@ namespace RemuxControls
         {
             switch (m_ioItf)
             {
-                case IoItfType.TxAsi:
+                case IoItfType.AsiOut:
                     m_gAsiSettingsForm.SetRate(iRate);
                     break;
 
-                case IoItfType.TxDtmb:
-                case IoItfType.TxDtmbCh8M:
+                case IoItfType.DmbthOut:
+                case IoItfType.AdtbtOut:
                     m_gDtmbSettingsForm.SetRate(iRate);
                     break;
 
-                case IoItfType.TxDvbca:
-                case IoItfType.TxDvbcb:
-                case IoItfType.TxDvbcc:
+                case IoItfType.DvbcOut:
+                case IoItfType.QambOut:
+                case IoItfType.QamcOut:
                     m_gJ83SettingsForm.SetRate(iRate);
                     break;
 
-                case IoItfType.TxDvbs2:
-                case IoItfType.TxDvbs2X:
-                case IoItfType.TxDvbs:
+                case IoItfType.Dvbs2Out:
+                case IoItfType.Dvbs2XOut:
+                case IoItfType.DvbsOut:
                     m_gDvbsSettingsForm.SetRate(iRate);
                     break;
 
-                case IoItfType.TxDvbh:
+                case IoItfType.DvbhOut:
                     m_gDvbhSettingsForm.SetRate(iRate);
                     break;
 
-                case IoItfType.TxDvbt:
+                case IoItfType.DvbtOut:
                     m_gDvbtSettingsForm.SetRate(iRate);
                     break;
 
-                case IoItfType.TxAtsc:
+                case IoItfType.AtscOut:
                     m_gAtscSettingsForm.SetRate(iRate);
                     break;
 
-                case IoItfType.TxSpi:
+                case IoItfType.SpiOut:
                     m_gSpiSettingsForm.SetRate(iRate);
                     break;
 
-                case IoItfType.TxIp:
+                case IoItfType.TsIpOut:
                     m_gIpSettingsForm.SetRate(iRate);
                     break;
 
-                case IoItfType.TxIsdbs:
+                case IoItfType.IsdbsOut:
                     m_gIsdbsSettingsForm.SetRate(iRate);
                     break;
 
-                case IoItfType.TxIsdbt:
+                case IoItfType.IsdbtOut:
                     m_gIsdbtSettingsForm.SetRate(iRate);
                     break;
             }
@@ -619,23 +619,23 @@ namespace RemuxControls
         {
             switch (m_ioItf)
             {
-                case IoItfType.TxAsi: m_gAsiSettingsForm.SetRateChangedEventHandler(gEventHandler); break;
-                case IoItfType.TxSpi: m_gSpiSettingsForm.SetRateChangedEventHandler(gEventHandler); break;
+                case IoItfType.AsiOut: m_gAsiSettingsForm.SetRateChangedEventHandler(gEventHandler); break;
+                case IoItfType.SpiOut: m_gSpiSettingsForm.SetRateChangedEventHandler(gEventHandler); break;
 
-                case IoItfType.TxDvbca:
-                case IoItfType.TxDvbcb:
-                case IoItfType.TxDvbcc:
+                case IoItfType.DvbcOut:
+                case IoItfType.QambOut:
+                case IoItfType.QamcOut:
                     m_gJ83SettingsForm.SetRateChangedEventHandler(gEventHandler); break;
 
-                case IoItfType.TxDvbs2:
-                case IoItfType.TxDvbs2X:
-                case IoItfType.TxDvbs:
+                case IoItfType.Dvbs2Out:
+                case IoItfType.Dvbs2XOut:
+                case IoItfType.DvbsOut:
                     m_gDvbsSettingsForm.SetRateChangedEventHandler(gEventHandler);
                     break;
 
-                case IoItfType.TxDvbh: m_gDvbhSettingsForm.SetRateChangedEventHandler(gEventHandler); break;
+                case IoItfType.DvbhOut: m_gDvbhSettingsForm.SetRateChangedEventHandler(gEventHandler); break;
 
-                case IoItfType.TxIp: m_gIpSettingsForm.SetRateChangedEventHandler(gEventHandler); break;
+                case IoItfType.TsIpOut: m_gIpSettingsForm.SetRateChangedEventHandler(gEventHandler); break;
             }
         }
 
@@ -647,7 +647,7 @@ namespace RemuxControls
         /// <param name="rateC">Rate of layer C (in bps)</param>
         public void SetLayerRates(int rateA, int rateB, int rateC)
         {
-            if (m_ioItf == IoItfType.TxIsdbt)
+            if (m_ioItf == IoItfType.IsdbtOut)
             {
                 m_gIsdbtSettingsForm.SetLayerRates(rateA, rateB, rateC);
             }
@@ -689,39 +689,39 @@ namespace RemuxControls
         {
             switch (m_ioItf)
             {
-                case IoItfType.TxAtsc: m_gAtscSettingsForm.EnableRfLevel(enable); break;
+                case IoItfType.AtscOut: m_gAtscSettingsForm.EnableRfLevel(enable); break;
 
-                case IoItfType.TxDtmb:
-                case IoItfType.TxDtmbCh8M:
+                case IoItfType.DmbthOut:
+                case IoItfType.AdtbtOut:
                     m_gDtmbSettingsForm.EnableRfLevel(enable); break;
 
-                case IoItfType.TxDvbca:
-                case IoItfType.TxDvbcb:
-                case IoItfType.TxDvbcc:
+                case IoItfType.DvbcOut:
+                case IoItfType.QambOut:
+                case IoItfType.QamcOut:
                     m_gJ83SettingsForm.EnableRfLevel(enable);
                     break;
 
-                case IoItfType.TxDvbc2: m_gDvbc2SettingsForm.EnableRfLevel(enable); break;
+                case IoItfType.Dvbc2Out: m_gDvbc2SettingsForm.EnableRfLevel(enable); break;
 
-                case IoItfType.TxDvbh: m_gDvbhSettingsForm.EnableRfLevel(enable); break;
+                case IoItfType.DvbhOut: m_gDvbhSettingsForm.EnableRfLevel(enable); break;
 
-                case IoItfType.TxDvbs2:
-                case IoItfType.TxDvbs2X:
-                case IoItfType.TxDvbs:
+                case IoItfType.Dvbs2Out:
+                case IoItfType.Dvbs2XOut:
+                case IoItfType.DvbsOut:
                     m_gDvbsSettingsForm.EnableRfLevel(enable);
                     break;
 
-                case IoItfType.TxDvbt: m_gDvbtSettingsForm.EnableRfLevel(enable); break;
+                case IoItfType.DvbtOut: m_gDvbtSettingsForm.EnableRfLevel(enable); break;
 
-                case IoItfType.TxDvbt2:
+                case IoItfType.Dvbt2Out:
                     m_gDvbt2SettingsForm.EnableRfLevel(enable);
                     break;
 
-                case IoItfType.TxIsdbs:
+                case IoItfType.IsdbsOut:
                     m_gIsdbsSettingsForm.EnableRfLevel(enable);
                     break;
 
-                case IoItfType.TxIsdbt: m_gIsdbtSettingsForm.EnableRfLevel(enable); break;
+                case IoItfType.IsdbtOut: m_gIsdbtSettingsForm.EnableRfLevel(enable); break;
             }
         }
 
@@ -732,39 +732,39 @@ namespace RemuxControls
         {
             switch (m_ioItf)
             {
-                case IoItfType.TxAtsc: m_gAtscSettingsForm.SetRfLevel(level); break;
+                case IoItfType.AtscOut: m_gAtscSettingsForm.SetRfLevel(level); break;
 
-                case IoItfType.TxDtmb:
-                case IoItfType.TxDtmbCh8M:
+                case IoItfType.DmbthOut:
+                case IoItfType.AdtbtOut:
                     m_gDtmbSettingsForm.SetRfLevel(level); break;
 
-                case IoItfType.TxDvbca:
-                case IoItfType.TxDvbcb:
-                case IoItfType.TxDvbcc:
+                case IoItfType.DvbcOut:
+                case IoItfType.QambOut:
+                case IoItfType.QamcOut:
                     m_gJ83SettingsForm.SetRfLevel(level);
                     break;
 
-                case IoItfType.TxDvbc2: m_gDvbc2SettingsForm.SetRfLevel(level); break;
+                case IoItfType.Dvbc2Out: m_gDvbc2SettingsForm.SetRfLevel(level); break;
 
-                case IoItfType.TxDvbh: m_gDvbhSettingsForm.SetRfLevel(level); break;
+                case IoItfType.DvbhOut: m_gDvbhSettingsForm.SetRfLevel(level); break;
 
-                case IoItfType.TxDvbs2:
-                case IoItfType.TxDvbs2X:
-                case IoItfType.TxDvbs:
+                case IoItfType.Dvbs2Out:
+                case IoItfType.Dvbs2XOut:
+                case IoItfType.DvbsOut:
                     m_gDvbsSettingsForm.SetRfLevel(level);
                     break;
 
-                case IoItfType.TxDvbt: m_gDvbtSettingsForm.SetRfLevel(level); break;
+                case IoItfType.DvbtOut: m_gDvbtSettingsForm.SetRfLevel(level); break;
 
-                case IoItfType.TxDvbt2:
+                case IoItfType.Dvbt2Out:
                     m_gDvbt2SettingsForm.SetRfLevel(level);
                     break;
 
-                case IoItfType.TxIsdbs:
+                case IoItfType.IsdbsOut:
                     m_gIsdbsSettingsForm.SetRfLevel(level);
                     break;
 
-                case IoItfType.TxIsdbt:
+                case IoItfType.IsdbtOut:
                     m_gIsdbtSettingsForm.SetRfLevel(level);
                     break;
             }
@@ -777,39 +777,39 @@ namespace RemuxControls
         {
             switch (m_ioItf)
             {
-                case IoItfType.TxAtsc: m_gAtscSettingsForm.SetRfLevelChangedEventHandler(gEventHandler); break;
+                case IoItfType.AtscOut: m_gAtscSettingsForm.SetRfLevelChangedEventHandler(gEventHandler); break;
 
-                case IoItfType.TxDtmb:
-                case IoItfType.TxDtmbCh8M:
+                case IoItfType.DmbthOut:
+                case IoItfType.AdtbtOut:
                     m_gDtmbSettingsForm.SetRfLevelChangedEventHandler(gEventHandler); break;
 
-                case IoItfType.TxDvbca:
-                case IoItfType.TxDvbcb:
-                case IoItfType.TxDvbcc:
+                case IoItfType.DvbcOut:
+                case IoItfType.QambOut:
+                case IoItfType.QamcOut:
                     m_gJ83SettingsForm.SetRfLevelChangedEventHandler(gEventHandler);
                     break;
 
-                case IoItfType.TxDvbc2: m_gDvbc2SettingsForm.SetRfLevelChangedEventHandler(gEventHandler); break;
+                case IoItfType.Dvbc2Out: m_gDvbc2SettingsForm.SetRfLevelChangedEventHandler(gEventHandler); break;
 
-                case IoItfType.TxDvbh: m_gDvbhSettingsForm.SetRfLevelChangedEventHandler(gEventHandler); break;
+                case IoItfType.DvbhOut: m_gDvbhSettingsForm.SetRfLevelChangedEventHandler(gEventHandler); break;
 
-                case IoItfType.TxDvbs2:
-                case IoItfType.TxDvbs2X:
-                case IoItfType.TxDvbs:
+                case IoItfType.Dvbs2Out:
+                case IoItfType.Dvbs2XOut:
+                case IoItfType.DvbsOut:
                     m_gDvbsSettingsForm.SetRfLevelChangedEventHandler(gEventHandler);
                     break;
 
-                case IoItfType.TxDvbt: m_gDvbtSettingsForm.SetRfLevelChangedEventHandler(gEventHandler); break;
+                case IoItfType.DvbtOut: m_gDvbtSettingsForm.SetRfLevelChangedEventHandler(gEventHandler); break;
 
-                case IoItfType.TxDvbt2:
+                case IoItfType.Dvbt2Out:
                     m_gDvbt2SettingsForm.SetRfLevelChangedEventHandler(gEventHandler);
                     break;
 
-                case IoItfType.TxIsdbs:
+                case IoItfType.IsdbsOut:
                     m_gIsdbsSettingsForm.SetRfLevelChangedEventHandler(gEventHandler);
                     break;
 
-                case IoItfType.TxIsdbt: m_gIsdbtSettingsForm.SetRfLevelChangedEventHandler(gEventHandler); break;
+                case IoItfType.IsdbtOut: m_gIsdbtSettingsForm.SetRfLevelChangedEventHandler(gEventHandler); break;
             }
         }
 
@@ -832,37 +832,37 @@ namespace RemuxControls
         {
             switch ( m_ioItf )
             {
-                case IoItfType.TxAtsc: m_gAtscSettingsForm.SetRfRatekHz( rfRatekHz ); break;
+                case IoItfType.AtscOut: m_gAtscSettingsForm.SetRfRatekHz( rfRatekHz ); break;
 
-                case IoItfType.TxDtmb:
-                case IoItfType.TxDtmbCh8M:
+                case IoItfType.DmbthOut:
+                case IoItfType.AdtbtOut:
                     m_gDtmbSettingsForm.SetRfRatekHz( rfRatekHz ); break;
 
-                case IoItfType.TxDvbca:
-                case IoItfType.TxDvbcb:
-                case IoItfType.TxDvbcc:
+                case IoItfType.DvbcOut:
+                case IoItfType.QambOut:
+                case IoItfType.QamcOut:
                     m_gJ83SettingsForm.SetRfRatekHz( rfRatekHz );
                     break;
 
-                case IoItfType.TxDvbc2: m_gDvbc2SettingsForm.SetRfRatekHz( rfRatekHz ); break;
+                case IoItfType.Dvbc2Out: m_gDvbc2SettingsForm.SetRfRatekHz( rfRatekHz ); break;
 
-                case IoItfType.TxDvbh: m_gDvbhSettingsForm.SetRfRatekHz( rfRatekHz ); break;
+                case IoItfType.DvbhOut: m_gDvbhSettingsForm.SetRfRatekHz( rfRatekHz ); break;
 
-                case IoItfType.TxDvbs2:
-                case IoItfType.TxDvbs2X:
-                case IoItfType.TxDvbs:
+                case IoItfType.Dvbs2Out:
+                case IoItfType.Dvbs2XOut:
+                case IoItfType.DvbsOut:
                     m_gDvbsSettingsForm.SetRfRatekHz( rfRatekHz );
                     break;
 
-                case IoItfType.TxDvbt: m_gDvbtSettingsForm.SetRfRatekHz( rfRatekHz ); break;
+                case IoItfType.DvbtOut: m_gDvbtSettingsForm.SetRfRatekHz( rfRatekHz ); break;
 
-                case IoItfType.TxDvbt2:
+                case IoItfType.Dvbt2Out:
                     m_gDvbt2SettingsForm.SetRfRatekHz( rfRatekHz ); break;
 
-                case IoItfType.TxIsdbs:
+                case IoItfType.IsdbsOut:
                     m_gIsdbsSettingsForm.SetRfRatekHz( rfRatekHz ); break;
 
-                case IoItfType.TxIsdbt: m_gIsdbtSettingsForm.SetRfRatekHz( rfRatekHz ); break;
+                case IoItfType.IsdbtOut: m_gIsdbtSettingsForm.SetRfRatekHz( rfRatekHz ); break;
             }
         }
 
@@ -873,37 +873,37 @@ namespace RemuxControls
         {
             switch ( m_ioItf )
             {
-                case IoItfType.TxAtsc: m_gAtscSettingsForm.SetRfRateChangedEventHandler( gEventHandler ); break;
+                case IoItfType.AtscOut: m_gAtscSettingsForm.SetRfRateChangedEventHandler( gEventHandler ); break;
 
-                case IoItfType.TxDtmb:
-                case IoItfType.TxDtmbCh8M:
+                case IoItfType.DmbthOut:
+                case IoItfType.AdtbtOut:
                     m_gDtmbSettingsForm.SetRfRateChangedEventHandler( gEventHandler ); break;
 
-                case IoItfType.TxDvbca:
-                case IoItfType.TxDvbcb:
-                case IoItfType.TxDvbcc:
+                case IoItfType.DvbcOut:
+                case IoItfType.QambOut:
+                case IoItfType.QamcOut:
                     m_gJ83SettingsForm.SetRfRateChangedEventHandler( gEventHandler );
                     break;
 
-                case IoItfType.TxDvbc2: m_gDvbc2SettingsForm.SetRfRateChangedEventHandler( gEventHandler ); break;
+                case IoItfType.Dvbc2Out: m_gDvbc2SettingsForm.SetRfRateChangedEventHandler( gEventHandler ); break;
 
-                case IoItfType.TxDvbh: m_gDvbhSettingsForm.SetRfRateChangedEventHandler( gEventHandler ); break;
+                case IoItfType.DvbhOut: m_gDvbhSettingsForm.SetRfRateChangedEventHandler( gEventHandler ); break;
 
-                case IoItfType.TxDvbs2:
-                case IoItfType.TxDvbs2X:
-                case IoItfType.TxDvbs:
+                case IoItfType.Dvbs2Out:
+                case IoItfType.Dvbs2XOut:
+                case IoItfType.DvbsOut:
                     m_gDvbsSettingsForm.SetRfRateChangedEventHandler( gEventHandler );
                     break;
 
-                case IoItfType.TxDvbt: m_gDvbtSettingsForm.SetRfRateChangedEventHandler( gEventHandler ); break;
+                case IoItfType.DvbtOut: m_gDvbtSettingsForm.SetRfRateChangedEventHandler( gEventHandler ); break;
 
-                case IoItfType.TxDvbt2:
+                case IoItfType.Dvbt2Out:
                     m_gDvbt2SettingsForm.SetRfRateChangedEventHandler( gEventHandler ); break;
 
-                case IoItfType.TxIsdbs:
+                case IoItfType.IsdbsOut:
                     m_gIsdbsSettingsForm.SetRfRateChangedEventHandler( gEventHandler ); break;
 
-                case IoItfType.TxIsdbt: m_gIsdbtSettingsForm.SetRfRateChangedEventHandler( gEventHandler ); break;
+                case IoItfType.IsdbtOut: m_gIsdbtSettingsForm.SetRfRateChangedEventHandler( gEventHandler ); break;
             }
         }
 
@@ -919,28 +919,28 @@ namespace RemuxControls
         {
             switch ( m_ioItf )
             {
-                case IoItfType.TxAtsc: m_gAtscSettingsForm.EnableRfFrequency( enable ); break;
+                case IoItfType.AtscOut: m_gAtscSettingsForm.EnableRfFrequency( enable ); break;
 
-                case IoItfType.TxDtmb:
-                case IoItfType.TxDtmbCh8M:
+                case IoItfType.DmbthOut:
+                case IoItfType.AdtbtOut:
                     m_gDtmbSettingsForm.EnableRfFrequency( enable ); break;
 
-                case IoItfType.TxDvbca:
-                case IoItfType.TxDvbcb:
-                case IoItfType.TxDvbcc:
+                case IoItfType.DvbcOut:
+                case IoItfType.QambOut:
+                case IoItfType.QamcOut:
                     m_gJ83SettingsForm.EnableRfFrequency( enable );
                     break;
 
-                case IoItfType.TxDvbc2: m_gDvbc2SettingsForm.EnableRfFrequency( enable ); break;
+                case IoItfType.Dvbc2Out: m_gDvbc2SettingsForm.EnableRfFrequency( enable ); break;
 
-                case IoItfType.TxDvbh: m_gDvbhSettingsForm.EnableRfFrequency( enable ); break;
+                case IoItfType.DvbhOut: m_gDvbhSettingsForm.EnableRfFrequency( enable ); break;
 
-                case IoItfType.TxDvbt: m_gDvbtSettingsForm.EnableRfFrequency( enable ); break;
+                case IoItfType.DvbtOut: m_gDvbtSettingsForm.EnableRfFrequency( enable ); break;
 
-                case IoItfType.TxDvbt2:
+                case IoItfType.Dvbt2Out:
                     m_gDvbt2SettingsForm.EnableRfFrequency( enable ); break;
 
-                case IoItfType.TxIsdbt: m_gIsdbtSettingsForm.EnableRfFrequency( enable ); break;
+                case IoItfType.IsdbtOut: m_gIsdbtSettingsForm.EnableRfFrequency( enable ); break;
             }
         }
 
@@ -1233,7 +1233,7 @@ namespace RemuxControls
         /// <param name="gEventHandler">The event handler</param>
         public virtual void SetQambInterleavingChangedEventHandler(GenSelector.NewGenSelectorEventHandler gEventHandler)
         {
-            if (m_ioItf == IoItfType.TxDvbcb)
+            if (m_ioItf == IoItfType.QambOut)
                 m_gJ83SettingsForm.SetQambInterleavingChangedEventHandler(gEventHandler);
         }
         #endregion
@@ -1564,7 +1564,7 @@ namespace RemuxControls
             m_PsiCyclingStatus = PsiCyclingStatus;
             m_PsiDroppingStatus = PsiDroppingStatus;
 
-            if (m_ioItf == IoItfType.TxIsdbt)
+            if (m_ioItf == IoItfType.IsdbtOut)
             {
                 this.streamStatus1.SetOutStreamStatus(m_iNetTsRate, m_iLayerARate, m_iLayerBRate, m_iLayerCRate, m_bMuxOverflow, iCurRate, PsiCyclingStatus, PsiDroppingStatus);
             }
@@ -1582,7 +1582,7 @@ namespace RemuxControls
             m_iNetTsRate = iNetRate;
             m_bMuxOverflow = bOverflow;
 
-            if (m_ioItf == IoItfType.TxIsdbt)
+            if (m_ioItf == IoItfType.IsdbtOut)
             {
                 this.streamStatus1.SetOutStreamStatus(iNetRate, m_iLayerARate, m_iLayerBRate, m_iLayerCRate, bOverflow, m_iCurPsiSiRate, m_PsiCyclingStatus, m_PsiDroppingStatus);
             }
@@ -1601,7 +1601,7 @@ namespace RemuxControls
             m_iLayerBRate = iRateB;
             m_iLayerCRate = iRateC;
 
-            if (m_ioItf == IoItfType.TxIsdbt)
+            if (m_ioItf == IoItfType.IsdbtOut)
             {
                 this.streamStatus1.SetOutStreamStatus(m_iNetTsRate, iRateA, iRateB, iRateC, m_bMuxOverflow, m_iCurPsiSiRate, m_PsiCyclingStatus, m_PsiDroppingStatus);
             }

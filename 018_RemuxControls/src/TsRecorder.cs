@@ -229,7 +229,7 @@ namespace RemuxControls
             m_gTsFileSave = new CGenFileDialog();
             m_RecordError = "";
             m_Filename = "";
-            m_RecordStatus = RecordStatus.RecordStatusOff;
+            m_RecordStatus = RecordStatus.None;
             m_NumWritten = 0;
             m_RecordBusy = false;
             m_RecordLedOn = false;
@@ -255,7 +255,7 @@ namespace RemuxControls
                     btRecord.ImageIndex = cImgIdxStopButton;
                     btSave.Enabled = false;
                     m_RecordStartTime = System.DateTime.Now;
-                    SetRecordStatus(RecordStatus.RecordStatusOff, 0);
+                    SetRecordStatus(RecordStatus.None, 0);
                     m_RecordLedOn = true;
                     timer1.Enabled = true;
                 }
@@ -378,7 +378,7 @@ namespace RemuxControls
             }
             if (m_RecordLedOn)
             {
-                if (m_RecordStatus == RecordStatus.RecordStatusOff)
+                if (m_RecordStatus == RecordStatus.None)
                 {
                      pbRecStatus.Image = imgListRecorder.Images[cImgIdxRecLedOn];
                 }
@@ -389,7 +389,7 @@ namespace RemuxControls
             }
             else
             {
-                if (m_RecordStatus == RecordStatus.RecordStatusOff)
+                if (m_RecordStatus == RecordStatus.None)
                 {
                     pbRecStatus.Image = imgListRecorder.Images[cImgIdxRecLedOff];
                 }

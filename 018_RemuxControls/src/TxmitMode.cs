@@ -127,7 +127,7 @@ namespace RemuxControls
 
         public void SetTxMode(TxMode transmitMode)
         {
-            if(transmitMode == TxMode.Tmp188)
+            if(transmitMode == TxMode.Tm188)
             {
                 m_iSelectedTxMode = cSelTm188;
                 TxModeComboBox.SelectedIndex = cSelTm188;
@@ -149,7 +149,7 @@ namespace RemuxControls
 
         public void GetTxMode(ref TxMode transmitMode)
         {
-            transmitMode = (TxModeComboBox.SelectedIndex == cSelTm188) ? TxMode.Tmp188 : TxMode.Tmp208;
+            transmitMode = (TxModeComboBox.SelectedIndex == cSelTm188) ? TxMode.Tm188 : TxMode.TmAdd16;
         }
 
 
@@ -162,11 +162,11 @@ namespace RemuxControls
 
                 if(TxModeComboBox.SelectedIndex == cSelTm188)
                 {
-                    args.NewTxMode = TxMode.Tmp188;
+                    args.NewTxMode = TxMode.Tm188;
                 }
                 else
                 {
-                    args.NewTxMode = TxMode.Tmp208;
+                    args.NewTxMode = TxMode.TmAdd16;
                 }
                 raise_NewTxModeSet(this,args);
                 if (args.Accepted)
