@@ -308,6 +308,32 @@ namespace RemuxControls
         }
 
 
+        private void RateTextBox_TextChanged(object sender, System.EventArgs e)
+        {
+            if (false == m_PreventRecursion)
+            {
+                // Each edit of the user is offered as new rate; red marks a rate not accepted
+                int iRate;
+                m_bEditingRate = true;
+                if (Int32.TryParse(RateTextBox.Text, System.Globalization.NumberStyles.AllowThousands,
+                                   System.Globalization.CultureInfo.CurrentCulture, out iRate))
+                {
+                    NewRateEventArgs args = new NewRateEventArgs();
+                    args.NewRate = iRate;
+                    args.Accepted = false;
+                    m_NewRate = iRate;
+                    raise_NewRateSet(this, args);
+                    if (args.Accepted)
+                    {
+                        m_iRate = iRate;
+                        RateTextBox.BackColor = m_bMarkUserInput ? System.Drawing.Color.Yellow : System.Drawing.Color.White;
+                        return;
+                    }
+                }
+                RateTextBox.BackColor = System.Drawing.Color.Red;
+            }
+        }
+
         private void RateTextBox_Validating(object sender, System.ComponentModel.CancelEventArgs e)
         {
             if (false == m_PreventRecursion)

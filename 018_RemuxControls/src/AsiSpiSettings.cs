@@ -132,6 +132,18 @@ namespace RemuxControls
             txMode1.NewTxModeSet += gEventHandler;
         }
 
+        // Create settings text message that can be used in setting verification message box
+        public void CreateSettingMsg( ref string msg )
+        {
+            string rateStr = null;
+            string txModeStr = null;
+            rate1.GetRate( ref rateStr );
+            txMode1.GetTxMode( ref txModeStr );
+            msg = this.Text + ":\n";
+            msg += "  Out rate\t\t: " + rateStr + " bps\n";
+            msg += "  Transmit mode\t: " + txModeStr;
+        }
+
         private void OkButton_Click( object sender, System.EventArgs e )
         {
             this.Hide();

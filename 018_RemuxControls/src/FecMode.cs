@@ -99,7 +99,7 @@ namespace RemuxControls
                 }
                 throw new RemuxControlsException("Invalid FecMode");
             }
-            for (int index = 0; index < this.m_fecModes.Length; index++)
+            for (int index = 1; index < this.m_fecModes.Length; index++)
             {
                 int mode = this.m_fecModes[index];
                 int rows = (mode >> 16) & 0xffff;
@@ -110,6 +110,21 @@ namespace RemuxControls
                 }
             }
             throw new RemuxControlsException("Invalid FecMode");
+        }
+
+        private void Sel2FecMode(int sel, ref IpFecMode fecMode, ref int numRows, ref int numCols)
+        {
+            if (sel == 0)
+            {
+                fecMode = IpFecMode.Disable;
+                numRows = 0;
+                numCols = 0;
+                return;
+            }
+            int mode = this.m_fecModes[sel];
+            fecMode = IpFecMode.Fec2D;
+            numRows = (mode >> 16) & 0xffff;
+            numCols = mode & 0xffff;
         }
 
         private void UserInit()

@@ -328,6 +328,68 @@ namespace RemuxControls
             m_iMaxPlayListSize = iMaxPlayListSize;
         }
 
+        /// <summary>
+        /// Show the play info of the files in the play list. While the user edits the
+        /// list (context menu open) the new info is kept and shown afterwards.
+        /// </summary>
+        public void SetPlayListInfo(FilePlayInfoType[] gFilePlayInfo)
+        {
+            m_NewFilePlayInfo = gFilePlayInfo;
+            if (m_bFreezePlayList)
+            {
+                return;
+            }
+            m_FilePlayInfo = gFilePlayInfo;
+
+            PlayListView.BeginUpdate();
+            PlayListView.Items.Clear();
+            for (int iIdx = 0; iIdx < m_FilePlayInfo.Length; iIdx++)
+            {
+                FilePlayInfoType info = m_FilePlayInfo[iIdx];
+                ListViewItem item = new ListViewItem(System.IO.Path.GetFileName(info.gFilename));
+                if ((info.FileStatus == FileStatusType.NotFound) || (info.FileStatus == FileStatusType.TsInvalid))
+                {
+                    item.SubItems.Add(info.FileStatus.ToString());
+                }
+                else
+                {
+                    item.SubItems.Add(info.FilePlayingStatus.ToString());
+                }
+                if (info.gActualUtcStartTime != null)
+                {
+                    item.SubItems.Add(((DateTime)info.gActualUtcStartTime).ToString());
+                }
+                else if (info.gRequestedUtcStartTime != null)
+                {
+                    item.SubItems.Add(((DateTime)info.gRequestedUtcStartTime).ToString());
+                }
+                else
+                {
+                    item.SubItems.Add("");
+                }
+                if (info.gActualUtcEndTime != null)
+                {
+                    item.SubItems.Add(((DateTime)info.gActualUtcEndTime).ToString());
+                }
+                else
+                {
+                    item.SubItems.Add("");
+                }
+                item.ToolTipText = info.gFilename;
+                if (info.FilePlayingStatus == FilePlayingStatusType.Playing)
+                {
+                    item.ImageIndex = cImIdxCursor;
+                    item.ForeColor = System.Drawing.Color.Black;
+                }
+                else
+                {
+                    item.ImageIndex = -1;
+                }
+                PlayListView.Items.Add(item);
+            }
+            PlayListView.EndUpdate();
+        }
+
         private void upToolStripMenuItem_Click(object sender, EventArgs e)
         {
             NewPlayListEventArgs threadsaveArgs;

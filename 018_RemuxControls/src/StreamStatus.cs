@@ -196,6 +196,18 @@ namespace RemuxControls
             #endregion
         }
 
+        public void SetOutStreamStatus(
+                int iNetTsBitrate,
+                [MarshalAs(UnmanagedType.U1)]bool bOverflow,
+                int iPsiSiRate,
+                CycleBoundType PsiCyclingStatus,
+                CycleBoundType PsiDroppingStatus)
+        {
+            // Same status as for a layered output, without the layer rates
+            SetOutStreamStatus(iNetTsBitrate, 0, 0, 0, bOverflow, iPsiSiRate, PsiCyclingStatus, PsiDroppingStatus);
+            m_StreamInfo = m_StreamInfo.Replace("  Net Layer A rate\t: 0 bps\n  Net Layer B rate\t: 0 bps\n  Net Layer C rate\t: 0 bps\n", "");
+        }
+
         public void SetFileStreamStatus([MarshalAs(UnmanagedType.U1)]bool underflow)
         {
             // Create new status string and set status image

@@ -272,6 +272,24 @@ namespace RemuxControls
         }
 
 
+        public void SetRecordStatus(RecordStatus status, long numWritten)
+        {
+            m_RecordStatus = status;
+            m_NumWritten = numWritten;
+
+            // Show the number of MBytes written and the errors met
+            tbRecSize.Text = (m_NumWritten / 1048576).ToString("##,###,##0");
+            m_RecordError = "";
+            if ((status & RecordStatus.FileOpenError) != 0)
+                m_RecordError += "Failed to open/create the record file\n";
+            if ((status & RecordStatus.FileWriteError) != 0)
+                m_RecordError += "Error while writing the record file\n";
+            if ((status & RecordStatus.Overflow) != 0)
+                m_RecordError += "Recorder FIFO overflow\n";
+            lblError.Text = (status != RecordStatus.None) ? "Error" : "";
+            SelRecordImage();
+        }
+
         private void btSave_Click(object sender, EventArgs e)
         {
             if (!m_RecordBusy)
