@@ -83,17 +83,17 @@ namespace TableAssembler
             int iTotNrBytes;
             byte[] gResolvedData;
 
-            if (m_gLogging.IsInLevel(LogLevelType.Debug3))
+            if (m_gLogging.IsInLevel(CLogging.LOG_LEVEL_CONTENT_METADATA))
             {
-                m_gLogging.DebugLog(LogLevelType.Debug3, "Assembling External SubTable");
+                m_gLogging.DebugLog(CLogging.LOG_LEVEL_CONTENT_METADATA, "Assembling External SubTable");
             }
             // Assemble the sections of the Ext Table
             int iNrOfSections = gRawSectionData.Length;
             if (iNrOfSections > 256)
             {
-                if (m_gLogging.IsInLevel(LogLevelType.Debug0))
+                if (m_gLogging.IsInLevel(CLogging.LOG_LEVEL_ERRORS))
                 {
-                    m_gLogging.DebugLog(LogLevelType.Debug0, "AssembleExtTable() Too many sections" + " TableId: " + TableId.ToString());
+                    m_gLogging.DebugLog(CLogging.LOG_LEVEL_ERRORS, "AssembleExtTable() Too many sections" + " TableId: " + TableId.ToString());
                 }
                 throw new TableAssemblingException("AssembleExtTable() Too many sections" + " TableId: " + TableId.ToString());
             }
@@ -109,9 +109,9 @@ namespace TableAssembler
                 if (iNrBytes + 3 > 4096)
                 {
                     // The section is too long
-                    if (m_gLogging.IsInLevel(LogLevelType.Debug0))
+                    if (m_gLogging.IsInLevel(CLogging.LOG_LEVEL_ERRORS))
                     {
-                        m_gLogging.DebugLog(LogLevelType.Debug0, "AssembleExtTable() Section  too long" + " TableId: " + TableId.ToString());
+                        m_gLogging.DebugLog(CLogging.LOG_LEVEL_ERRORS, "AssembleExtTable() Section  too long" + " TableId: " + TableId.ToString());
                     }
                     throw new TableAssemblingException("AssembleExtTable() Section too long" + " TableId: " + TableId.ToString());
                 }
@@ -156,9 +156,9 @@ namespace TableAssembler
         {
             byte[] gTemp=null;
 
-            if (m_gLogging.IsInLevel(LogLevelType.Debug3))
+            if (m_gLogging.IsInLevel(CLogging.LOG_LEVEL_CONTENT_METADATA))
             {
-                m_gLogging.DebugLog(LogLevelType.Debug3, "GetSubTableKey");
+                m_gLogging.DebugLog(CLogging.LOG_LEVEL_CONTENT_METADATA, "GetSubTableKey");
             }
             // Build the subtable key
             int iKey1;
@@ -168,9 +168,9 @@ namespace TableAssembler
             if (ValidFields == 0)
             {
                 // Just created the key in dependecy of the table Id and pid Id
-                if (m_gLogging.IsInLevel(LogLevelType.Debug3))
+                if (m_gLogging.IsInLevel(CLogging.LOG_LEVEL_CONTENT_METADATA))
                 {
-                    m_gLogging.DebugLog(LogLevelType.Debug3, "GetSubTableKey () Key : " + " TableId : " +
+                    m_gLogging.DebugLog(CLogging.LOG_LEVEL_CONTENT_METADATA, "GetSubTableKey () Key : " + " TableId : " +
                                 TableId.ToString() + " CurNextInd :  1 " + " Pid :" + TablePid.ToString());
                 }
                 GC.KeepAlive(this);
@@ -183,7 +183,7 @@ namespace TableAssembler
             iKey2 = 0;
             iKey3 = 0;
             iCurNextInd = 1;
-            if ((ValidFields & SubTableFieldType.ValidKey1) != 0)
+            if ((ValidFields & SubTableFieldType.TableIdExt) != 0)
             {
                 if (gTemp.Length < 2)
                 {
@@ -191,7 +191,7 @@ namespace TableAssembler
                 }
                 iKey1 = (gTemp[0] * 256) + gTemp[1];
             }
-            if ((ValidFields & SubTableFieldType.ValidKey2) != 0)
+            if ((ValidFields & SubTableFieldType.SubTableId1) != 0)
             {
                 if (gTemp.Length < 7)
                 {
@@ -199,7 +199,7 @@ namespace TableAssembler
                 }
                 iKey2 = (gTemp[5] * 256) + gTemp[6];
             }
-            if ((ValidFields & SubTableFieldType.ValidKey3) != 0)
+            if ((ValidFields & SubTableFieldType.SubTableId2) != 0)
             {
                 if (gTemp.Length < 9)
                 {
@@ -207,7 +207,7 @@ namespace TableAssembler
                 }
                 iKey3 = (gTemp[7] * 256) + gTemp[8];
             }
-            if ((ValidFields & SubTableFieldType.ValidCurNextInd) != 0)
+            if ((ValidFields & SubTableFieldType.CurNextInd) != 0)
             {
                 if (gTemp.Length < 3)
                 {
@@ -215,9 +215,9 @@ namespace TableAssembler
                 }
                 iCurNextInd = (gTemp[2] & 0x01);
             }
-            if (m_gLogging.IsInLevel(LogLevelType.Debug3))
+            if (m_gLogging.IsInLevel(CLogging.LOG_LEVEL_CONTENT_METADATA))
             {
-                m_gLogging.DebugLog(LogLevelType.Debug3, "GetSubTableKey () Key : " + 
+                m_gLogging.DebugLog(CLogging.LOG_LEVEL_CONTENT_METADATA, "GetSubTableKey () Key : " + 
                     " TableId : " + TableIdExt.ToString() + " TableIdExt : " + 
                     iKey1.ToString()+ " SubTableId1 : " + iKey2.ToString() + 
                     " SubTableId2 : " + iKey3.ToString() + " CurNextInd : " + 

@@ -214,7 +214,7 @@ namespace TableAssembler
 			}
 			// Create new NIT sub table
 			SectionHolderType[] rgNitSections = null;
-			SubTableKeyType key = new SubTableKeyType((Int32)ETableId.TABLE_ID_NIT_ACT, 0x1, 0x10);
+			SubTableKeyType key = new SubTableKeyType((Int32)TableIdConst.Nit_Actual, 0x1, 0x10);
 
 			var uid = m_gNitActualUids.GetUid(key);
 
@@ -367,7 +367,7 @@ namespace TableAssembler
 
 					// Get new network identification and build new NIT actual subtable
 					NwIdType tempVar3 = gTsOut.NwId;
-					SubTableKeyType key = new SubTableKeyType((Int32)ETableId.TABLE_ID_NIT_ACT, (Int32)tempVar3.m_NwId, 0x1, 0x10);
+					SubTableKeyType key = new SubTableKeyType((Int32)TableIdConst.Nit_Actual, (Int32)tempVar3.m_NwId, 0x1, 0x10);
 
 
 					SectionHolderType[] rgNitSections = null;
@@ -418,7 +418,7 @@ namespace TableAssembler
 
 					rgNitSubTables[0].m_gSectionHolders = rgNitSections;
 
-					SubTableKeyType tempKey2 = new SubTableKeyType((Int32)ETableId.TABLE_ID_NIT_ACT, 0x1, 0x10);
+					SubTableKeyType tempKey2 = new SubTableKeyType((Int32)TableIdConst.Nit_Actual, 0x1, 0x10);
 					rgNitSubTableKeys[0] = tempKey2;
 					return;
 				}
@@ -491,7 +491,7 @@ namespace TableAssembler
 			}
 			// Create new NIT sub table
 			SectionHolderType[] rgNitSections = null;
-			SubTableKeyType key = new SubTableKeyType((Int32)ETableId.TABLE_ID_NIT_OTHER, (Int32)NwId.m_NwId, 0x1, 0x10);
+			SubTableKeyType key = new SubTableKeyType((Int32)TableIdConst.Nit_Other, (Int32)NwId.m_NwId, 0x1, 0x10);
 
 			var originalKeyUid = m_gNitOtherUids.GetUid(key);
 			if (Guid.Equals(originalKeyUid, m_NitPresentUid) && !bForceNewVersion)
@@ -692,7 +692,7 @@ namespace TableAssembler
 			// uid(s) changed If not we could simply signal it.
 
 			// Get new network identification and build new NIT actual subtable
-			SubTableKeyType key = new SubTableKeyType((Int32)ETableId.TABLE_ID_NIT_ACT, 0x1, 0x10);
+			SubTableKeyType key = new SubTableKeyType((Int32)TableIdConst.Nit_Actual, 0x1, 0x10);
 
 
 			SectionHolderType[] rgNitSections = null;
@@ -751,7 +751,7 @@ namespace TableAssembler
 			rgNitSubTableKeys = new SubTableKeyType[1];
 			rgNitSubTables[0].m_gSectionHolders = rgNitSections;
 
-			SubTableKeyType tempKey2 = new SubTableKeyType((Int32)ETableId.TABLE_ID_NIT_ACT, 0x1, 0x10);
+			SubTableKeyType tempKey2 = new SubTableKeyType((Int32)TableIdConst.Nit_Actual, 0x1, 0x10);
 			rgNitSubTableKeys[0] = tempKey2;
 
 		}
@@ -816,7 +816,7 @@ namespace TableAssembler
             
 			// Create new NIT sub table
 			SectionHolderType[] rgNitSections = null;
-			SubTableKeyType tempKey = new SubTableKeyType((Int32)ETableId.TABLE_ID_NIT_OTHER, (Int32)gNwNit.NwId.m_NwId, 0x1, 0x10);
+			SubTableKeyType tempKey = new SubTableKeyType((Int32)TableIdConst.Nit_Other, (Int32)gNwNit.NwId.m_NwId, 0x1, 0x10);
 
 			// Get uid of constructed Other NIT for this network
 			SubTableKeyType key = tempKey;
@@ -1080,7 +1080,7 @@ namespace TableAssembler
 					SectionHolderType[] rgNitSections = null;
 
 					var network = gTsNit.NwId;
-					SubTableKeyType tempKey = new SubTableKeyType((Int32)ETableId.TABLE_ID_NIT_OTHER, (Int32)network.m_NwId, 0x1, 0x10);
+					SubTableKeyType tempKey = new SubTableKeyType((Int32)TableIdConst.Nit_Other, (Int32)network.m_NwId, 0x1, 0x10);
 					SubTableKeyType key = tempKey;
 
 

@@ -109,16 +109,16 @@ namespace TableAssembler
         {
             SectionHolderType[] rgSdtSections = null;
 
-            if (m_gLogging.IsInLevel(LogLevelConstants.TableAsm))
+            if (m_gLogging.IsInLevel(CLogging.LOG_LEVEL_CONTENT_METADATA))
             {
-                m_gLogging.DebugLog(LogLevelConstants.TableAsm, "Assembling SDT Actual From Composition");
+                m_gLogging.DebugLog(CLogging.LOG_LEVEL_CONTENT_METADATA, "Assembling SDT Actual From Composition");
             }
 
             if (gTsOut == null)
             {
-                if (m_gLogging.IsInLevel(LogLevelConstants.Error))
+                if (m_gLogging.IsInLevel(CLogging.LOG_LEVEL_ERRORS))
                 {
-                    m_gLogging.DebugLog(LogLevelConstants.Error, "AssembleSdt() Invalid TS");
+                    m_gLogging.DebugLog(CLogging.LOG_LEVEL_ERRORS, "AssembleSdt() Invalid TS");
                 }
                 throw new TableAssemblingException("AssembleSdt() Invalid TS");
             }
@@ -126,7 +126,7 @@ namespace TableAssembler
             //Initialize output
             rgSdtSections = null;
 
-            SubTableKeyType gSubTableKey = new SubTableKeyType(TableIdType.TidSdtActual, 1, SectionDefs.SDT_LIMIT);
+            SubTableKeyType gSubTableKey = new SubTableKeyType(TableIdConst.Sdt_Actual, 1, PidConst.Sdt_Actual);
 
             ////////////////////////////
             // Check for VersionTable //
@@ -199,17 +199,17 @@ namespace TableAssembler
         {
             SectionHolderType[] rgSdtSections = null;
 
-            if (m_gLogging.IsInLevel(LogLevelConstants.TableAsm))
+            if (m_gLogging.IsInLevel(CLogging.LOG_LEVEL_CONTENT_METADATA))
             {
-                m_gLogging.DebugLog(LogLevelConstants.TableAsm, "Assembling SDT Actual From SDT Other");
+                m_gLogging.DebugLog(CLogging.LOG_LEVEL_CONTENT_METADATA, "Assembling SDT Actual From SDT Other");
             }
 
             // Check in arguments
             if (gTsOut == null)
             {
-                if (m_gLogging.IsInLevel(LogLevelConstants.Error))
+                if (m_gLogging.IsInLevel(CLogging.LOG_LEVEL_ERRORS))
                 {
-                    m_gLogging.DebugLog(LogLevelConstants.Error, "AssembleSdtActualFromSdtOther() Invalid TS");
+                    m_gLogging.DebugLog(CLogging.LOG_LEVEL_ERRORS, "AssembleSdtActualFromSdtOther() Invalid TS");
                 }
                 throw new TableAssemblingException("AssembleSdtActualFromSdtOther() Invalid TS");
             }
@@ -220,17 +220,17 @@ namespace TableAssembler
             {
                 gTsIn = (CTs)gTssIn.GetTs(gTsInSel);
             }
-            if ((gTsIn != null) && (gTsIn.AssignedOnwId.IsDefined) && gTsIn.AssignedTsId.IsDefined)
+            if ((gTsIn != null) && (!gTsIn.AssignedOnwId.IsUndefined) && !gTsIn.AssignedTsId.IsUndefined)
             {
                 // Get the SDT Other
                 CTs gTsSdtOther = (CTs)gTsIn.TsOtherTss.GetTs(gTsSdtSel);
-                if ((gTsSdtOther != null) && (gTsSdtOther.AssignedOnwId.IsDefined) && gTsSdtOther.AssignedTsId.IsDefined)
+                if ((gTsSdtOther != null) && (!gTsSdtOther.AssignedOnwId.IsUndefined) && !gTsSdtOther.AssignedTsId.IsUndefined)
                 {
                     // Initialise, will be overwritten later
                     rgSdtSections = null;
 
                     // Create a new SDT Actual (even if no important changes)
-                    SubTableKeyType gSubTableKey = new SubTableKeyType(TableIdType.TidSdtActual, 1, SectionDefs.SDT_LIMIT);
+                    SubTableKeyType gSubTableKey = new SubTableKeyType(TableIdConst.Sdt_Actual, 1, PidConst.Sdt_Actual);
 
                     ///////////////////////////////////////
                     // Check if Sdt Actual table is changed 
@@ -334,17 +334,17 @@ namespace TableAssembler
                 ref int riNumSubTables, CTableUid gNewSdtUids)
         {
             SectionHolderType[] rgSdtSections = null;
-            if (m_gLogging.IsInLevel(LogLevelConstants.TableAsm))
+            if (m_gLogging.IsInLevel(CLogging.LOG_LEVEL_CONTENT_METADATA))
             {
-                m_gLogging.DebugLog(LogLevelConstants.TableAsm, "Assembling SDT Other From SDT Other");
+                m_gLogging.DebugLog(CLogging.LOG_LEVEL_CONTENT_METADATA, "Assembling SDT Other From SDT Other");
             }
 
             // Check in arguments
             if (gTsOut == null)
             {
-                if (m_gLogging.IsInLevel(LogLevelConstants.Error))
+                if (m_gLogging.IsInLevel(CLogging.LOG_LEVEL_ERRORS))
                 {
-                    m_gLogging.DebugLog(LogLevelConstants.Error, "AssembleSdtOtherFromSdtActual() Invalid TS");
+                    m_gLogging.DebugLog(CLogging.LOG_LEVEL_ERRORS, "AssembleSdtOtherFromSdtActual() Invalid TS");
                 }
                 throw new TableAssemblingException("AssembleSdtOtherFromSdtActual() Invalid TS");
             }
@@ -358,14 +358,14 @@ namespace TableAssembler
             if (gTsOther != null)
             {
                 // Check if assigned ONWID/ TSID
-                if ((gTsOther.AssignedOnwId.IsDefined) && 
-                    (gTsOther.AssignedTsId.IsDefined))
+                if ((!gTsOther.AssignedOnwId.IsUndefined) && 
+                    (!gTsOther.AssignedTsId.IsUndefined))
                 {
                     // Initialise, will be overwritten later
                     rgSdtSections = null;
 
-                    SubTableKeyType gSubTableKey = new SubTableKeyType(TableIdType.TidSdtOther, gTsOther.TsId.m_TsId,
-                                                                     gTsOther.OnwId.m_NwId, 1, SectionDefs.SDT_LIMIT);
+                    SubTableKeyType gSubTableKey = new SubTableKeyType(TableIdConst.Sdt_Other, gTsOther.TsId.m_TsId,
+                                                                     gTsOther.OnwId.m_NwId, 1, PidConst.Sdt_Actual);
 
                     ///////////////////////////////////////
                     // Check if Sdt Other table is changed 
@@ -479,17 +479,17 @@ namespace TableAssembler
                 ref int riNumSubTables, CTableUid gNewSdtUids)
         {
             SectionHolderType[] rgSdtSections = null;
-            if (m_gLogging.IsInLevel(LogLevelConstants.TableAsm))
+            if (m_gLogging.IsInLevel(CLogging.LOG_LEVEL_CONTENT_METADATA))
             {
-                m_gLogging.DebugLog(LogLevelConstants.TableAsm, "Assembling SDT Other From SDT Other");
+                m_gLogging.DebugLog(CLogging.LOG_LEVEL_CONTENT_METADATA, "Assembling SDT Other From SDT Other");
             }
 
             // Check in arguments
             if (gTsOut == null)
             {
-                if (m_gLogging.IsInLevel(LogLevelConstants.Error))
+                if (m_gLogging.IsInLevel(CLogging.LOG_LEVEL_ERRORS))
                 {
-                    m_gLogging.DebugLog(LogLevelConstants.Error, "AssembleSdtOtherFromSdtOther() Invalid TS");
+                    m_gLogging.DebugLog(CLogging.LOG_LEVEL_ERRORS, "AssembleSdtOtherFromSdtOther() Invalid TS");
                 }
                 throw new TableAssemblingException("AssembleSdtOtherFromSdtOther() Invalid TS");
             }
@@ -498,8 +498,8 @@ namespace TableAssembler
                 // Initialise, will be overwritten later
                 rgSdtSections = null;
 
-                SubTableKeyType gSubTableKey = new SubTableKeyType(TableIdType.TidSdtOther, gTsSdtOther.TsId.m_TsId,
-                                                                 gTsSdtOther.OnwId.m_NwId, 1, SectionDefs.SDT_LIMIT);
+                SubTableKeyType gSubTableKey = new SubTableKeyType(TableIdConst.Sdt_Other, gTsSdtOther.TsId.m_TsId,
+                                                                 gTsSdtOther.OnwId.m_NwId, 1, PidConst.Sdt_Actual);
 
                 ///////////////////////////////////////
                 // Check if Sdt Other table is changed 
@@ -598,17 +598,17 @@ namespace TableAssembler
                 ref SubTableHolderType[] rgSdtSubTables, ref SubTableKeyType[] rgSdtSubTableKeys,
                 ref int riNumSubTables, CTableUid gNewSdtUids)
         {
-            if (m_gLogging.IsInLevel(LogLevelConstants.TableAsm))
+            if (m_gLogging.IsInLevel(CLogging.LOG_LEVEL_CONTENT_METADATA))
             {
-                m_gLogging.DebugLog(LogLevelConstants.TableAsm, "Assembling Sdt Other from Sdt ");
+                m_gLogging.DebugLog(CLogging.LOG_LEVEL_CONTENT_METADATA, "Assembling Sdt Other from Sdt ");
             }
 
             // Check in arguments
             if (gTsOut == null)
             {
-                if (m_gLogging.IsInLevel(LogLevelConstants.Error))
+                if (m_gLogging.IsInLevel(CLogging.LOG_LEVEL_ERRORS))
                 {
-                    m_gLogging.DebugLog(LogLevelConstants.Error, "AssembleSdtOtherFromSdtOther() Invalid TS ");
+                    m_gLogging.DebugLog(CLogging.LOG_LEVEL_ERRORS, "AssembleSdtOtherFromSdtOther() Invalid TS ");
                 }
                 throw new TableAssemblingException("AssembleSdtOtherFromSdtOther() Invalid TS");
             }
@@ -622,8 +622,8 @@ namespace TableAssembler
             if (gTsSdtOther != null)
             {
                 // Check if assigned ONWID/ TSID
-                if ((gTsSdtOther.AssignedOnwId.IsDefined) &&
-                    (gTsSdtOther.AssignedTsId.IsDefined))
+                if ((!gTsSdtOther.AssignedOnwId.IsUndefined) &&
+                    (!gTsSdtOther.AssignedTsId.IsUndefined))
                 {
                     // Get Sdt Others
                     CTsCollection gSdtOthers = gTsSdtOther.GetOtherTss(TsSubsetSel);
@@ -673,8 +673,8 @@ namespace TableAssembler
             bool bUidChange = false;
             foreach (CSvc gSvc in gTsOut.TsSvcs)
             {
-                SubTableKeyType tKey = new SubTableKeyType(TableIdType.TidSdtActual, gSvc.AssignedSvcId.m_SvcId, 1,
-                                                         SectionDefs.SDT_LIMIT);
+                SubTableKeyType tKey = new SubTableKeyType(TableIdConst.Sdt_Actual, gSvc.AssignedSvcId.m_SvcId, 1,
+                                                         PidConst.Sdt_Actual);
                 bUidChange |= (m_gSdtActualUids.GetUid(tKey) != gSvc.SdtUid);
                 gNewSdtUids.SetUid(tKey, gSvc.SdtUid);
             }
