@@ -2,6 +2,8 @@ using System;
 using Logger;
 using DescriptorUtils;
 using TableCreators;
+using TableDefinitions;
+using MultiplexConfig;
 using GarleRio.Mux.CommonTypes;
 
 namespace TableAssembler

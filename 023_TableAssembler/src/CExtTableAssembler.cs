@@ -227,6 +227,58 @@ namespace TableAssembler
             return new SubTableKeyType(TableIdExt, iKey1, iKey2, iKey3, iCurNextInd, TablePid.m_Pid);
         }
 
+        /// <summary>
+        /// Create the descriptors that the assembler instructions give (instances of NewDescriptorType)
+        /// </summary>
+        /// <param name="gNewDescrs">Descriptors to create, may be null</param>
+        /// <returns>The descriptors</returns>
+        public CDescrCollection CreateDescrs(ValueType[] gNewDescrs)
+        {
+            CDescrCollection gDescrs = new CDescrCollection();
+            if (gNewDescrs != null)
+            {
+                foreach (NewDescriptorType gNewDescr in gNewDescrs)
+                {
+                    AttrResolutionType[] gAttrResolutions = gNewDescr.m_gAttrResolutions ?? new AttrResolutionType[0];
+                    CDescr gDescr = new CDescr(gNewDescr.m_DescrTag, gNewDescr.m_PrivDataSpecifier, gNewDescr.m_TagScope,
+                                               gNewDescr.m_gDescrData, gAttrResolutions.Length > 0);
+                    gDescr.AttrResolutions = gAttrResolutions;
+                    gDescrs.AddDescr(gDescr);
+                }
+            }
+            GC.KeepAlive(this);
+            return gDescrs;
+        }
+
+        /// <summary>
+        /// Compose a descriptor loop: keep the selected descriptors and add the new ones; a new descriptor
+        /// in Replace mode takes the place of the kept descriptors with its tag
+        /// </summary>
+        /// <param name="gDescrs">Descriptors of the loop</param>
+        /// <param name="gDescrComposition">Instance of DescrCompositionType, or null to keep the loop as it is</param>
+        /// <returns>The composed descriptors</returns>
+        public CDescrCollection ComposeDescrs(CDescrCollection gDescrs, ValueType gDescrComposition)
+        {
+            if (!(gDescrComposition is DescrCompositionType))
+                return gDescrs.DeepCopyDescrs();
+            DescrCompositionType gComposition = (DescrCompositionType)gDescrComposition;
+            CDescrCollection gComposed = gDescrs.GetDescrs(gComposition.m_DescrSubsetSel).DeepCopyDescrs();
+            CDescrCollection gNewDescrs = CreateDescrs(gComposition.m_gNewDescrs);
+            for (int i = 0; (gComposition.m_gNewDescrs != null) && (i < gComposition.m_gNewDescrs.Length); i++)
+            {
+                if (((NewDescriptorType)gComposition.m_gNewDescrs[i]).m_InsertMode != DescrInsertMode.Replace)
+                    continue;
+                for (int j = gComposed.NumDescrs - 1; j >= 0; j--)
+                {
+                    if (gComposed[j].DescrTag == gNewDescrs[i].DescrTag)
+                        gComposed.RemoveDescrAt(j);
+                }
+            }
+            gComposed.AddDescrs(gNewDescrs);
+            GC.KeepAlive(this);
+            return gComposed;
+        }
+
         #endregion
     }
 }

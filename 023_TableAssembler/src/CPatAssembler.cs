@@ -95,6 +95,63 @@ namespace TableAssembler
             return;
         }
 
+        /// <summary>
+        /// Assembles the PAT of an output TS from its composition: one program per service
+        /// </summary>
+        /// <param name="gTsOut">Output TS</param>
+        /// <param name="patVersionNr">Version number to use if not undefined</param>
+        /// <param name="ForceNewAsm">Force a new assembly</param>
+        /// <param name="gPatAsmInstr">Instructions how to generate the PAT</param>
+        /// <param name="rgPatSubTables">PAT subtable, no sections if not changed</param>
+        /// <param name="rgPatSubTableKeys">PAT subtable key</param>
+        public void AssemblePatTable(CTs gTsOut, VersionNrType patVersionNr, ForceNewAsmGenType ForceNewAsm, TableAsmAndGenType gPatAsmInstr,
+                                     ref SubTableHolderType[] rgPatSubTables, ref SubTableKeyType[] rgPatSubTableKeys)
+        {
+            if (m_gLogging.IsInLevel(3))
+                m_gLogging.DebugLog(3, "Assembling PAT");
+
+            if (gTsOut == null)
+            {
+                if (m_gLogging.IsInLevel(0))
+                    m_gLogging.DebugLog(0, "AssemblePatTable() Invalid TS");
+                throw new TableAssemblingException("AssemblePatTable() Invalid TS");
+            }
+            rgPatSubTables = new SubTableHolderType[0];
+            rgPatSubTableKeys = new SubTableKeyType[0];
+            if (!(gPatAsmInstr is TableFromTsCompositionType))
+                return;
+
+            SubTableKeyType gSubTableKey = new SubTableKeyType(TableIdConst.Pat, 1, PidConst.Pat);
+            SectionHolderType[] rgPatSections = new SectionHolderType[0];
+            if ((m_gPatUids.GetUid(gSubTableKey) != m_PatCreatedFromCompostion) || ((ForceNewAsm & ForceNewAsmGenType.Assembly) != 0))
+            {
+                int iVersionNr;
+                if (!patVersionNr.IsUndefined)
+                    iVersionNr = patVersionNr.m_VersionNr;
+                else
+                    iVersionNr = m_gPatVersions.GetNewVersion(gSubTableKey);
+
+                SubTableKeyType gNewKey = new SubTableKeyType();
+                m_gPatCreator.CreatePatSubTable(gTsOut, iVersionNr, ref rgPatSections, ref gNewKey);
+
+                // Same as the last one: nothing to send, keep the version number
+                if (m_gPatVersions.CompareSubTables(rgPatSections, m_gPatVersions.GetCachedSubTable(gSubTableKey), patVersionNr.IsUndefined))
+                {
+                    rgPatSections = new SectionHolderType[0];
+                    m_gPatVersions.UndoNewVersion(gSubTableKey);
+                }
+                else
+                    m_gPatVersions.StoreSubTable(gSubTableKey, rgPatSections);
+            }
+            m_gPatUids.SetUid(gSubTableKey, m_PatCreatedFromCompostion);
+
+            rgPatSubTables = new SubTableHolderType[1];
+            rgPatSubTables[0].m_gSectionHolders = rgPatSections;
+            rgPatSubTableKeys = new SubTableKeyType[1];
+            rgPatSubTableKeys[0] = gSubTableKey;
+            GC.KeepAlive(this);
+        }
+
         #endregion
     }
 }

@@ -103,6 +103,72 @@ namespace TableAssembler
         }
 
 
+        /// <summary>
+        /// Assembles the PMTs of an output TS from its composition: one subtable per service, on its PMT PID
+        /// </summary>
+        /// <param name="gTssOut">Output TS collection</param>
+        /// <param name="gTsOut">Output TS</param>
+        /// <param name="pmtVersionNr">Version number to use if not undefined</param>
+        /// <param name="ForceNewAsm">Force a new assembly</param>
+        /// <param name="gPmtAsmInstr">Instructions how to generate the PMTs</param>
+        /// <param name="gDescrSorting">Required descriptor ordering</param>
+        /// <param name="rgPmtSubTables">PMT subtables, no sections for one that did not change</param>
+        /// <param name="rgPmtSubTableKeys">PMT subtable keys</param>
+        public void AssemblePmtTable(CTsCollection gTssOut, CTs gTsOut, VersionNrType pmtVersionNr, ForceNewAsmGenType ForceNewAsm,
+                                     TableAsmAndGenType gPmtAsmInstr, DescrSortOrderType[] gDescrSorting,
+                                     ref SubTableHolderType[] rgPmtSubTables, ref SubTableKeyType[] rgPmtSubTableKeys)
+        {
+            if (m_gLogging.IsInLevel(3))
+                m_gLogging.DebugLog(3, "Assembling PMT");
+
+            if (gTsOut == null)
+            {
+                if (m_gLogging.IsInLevel(0))
+                    m_gLogging.DebugLog(0, "AssemblePmtTable() Invalid TS");
+                throw new TableAssemblingException("AssemblePmtTable() Invalid TS");
+            }
+            rgPmtSubTables = new SubTableHolderType[0];
+            rgPmtSubTableKeys = new SubTableKeyType[0];
+            if (!(gPmtAsmInstr is TableFromTsCompositionType))
+                return;
+
+            CTableUid gNewPmtUids = new CTableUid();
+            rgPmtSubTables = new SubTableHolderType[gTsOut.TsSvcs.NumSvcs];
+            rgPmtSubTableKeys = new SubTableKeyType[gTsOut.TsSvcs.NumSvcs];
+            for (int i = 0; i < gTsOut.TsSvcs.NumSvcs; i++)
+            {
+                CSvc gSvc = gTsOut.TsSvcs[i];
+                SubTableKeyType gSubTableKey = new SubTableKeyType(TableIdConst.Pmt, gSvc.AssignedSvcId.m_SvcId, 1, gSvc.AssignedPmtPid.m_Pid);
+                SectionHolderType[] rgPmtSections = new SectionHolderType[0];
+                if ((m_gPmtUids.GetUid(gSubTableKey) != m_PmtFromCompositionUid) || ((ForceNewAsm & ForceNewAsmGenType.Assembly) != 0))
+                {
+                    int iVersionNr;
+                    if (!pmtVersionNr.IsUndefined)
+                        iVersionNr = pmtVersionNr.m_VersionNr;
+                    else
+                        iVersionNr = m_gPmtVersions.GetNewVersion(gSubTableKey);
+
+                    SubTableKeyType gNewKey = new SubTableKeyType();
+                    m_gPmtCreator.CreatePmtSubTable(gTssOut, gTsOut, gSvc, iVersionNr, gDescrSorting, true, ref rgPmtSections, ref gNewKey);
+
+                    // Same as the last one: nothing to send, keep the version number
+                    if (m_gPmtVersions.CompareSubTables(rgPmtSections, m_gPmtVersions.GetCachedSubTable(gSubTableKey), pmtVersionNr.IsUndefined))
+                    {
+                        rgPmtSections = new SectionHolderType[0];
+                        m_gPmtVersions.UndoNewVersion(gSubTableKey);
+                    }
+                    else
+                        m_gPmtVersions.StoreSubTable(gSubTableKey, rgPmtSections);
+                }
+                gNewPmtUids.SetUid(gSubTableKey, m_PmtFromCompositionUid);
+                rgPmtSubTables[i].m_gSectionHolders = rgPmtSections;
+                rgPmtSubTableKeys[i] = gSubTableKey;
+            }
+            // Services that left the TS are assembled anew when they come back
+            m_gPmtUids = gNewPmtUids;
+            GC.KeepAlive(this);
+        }
+
         #endregion
     }
 }

@@ -723,5 +723,107 @@ namespace TableAssembler
             }
             return false;
         }
+        /// <summary>
+        /// Assembles the SDT Actual of an output TS as the instructions say (from the composition or from an SDT Other)
+        /// </summary>
+        /// <param name="gTssIn">TSS input collection</param>
+        /// <param name="gTssOut">TSS output collection</param>
+        /// <param name="gTsOut">Output TS</param>
+        /// <param name="sdtVersionNr">SDT version number to use</param>
+        /// <param name="ForceNewAsm">Force a new assembly</param>
+        /// <param name="gSdtAsmInstr">Instructions how to generate the SDT</param>
+        /// <param name="gDescrSortingOrder">Descriptor sorting type</param>
+        /// <param name="rgSdtSubTables">SDT subtable holder 0-n</param>
+        /// <param name="rgSdtSubTableKeys">SDT subtable keys 0-n</param>
+        public void AssembleSdtActualTable(CTsCollection gTssIn, CTsCollection gTssOut, CTs gTsOut, VersionNrType sdtVersionNr,
+                                           ForceNewAsmGenType ForceNewAsm, TableAsmAndGenType gSdtAsmInstr, DescrSortOrderType[] gDescrSortingOrder,
+                                           ref SubTableHolderType[] rgSdtSubTables, ref SubTableKeyType[] rgSdtSubTableKeys)
+        {
+            CTableUid gNewSdtUids = new CTableUid();
+            bool bForceNewVersion = ((ForceNewAsm & ForceNewAsmGenType.Assembly) != 0);
+            rgSdtSubTables = new SubTableHolderType[0];
+            rgSdtSubTableKeys = new SubTableKeyType[0];
+
+            if (gSdtAsmInstr is TableFromTsCompositionType)
+            {
+                AssembleSdtActualFromComposition(gTssIn, gTssOut, gTsOut, sdtVersionNr, bForceNewVersion, gDescrSortingOrder,
+                                                 ref rgSdtSubTables, ref rgSdtSubTableKeys, gNewSdtUids);
+            }
+            else if (gSdtAsmInstr is SdtActualTableFromSdtOtherType)
+            {
+                SdtActualTableFromSdtOtherType gFromSdtOther = (SdtActualTableFromSdtOtherType)gSdtAsmInstr;
+                AssembleSdtActualFromSdtOther(gTssIn, gFromSdtOther.m_gTsInSel, gFromSdtOther.m_gTsSdtSel, gTssOut, gTsOut, sdtVersionNr,
+                                              bForceNewVersion, gDescrSortingOrder, ref rgSdtSubTables, ref rgSdtSubTableKeys, gNewSdtUids);
+            }
+            m_gSdtActualUids = gNewSdtUids;
+        }
+
+        /// <summary>
+        /// Assembles the SDT Others of an output TS as the instructions say (per subtable: from an SDT Actual,
+        /// from SDT Others or from scratch)
+        /// </summary>
+        /// <param name="gTssIn">TSS input collection</param>
+        /// <param name="gTssOut">TSS output collection</param>
+        /// <param name="gTsOut">Output TS</param>
+        /// <param name="sdtVersionNr">SDT version number to use</param>
+        /// <param name="ForceNewAsm">Force a new assembly</param>
+        /// <param name="gSdtAsmInstr">Instructions how to generate the SDT Others</param>
+        /// <param name="gDescrSortingOrder">Descriptor sorting type</param>
+        /// <param name="rgSdtSubTables">SDT subtable holder 0-n</param>
+        /// <param name="rgSdtSubTableKeys">SDT subtable keys 0-n</param>
+        public void AssembleSdtOtherTable(CTsCollection gTssIn, CTsCollection gTssOut, CTs gTsOut, VersionNrType sdtVersionNr,
+                                          ForceNewAsmGenType ForceNewAsm, TableAsmAndGenType gSdtAsmInstr, DescrSortOrderType[] gDescrSortingOrder,
+                                          ref SubTableHolderType[] rgSdtSubTables, ref SubTableKeyType[] rgSdtSubTableKeys)
+        {
+            CTableUid gNewSdtUids = new CTableUid();
+            bool bForceNewVersion = ((ForceNewAsm & ForceNewAsmGenType.Assembly) != 0);
+            int iNumSubTables = 0;
+            rgSdtSubTables = new SubTableHolderType[0];
+            rgSdtSubTableKeys = new SubTableKeyType[0];
+
+            if ((gSdtAsmInstr is SdtOtherTableAsmInstrType) && (((SdtOtherTableAsmInstrType)gSdtAsmInstr).m_gSdtOtherSubTableAsmInstrs != null))
+            {
+                foreach (SdtOtherSubTableAsmInstrType gSubInstr in ((SdtOtherTableAsmInstrType)gSdtAsmInstr).m_gSdtOtherSubTableAsmInstrs)
+                {
+                    if (gSubInstr is SdtOtherSubTableFromSdtActualType)
+                    {
+                        AssembleSdtOtherFromSdtActual(gTssIn, ((SdtOtherSubTableFromSdtActualType)gSubInstr).m_gTsInOutSel, gTssOut, gTsOut,
+                                                      sdtVersionNr, bForceNewVersion, gDescrSortingOrder,
+                                                      ref rgSdtSubTables, ref rgSdtSubTableKeys, ref iNumSubTables, gNewSdtUids);
+                    }
+                    else if (gSubInstr is SdtOtherSubTableFromSdtOtherType)
+                    {
+                        SdtOtherSubTableFromSdtOtherType gFromSdtOther = (SdtOtherSubTableFromSdtOtherType)gSubInstr;
+                        AssembleSdtOtherFromSdtOther(gTssIn, gFromSdtOther.m_gTsInSel, gFromSdtOther.m_TsSdtSubset, gTssOut, gTsOut,
+                                                     sdtVersionNr, bForceNewVersion, gDescrSortingOrder,
+                                                     ref rgSdtSubTables, ref rgSdtSubTableKeys, ref iNumSubTables, gNewSdtUids);
+                    }
+                    else if (gSubInstr is SdtOtherSubTableFromScratchType)
+                    {
+                        // The described services in a TS of their own, made anew when the instructions change
+                        SdtOtherSubTableFromScratchType gFromScratch = (SdtOtherSubTableFromScratchType)gSubInstr;
+                        CTs gTsSdt = new CTs(gFromScratch.m_OnwId, gFromScratch.m_TsId, LogTsIdType.Undefined);
+                        gTsSdt.SdtUid = m_SdtCreatedUid;
+                        for (int i = 0; (gFromScratch.m_gSvcDescriptions != null) && (i < gFromScratch.m_gSvcDescriptions.Length); i++)
+                        {
+                            SvcDescriptionType gSvcDescr = (SvcDescriptionType)gFromScratch.m_gSvcDescriptions[i];
+                            CSvc gSvc = new CSvc(gFromScratch.m_OnwId, gFromScratch.m_TsId, LogTsIdType.Undefined, gSvcDescr.m_SvcId);
+                            gSvc.EitSchedFlag = gSvcDescr.m_EitSchedFlag;
+                            gSvc.EitPfFlag = gSvcDescr.m_EitPfFlag;
+                            gSvc.RunningStatus = gSvcDescr.m_RunningStatus;
+                            gSvc.FreeCaMode = gSvcDescr.m_FreeCaMode;
+                            gSvc.SdtLoopDescrs.AddDescrs(m_gExtTableAssembler.CreateDescrs(gSvcDescr.m_gSvcDescrs));
+                            gTsSdt.TsSvcs.AddSvc(gSvc);
+                        }
+                        AssembleSdtOtherFromSdtOther(gTsSdt, gTssOut, gTsOut, sdtVersionNr, bForceNewVersion, gDescrSortingOrder,
+                                                     ref rgSdtSubTables, ref rgSdtSubTableKeys, ref iNumSubTables, gNewSdtUids);
+                    }
+                }
+            }
+            Array.Resize(ref rgSdtSubTables, iNumSubTables);
+            Array.Resize(ref rgSdtSubTableKeys, iNumSubTables);
+            m_gSdtOtherUids = gNewSdtUids;
+        }
+
     }
 }

@@ -3,6 +3,8 @@ using GarleRio.Mux.CommonTypes;
 using Logger;
 using DescriptorUtils;
 using TableCreators;
+using TableDefinitions;
+using MultiplexConfig;
 
 namespace TableAssembler
 {
@@ -75,6 +77,39 @@ namespace TableAssembler
 
             GC.KeepAlive(this);
         }
+        /// <summary>Assembles the TDT from scratch. The table inserter keeps its time up to date, so it is made once (or when forced).</summary>
+        /// <param name="ForceNewAsm">Force a new assembly</param>
+        /// <param name="gTdtAsmInstr">Instructions how to generate the TDT</param>
+        /// <param name="CurrentUtcTime">UTC time to put in the TDT</param>
+        /// <param name="rgTdtSubTables">TDT subtable, no sections if not made anew</param>
+        /// <param name="rgTdtSubTableKeys">TDT subtable key</param>
+        public void AssembleTdtTable(ForceNewAsmGenType ForceNewAsm, TableAsmAndGenType gTdtAsmInstr, DateTime CurrentUtcTime,
+                                     ref SubTableHolderType[] rgTdtSubTables, ref SubTableKeyType[] rgTdtSubTableKeys)
+        {
+            if (m_gLogging.IsInLevel(3))
+                m_gLogging.DebugLog(3, "Assembling TDT");
+
+            rgTdtSubTables = new SubTableHolderType[0];
+            rgTdtSubTableKeys = new SubTableKeyType[0];
+            if (!(gTdtAsmInstr is TdtFromScratchType))
+                return;
+
+            SubTableKeyType gSubTableKey = new SubTableKeyType(TableIdConst.Tdt, 1, PidConst.Tdt);
+            SectionHolderType[] rgTdtSections = new SectionHolderType[0];
+            if ((m_gTdtUids.GetUid(gSubTableKey) != m_TdtCreatedFromScratch) || ((ForceNewAsm & ForceNewAsmGenType.Assembly) != 0))
+            {
+                SubTableKeyType gNewKey = new SubTableKeyType();
+                m_gTdtCreator.CreateTdtSubTable(CurrentUtcTime, ref rgTdtSections, ref gNewKey);
+            }
+            m_gTdtUids.SetUid(gSubTableKey, m_TdtCreatedFromScratch);
+
+            rgTdtSubTables = new SubTableHolderType[1];
+            rgTdtSubTables[0].m_gSectionHolders = rgTdtSections;
+            rgTdtSubTableKeys = new SubTableKeyType[1];
+            rgTdtSubTableKeys[0] = gSubTableKey;
+            GC.KeepAlive(this);
+        }
+
         #endregion
     }
 }

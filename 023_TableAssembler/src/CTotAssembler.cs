@@ -3,6 +3,8 @@ using GarleRio.Mux.CommonTypes;
 using Logger;
 using DescriptorUtils;
 using TableCreators;
+using TableDefinitions;
+using MultiplexConfig;
 
 namespace TableAssembler
 {
@@ -83,6 +85,70 @@ namespace TableAssembler
 
             GC.KeepAlive(this);
         }
+        /// <summary>
+        /// Assembles the TOT from scratch or from the TOT of an input TS. The table inserter keeps its time
+        /// up to date, so it is made anew only when its descriptors change (or when forced).
+        /// </summary>
+        /// <param name="gTssIn">Input TS collection</param>
+        /// <param name="gTssOut">Output TS collection</param>
+        /// <param name="gTsOut">Output TS</param>
+        /// <param name="ForceNewAsm">Force a new assembly</param>
+        /// <param name="gTotAsmInstr">Instructions how to generate the TOT</param>
+        /// <param name="gDescrSorting">Required descriptor ordering</param>
+        /// <param name="CurrentUtcTime">UTC time to put in the TOT</param>
+        /// <param name="rgTotSubTables">TOT subtable, no sections if not made anew</param>
+        /// <param name="rgTotSubTableKeys">TOT subtable key</param>
+        public void AssembleTotTable(CTsCollection gTssIn, CTsCollection gTssOut, CTs gTsOut, ForceNewAsmGenType ForceNewAsm,
+                                     TableAsmAndGenType gTotAsmInstr, DescrSortOrderType[] gDescrSorting, DateTime CurrentUtcTime,
+                                     ref SubTableHolderType[] rgTotSubTables, ref SubTableKeyType[] rgTotSubTableKeys)
+        {
+            if (m_gLogging.IsInLevel(3))
+                m_gLogging.DebugLog(3, "Assembling TOT");
+
+            rgTotSubTables = new SubTableHolderType[0];
+            rgTotSubTableKeys = new SubTableKeyType[0];
+
+            Guid TotUid;
+            CDescrCollection gTotDescrs;
+            if (gTotAsmInstr is TotFromScratchType)
+            {
+                TotUid = m_TotFromScratchUid;
+                gTotDescrs = m_gExtTableAssembler.CreateDescrs(((TotFromScratchType)gTotAsmInstr).m_gNewTotLoopDescrs);
+            }
+            else if (gTotAsmInstr is TotFromTotType)
+            {
+                TotFromTotType gTotFromTot = (TotFromTotType)gTotAsmInstr;
+                CTs gTsIn = null;
+                if (gTssIn != null)
+                    gTsIn = gTssIn.GetTs(gTotFromTot.m_gTsSel);
+                if ((gTsIn == null) || (gTsIn.TotUid == Guid.Empty))
+                {
+                    m_gLogging.EventLog("AssembleTotTable() Selected TS: " + gTotFromTot.m_gTsSel.ToString() + " has no TOT");
+                    return;
+                }
+                TotUid = gTsIn.TotUid;
+                gTotDescrs = gTsIn.TsTotDescrs.GetDescrs(gTotFromTot.m_DescrSubsetSel);
+                gTotDescrs.AddDescrs(m_gExtTableAssembler.CreateDescrs(gTotFromTot.m_gNewTotLoopDescrs));
+            }
+            else
+                return;
+
+            SubTableKeyType gSubTableKey = new SubTableKeyType(TableIdConst.Tot, 1, PidConst.Tot);
+            SectionHolderType[] rgTotSections = new SectionHolderType[0];
+            if ((m_gTotUids.GetUid(gSubTableKey) != TotUid) || ((ForceNewAsm & ForceNewAsmGenType.Assembly) != 0))
+            {
+                SubTableKeyType gNewKey = new SubTableKeyType();
+                m_gTotCreator.CreateTotSubTable(gTssOut, gTsOut, gTotDescrs, CurrentUtcTime, gDescrSorting, true, ref rgTotSections, ref gNewKey);
+            }
+            m_gTotUids.SetUid(gSubTableKey, TotUid);
+
+            rgTotSubTables = new SubTableHolderType[1];
+            rgTotSubTables[0].m_gSectionHolders = rgTotSections;
+            rgTotSubTableKeys = new SubTableKeyType[1];
+            rgTotSubTableKeys[0] = gSubTableKey;
+            GC.KeepAlive(this);
+        }
+
         #endregion
     }
 }
