@@ -92,6 +92,64 @@ namespace TableAssembler
             return;
         }
 
+        /// <summary>
+        /// Assembles a table whose sections are supplied from outside (TableExternallySuppliedType): one subtable
+        /// per raw subtable, with its key read from the section data
+        /// </summary>
+        /// <param name="gTssOut">Output TS collection, to resolve attributes in the data</param>
+        /// <param name="gTsOut">Output TS</param>
+        /// <param name="ValidFields">Header fields that make up the subtable key</param>
+        /// <param name="TablePid">PID of the table</param>
+        /// <param name="ForceNewAsm">Force a new assembly</param>
+        /// <param name="gCustomAsmInstr">Instructions how to generate the table</param>
+        /// <param name="rgCustomSubTables">Subtables, no sections for one that did not change</param>
+        /// <param name="rgCustomSubTableKeys">Subtable keys</param>
+        public void AssembleCustomTable(CTsCollection gTssOut, CTs gTsOut, SubTableFieldType ValidFields, PidType TablePid, ForceNewAsmGenType ForceNewAsm,
+                                        TableAsmAndGenType gCustomAsmInstr,
+                                        ref SubTableHolderType[] rgCustomSubTables, ref SubTableKeyType[] rgCustomSubTableKeys)
+        {
+            if (m_gLogging.IsInLevel(3))
+                m_gLogging.DebugLog(3, "Assembling custom table");
+
+            rgCustomSubTables = new SubTableHolderType[0];
+            rgCustomSubTableKeys = new SubTableKeyType[0];
+            if (!(gCustomAsmInstr is TableExternallySuppliedType))
+                return;
+
+            TableExternallySuppliedType gSupplied = (TableExternallySuppliedType)gCustomAsmInstr;
+            ExternalTablePropertiesType gProperties = gSupplied.m_ExternalTableProperties;
+            int iNumSubTables = (gSupplied.m_gRawTableData == null) ? 0 : gSupplied.m_gRawTableData.Length;
+            rgCustomSubTables = new SubTableHolderType[iNumSubTables];
+            rgCustomSubTableKeys = new SubTableKeyType[iNumSubTables];
+            CTableUid gNewCustomUids = new CTableUid();
+            for (int i = 0; i < iNumSubTables; i++)
+            {
+                RawSectionDataType[] gRawSections = ((RawSubTableDataType)gSupplied.m_gRawTableData[i]).m_gRawSubTableData;
+                SubTableKeyType gSubTableKey = m_gExtTableAssembler.GetSubTableKey(gTssOut, gTsOut, gProperties.m_TableId, ValidFields, TablePid, gRawSections);
+                SectionHolderType[] rgSections = new SectionHolderType[0];
+                if ((m_gCustomUids.GetUid(gSubTableKey) != m_CustomCreatedFromCompostion) || ((ForceNewAsm & ForceNewAsmGenType.Assembly) != 0))
+                {
+                    int iVersionNr = m_gCustomVersions.GetNewVersion(gSubTableKey);
+                    m_gExtTableAssembler.AssembleExtSubTable(gTssOut, gTsOut, gProperties.m_TableId, gProperties.m_SyntaxIndicator, gProperties.m_PrivateIndicator,
+                                                             gProperties.m_bAddCrc, gProperties.m_bVersionMgmt, iVersionNr, gRawSections, ref rgSections);
+
+                    // Same as the last one: nothing to send, keep the version number
+                    if (m_gCustomVersions.CompareSubTables(rgSections, m_gCustomVersions.GetCachedSubTable(gSubTableKey), gProperties.m_bVersionMgmt))
+                    {
+                        rgSections = new SectionHolderType[0];
+                        m_gCustomVersions.UndoNewVersion(gSubTableKey);
+                    }
+                    else
+                        m_gCustomVersions.StoreSubTable(gSubTableKey, rgSections);
+                }
+                gNewCustomUids.SetUid(gSubTableKey, m_CustomCreatedFromCompostion);
+                rgCustomSubTables[i].m_gSectionHolders = rgSections;
+                rgCustomSubTableKeys[i] = gSubTableKey;
+            }
+            m_gCustomUids = gNewCustomUids;
+            GC.KeepAlive(this);
+        }
+
         #endregion
     }
 }
