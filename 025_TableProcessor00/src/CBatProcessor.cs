@@ -53,8 +53,8 @@ namespace TableProcessor00
         {
             CTs gTs;
             TableContentException gException = null;
-            if (m_gLogging.IsInLevel(LogDepth.DetailDebug))
-                m_gLogging.DebugLog(LogDepth.DetailDebug, "Processing BAT");
+            if (m_gLogging.IsInLevel((int)CLogging.DebugLoggingLevel.DETAIL))
+                m_gLogging.DebugLog((int)CLogging.DebugLoggingLevel.DETAIL, "Processing BAT");
             //
             // Sanity check
             //
@@ -92,8 +92,8 @@ namespace TableProcessor00
                     // Make structures clean first.
                     //
                     CleanBatInfo(gTs, NewBouquetId);
-                    if (m_gLogging.IsInLevel(LogDepth.DebugDebug))
-                        m_gLogging.DebugLog(LogDepth.DebugDebug, "Processing BAT" +
+                    if (m_gLogging.IsInLevel((int)CLogging.DebugLoggingLevel.FULL))
+                        m_gLogging.DebugLog((int)CLogging.DebugLoggingLevel.FULL, "Processing BAT" +
                             " OnwId: " + gTs.OnwId +
                             " TsId: " + gTs.TsId +
                             " LogTsIn: " + gTs.LogTsId +
@@ -103,8 +103,8 @@ namespace TableProcessor00
                 catch (TableContentException tcEx)
                 {
                     gException = tcEx;
-                    if (m_gLogging.IsInLevel(LogDepth.NoDebug))
-                        m_gLogging.DebugLog(LogDepth.NoDebug,
+                    if (m_gLogging.IsInLevel(CLogging.LOG_LEVEL_ERRORS))
+                        m_gLogging.DebugLog(CLogging.LOG_LEVEL_ERRORS,
                             gException.Message.ToString() + " \n" + gException.StackTrace.ToString());
                     m_gLogging.EventLog(gException.Message.ToString());
                     //
@@ -119,8 +119,8 @@ namespace TableProcessor00
             }
             else
             {
-                if (m_gLogging.IsInLevel(LogDepth.NoDebug))
-                    m_gLogging.DebugLog(LogDepth.NoDebug, "ProcessBatActual() Invalid LogTsIn or TableKey");
+                if (m_gLogging.IsInLevel(CLogging.LOG_LEVEL_ERRORS))
+                    m_gLogging.DebugLog(CLogging.LOG_LEVEL_ERRORS, "ProcessBatActual() Invalid LogTsIn or TableKey");
                 throw new TableProcessingException("ProcessBat() Invalid LogTsIn or TableKey");
             }
         }
@@ -130,8 +130,8 @@ namespace TableProcessor00
         //
         public void RemoveBat(CTsCollection gInTss, LogTsIdType LogTsIn, SubTableKeyType SubTableKey)
         {
-            if (m_gLogging.IsInLevel(LogDepth.DetailDebug))
-                m_gLogging.DebugLog(LogDepth.DetailDebug, "Remove BAT");
+            if (m_gLogging.IsInLevel((int)CLogging.DebugLoggingLevel.DETAIL))
+                m_gLogging.DebugLog((int)CLogging.DebugLoggingLevel.DETAIL, "Remove BAT");
             //
             // Sanity check
             //
@@ -143,8 +143,8 @@ namespace TableProcessor00
                 CTs gTs = gInTss.GetTs(gTsSelection);
                 if (gTs != null)
                 {
-                    if (m_gLogging.IsInLevel(LogDepth.DebugDebug))
-                        m_gLogging.DebugLog(LogDepth.DebugDebug, "Remove BAT " +
+                    if (m_gLogging.IsInLevel((int)CLogging.DebugLoggingLevel.FULL))
+                        m_gLogging.DebugLog((int)CLogging.DebugLoggingLevel.FULL, "Remove BAT " +
                             " OnwId: " + gTs.OnwId +
                             " TsId: " + gTs.TsId +
                             " LogTsIn: " + gTs.LogTsId +
@@ -156,8 +156,8 @@ namespace TableProcessor00
             }
             else
             {
-                if (m_gLogging.IsInLevel(LogDepth.NoDebug))
-                    m_gLogging.DebugLog(LogDepth.NoDebug, "RemoveBatActual() Invalid LogTsIn or TableKey");
+                if (m_gLogging.IsInLevel(CLogging.LOG_LEVEL_ERRORS))
+                    m_gLogging.DebugLog(CLogging.LOG_LEVEL_ERRORS, "RemoveBatActual() Invalid LogTsIn or TableKey");
                 throw new TableProcessingException("RemoveBatActual() Invalid LogTsIn or TableKey");
             }
         }
@@ -324,8 +324,8 @@ namespace TableProcessor00
                 //
                 // Looks okay, pass it through now.
                 //
-                if (m_gLogging.IsInLevel(LogDepth.DebugDebug))
-                    m_gLogging.DebugLog(LogDepth.DebugDebug, "Process BAT Loops " +
+                if (m_gLogging.IsInLevel((int)CLogging.DebugLoggingLevel.FULL))
+                    m_gLogging.DebugLog((int)CLogging.DebugLoggingLevel.FULL, "Process BAT Loops " +
                         " SectionNr: " + @iSecNr +
                         " SectionLength: " + iSectionLength +
                         " BouquetId: " + gBouquet.BouquetId);
@@ -333,7 +333,7 @@ namespace TableProcessor00
                 // First Process the first descriptor loop (bouquet descriptors)
                 //
                 PrivDataSpecifierType gActiveDataSpecifier = PrivDataSpecifierType.Undefined;
-                DescrTagScope gActiveScope = DescrTagScope.None;
+                DescrTagScope gActiveScope = DescrTagScope.Public;
 
                 iPos = 10;
                 var iPosEnd = (int)iDescrLoopLength + 10;
@@ -355,7 +355,7 @@ namespace TableProcessor00
                     //
                     // Check the tag of the descriptor 
                     //
-                    if (iTag == CStdDescrDecoder.TAGPRIVATEDATASPECIFIER)
+                    if (iTag == DescrConst.PrivateDataSpecifier)
                     {
                         if (iLength < 4)
                             throw new TableContentException("ProcessBatLoops()-1 " +
@@ -363,7 +363,7 @@ namespace TableProcessor00
                                 " TableId: " + (Byte) gSectionData[0] +
                                 " SectionNr: " + iSecNr +
                                 " Offset: " + (Int32) iPos +
-                                " Tag: " + CStdDescrDecoder.TAGPRIVATEDATASPECIFIER +
+                                " Tag: " + DescrConst.PrivateDataSpecifier +
                                 " Length: " + iLength);
 
                         var iData = (UInt32)((((gSectionData[iPos + 1] +
@@ -388,8 +388,8 @@ namespace TableProcessor00
                     // To the next descriptor
                     //
                     iPos = iNextPos;
-                    if (m_gLogging.IsInLevel(LogDepth.DetailDebug))
-                        m_gLogging.DebugLog(LogDepth.DetailDebug,
+                    if (m_gLogging.IsInLevel((int)CLogging.DebugLoggingLevel.DETAIL))
+                        m_gLogging.DebugLog((int)CLogging.DebugLoggingLevel.DETAIL,
                             "BAT first Loop Descriptor " +
                             " DescrTag: " + gDescr.DescrTag);
                 }
@@ -474,12 +474,12 @@ namespace TableProcessor00
                     // added to the Ts/Bouquet descriptor list pointed to by
                     // gBouquet (set in the loop body).
                     //
-                    if (m_gLogging.IsInLevel(LogDepth.DebugDebug))
-                        m_gLogging.DebugLog(LogDepth.DebugDebug, "BAT TS Loop " +
+                    if (m_gLogging.IsInLevel((int)CLogging.DebugLoggingLevel.FULL))
+                        m_gLogging.DebugLog((int)CLogging.DebugLoggingLevel.FULL, "BAT TS Loop " +
                                 " BouquetId: " + gOtherTs.OnwId +
                                 " TsId: " + gOtherTs.TsId);
                     gActiveDataSpecifier = PrivDataSpecifierType.Undefined;
-                    gActiveScope = DescrTagScope.None;
+                    gActiveScope = DescrTagScope.Public;
                     if (iPos + 1 < iEndPosLoop)
                     {
                         while (iPos + 1 < iEndPosLoop)  // at least tag, length
@@ -499,7 +499,7 @@ namespace TableProcessor00
                             //
                             // Check the tag of the descriptor 
                             //
-                            if (iDescrTag == CStdDescrDecoder.TAGPRIVATEDATASPECIFIER)
+                            if (iDescrTag == DescrConst.PrivateDataSpecifier)
                             {
                                 if (iDescrLen < 4)
                                     throw new TableContentException("ProcessBatLoops()-2 " +
@@ -507,7 +507,7 @@ namespace TableProcessor00
                                         " TableId: " + gSectionData[0] +
                                         " SectionNr: " + iSecNr +
                                         " Offset: " + iPos +
-                                        " Tag: " + CStdDescrDecoder.TAGPRIVATEDATASPECIFIER +
+                                        " Tag: " + DescrConst.PrivateDataSpecifier +
                                         " Length: " + iDescrLen);
 
                                 UInt32 iData = (UInt32)((((gSectionData[iPos + 1] +
@@ -530,8 +530,8 @@ namespace TableProcessor00
                             var gDescr = new CDescr(DescrTag2,
                                 gActiveDataSpecifier, gActiveScope, a2Descr, true);
                             gBouquet.Bat2LoopDescrs.AddDescr(gDescr);
-                            if (m_gLogging.IsInLevel(LogDepth.DetailDebug))
-                                m_gLogging.DebugLog(LogDepth.DetailDebug,
+                            if (m_gLogging.IsInLevel((int)CLogging.DebugLoggingLevel.DETAIL))
+                                m_gLogging.DebugLog((int)CLogging.DebugLoggingLevel.DETAIL,
                                     "BAT second Loop Descriptor " +
                                     " DescrTag: " + gDescr.DescrTag);
                             //

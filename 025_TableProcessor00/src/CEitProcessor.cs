@@ -698,12 +698,12 @@ namespace TableProcessor00
                         if (isEitPf == true)
                         {
                           if (i == 0)
-                            eEventType = EitEventType.Event_NownextPfActual;
+                            eEventType = EitEventType.Present;
                           else if (i == 1)
-                            eEventType = EitEventType.Event_NownextPfOther;
+                            eEventType = EitEventType.Following;
                         }
                         else
-                          eEventType = EitEventType.Event_Sched;
+                          eEventType = EitEventType.Schedule;
 
 
                         MultiplexConfig.CEvent mEvent = new MultiplexConfig.CEvent(new EventIdType(iEventId), eEventType,
@@ -728,7 +728,7 @@ namespace TableProcessor00
                         }
 
                         // Parse descriptors
-                        DescrTagScope ePDSStatus = DescrTagScope.Undefined;
+                        DescrTagScope ePDSStatus = DescrTagScope.Public;
                         PrivDataSpecifierType gPDS = PrivDataSpecifierType.Undefined;
                         for (Int32 iDescrEndPos = iDescrPos + 1; iDescrEndPos < iLoopEnd; iDescrEndPos = iDescrPos + 1)
                         {
@@ -750,7 +750,7 @@ namespace TableProcessor00
                                 + " Length: " + iDescrLen.ToString());
                             }
 
-                            if (iDescrTag == (Byte)DvbDescrTag.PrivateDataSpecifierDescr)
+                            if (iDescrTag == TableDefinitions.DescrConst.PrivateDataSpecifier)
                             {
                                 if (iDescrLen < 4)
                                 {
@@ -763,7 +763,7 @@ namespace TableProcessor00
                                 }
                                 gPDS = new PrivDataSpecifierType(
                                     (uint)((((((gSectionData[iDescrPos] * 256) + gSectionData[iDescrPos+1]) * 256) + gSectionData[iDescrPos+2]) * 256) + gSectionData[iDescrPos+3]));
-                                ePDSStatus = DescrTagScope.SpecificToSystemId;
+                                ePDSStatus = DescrTagScope.Private;
                             }
 
                             Byte[] gDescrData = new Byte[iDescrLen];

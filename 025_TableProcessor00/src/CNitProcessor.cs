@@ -81,8 +81,6 @@ namespace TableProcessor00
 							gTs = gInTss.GetTs(new LogTsSelType(LogTsIn));
 							if (SubTableKey.m_TableId == 0x40)
 							{
-								// The NIT-Actual defines the NwId at TS level:
-								gTs.NwId = OldNwId;
 								if(gTs == null)
 								{
 									// Should not get here, but just in case:
@@ -96,6 +94,8 @@ namespace TableProcessor00
 									if (gTs.OnwId.IsUndefined)
 										gTs.SetOnwIdTsWide(OldNwId);
 								}
+								// The NIT-Actual defines the NwId at TS level:
+								gTs.NwId = OldNwId;
 							}
 							else
 							{
@@ -317,7 +317,7 @@ namespace TableProcessor00
 								if (m_gLogging.IsInLevel(2))
 									m_gLogging.DebugLog(2, "Process NIT Loops " +  " SectionNr: " + iSectionNr + " SectionLength: " + iSectionLength + " NwId: " + gNw.NwId);
 								PrivDataSpecifierType lCurrentSpecifier = PrivDataSpecifierType.Undefined;
-								DescrTagScope iTagScope = DescrTagScope.Undefined;
+								DescrTagScope iTagScope = DescrTagScope.Public;
 								iDescrOffset = 10;
 								int iDescrLoopEnd = 10 + iNetworkDescrLength;
 								if(iDescrOffset < iDescrLoopEnd - 1)
@@ -423,7 +423,7 @@ namespace TableProcessor00
 													m_gLogging.DebugLog(2, "NIT TS Loop " + " NwId: " + nOnwId + " TsId: " + nTsId);
 												}
 												lCurrentSpecifier = PrivDataSpecifierType.Undefined;
-												iTagScope = DescrTagScope.Undefined;
+												iTagScope = DescrTagScope.Public;
 												
 												// Run thru descriptors, not to break any rules
 												iTempOffset = iOffset + 1;

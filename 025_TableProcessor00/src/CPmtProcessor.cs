@@ -278,7 +278,7 @@ namespace TableProcessor00
             int DescrEnd = PmtSectHdrLength + iProgInfoLen;
 
             PrivDataSpecifierType PrivDataSpec = PrivDataSpecifierType.Undefined;
-            DescrTagScope DescrTagScope = DescrTagScope.Undefined;
+            DescrTagScope eDescrTagScope = DescrTagScope.Public;
 
             while (DescrBase + 1 < DescrEnd)
             {
@@ -304,7 +304,7 @@ namespace TableProcessor00
                             + " DescrLength: " + bLen.ToString());
                     }
                     PrivDataSpec = new PrivDataSpecifierType((uint)(((((gSectionData[DescrBase+1] + gSectionData[DescrBase]*256)*256 + gSectionData[DescrBase+2])*256) + gSectionData[DescrBase+3])));
-                    DescrTagScope = DescrTagScope.PrivDataSpec;
+                    eDescrTagScope = DescrTagScope.Private;
                 }
                 else if (bTag == DescrTagCa)
                 {
@@ -321,7 +321,7 @@ namespace TableProcessor00
                     
                     byte[] Data = new byte[bLen];
                     Array.Copy(gSectionData, DescrBase, Data, 0, bLen);
-                    CDescr gDescr = new CDescr(new DescrTagType(DescrTagCa), PrivDataSpec, DescrTagScope, Data, true);
+                    CDescr gDescr = new CDescr(new DescrTagType(DescrTagCa), PrivDataSpec, eDescrTagScope, Data, true);
                     //Add to Ecms
                     CCaComp gCaComp = new CCaComp(new CElem(gSvc.OnwId, gSvc.TsId, gSvc.LogTsId, new PidType(iCaPid)), new CasIdType(iCaSysId), gDescr);
                     
@@ -337,7 +337,7 @@ namespace TableProcessor00
                 {
                     byte[] Data = new byte[bLen];
                     Array.Copy(gSectionData, DescrBase, Data, 0, bLen);
-                    CDescr gDescr = new CDescr(new DescrTagType(bTag), PrivDataSpec, DescrTagScope, Data, true);
+                    CDescr gDescr = new CDescr(new DescrTagType(bTag), PrivDataSpec, eDescrTagScope, Data, true);
                     //Add to Pmt1 Loop Descr
                     gSvc.Pmt1LoopDescrs.AddDescr(gDescr);
                     if (m_gLogging.IsInLevel(LogLevelDebug))

@@ -500,7 +500,7 @@ namespace TableProcessor00
                         }
 
                         PrivDataSpecifier = PrivDataSpecifierType.Undefined;
-                        PrivDataSpecifierScope = DescrTagScope.None;
+                        PrivDataSpecifierScope = DescrTagScope.Public;
 
                         // Descriptors
                         for (l = i + 1; l < iEndDescLoop; l = i + 1)
@@ -544,7 +544,7 @@ namespace TableProcessor00
                              );
 
                                         PrivDataSpecifier = new PrivDataSpecifierType(lData);
-                                        PrivDataSpecifierScope = DescrTagScope.PrivDataSpecifier;
+                                        PrivDataSpecifierScope = DescrTagScope.Private;
 
                                         // Log if required
                                         if (m_gLogging.IsInLevel(3))

@@ -87,7 +87,7 @@ namespace TableProcessor00
             {
                 m_gLogging.DebugLog(3, "Processing TDT");
             }
-            if (!LogTsIn.IsUndefined && SubTableKey.m_TableId == (long) TableIds.TableId_TDT)
+            if (!LogTsIn.IsUndefined && SubTableKey.m_TableId == (long) TableIdConst.Tdt)
             {
                 try
                 {
@@ -149,7 +149,7 @@ namespace TableProcessor00
             {
                 m_gLogging.DebugLog(3, "Remove TDT");
             }
-            if (!LogTsIn.IsUndefined && SubTableKey.m_TableId == (long) TableIds.TableId_TDT)
+            if (!LogTsIn.IsUndefined && SubTableKey.m_TableId == (long) TableIdConst.Tdt)
             {
                 LogTsSelType gSelTs = new LogTsSelType(LogTsIn);
                 CTs gTs = (CTs) gInTss.GetTs(gSelTs);
@@ -207,7 +207,7 @@ namespace TableProcessor00
             byte bTableId2 = gSectionData[0];
             //Length must be between 8 and 1024 bytes
             int iLength2 = gSectionData.Length;
-            if (bTableId2 == (byte) TableIds.TableId_TDT && iLength2 >= 8 && iLength2 <= 1024) // TableId
+            if (bTableId2 == (byte) TableIdConst.Tdt && iLength2 >= 8 && iLength2 <= 1024) // TableId
             {
                 TimeType gUtcTs = new TimeType((((((Int64)gSectionData[3]) * 256 +
                     (Int64)gSectionData[4]) * 256 +

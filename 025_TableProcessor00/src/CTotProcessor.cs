@@ -86,7 +86,7 @@ namespace TableProcessor00
             {
                 m_gLogging.DebugLog(3, "Processing TOT");
             }
-            if (!LogTsIn.IsUndefined && SubTableKey.m_TableId == (long) TableIds.TableId_TOT)
+            if (!LogTsIn.IsUndefined && SubTableKey.m_TableId == (long) TableIdConst.Tot)
             {
                 // Descrs has changed for sure, 
                 // unless TOT changes are identical to existing descriptors!
@@ -186,7 +186,7 @@ namespace TableProcessor00
             {
                 m_gLogging.DebugLog(3, "Remove TOT");
             }
-            if (!LogTsIn.IsUndefined && SubTableKey.m_TableId == (long) TableIds.TableId_TOT)
+            if (!LogTsIn.IsUndefined && SubTableKey.m_TableId == (long) TableIdConst.Tot)
             {
                 // GetTs given a description of a Ts
                 LogTsSelType gSelTs = new LogTsSelType(LogTsIn);
@@ -249,7 +249,7 @@ namespace TableProcessor00
             byte bTableId2 = gSectionData[0];
             //Length must be between 14 and 1024 bytes
             int iLength2 = gSectionData.Length;
-            if (bTableId2 == (byte) TableIds.TableId_TOT && iLength2 >= 14 && iLength2 <= 1024) // TableId
+            if (bTableId2 == (byte) TableIdConst.Tot && iLength2 >= 14 && iLength2 <= 1024) // TableId
             {
                 int iSectionLength = 0;
                 {
@@ -275,7 +275,7 @@ namespace TableProcessor00
                     }
                     // Now we are at the start of the loop
                     PrivDataSpecifierType gPrivDataSpecifier = PrivDataSpecifierType.Undefined;
-                    DescrTagScope eDescrTagScope = DescrTagScope.Standard;
+                    DescrTagScope eDescrTagScope = DescrTagScope.Public;
 
                     while (iOffset + 1 < iLoopEnd)
                     {
@@ -314,7 +314,7 @@ namespace TableProcessor00
                             PrivatePDS += (UInt64)gSectionData[iOffset + 3];
 
                             gPrivDataSpecifier = new PrivDataSpecifierType((Int64)PrivatePDS);
-                            eDescrTagScope = DescrTagScope.PrivateSpecifierScoped;
+                            eDescrTagScope = DescrTagScope.Private;
                         }
 
                         byte[] gTmp = new byte[bDescByteLength];
