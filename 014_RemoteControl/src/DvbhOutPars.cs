@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Xml;
+using GarleRio.Mux.CommonTypes;
 
 namespace RemoteControl
 {

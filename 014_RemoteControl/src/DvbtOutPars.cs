@@ -1,5 +1,6 @@
 using System;
 using System.Xml;
+using GarleRio.Mux.CommonTypes;
 
 namespace RemoteControl
 {

@@ -2,6 +2,7 @@ using System;
 using System.Net;
 using System.Runtime.InteropServices;
 using System.Xml;
+using GarleRio.Mux.CommonTypes;
 
 namespace RemoteControl
 {
