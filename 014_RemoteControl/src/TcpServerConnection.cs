@@ -84,6 +84,7 @@ namespace RemoteControl
             m_PortNr = portNr;
             m_DefaultSendTimeout = 1000;
             m_ListenThread = new Thread(new ThreadStart(StartListen));
+            m_ListenThread.IsBackground = true;     // closing the program ends it
 			m_ListenThread.Start();
             GC.KeepAlive(this);
 			return ResultCode.Success;
@@ -172,6 +173,7 @@ namespace RemoteControl
                 while (true)
                 {
                     Thread thread = new Thread(new ParameterizedThreadStart(ServeClient));
+                    thread.IsBackground = true;     // closing the program ends it
                     TcpClient client = m_TcpListener.AcceptTcpClient();
                     thread.Start(client);
                 }

@@ -772,7 +772,7 @@ namespace MuxXpert
 			{
 				m_gTsFileInHandlers [playerIdx].HandleRmcMsg (msg, reqMsgIn, parseResult, ref respMsg);
 				System.GC.KeepAlive (this);
-				return RemoteControl.ResultCode.RcOk;
+				return RemoteControl.ResultCode.Success;
 			}
 			return RemoteControl.ResultCode.RcInvalidChannel;
 		}

@@ -76,7 +76,7 @@ namespace MuxXpert
 
             switch (msg)
             {
-                case RcAppCommonMsg.GetRemoteAppInfo:
+                case RcAppCommonMsg.GetRemoteAppInfoReq:
                     {
                         int iMajorVersion = 0;
                         int iMinorVersion = 0;

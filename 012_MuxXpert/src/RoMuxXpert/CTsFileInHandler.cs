@@ -925,7 +925,7 @@ namespace RoMuxXpert
                         playerMode = GetPlayerMode();
                         RemoteControl.ResultCode resultAll =
                             RemoteControl.ResultCodeCheck.MostImportant(parseResult,
-                                                                        RemoteControl.ResultCode.NoError);
+                                                                        RemoteControl.ResultCode.Success);
 
                         if (RemoteControl.ResultCodeCheck.Succeeded(resultAll))
                             respMsg = new RemoteControl.GetPlayerModeResp(rmcReq, resultAll, playerMode);
@@ -940,7 +940,7 @@ namespace RoMuxXpert
                         playerState = GetPlayerState();
                         RemoteControl.ResultCode resultAll =
                             RemoteControl.ResultCodeCheck.MostImportant(parseResult,
-                                                                        RemoteControl.ResultCode.NoError);
+                                                                        RemoteControl.ResultCode.Success);
 
                         if (RemoteControl.ResultCodeCheck.Succeeded(resultAll))
                             respMsg = new RemoteControl.GetPlayerStateResp(rmcReq, resultAll, playerState);
@@ -1095,13 +1095,13 @@ namespace RoMuxXpert
         private RemoteControl.ResultCode RmcGetPlayerMode(ref RemoteControl.PlayerMode playerMode)
         {
             playerMode = GetPlayerMode();
-            return RemoteControl.ResultCode.NoError;
+            return RemoteControl.ResultCode.Success;
         }
 
         private RemoteControl.ResultCode RmcGetPlayerState(ref RemoteControl.PlayerState playerState)
         {
             playerState = GetPlayerState();
-            return RemoteControl.ResultCode.NoError;
+            return RemoteControl.ResultCode.Success;
         }
 
         private RemoteControl.ResultCode RmcGetTsFileRate(ref int fileRate)
@@ -1110,7 +1110,7 @@ namespace RoMuxXpert
             if (iErrorCode != 0)
                 return RemoteControl.ResultCode.TsFileNotStarted;
             else
-                return RemoteControl.ResultCode.NoError;
+                return RemoteControl.ResultCode.Success;
         }
 
         private RemoteControl.ResultCode RmcSetPlayerMode(RemoteControl.PlayerMode playerMode)
@@ -1177,7 +1177,7 @@ namespace RoMuxXpert
                 else
                     return RemoteControl.ResultCode.NotSupported;
             }
-            return RemoteControl.ResultCode.NoError;
+            return RemoteControl.ResultCode.Success;
         }
 
         private RemoteControl.ResultCode WaitForPlayerStateChange(ref int timeOut,
@@ -1204,7 +1204,7 @@ namespace RoMuxXpert
                 }
             }
             playerState = state;
-            return RemoteControl.ResultCode.NoError;
+            return RemoteControl.ResultCode.Success;
         }
 
 
