@@ -675,7 +675,7 @@ namespace TableProcessor00
                     Int32 iDescrPos = 14;
                     Int32 iSectionDescrsEnd = gSectionData.Length - 4;
                     EitEventType eEventType;
-                    while (iDescrPos + 12 < iSectionDescrsEnd)
+                    while (iDescrPos + 12 <= iSectionDescrsEnd)
                     {
                         Int32 iEventId = gSectionData[iDescrPos+1] + (gSectionData[iDescrPos]<<8);
                         Int64 iEventStartDate = gSectionData[iDescrPos + 2];
