@@ -16,8 +16,8 @@ namespace TableCreators
     internal class CSectionWriter
     {
         /// <summary>
-        /// Create the bytes of a descriptor loop, sorted as asked. A private_data_specifier_descriptor
-        /// is written before a private descriptor whose specifier is not yet in force.
+        /// Create the bytes of a descriptor loop, sorted as asked (the sorting puts a
+        /// private_data_specifier_descriptor before the private descriptors of each specifier).
         /// </summary>
         public static byte[] CreateDescrLoop(CDescriptorUtils gDescrUtils, CTsCollection gTss, CTs gTs, CSvc gSvc, CComp gComp,
                                              CDescrCollection gDescrs, DescrSortOrderType[] gDescrSorting, bool bAttrRelocation)
@@ -27,30 +27,11 @@ namespace TableCreators
             gDescrUtils.CreateLoopDescrs(gTss, gTs, gSvc, gComp, gDescrs, bAttrRelocation, gDescrSorting, ref rgDescrs, ref iLoopLength);
 
             List<byte> gLoop = new List<byte>(iLoopLength);
-            long lCurrentPds = -1;
             foreach (CDescr gDescr in rgDescrs)
             {
-                byte[] gData = gDescr.DescrData;
-                if (gDescr.DescrTag.m_DescrTag == DescrConst.PrivateDataSpecifier)
-                {
-                    if (gData.Length >= 4)
-                        lCurrentPds = ((long)gData[0] << 24) | ((long)gData[1] << 16) | ((long)gData[2] << 8) | gData[3];
-                }
-                else if ((gDescr.TagScope == DescrTagScope.Private) && (gDescr.PrivDataSpecifier.m_PrivDataSpecifier != lCurrentPds))
-                {
-                    lCurrentPds = gDescr.PrivDataSpecifier.m_PrivDataSpecifier;
-                    gLoop.Add(DescrConst.PrivateDataSpecifier);
-                    gLoop.Add(4);
-                    gLoop.Add((byte)(lCurrentPds >> 24));
-                    gLoop.Add((byte)(lCurrentPds >> 16));
-                    gLoop.Add((byte)(lCurrentPds >> 8));
-                    gLoop.Add((byte)lCurrentPds);
-                }
-                if (gData.Length > DescrConst.MaxDescrLength)
-                    throw new TableAssemblingException("CreateDescrLoop() Descriptor too long" + " Tag: " + gDescr.DescrTag.ToString());
                 gLoop.Add((byte)gDescr.DescrTag.m_DescrTag);
-                gLoop.Add((byte)gData.Length);
-                gLoop.AddRange(gData);
+                gLoop.Add((byte)gDescr.DescrData.Length);
+                gLoop.AddRange(gDescr.DescrData);
             }
             return gLoop.ToArray();
         }
