@@ -203,4 +203,143 @@ public class TableAssemblerTests
         Assert.Equal("Renamed", SvcName(Svc(gTs, 2)));
         Assert.Equal("Service 1", SvcName(Svc(gTs, 1)));
     }
+
+    [Fact]
+    public void LoopsAreSplitOverSectionsAtTheSizeLimit()
+    {
+        var ts = new CTs(Onw, TsId, LogTs);
+        for (int id = 1; id <= 30; id++)
+        {
+            CSvc svc = Service(ts, id, 1);
+            svc.SdtLoopDescrs.CleanDescrs();
+            svc.SdtLoopDescrs.AddDescr(SvcDescr(("Service " + id).PadRight(40, '.')));
+        }
+        var tss = new CTsCollection();
+        tss.AddTs(ts);
+        SubTableHolderType[] subs = null;
+        SubTableKeyType[] keys = null;
+        var tables = new List<KeyValuePair<SubTableKeyType, SectionHolderType[]>>();
+        new CPatAssembler().AssemblePatTable(ts, VersionNrType.Undefined, ForceNewAsmGenType.None, new TableFromTsCompositionType(), ref subs, ref keys);
+        tables.Add(new KeyValuePair<SubTableKeyType, SectionHolderType[]>(keys[0], subs[0].m_gSectionHolders));
+        new CSdtAssembler().AssembleSdtActualTable(null, tss, ts, VersionNrType.Undefined, ForceNewAsmGenType.None, new TableFromTsCompositionType(), null, ref subs, ref keys);
+        tables.Add(new KeyValuePair<SubTableKeyType, SectionHolderType[]>(keys[0], subs[0].m_gSectionHolders));
+
+        SectionHolderType[] sdt = subs[0].m_gSectionHolders;
+        Assert.Equal(2, sdt.Length);
+        for (int i = 0; i < sdt.Length; i++)
+        {
+            byte[] data = sdt[i].m_gSectionData;
+            Assert.True(data.Length <= 1024);
+            Assert.Equal(data.Length - 3, ((data[1] & 0x0F) << 8) | data[2]);
+            Assert.Equal(i, data[6]);
+            Assert.Equal(1, data[7]);
+        }
+        DateTime tdtTime = DateTime.MinValue;
+        CTs gTs = ReadBack(new CTsCollection(), tables, ref tdtTime);
+        Assert.Equal(30, gTs.TsSvcs.NumSvcs);
+        Assert.StartsWith("Service 30.", SvcName(Svc(gTs, 30)));
+
+        // A PMT must fit one section
+        var big = new CTs(Onw, TsId, LogTs);
+        Service(big, 1, 250);
+        Assert.Throws<TableAssemblingException>(() => new CPmtAssembler().AssemblePmtTable(tss, big, VersionNrType.Undefined,
+            ForceNewAsmGenType.None, new TableFromTsCompositionType(), null, ref subs, ref keys));
+    }
+
+    [Fact]
+    public void VersionNumberChangesOnlyWithTheContent()
+    {
+        var ts = new CTs(Onw, TsId, LogTs);
+        CSvc svc = Service(ts, 1, 1);
+        var pat = new CPatAssembler();
+        SubTableHolderType[] subs = null;
+        SubTableKeyType[] keys = null;
+        Func<ForceNewAsmGenType, VersionNrType, SectionHolderType[]> assemble = (force, version) =>
+        {
+            pat.AssemblePatTable(ts, version, force, new TableFromTsCompositionType(), ref subs, ref keys);
+            return subs[0].m_gSectionHolders;
+        };
+        var forced = ForceNewAsmGenType.Assembly;
+
+        Assert.Equal(0, Version(assemble(ForceNewAsmGenType.None, VersionNrType.Undefined)));
+        Assert.Empty(assemble(ForceNewAsmGenType.None, VersionNrType.Undefined));
+        Assert.Empty(assemble(forced, VersionNrType.Undefined));
+        svc.PmtPid = new PidType(0x1FF);
+        SectionHolderType[] sections = assemble(forced, VersionNrType.Undefined);
+        Assert.Equal(1, Version(sections));
+        Assert.Equal(new byte[] { 0, 1, 0xE1, 0xFF }, sections[0].m_gSectionData.Skip(8).Take(4));
+        Assert.Empty(assemble(forced, VersionNrType.Undefined));
+        svc.PmtPid = new PidType(0x1FE);
+        Assert.Equal(2, Version(assemble(forced, VersionNrType.Undefined)));
+        svc.PmtPid = new PidType(0x1FD);
+        Assert.Equal(7, Version(assemble(forced, new VersionNrType(7))));
+    }
+
+    [Fact]
+    public void DescriptorLoopsFollowTheSortOrder()
+    {
+        var ts = new CTs(Onw, TsId, LogTs);
+        CSvc svc = Service(ts, 1, 1);
+        CDescrCollection descrs = svc.SvcComps[0].Pmt2LoopDescrs;
+        descrs.AddDescr(new CDescr(new DescrTagType(0x80), new PrivDataSpecifierType(0x28), DescrTagScope.Private, new byte[] { 0xE0, 0x00 }, false));
+        descrs.AddDescr(Descr(0x0A, (byte)'e', (byte)'n', (byte)'g', 0));
+        descrs.AddDescr(Descr(0x52, 7));
+        var order = new[] { new DescrSortOrderType(DescrTagScope.Public, PrivDataSpecifierType.Undefined,
+            new[] { new DescrTagType(0x52), new DescrTagType(0x0A) }) };
+        var tss = new CTsCollection();
+        tss.AddTs(ts);
+        SubTableHolderType[] subs = null;
+        SubTableKeyType[] keys = null;
+
+        new CPmtAssembler().AssemblePmtTable(tss, ts, VersionNrType.Undefined, ForceNewAsmGenType.None, new TableFromTsCompositionType(), order, ref subs, ref keys);
+
+        // ES loop of the video: stream_type, PID, ES_info_length, then the sorted descriptors with the
+        // private_data_specifier_descriptor before the private one
+        byte[] data = subs[0].m_gSectionHolders[0].m_gSectionData;
+        Assert.Equal(new byte[] { 0x02, 0xE1, 0x01, 0xF0, 19, 0x52, 1, 7, 0x0A, 4, (byte)'e', (byte)'n', (byte)'g', 0,
+                                  0x5F, 4, 0, 0, 0, 0x28, 0x80, 2, 0xE0, 0x00 }, data.Skip(12).Take(24));
+        Assert.Equal(36 + 4, data.Length);
+    }
+
+    [Fact]
+    public void EitScheduleEventsGoToTheirSegmentAndTable()
+    {
+        var ts = new CTs(Onw, TsId, LogTs);
+        CSvc svc = Service(ts, 1, 1);
+        svc.EitSchedUid = Guid.NewGuid();
+        DateTime today = DateTime.UtcNow.Date;
+        foreach (int iHours in new[] { 13, 4 * 24 + 1 })
+            svc.EitSchedEvents.AddEvent(new CEvent(new EventIdType(iHours), EitEventType.Schedule, TimeType.FromDateTime(today.AddHours(iHours)),
+                new DurationType(0x003000), new RunningStatusType(0), new FlagType(0)));
+        var tss = new CTsCollection();
+        tss.AddTs(ts);
+        SubTableHolderType[] subs = null;
+        SubTableKeyType[] keys = null;
+
+        new CEitAssembler().AssembleEitSchedActualTable(null, tss, ts, VersionNrType.Undefined, ForceNewAsmGenType.None,
+            new EitActualTableAsmInstrType(null, DefaultEitSubtable.Yes, -1, false), null, TimeSpan.Zero, ref subs, ref keys);
+
+        Assert.Equal(new[] { 0x50, 0x51 }, keys.Select(k => k.m_TableId));
+        // Table 0x50: segments 0-4 (the event at 13:00 in segment 4), one section each; last_table_id 0x51
+        SectionHolderType[] table0 = subs[0].m_gSectionHolders;
+        Assert.Equal(new[] { 0, 8, 16, 24, 32 }, table0.Select(s => (int)s.m_gSectionData[6]));
+        Assert.All(table0, s => Assert.Equal(32, s.m_gSectionData[7]));
+        Assert.All(table0, s => Assert.Equal(s.m_gSectionData[6], s.m_gSectionData[12]));
+        Assert.All(table0, s => Assert.Equal(0x51, s.m_gSectionData[13]));
+        Assert.Equal(18 + 12, table0[4].m_gSectionData.Length);
+        Assert.Single(subs[1].m_gSectionHolders);
+
+        // Read back after the PAT that makes the service
+        var gInTss = new CTsCollection();
+        SubTableHolderType[] patSubs = null;
+        SubTableKeyType[] patKeys = null;
+        new CPatAssembler().AssemblePatTable(ts, VersionNrType.Undefined, ForceNewAsmGenType.None, new TableFromTsCompositionType(), ref patSubs, ref patKeys);
+        Assert.True(new CPatProcessor().ProcessPat(gInTss, LogTs, patKeys[0], patSubs[0].m_gSectionHolders));
+        bool b1 = false, b2 = false;
+        for (int i = 0; i < keys.Length; i++)
+        {
+            Assert.True(new CEitProcessor().ProcessEitActual(gInTss, LogTs, keys[i], subs[i].m_gSectionHolders, TimeSpan.Zero, ref b1, ref b2));
+            Assert.Contains(Svc(gInTss.GetTs(new LogTsSelType(LogTs)), 1).EitSchedEvents.Cast<CEvent>(), e => e.EventId.m_EventId == (i == 0 ? 13 : 4 * 24 + 1));
+        }
+    }
 }
