@@ -36,7 +36,7 @@ namespace TableCreators
         }
 
         /// <summary>
-        /// Create the PAT of an output TS: one program per service, pointing at its assigned PMT PID.
+        /// Create the PAT of an output TS: the network PID and one program per service, pointing at its assigned PMT PID.
         /// </summary>
         /// <param name="gTsOut">Output TS</param>
         /// <param name="iVersionNr">Version number</param>
@@ -48,6 +48,9 @@ namespace TableCreators
                 m_gLogging.DebugLog(3, "Creating PAT");
 
             List<byte[]> gItems = new List<byte[]>();
+            // program_number 0: the network_PID, when the TS belongs to a network (it has a NIT)
+            if (!gTsOut.NwId.IsUndefined)
+                gItems.Add(new byte[] { 0, 0, (byte)(0xE0 | (PidConst.Nit_Actual >> 8)), (byte)PidConst.Nit_Actual });
             foreach (CSvc gSvc in gTsOut.TsSvcs)
             {
                 int iSvcId = gSvc.AssignedSvcId.m_SvcId;
