@@ -342,4 +342,39 @@ public class TableAssemblerTests
             Assert.Contains(Svc(gInTss.GetTs(new LogTsSelType(LogTs)), 1).EitSchedEvents.Cast<CEvent>(), e => e.EventId.m_EventId == (i == 0 ? 13 : 4 * 24 + 1));
         }
     }
+
+    [Fact]
+    public void BatAndCatFromScratchAndEmmsReadBack()
+    {
+        CTs ts = ComposedTs();
+        // EMM of CA system 0x0B00, its PID reassigned from 0x50 to 0x60
+        var emm = new CElem(Onw, TsId, LogTs, new PidType(0x50));
+        emm.NewPid = new PidType(0x60);
+        ts.TsEmms.AddCaComp(new CCaComp(emm, new CasIdType(0x0B00), Descr(0x09, 0x0B, 0x00, 0xE0, 0x50)));
+        var tss = new CTsCollection();
+        tss.AddTs(ts);
+        var bat = new BatTableAsmInstrType(new BatSubTableAsmInstrType[] { new BatSubTableFromScratchType(new BouquetIdType(0x1234),
+            new ValueType[] { NewDescr(0x47, "Bq") },
+            new ValueType[] { new NativeBatTsDescriptionType(new LogTsSelType(LogTs), new SvcSelType[] { new LogSvcSelType(LogTs, new SvcIdType(2)) }, null) },
+            null) });
+        SubTableHolderType[] subs = null;
+        SubTableKeyType[] keys = null;
+        var gInTss = new CTsCollection();
+        DateTime tdtTime = DateTime.MinValue;
+        // PAT, PMTs and SDT first: the input TS has its ids, so the BAT entry of the TS lands in it
+        CTs gTs = ReadBack(gInTss, new Output().Assemble(ts).Take(4), ref tdtTime);
+
+        new CBatAssembler().AssembleBatTable(tss, ts, VersionNrType.Undefined, ForceNewAsmGenType.None, bat, null, ref subs, ref keys);
+        Assert.Equal(0x1234, keys[0].m_TableIdExtension);
+        Assert.True(new CBatProcessor().ProcessBat(gInTss, LogTs, keys[0], subs[0].m_gSectionHolders));
+        new CCatAssembler().AssembleCatTable(tss, ts, VersionNrType.Undefined, ForceNewAsmGenType.None, new TableFromTsCompositionType(), null, ref subs, ref keys);
+        Assert.True(new CCatProcessor().ProcessCat(gInTss, LogTs, keys[0], subs[0].m_gSectionHolders));
+
+        CBouquet gBouquet = gTs.TsBouquets.GetBouquet(new DvbBouquetSelType(new BouquetIdType(0x1234)));
+        Assert.Equal("Bq", Encoding.ASCII.GetString(gBouquet.Bat1LoopDescrs[0].DescrData));
+        // service_list_descriptor of the selected service only
+        Assert.Equal(new byte[] { 0, 2, 1 }, gBouquet.Bat2LoopDescrs[0].DescrData);
+        Assert.Equal(0x60, gTs.TsEmms[0].ElemStream.Pid.m_Pid);
+        Assert.Equal(0x0B00, gTs.TsEmms[0].CasId.m_CasId);
+    }
 }

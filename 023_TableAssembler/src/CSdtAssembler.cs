@@ -824,6 +824,5 @@ namespace TableAssembler
             Array.Resize(ref rgSdtSubTableKeys, iNumSubTables);
             m_gSdtOtherUids = gNewSdtUids;
         }
-
     }
 }
