@@ -48,6 +48,13 @@ public class TableProcessorTests
         return Section(0x02, 1, iVersion, payload);
     }
 
+    // EIT of service 1, TS 1, ONW 0x22: event 7 at 1993-10-13 12:45:00 for 1:30, no descriptors
+    static SectionHolderType[] Eit(int iTableId)
+    {
+        return Section(iTableId, 1, 0, 0x00, 0x01, 0x00, 0x22, 0x01, (byte)iTableId,
+            0x00, 0x07, 0xC0, 0x79, 0x12, 0x45, 0x00, 0x01, 0x30, 0x00, 0x80, 0x00);
+    }
+
     static CTs ProcessPatPmt(CTsCollection gInTss)
     {
         Assert.True(new CPatProcessor().ProcessPat(gInTss, LogTs, Key(0x00, 1), Pat(0, true)));
@@ -106,7 +113,13 @@ public class TableProcessorTests
     {
         var gInTss = new CTsCollection();
         CTs gTs = ProcessPatPmt(gInTss);
+        bool onwIdChanged = false, tsIdChanged = false;
+        Assert.True(new CEitProcessor().ProcessEitActual(gInTss, LogTs, Key(0x50, 1), Eit(0x50),
+            TimeSpan.Zero, ref onwIdChanged, ref tsIdChanged));
+        Assert.Equal(1, Svc(gTs, 1).EitSchedEvents.NumEvents);
 
+        new CEitProcessor().RemoveEitActual(gInTss, LogTs, Key(0x50, 1));
+        Assert.Equal(0, Svc(gTs, 1).EitSchedEvents.NumEvents);
         new CPmtProcessor().RemovePmt(gInTss, LogTs, Key(0x02, 1));
         Assert.Equal(0, Svc(gTs, 1).SvcComps.NumComps);
         Assert.Null(Svc(gTs, 1).Pcr);
@@ -136,12 +149,9 @@ public class TableProcessorTests
     {
         var gInTss = new CTsCollection();
         CTs gTs = ProcessPatPmt(gInTss);
-        // EIT p/f actual of service 1, TS 1, ONW 0x22: event 7 at 1993-10-13 12:45:00 for 1:30, no descriptors
-        byte[] eit = { 0x00, 0x01, 0x00, 0x22, 0x01, 0x4E,
-                       0x00, 0x07, 0xC0, 0x79, 0x12, 0x45, 0x00, 0x01, 0x30, 0x00, 0x80, 0x00 };
         bool onwIdChanged = false, tsIdChanged = false;
 
-        Assert.True(new CEitProcessor().ProcessEitActual(gInTss, LogTs, Key(0x4E, 1), Section(0x4E, 1, 0, eit),
+        Assert.True(new CEitProcessor().ProcessEitActual(gInTss, LogTs, Key(0x4E, 1), Eit(0x4E),
             TimeSpan.FromHours(1), ref onwIdChanged, ref tsIdChanged));
 
         CEvent gEvent = Svc(gTs, 1).EitPfEvents[0];

@@ -625,7 +625,7 @@ namespace TableProcessor00
             TimeType mEventStartTime = new TimeType(iB);
             var periodEventSelection = new GarleRio.Mux.CommonTypes.PeriodEventSelType(mEventStartTime, mEventEndTime);
             eventStartToEnde[0] = periodEventSelection;
-            var subSetSel = new GarleRio.Mux.CommonTypes.EventSubsetSelType(GarleRio.Mux.CommonTypes.SelectionMethod.Positive, eventStartToEnde);
+            var subSetSel = new GarleRio.Mux.CommonTypes.EventSubsetSelType(GarleRio.Mux.CommonTypes.SelectionMethod.Negative, eventStartToEnde);
             gEitEvents.FilterEvents(subSetSel);
 
             GC.KeepAlive(this);
