@@ -337,10 +337,8 @@ public class TableAssemblerTests
         Assert.True(new CPatProcessor().ProcessPat(gInTss, LogTs, patKeys[0], patSubs[0].m_gSectionHolders));
         bool b1 = false, b2 = false;
         for (int i = 0; i < keys.Length; i++)
-        {
             Assert.True(new CEitProcessor().ProcessEitActual(gInTss, LogTs, keys[i], subs[i].m_gSectionHolders, TimeSpan.Zero, ref b1, ref b2));
-            Assert.Contains(Svc(gInTss.GetTs(new LogTsSelType(LogTs)), 1).EitSchedEvents.Cast<CEvent>(), e => e.EventId.m_EventId == (i == 0 ? 13 : 4 * 24 + 1));
-        }
+        Assert.Equal(new[] { 13, 4 * 24 + 1 }, Svc(gInTss.GetTs(new LogTsSelType(LogTs)), 1).EitSchedEvents.Cast<CEvent>().Select(e => e.EventId.m_EventId).OrderBy(x => x));
     }
 
     [Fact]
