@@ -365,7 +365,7 @@ namespace TableAssembler
                     rgSdtSections = null;
 
                     SubTableKeyType gSubTableKey = new SubTableKeyType(TableIdConst.Sdt_Other, gTsOther.TsId.m_TsId,
-                                                                     gTsOther.OnwId.m_NwId, 1, PidConst.Sdt_Actual);
+                                                                     gTsOther.OnwId.m_NwId, 0, 1, PidConst.Sdt_Actual);
 
                     ///////////////////////////////////////
                     // Check if Sdt Other table is changed 
@@ -499,7 +499,7 @@ namespace TableAssembler
                 rgSdtSections = null;
 
                 SubTableKeyType gSubTableKey = new SubTableKeyType(TableIdConst.Sdt_Other, gTsSdtOther.TsId.m_TsId,
-                                                                 gTsSdtOther.OnwId.m_NwId, 1, PidConst.Sdt_Actual);
+                                                                 gTsSdtOther.OnwId.m_NwId, 0, 1, PidConst.Sdt_Actual);
 
                 ///////////////////////////////////////
                 // Check if Sdt Other table is changed 

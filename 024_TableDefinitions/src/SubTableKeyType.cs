@@ -19,11 +19,6 @@ namespace TableDefinitions
 		{
 		}
 
-		public SubTableKeyType(int TableId, int TableIdExtension, int SubTableId1, int CurrentNextIndicator, int Pid)
-			: this(TableId, TableIdExtension, SubTableId1, 0, CurrentNextIndicator, Pid)
-		{
-		}
-
 		public SubTableKeyType(int TableId, int TableIdExtension, int SubTableId1, int SubTableId2, int CurrentNextIndicator, int Pid)
 		{
 			m_TableId = TableId;

@@ -100,7 +100,7 @@ namespace TableCreators
                 gItems.Add(gItem.ToArray());
             }
             rgSections = CSectionWriter.CreateSections(iTableId, false, iTsId, iVersionNr, gHead, gHead, false, gItems, SdtConst.MaxSectSize);
-            rSubTableKey = new SubTableKeyType(iTableId, iTsId, iOnwId, 1, PidConst.Sdt_Actual);
+            rSubTableKey = new SubTableKeyType(iTableId, iTsId, iOnwId, 0, 1, PidConst.Sdt_Actual);
         }
     }
 }
