@@ -83,17 +83,17 @@ namespace TableAssembler
             int iTotNrBytes;
             byte[] gResolvedData;
 
-            if (m_gLogging.IsInLevel(LogLevelType.Debug3))
+            if (m_gLogging.IsInLevel(CLogging.LOG_LEVEL_CONTENT_METADATA))
             {
-                m_gLogging.DebugLog(LogLevelType.Debug3, "Assembling External SubTable");
+                m_gLogging.DebugLog(CLogging.LOG_LEVEL_CONTENT_METADATA, "Assembling External SubTable");
             }
             // Assemble the sections of the Ext Table
             int iNrOfSections = gRawSectionData.Length;
             if (iNrOfSections > 256)
             {
-                if (m_gLogging.IsInLevel(LogLevelType.Debug0))
+                if (m_gLogging.IsInLevel(CLogging.LOG_LEVEL_ERRORS))
                 {
-                    m_gLogging.DebugLog(LogLevelType.Debug0, "AssembleExtTable() Too many sections" + " TableId: " + TableId.ToString());
+                    m_gLogging.DebugLog(CLogging.LOG_LEVEL_ERRORS, "AssembleExtTable() Too many sections" + " TableId: " + TableId.ToString());
                 }
                 throw new TableAssemblingException("AssembleExtTable() Too many sections" + " TableId: " + TableId.ToString());
             }
@@ -109,9 +109,9 @@ namespace TableAssembler
                 if (iNrBytes + 3 > 4096)
                 {
                     // The section is too long
-                    if (m_gLogging.IsInLevel(LogLevelType.Debug0))
+                    if (m_gLogging.IsInLevel(CLogging.LOG_LEVEL_ERRORS))
                     {
-                        m_gLogging.DebugLog(LogLevelType.Debug0, "AssembleExtTable() Section  too long" + " TableId: " + TableId.ToString());
+                        m_gLogging.DebugLog(CLogging.LOG_LEVEL_ERRORS, "AssembleExtTable() Section  too long" + " TableId: " + TableId.ToString());
                     }
                     throw new TableAssemblingException("AssembleExtTable() Section too long" + " TableId: " + TableId.ToString());
                 }
@@ -156,9 +156,9 @@ namespace TableAssembler
         {
             byte[] gTemp=null;
 
-            if (m_gLogging.IsInLevel(LogLevelType.Debug3))
+            if (m_gLogging.IsInLevel(CLogging.LOG_LEVEL_CONTENT_METADATA))
             {
-                m_gLogging.DebugLog(LogLevelType.Debug3, "GetSubTableKey");
+                m_gLogging.DebugLog(CLogging.LOG_LEVEL_CONTENT_METADATA, "GetSubTableKey");
             }
             // Build the subtable key
             int iKey1;
@@ -168,9 +168,9 @@ namespace TableAssembler
             if (ValidFields == 0)
             {
                 // Just created the key in dependecy of the table Id and pid Id
-                if (m_gLogging.IsInLevel(LogLevelType.Debug3))
+                if (m_gLogging.IsInLevel(CLogging.LOG_LEVEL_CONTENT_METADATA))
                 {
-                    m_gLogging.DebugLog(LogLevelType.Debug3, "GetSubTableKey () Key : " + " TableId : " +
+                    m_gLogging.DebugLog(CLogging.LOG_LEVEL_CONTENT_METADATA, "GetSubTableKey () Key : " + " TableId : " +
                                 TableId.ToString() + " CurNextInd :  1 " + " Pid :" + TablePid.ToString());
                 }
                 GC.KeepAlive(this);
@@ -183,7 +183,7 @@ namespace TableAssembler
             iKey2 = 0;
             iKey3 = 0;
             iCurNextInd = 1;
-            if ((ValidFields & SubTableFieldType.ValidKey1) != 0)
+            if ((ValidFields & SubTableFieldType.TableIdExt) != 0)
             {
                 if (gTemp.Length < 2)
                 {
@@ -191,7 +191,7 @@ namespace TableAssembler
                 }
                 iKey1 = (gTemp[0] * 256) + gTemp[1];
             }
-            if ((ValidFields & SubTableFieldType.ValidKey2) != 0)
+            if ((ValidFields & SubTableFieldType.SubTableId1) != 0)
             {
                 if (gTemp.Length < 7)
                 {
@@ -199,7 +199,7 @@ namespace TableAssembler
                 }
                 iKey2 = (gTemp[5] * 256) + gTemp[6];
             }
-            if ((ValidFields & SubTableFieldType.ValidKey3) != 0)
+            if ((ValidFields & SubTableFieldType.SubTableId2) != 0)
             {
                 if (gTemp.Length < 9)
                 {
@@ -207,7 +207,7 @@ namespace TableAssembler
                 }
                 iKey3 = (gTemp[7] * 256) + gTemp[8];
             }
-            if ((ValidFields & SubTableFieldType.ValidCurNextInd) != 0)
+            if ((ValidFields & SubTableFieldType.CurNextInd) != 0)
             {
                 if (gTemp.Length < 3)
                 {
@@ -215,9 +215,9 @@ namespace TableAssembler
                 }
                 iCurNextInd = (gTemp[2] & 0x01);
             }
-            if (m_gLogging.IsInLevel(LogLevelType.Debug3))
+            if (m_gLogging.IsInLevel(CLogging.LOG_LEVEL_CONTENT_METADATA))
             {
-                m_gLogging.DebugLog(LogLevelType.Debug3, "GetSubTableKey () Key : " + 
+                m_gLogging.DebugLog(CLogging.LOG_LEVEL_CONTENT_METADATA, "GetSubTableKey () Key : " + 
                     " TableId : " + TableIdExt.ToString() + " TableIdExt : " + 
                     iKey1.ToString()+ " SubTableId1 : " + iKey2.ToString() + 
                     " SubTableId2 : " + iKey3.ToString() + " CurNextInd : " + 
@@ -225,6 +225,58 @@ namespace TableAssembler
             }
             GC.KeepAlive(this);
             return new SubTableKeyType(TableIdExt, iKey1, iKey2, iKey3, iCurNextInd, TablePid.m_Pid);
+        }
+
+        /// <summary>
+        /// Create the descriptors that the assembler instructions give (instances of NewDescriptorType)
+        /// </summary>
+        /// <param name="gNewDescrs">Descriptors to create, may be null</param>
+        /// <returns>The descriptors</returns>
+        public CDescrCollection CreateDescrs(ValueType[] gNewDescrs)
+        {
+            CDescrCollection gDescrs = new CDescrCollection();
+            if (gNewDescrs != null)
+            {
+                foreach (NewDescriptorType gNewDescr in gNewDescrs)
+                {
+                    AttrResolutionType[] gAttrResolutions = gNewDescr.m_gAttrResolutions ?? new AttrResolutionType[0];
+                    CDescr gDescr = new CDescr(gNewDescr.m_DescrTag, gNewDescr.m_PrivDataSpecifier, gNewDescr.m_TagScope,
+                                               gNewDescr.m_gDescrData, gAttrResolutions.Length > 0);
+                    gDescr.AttrResolutions = gAttrResolutions;
+                    gDescrs.AddDescr(gDescr);
+                }
+            }
+            GC.KeepAlive(this);
+            return gDescrs;
+        }
+
+        /// <summary>
+        /// Compose a descriptor loop: keep the selected descriptors and add the new ones; a new descriptor
+        /// in Replace mode takes the place of the kept descriptors with its tag
+        /// </summary>
+        /// <param name="gDescrs">Descriptors of the loop</param>
+        /// <param name="gDescrComposition">Instance of DescrCompositionType, or null to keep the loop as it is</param>
+        /// <returns>The composed descriptors</returns>
+        public CDescrCollection ComposeDescrs(CDescrCollection gDescrs, ValueType gDescrComposition)
+        {
+            if (!(gDescrComposition is DescrCompositionType))
+                return gDescrs.DeepCopyDescrs();
+            DescrCompositionType gComposition = (DescrCompositionType)gDescrComposition;
+            CDescrCollection gComposed = gDescrs.GetDescrs(gComposition.m_DescrSubsetSel).DeepCopyDescrs();
+            CDescrCollection gNewDescrs = CreateDescrs(gComposition.m_gNewDescrs);
+            for (int i = 0; (gComposition.m_gNewDescrs != null) && (i < gComposition.m_gNewDescrs.Length); i++)
+            {
+                if (((NewDescriptorType)gComposition.m_gNewDescrs[i]).m_InsertMode != DescrInsertMode.Replace)
+                    continue;
+                for (int j = gComposed.NumDescrs - 1; j >= 0; j--)
+                {
+                    if (gComposed[j].DescrTag == gNewDescrs[i].DescrTag)
+                        gComposed.RemoveDescrAt(j);
+                }
+            }
+            gComposed.AddDescrs(gNewDescrs);
+            GC.KeepAlive(this);
+            return gComposed;
         }
 
         #endregion
