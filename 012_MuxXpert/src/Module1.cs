@@ -20,19 +20,17 @@ using System.Windows.Forms;
 internal class Module1
 {
   /// <summary>
-  /// These are implemented in native code, and the bool-returning checks below marshal their result
-  /// as a single byte.
+  /// These are implemented in the licence library (Modulator_Config.Filter_Functions).
   /// </summary>
-  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-  internal static extern void LcCheck1();
+  internal static void LcCheck1() => Modulator_Config.Filter_Functions.LcCheck1();
 
-  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
   [return: MarshalAs(UnmanagedType.U1)]
-  internal static extern bool CheckMuxGuiLicense();
+  internal static bool CheckMuxGuiLicense() => Modulator_Config.Filter_Functions.CheckMuxGuiLicense();
 
-  [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
   [return: MarshalAs(UnmanagedType.U1)]
-  internal static extern bool CheckMuxApiLicense();
+  internal static bool CheckMuxApiLicense() => Modulator_Config.Filter_Functions.CheckMuxApiLicense();
+
+  internal static int GetSystemMetrics(int nIndex) => User32.GetSystemMetrics(nIndex);
 
   /// <summary>
   /// Overwrites the input and output counts as DWORD values and stores the topology name in the

@@ -39,7 +39,7 @@ namespace ITsFileIn00Wrapper
 		
 		public unsafe void ReleaseSubscriptions()
 		{
-			Module1.CIEventTsFileIn00CcwReleaseSubscriptions(this.m_pIEventTsFileIn00Ccw);
+			NativeModule.ReleaseCcwSubscriptions(this.m_pIEventTsFileIn00Ccw);
 			GC.KeepAlive(this);
 		}
 		

@@ -15,7 +15,7 @@ namespace ITsOut00Wrapper
     private CIControlTsOut00* m_pItf;
     private void Destroy()
     {
-      this.sn();
+      this.ReleaseInterface();
     }
     public int SetOutputEnable(int iOutTsIdx, [MarshalAs(UnmanagedType.U1)] bool bEnable)
     {
@@ -99,11 +99,11 @@ namespace ITsOut00Wrapper
     }
     public int SetModControlDvbc2(int iOutTsIdx, ValueType dvbc2Pars)
     {
-      return this.sx(iOutTsIdx, dvbc2Pars, null, null);
+      return this.SetModControlDvbc2(iOutTsIdx, dvbc2Pars, null, null);
     }
     public int SetModControlDvbc2(int iOutTsIdx, ValueType dvbc2Pars, ValueType gUtcTime)
     {
-      return this.sx(iOutTsIdx, dvbc2Pars, gUtcTime, null);
+      return this.SetModControlDvbc2(iOutTsIdx, dvbc2Pars, gUtcTime, null);
     }
     public int SetModControlIsdbt(int iOutTsIdx, ValueType gIsdbtPars)
     {
@@ -281,10 +281,10 @@ namespace ITsOut00Wrapper
     protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
     {
       if (disposing) {
-        this.sn();
+        this.ReleaseInterface();
         return;
       }
-      this.sn();
+      this.ReleaseInterface();
     }
     public void Dispose()
     {

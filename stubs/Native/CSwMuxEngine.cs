@@ -1,0 +1,170 @@
+/*
+ * Stand-in for the native multiplexing engine (the COM server behind IUnknownWrapper.CIUnknownRcw):
+ * one in-process object that serves every component interface by component index: the system
+ * application, TS inputs, file players, table extractors, table inserters, multiplexers, PID
+ * mappers and TS outputs. It keeps the event sinks by cookie and their subscriptions, and a timer
+ * advances the file players, hands the packets played to the table extractor of the same input
+ * and lets each recording TS output write its table inserter's sections.
+ */
+using System;
+using System.Collections.Generic;
+using System.Threading;
+
+internal class CSwMuxEngine
+{
+	private struct SubscriptionType
+	{
+		public uint uiSubscriptionID;
+		public int iCookie;
+		public string gEvent;
+		public int iIdx;
+	}
+
+	private static CSwMuxEngine m_gEngine;
+	private static readonly object m_gCreateLock = new object();
+
+	internal readonly object m_Lock = new object();
+	private Timer m_gTimer;
+	private DateTime m_LastTick;
+	private int m_iNextCookie;
+	private uint m_uiNextSubscriptionID;
+	private Dictionary<int, WeakReference> m_gSinks = new Dictionary<int, WeakReference>();
+	private List<SubscriptionType> m_gSubscriptions = new List<SubscriptionType>();
+
+	internal ISwe00.OperationalState m_OperationalState = ISwe00.OperationalState.OperationalStateNotReady;
+	private Dictionary<int, CTsInput> m_gTsIns = new Dictionary<int, CTsInput>();
+	private Dictionary<int, CTsFilePlayer> m_gPlayers = new Dictionary<int, CTsFilePlayer>();
+	private Dictionary<int, CTableExtractor> m_gExtractors = new Dictionary<int, CTableExtractor>();
+	private Dictionary<int, CTableInserter> m_gInserters = new Dictionary<int, CTableInserter>();
+	private Dictionary<int, CTsOutput> m_gTsOuts = new Dictionary<int, CTsOutput>();
+	private Dictionary<int, IMux00.RemoveLevelType[]> m_gRemoveLevels = new Dictionary<int, IMux00.RemoveLevelType[]>();
+	private Dictionary<int, IPidMap00.PidMapType[]> m_gPidMaps = new Dictionary<int, IPidMap00.PidMapType[]>();
+
+	internal static CSwMuxEngine GetEngine()
+	{
+		lock (m_gCreateLock)
+		{
+			if (m_gEngine == null)
+				m_gEngine = new CSwMuxEngine();
+			return m_gEngine;
+		}
+	}
+
+	private CSwMuxEngine()
+	{
+		m_LastTick = DateTime.UtcNow;
+		m_gTimer = new Timer(OnTick, null, 50, 50);
+	}
+
+	private static T Get<T>(Dictionary<int, T> gComponents, int iIdx) where T : new()
+	{
+		T gComponent;
+		if (!gComponents.TryGetValue(iIdx, out gComponent))
+		{
+			gComponent = new T();
+			gComponents[iIdx] = gComponent;
+		}
+		return gComponent;
+	}
+
+	internal CTsInput TsIn(int iIdx) { return Get(m_gTsIns, iIdx); }
+	internal CTsFilePlayer Player(int iIdx) { return Get(m_gPlayers, iIdx); }
+	internal CTableExtractor Extractor(int iIdx) { return Get(m_gExtractors, iIdx); }
+	internal CTableInserter Inserter(int iIdx) { return Get(m_gInserters, iIdx); }
+	internal CTsOutput TsOut(int iIdx) { return Get(m_gTsOuts, iIdx); }
+
+	internal void SetRemoveLevels(int iIdx, IMux00.RemoveLevelType[] gRemoveLevels) { m_gRemoveLevels[iIdx] = gRemoveLevels; }
+	internal void SetPidMapping(int iIdx, IPidMap00.PidMapType[] gPidMapping) { m_gPidMaps[iIdx] = gPidMapping; }
+	internal int NumPidMaps() { return m_gPidMaps.Count; }
+
+	//
+	// Event sinks and subscriptions
+	//
+	internal int Advice(object gSink, ref int riCookie)
+	{
+		riCookie = ++m_iNextCookie;
+		m_gSinks[riCookie] = new WeakReference(gSink);
+		return 0;
+	}
+
+	internal int Subscribe(int iCookie, string gEvent, int iIdx, ref uint ruiSubscriptionID)
+	{
+		if (!m_gSinks.ContainsKey(iCookie))
+			return unchecked((int)0x80070057);
+		SubscriptionType subscription = new SubscriptionType();
+		subscription.uiSubscriptionID = ++m_uiNextSubscriptionID;
+		subscription.iCookie = iCookie;
+		subscription.gEvent = gEvent;
+		subscription.iIdx = iIdx;
+		m_gSubscriptions.Add(subscription);
+		ruiSubscriptionID = subscription.uiSubscriptionID;
+		return 0;
+	}
+
+	internal void Unadvise(object gSink)
+	{
+		List<int> cookies = new List<int>();
+		foreach (KeyValuePair<int, WeakReference> sink in m_gSinks)
+			if (sink.Value.Target == gSink)
+				cookies.Add(sink.Key);
+		foreach (int iCookie in cookies)
+			m_gSinks.Remove(iCookie);
+		m_gSubscriptions.RemoveAll(s => cookies.Contains(s.iCookie));
+	}
+
+	internal void Raise<TSink>(string gEvent, int iIdx, Action<TSink, uint> fire) where TSink : class
+	{
+		foreach (SubscriptionType subscription in m_gSubscriptions.ToArray())
+		{
+			WeakReference sink;
+			if (subscription.gEvent != gEvent || subscription.iIdx != iIdx || !m_gSinks.TryGetValue(subscription.iCookie, out sink))
+				continue;
+			TSink target = sink.Target as TSink;
+			if (target != null)
+				fire(target, subscription.uiSubscriptionID);
+		}
+	}
+
+	//
+	// System application
+	//
+	internal void SetOperationalState(ISwe00.OperationalState eOperationalState)
+	{
+		m_OperationalState = eOperationalState;
+		foreach (SubscriptionType subscription in m_gSubscriptions.ToArray())
+		{
+			WeakReference sink;
+			if (subscription.gEvent != "OperationalStateChanged" || !m_gSinks.TryGetValue(subscription.iCookie, out sink))
+				continue;
+			ISwe00Wrapper.CIEventSwe00Net target = sink.Target as ISwe00Wrapper.CIEventSwe00Net;
+			if (target != null)
+				target.EventOperationalStateChanged(subscription.iCookie, subscription.uiSubscriptionID, eOperationalState);
+		}
+	}
+
+	//
+	// The engine's clock: players advance, extractors read what was played, outputs record.
+	//
+	private void OnTick(object state)
+	{
+		lock (m_Lock)
+		{
+			DateTime now = DateTime.UtcNow;
+			TimeSpan elapsed = now - m_LastTick;
+			m_LastTick = now;
+			foreach (KeyValuePair<int, CTsFilePlayer> player in m_gPlayers)
+			{
+				int iIdx = player.Key;
+				CTableExtractor gExtractor;
+				m_gExtractors.TryGetValue(iIdx, out gExtractor);
+				if (player.Value.Advance(elapsed, now, gExtractor))
+					Raise<ITsFileIn00Wrapper.CIEventTsFileIn00Net>("FilePlayingStatusChanged", iIdx, (s, id) => s.EventFilePlayingStatusChanged(id));
+				ITblEx00.SubTableChangedType[] gChanged = (gExtractor != null) ? gExtractor.TakeChanged() : null;
+				if (gChanged != null)
+					Raise<ITblEx00Wrapper.CIEventTblEx00Net>("SubTableChanged", iIdx, (s, id) => s.EventSubTableChanged(id, gChanged));
+			}
+			foreach (KeyValuePair<int, CTsOutput> output in m_gTsOuts)
+				output.Value.Record(Inserter(output.Key), now);
+		}
+	}
+}
