@@ -8,19 +8,13 @@ using System;
 using System.Windows.Forms;
 using System.Runtime.Remoting;
 
-using MuxConfigDll;
 using RemuxConfigReader;
 using RemuxConfigDataTypes;
-using RoMuxConfig;
-using ReportHandler;
-using RoMuxApp;
 
 using ITblIns00;
 using ITsFileIn00;
 using ITblEx00;
 using IMux00;
-using ReportHandler.StatMessages;
-using RcApiStubDll;
 
 #endregion
 

@@ -16,16 +16,11 @@ using System.Security.AccessControl;
 using System.Runtime.InteropServices;
 using System.Runtime.ExceptionServices;
 
-using MuxConfigDll;
 using RemuxConfigDataTypes;
-using ReportHandler;
-using RoMuxConfig;
-using RoMuxApp;
 using RemuxControls;
 using ITblIns00;
 using IMux00;
 using ITsFileIn00;
-using ITsFilePlayer;
 using ITblEx00;
 using System.Runtime.InteropServices.ComTypes;
 #endregion

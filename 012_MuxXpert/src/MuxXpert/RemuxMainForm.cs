@@ -8,23 +8,12 @@ using System.Windows.Forms;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Tcp;
-using Modulator_App;
-using Modulator_AppTypes;
 using Modulator_Config;
-using Modulator_ConfigTypes;
 using Allocator;
 using TsAdapter;
 using Logger;
 using GarleRio.Dta1xx;
-using GarleRio.DtuIpTs;
-using GarleRio.DtuTs;
-using GarleRio.Mux.Config;
-using GarleRio.Mux.MuxLayer;
-using GarleRio.Mux.MuxAppItf;
-using GarleRio.Utils;
-using GarleRio.Utils.WinformsDesigner;
 
-using GarleRio.Mux.MuxLayer.Wrappers;
 
 using System.Xml.Serialization;
 
