@@ -1,5 +1,4 @@
 using System;
-using TridWrapper;
 
 namespace ITblIns00Wrapper;
 public abstract partial class CIEventTblIns00Net

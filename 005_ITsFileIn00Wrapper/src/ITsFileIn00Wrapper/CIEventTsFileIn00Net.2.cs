@@ -1,5 +1,4 @@
 using System;
-using TridWrapper;
 
 namespace ITsFileIn00Wrapper
 {
