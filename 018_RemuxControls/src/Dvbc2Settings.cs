@@ -145,28 +145,28 @@ namespace RemuxControls
 			// 
 			// genSelGuard
 			// 
-			this.genSelGuard.Location = new System.Drawing.Point(12, 120);
+			this.genSelGuard.Location = new System.Drawing.Point(12, 93);
 			this.genSelGuard.Name = "genSelGuard";
 			this.genSelGuard.Size = new System.Drawing.Size(205, 21);
 			this.genSelGuard.TabIndex = 4;
 			// 
 			// genSelPlpMod
 			// 
-			this.genSelPlpMod.Location = new System.Drawing.Point(12, 147);
+			this.genSelPlpMod.Location = new System.Drawing.Point(12, 120);
 			this.genSelPlpMod.Name = "genSelPlpMod";
 			this.genSelPlpMod.Size = new System.Drawing.Size(205, 21);
 			this.genSelPlpMod.TabIndex = 5;
 			// 
 			// genSelPlpCodeRate
 			// 
-			this.genSelPlpCodeRate.Location = new System.Drawing.Point(12, 174);
+			this.genSelPlpCodeRate.Location = new System.Drawing.Point(12, 147);
 			this.genSelPlpCodeRate.Name = "genSelPlpCodeRate";
 			this.genSelPlpCodeRate.Size = new System.Drawing.Size(205, 21);
 			this.genSelPlpCodeRate.TabIndex = 6;
 			// 
 			// genSelPlpFec
 			// 
-			this.genSelPlpFec.Location = new System.Drawing.Point(12, 201);
+			this.genSelPlpFec.Location = new System.Drawing.Point(12, 174);
 			this.genSelPlpFec.Name = "genSelPlpFec";
 			this.genSelPlpFec.Size = new System.Drawing.Size(205, 21);
 			this.genSelPlpFec.TabIndex = 7;
@@ -174,7 +174,7 @@ namespace RemuxControls
 			// OkButton
 			// 
 			this.OkButton.DialogResult = System.Windows.Forms.DialogResult.OK;
-			this.OkButton.Location = new System.Drawing.Point(12, 232);
+			this.OkButton.Location = new System.Drawing.Point(12, 205);
 			this.OkButton.Name = "OkButton";
 			this.OkButton.Size = new System.Drawing.Size(75, 23);
 			this.OkButton.TabIndex = 8;
@@ -187,7 +187,7 @@ namespace RemuxControls
 			this.AcceptButton = this.OkButton;
 			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-			this.ClientSize = new System.Drawing.Size(229, 267);
+			this.ClientSize = new System.Drawing.Size(229, 240);
 			this.Controls.Add(this.rfRate);
 			this.Controls.Add(this.rfLevel);
 			this.Controls.Add(this.genSelBandwidth);
