@@ -136,6 +136,7 @@ namespace RemuxControls
             // 
             this.LoopsUpDown.Location = new System.Drawing.Point(98, 64);
             this.LoopsUpDown.Maximum = new decimal(Int32.MaxValue);
+            this.LoopsUpDown.Minimum = new decimal(-1);
             this.LoopsUpDown.Name = "LoopsUpDown";
             this.LoopsUpDown.Size = new System.Drawing.Size(120, 20);
             this.LoopsUpDown.TabIndex = 4;
