@@ -146,7 +146,7 @@ namespace RemuxControls
             this.serviceList1.SetCharCodeTable(codeTable);
         }
 
-        #region IServiceList members this control does not show
+        #region Other IServiceList members (empty for the settings this control does not show)
         public void SetTsOutControlItfType(IoItfType ioItf, bool supS2Apsk) { }
         public void SetTsOutControlPortInfo(LogTsIdType LogTsId, String gDescrName) { }
         public void SetRate(int iRate) { }

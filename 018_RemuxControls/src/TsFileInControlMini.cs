@@ -269,7 +269,7 @@ namespace RemuxControls
       GC.KeepAlive(this);
     }
 
-    #region IServiceList members this control does not show
+    #region Other IServiceList members (empty for the settings this control does not show)
     public void SetTsOutControlItfType(IoItfType ioItf, bool supS2Apsk) { }
     public void SetTsOutControlPortInfo(LogTsIdType LogTsId, String gDescrName) { }
     public void SetRate(int iRate) { }
