@@ -226,4 +226,22 @@ public class ControlsTests
         s2.SetDvbsModType(IoItfType.Dvbs2Out, ModType.Dvbs2_32APSK);
         Assert.Throws<RemuxControlsException>(() => s2.SetDvbsCodeRate(ModCodeRate.CR_2_3));
     }
+
+    [Fact]
+    public void DvbT2SettingsCollectedOnOkAreChecked()
+    {
+        var t2 = new Dvbt2Settings();
+        var pars = new Dvbt2Settings.Dvbt2ParsType();
+        t2.GetModControl(ref pars);
+        Assert.Equal(0u, pars.CheckValidity());
+
+        pars.General.FftMode = Dvbt2FftMode.FFT_2K;
+        pars.General.GuardInterval = Dvbt2GuardInterval.G_1_128;
+        pars.General.ExtBandwidth = true;
+        t2.SetModControl(pars);
+        t2.GetModControl(ref pars);
+        Assert.Equal(Dvbt2Settings.Dvbt2ParsType.InvalidGuardInterval | Dvbt2Settings.Dvbt2ParsType.InvalidExtBandwidth, pars.CheckValidity());
+        pars.General.FftMode = Dvbt2FftMode.FFT_32K;
+        Assert.Equal(0u, pars.CheckValidity());
+    }
 }
