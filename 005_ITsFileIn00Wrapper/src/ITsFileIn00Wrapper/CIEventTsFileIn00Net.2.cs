@@ -1,3 +1,7 @@
+/*
+ * Creates the native callback object that carries the engine's events to this object, and
+ * releases it, with its subscriptions, on Cleanup.
+ */
 using System;
 
 namespace ITsFileIn00Wrapper
