@@ -44,6 +44,17 @@ namespace GarleRio.Mux.MuxConfigItf.Ports {
             m_IoItf = ioItf;
             m_IpAddress = ip;
         }
+
+        /// <summary>True iff item is this port's logical TS id, or a port with the same logical TS id</summary>
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool AreEqual(object item)
+        {
+            if (item is LogTsIdType)
+                return (m_LogTsId == (LogTsIdType)item);
+            if (item is IoPortType)
+                return (m_LogTsId == ((IoPortType)item).LogTsId);
+            return false;
+        }
     }
 
     /// <summary>Collection class of IIoPorts</summary>
