@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Remoting;
 using GarleRio.Mux.CommonTypes;
+using GarleRio.Mux.MuxConfigItf.In;
 using GarleRio.Mux.TsFilePlayerItf;
+using RmxRemotingMuxConfig;
 
 namespace RmxRemotingTsFilePlayer {
 	// Cb interface for file player

@@ -6,6 +6,7 @@ using System.Runtime.Remoting.Lifetime;
 using GarleRio.Mux.CommonTypes;
 using GarleRio.Mux.TsInfoItf;
 using MultiplexConfig;
+using RmxRemotingMuxConfig;
 
 namespace RmxRemotingTsInfo
 {
@@ -417,7 +418,7 @@ namespace RmxRemotingTsInfo
                     // NIT#1 holds several loop descriptors but is typically intended for a single network.
                     // Hence, we just look for a network name in the first NIT1.
                     DescrTagType tagNetworkName = new DescrTagType((byte)0x40);
-                    TagDescrSelType selNetworkName = new TagDescrSelType(tagNetworkName, DescrTagScope.Loop1, PrivDataSpecifierType.Undefined);
+                    TagDescrSelType selNetworkName = new TagDescrSelType(tagNetworkName, DescrTagScope.Public, PrivDataSpecifierType.Undefined);
                     CDescr descr = ts.TsNws[0].Nit1LoopDescrs.GetDescrSingle(selNetworkName);
 
                     if (descr == null)
@@ -453,7 +454,7 @@ namespace RmxRemotingTsInfo
 
                     // Get provider name and service name from SDT-loop cointainer
                     DescrTagType tagSvcDescr = new DescrTagType((byte)0x48);
-                    TagDescrSelType selSvcDescr = new TagDescrSelType(tagSvcDescr, DescrTagScope.Loop1, PrivDataSpecifierType.Undefined);
+                    TagDescrSelType selSvcDescr = new TagDescrSelType(tagSvcDescr, DescrTagScope.Public, PrivDataSpecifierType.Undefined);
                     CDescr sdtDescr = svc.AssignedSdtLoopDescrs.GetDescrSingle(selSvcDescr);
                     if (sdtDescr == null)
                     {

@@ -187,7 +187,7 @@ namespace GarleRio.Mux.MuxConfigItf.Out
         {
             PidSel = pidSel;
             NewPid = PidType.Undefined;
-            NewPidAssignment = AssignmentType.Undefined;
+            m_NewPidAssignment = AssignmentType.Preferred;
         }
 
     }
@@ -439,7 +439,7 @@ namespace GarleRio.Mux.MuxConfigItf.Out
         {
             CaCompSel = caCompSel;
             NewPid = PidType.Undefined;
-            NewPidAssignment = AssignmentType.Undefined;
+            m_NewPidAssignment = AssignmentType.Preferred;
         }
 
     }
@@ -755,10 +755,10 @@ namespace GarleRio.Mux.MuxConfigItf.Out
         {
             CompSel = compSel;
             NewPid = PidType.Undefined;
-            NewPidAssignment = AssignmentType.Undefined;
+            m_NewPidAssignment = AssignmentType.Preferred;
             NewStreamType = StreamTypeType.Undefined;
             NewCompTag = ComponentTagType.Undefined;
-            NewCompTagAssignment = AssignmentType.Undefined;
+            m_NewCompTagAssignment = AssignmentType.Preferred;
             PmtEsInfo = new DescrComposition();
         }
 
@@ -1247,12 +1247,12 @@ namespace GarleRio.Mux.MuxConfigItf.Out
         {
             SvcSel = svcSel;
             NewSvcId = SvcIdType.Undefined;
-            NewSvcIdAssignment = AssignmentType.Undefined;
+            m_NewSvcIdAssignment = AssignmentType.Preferred;
             NewSvcType = SvcTypeType.Undefined;
             NewPmtPid = PidType.Undefined;
-            NewPmtPidAssignment = AssignmentType.Undefined;
+            m_NewPmtPidAssignment = AssignmentType.Preferred;
             NewPcrPid = PidType.Undefined;
-            NewPcrPidAssignment = AssignmentType.Undefined;
+            m_NewPcrPidAssignment = AssignmentType.Preferred;
             NewEitSchedFlag = FlagType.Undefined;
             NewEitPfFlag = FlagType.Undefined;
             NewRunningStatus = RunningStatusType.Undefined;

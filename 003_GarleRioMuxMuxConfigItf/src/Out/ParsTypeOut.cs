@@ -399,7 +399,7 @@ namespace GarleRio.Mux.MuxConfigItf.Out
             m_TimeSlicing = timeSlicing;
             m_MpeFec = mpeFec;
 
-            if (m_Interleaving == OfdmInterleaving.Otinl4 && m_TransmissionMode == OfdmTransmissionMode.Tmode8k)
+            if (m_Interleaving == OfdmInterleaving.Indepth && m_TransmissionMode == OfdmTransmissionMode.TM_8K)
                 throw new MuxGeneralException("DvbhOutParsType() Invalid interleaving, transmission mode combination");
         }
         #endregion

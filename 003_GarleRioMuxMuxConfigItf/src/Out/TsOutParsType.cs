@@ -9,4 +9,10 @@ namespace GarleRio.Mux.MuxConfigItf.Out
     public interface PcrStreamSelType
     {
     }
+
+    /// <summary>Keep the PCR stream the service has</summary>
+    [System.Serializable]
+    public struct KeepPcrSelType : PcrStreamSelType
+    {
+    }
 }

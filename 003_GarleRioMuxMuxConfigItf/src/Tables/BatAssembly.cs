@@ -351,6 +351,9 @@ namespace GarleRio.Mux.MuxConfigItf.Tables
     /// <summary>Collection of BAT 2nd loop for native TSs.</summary>
     public class Bat2ndLoopNativeTsCollection : MarshalByRefObject
     {
+        /// <summary>The BAT 2nd loops of native TSs.</summary>
+        private ItemCollection m_Bat2ndLoops;
+
         /// <summary>Constructor.</summary>
         public Bat2ndLoopNativeTsCollection()
         {
@@ -557,6 +560,9 @@ namespace GarleRio.Mux.MuxConfigItf.Tables
     /// <summary>A collection of BAT assemblies.</summary>
     public class BatAsmCollection : MarshalByRefObject, SubtableAsmCollection
     {
+        /// <summary>The BAT assemblies.</summary>
+        private ItemCollection m_BatAssembly;
+
         /// <summary>Constructor.</summary>
         public BatAsmCollection()
         {
