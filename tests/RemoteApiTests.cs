@@ -1,0 +1,192 @@
+using System;
+using System.Collections;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Tcp;
+using System.Threading;
+using GarleRio.Mux.CommonTypes;
+using GarleRio.Mux.MuxConfigItf.In;
+using GarleRio.Mux.MuxConfigItf.Ports;
+using GarleRio.Mux.TsFilePlayerItf;
+using GarleRio.Mux.TsInfoItf;
+using MultiplexConfig;
+using RmxRemotingTsFilePlayer;
+using RmxRemotingTsInfo;
+using Xunit;
+
+public class RemoteApiTests
+{
+    // What MuxXpertContext.InitializeRemux does after the API licence check: the singletons,
+    // their services and a TcpChannel with a full-filter binary server formatter (here on a free
+    // loopback port). RoMuxApp (019) is not built yet, so the interfaces are published directly.
+    static readonly Lazy<string> Server = new Lazy<string>(() =>
+    {
+        RoTsInfo.GetRoTsInfo().RegisterService();
+        RoTsFilePlayer.GetRoTsFilePlayer().RegisterService();
+
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+
+        IDictionary channelProperties = new Hashtable();
+        channelProperties["port"] = port;
+        channelProperties["bindTo"] = "127.0.0.1";
+        channelProperties["machineName"] = "127.0.0.1";
+        var serverProvider = new BinaryServerFormatterSinkProvider();
+        serverProvider.TypeFilterLevel = System.Runtime.Serialization.Formatters.TypeFilterLevel.Full;
+        var chan = new TcpChannel(channelProperties, new BinaryClientFormatterSinkProvider(), serverProvider);
+        ChannelServices.RegisterChannel(chan, false);
+        return "tcp://127.0.0.1:" + port + "/";
+    });
+
+    static T Client<T>(string name) => (T)Activator.GetObject(typeof(T), Server.Value + name);
+
+    static CTs OutTs(int logTsId, int svcId)
+    {
+        var ts = new CTs(new NwIdType(1), new TsIdType(7), new LogTsIdType(logTsId));
+        var svc = new CSvc(new NwIdType(1), new TsIdType(7), new LogTsIdType(logTsId), new SvcIdType(svcId));
+        svc.PmtPid = new PidType(0x100);
+        ts.TsSvcs.AddSvc(svc);
+        return ts;
+    }
+
+    [Fact]
+    public void TsInfoGivesTheTsRatesStatusAndContentsTheHandlersSet()
+    {
+        var server = RoTsInfo.GetRoTsInfo();
+        ITsInfo tsInfo = Client<ITsInfo>("RoTsInfo");
+        var logTsId = new LogTsIdType(901);
+        server.AddTs(logTsId);
+        var pidRates = new int[8192];
+        pidRates[0x100] = 5000;
+        server.SetTsRates(logTsId, 38000000, pidRates);
+        server.SetTsOutStatus(logTsId, true);
+
+        Assert.Contains(logTsId, tsInfo.GetTss());
+        TsRatesType rates = tsInfo.GetTsRates(logTsId);
+        Assert.Equal(38000000, rates.TsRate);
+        Assert.Equal(5000, rates.PidRates[0x100]);
+        Assert.True(((TsOutStatusType)tsInfo.GetTsStatus(logTsId)).MuxOverflow);
+        Assert.Throws<MuxGeneralException>(() => tsInfo.GetTsContents(logTsId));
+
+        server.SetTsContents(OutTs(901, 33));
+        TsDescriptionType contents = tsInfo.GetTsContents(logTsId);
+        Assert.Equal(new SvcIdType(33), contents.Svcs[0].SvcId);
+        Assert.Equal(new PidType(0x1fff), contents.Svcs[0].PcrPid);
+        Assert.Equal(new PidType(0x100), tsInfo.GetSvcContents(logTsId, new SvcIdType(33)).PmtPid);
+        Assert.Throws<MuxGeneralException>(() => tsInfo.GetSvcContents(logTsId, new SvcIdType(34)));
+
+        // The last reference gone, the TS and all it held are gone.
+        server.RemoveTs(logTsId);
+        Assert.DoesNotContain(logTsId, tsInfo.GetTss());
+        Assert.Throws<MuxGeneralException>(() => tsInfo.GetTsRates(logTsId));
+    }
+
+    [Fact]
+    public void TsInfoEventsFireOnlyOnChange()
+    {
+        var server = RoTsInfo.GetRoTsInfo();
+        ITsInfo tsInfo = Client<ITsInfo>("RoTsInfo");
+        var logTsId = new LogTsIdType(902);
+        server.AddTs(logTsId);
+        var contentsChanged = new Semaphore(0, 10);
+        var statusChanged = new Semaphore(0, 10);
+        TsInfoHelper.RegisterTsContentsChangedEventHandler(tsInfo, (s, e) => { if (e.LogTsId == logTsId) contentsChanged.Release(); });
+        TsInfoHelper.RegisterTsStatusChangedEventHandler(tsInfo, (s, e) => { if (e.LogTsId == logTsId) statusChanged.Release(); });
+
+        server.SetTsContents(OutTs(902, 33));
+        Assert.True(contentsChanged.WaitOne(5000));
+        server.SetTsContents(OutTs(902, 33));
+        server.SetTsContents(OutTs(902, 34));
+        Assert.True(contentsChanged.WaitOne(5000));
+        Assert.False(contentsChanged.WaitOne(300));
+        Assert.Equal(new SvcIdType(34), tsInfo.GetTsContents(logTsId).Svcs[0].SvcId);
+
+        server.SetTsOutStatus(logTsId, false);
+        server.SetTsOutStatus(logTsId, false);
+        server.SetTsStatus(logTsId, new TsInStatusType(PacketSize.Size188, InvalidBytes.None, ClockDetect.ClockOk,
+                                                       ClockLock.InLock, RateStatus.RateOk, SignalInvert.Normal));
+        Assert.True(statusChanged.WaitOne(5000));
+        Assert.True(statusChanged.WaitOne(5000));
+        Assert.False(statusChanged.WaitOne(300));
+        server.RemoveTs(logTsId);
+    }
+
+    class Player : IRoCbTsFilePlayer
+    {
+        public PlayerInfoType Info;
+        public PlayListItemType[] PlayList = new PlayListItemType[0];
+        public ValueType FpiGetPlayerInfo() => Info;
+        public PlayListItemType[] FpiGetPlayList() => PlayList;
+        public void FpiPlayerCommand(PlayerCommand playerCommand) => Info.State = playerCommand == PlayerCommand.Play ? PlayerState.Playing : PlayerState.Paused;
+        public void FpiSetLoopMode(PlayerLoopMode loopMode) => Info.LoopMode = loopMode;
+        public void FpiSetPlayList(PlayListItemType[] playList) => PlayList = playList;
+        public void FpiSetTsFilePosition(int fileIid, long byteOffset) { Info.FileIid = fileIid; Info.ByteOffset = byteOffset; }
+        public void FpiSetTsPlayRate(BitrateType fileRate) => Info.TsPlayRate = fileRate;
+    }
+
+    [Fact]
+    public void FilePlayerCommandsReachTheRegisteredPlayer()
+    {
+        var server = RoTsFilePlayer.GetRoTsFilePlayer();
+        ITsFilePlayer players = Client<ITsFilePlayer>("RoTsFilePlayer");
+        var logTsId = new LogTsIdType(903);
+        var player = new Player();
+        server.SetTsFilePlayer(logTsId, player);
+        var stateChanged = new Semaphore(0, 10);
+        players.TsFilePlayerStateChanged += new TsFilePlayerStateChangedHandler(new Listener(logTsId, stateChanged).OnStateChanged);
+
+        Assert.Contains(logTsId, players.GetPlayers());
+        players.SetPlayList(logTsId, new[] { new PlayListItemType("a.ts", 2, new BitrateType(1000000), false, -1, -1, 1) });
+        players.SetLoopMode(logTsId, PlayerLoopMode.List);
+        players.SetTsFilePosition(logTsId, 2, 188 * 10);
+        players.PlayerCommand(logTsId, PlayerCommand.Play);
+        Assert.Equal("a.ts", players.GetPlayList(logTsId)[0].Filename);
+        PlayerInfoType info = players.GetPlayerInfo(logTsId);
+        Assert.Equal(PlayerState.Playing, info.State);
+        Assert.Equal(PlayerLoopMode.List, info.LoopMode);
+        Assert.Equal(1880, info.ByteOffset);
+
+        server.PlayerStateChanged(logTsId);
+        Assert.True(stateChanged.WaitOne(5000));
+
+        server.RemoveTsFilePlayer(logTsId);
+        Assert.Throws<TsFilePlayerException>(() => players.PlayerCommand(logTsId, PlayerCommand.Pause));
+    }
+
+    public class Listener : MarshalByRefObject
+    {
+        readonly LogTsIdType m_LogTsId;
+        readonly Semaphore m_Changed;
+        public Listener(LogTsIdType logTsId, Semaphore changed) { m_LogTsId = logTsId; m_Changed = changed; }
+        public void OnStateChanged(object sender, TsFilePlayerStateChangedEventArgs e) { if (e.LogTsId == m_LogTsId) m_Changed.Release(); }
+    }
+
+    [Fact]
+    public void CollectionsAddOnlyNewKeysSetOverwritesRemoveByKey()
+    {
+        var ports = new IoPortCollection();
+        var id = new LogTsIdType(1);
+        Assert.True(ports.Add(new TsNicPortType(id, "in", IoItfType.In, new IpAddressType())));
+        Assert.False(ports.Add(new TsNicPortType(id, "again", IoItfType.In, new IpAddressType())));
+        Assert.True(ports.Add(new TsNicPortType(new LogTsIdType(2), "out", IoItfType.Out, new IpAddressType())));
+        Assert.True(ports.Set(new TsNicPortType(id, "renamed", IoItfType.In, new IpAddressType())));
+        Assert.Equal(2, ports.Count);
+        Assert.Equal("renamed", ports[0].DescrName);
+        Assert.Equal("out", ports.Get(new LogTsIdType(2)).DescrName);
+        Assert.True(ports.Remove(id));
+        Assert.False(ports.Remove(id));
+        Assert.Null(ports.Get(id));
+        Assert.Equal(1, ports.Count);
+
+        var tsIns = new TsInCollection();
+        TsIn tsIn = tsIns.Add(id);
+        Assert.Null(tsIns.Add(id));
+        Assert.Same(tsIn, tsIns.Get(id));
+        Assert.NotSame(tsIn, tsIns.Set(id));
+        Assert.Equal(1, tsIns.Count);
+    }
+}
