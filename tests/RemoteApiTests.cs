@@ -49,6 +49,8 @@ public class RemoteApiTests
         var ts = new CTs(new NwIdType(1), new TsIdType(7), new LogTsIdType(logTsId));
         var svc = new CSvc(new NwIdType(1), new TsIdType(7), new LogTsIdType(logTsId), new SvcIdType(svcId));
         svc.PmtPid = new PidType(0x100);
+        svc.SdtLoopDescrs.AddDescr(new CDescr(new DescrTagType(0x48), PrivDataSpecifierType.Undefined, DescrTagScope.Public,
+                                              new byte[] { 1, 1, (byte)'P', 3, (byte)'O', (byte)'n', (byte)'e' }, false));
         ts.TsSvcs.AddSvc(svc);
         return ts;
     }
@@ -76,6 +78,7 @@ public class RemoteApiTests
         TsDescriptionType contents = tsInfo.GetTsContents(logTsId);
         Assert.Equal(new SvcIdType(33), contents.Svcs[0].SvcId);
         Assert.Equal(new PidType(0x1fff), contents.Svcs[0].PcrPid);
+        Assert.Equal("One", System.Text.Encoding.ASCII.GetString(contents.Svcs[0].SvcName));
         Assert.Equal(new PidType(0x100), tsInfo.GetSvcContents(logTsId, new SvcIdType(33)).PmtPid);
         Assert.Throws<MuxGeneralException>(() => tsInfo.GetSvcContents(logTsId, new SvcIdType(34)));
 
