@@ -11,9 +11,9 @@ using System.Runtime.Remoting;
 using MuxConfigDll;
 using RemuxConfigReader;
 using RemuxConfigDataTypes;
-using RoMuxConfig;
+using RmxRemotingMuxConfig;
 using ReportHandler;
-using RoMuxApp;
+using RmxRemotingMuxApp;
 
 using ITblIns00;
 using ITsFileIn00;

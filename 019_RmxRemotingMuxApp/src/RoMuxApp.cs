@@ -50,7 +50,7 @@ namespace RmxRemotingMuxApp
             if (m_RoMuxApp == null)
             {
                 m_RoMuxApp = this;
-                m_MuxState = MuxState.STATE_SHUTDOWN;
+                m_MuxState = MuxState.Stopped;
                 m_MuxApp = null;
             }
         }

@@ -19,13 +19,13 @@ using System.Runtime.ExceptionServices;
 using MuxConfigDll;
 using RemuxConfigDataTypes;
 using ReportHandler;
-using RoMuxConfig;
-using RoMuxApp;
+using RmxRemotingMuxConfig;
+using RmxRemotingMuxApp;
 using RemuxControls;
 using ITblIns00;
 using IMux00;
 using ITsFileIn00;
-using ITsFilePlayer;
+using GarleRio.Mux.TsFilePlayerItf;
 using ITblEx00;
 using System.Runtime.InteropServices.ComTypes;
 #endregion

@@ -283,7 +283,7 @@ namespace MuxXpert
 
 				if (m_RoMuxApp != null)
 				{
-					m_RoMuxApp.SetState(MuxState.MuxError);
+					m_RoMuxApp.SetState(MuxState.Error);
 				}
 
 				throw new RemuxException("PollHandlers failed \n" + ee.Message.ToString());
@@ -302,7 +302,7 @@ namespace MuxXpert
 			{
 				case ISwe00.AvailabilityStatus.ASI_OK:
 					// Tell application that MuxXpert is operating normally
-					m_RoMuxApp.SetState(MuxState.MuxOk);
+					m_RoMuxApp.SetState(MuxState.Running);
 					break;
 
 				// errors
@@ -310,7 +310,7 @@ namespace MuxXpert
 				case ISwe00.AvailabilityStatus.ASI_Service_InError:            // Service engine in error
 				case ISwe00.AvailabilityStatus.ASI_Service_InDownload:			// Service engine not loaded
 					// Tell application that a SWE is in error state
-					m_RoMuxApp.SetState(MuxState.MuxError);
+					m_RoMuxApp.SetState(MuxState.Error);
 					break;
 			}
 
@@ -528,7 +528,7 @@ namespace MuxXpert
 		{
 			if (m_RoMuxApp != null)
 			{
-				m_RoMuxApp.SetState(MuxState.MuxTerminating);
+				m_RoMuxApp.SetState(MuxState.Stopping);
 			}
 
 			pollTimer.Enabled = false;

@@ -5,7 +5,7 @@
  * of PID and bitrate pairs. All overloads share the same loop.
  */
 using MuxConfigDll;
-using RoMuxConfig;
+using RmxRemotingMuxConfig;
 using ITblIns00;
 using IMux00;
 using ITblEx00;

@@ -5,7 +5,7 @@ using GarleRio.Mux.Main;
 using GarleRio.Mux.Main.Utils;
 using GarleRio.Mux.MuxConfigData;
 using Logger = GarleRio.Mux.Utils.Logger;
-using GarleRio.RmxRemotingTsInfo;
+using RmxRemotingTsInfo;
 
 namespace GarleRio.Mux.IHandlers
 {
