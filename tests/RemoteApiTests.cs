@@ -9,6 +9,7 @@ using System.Threading;
 using GarleRio.Mux.CommonTypes;
 using GarleRio.Mux.MuxConfigItf.In;
 using GarleRio.Mux.MuxConfigItf.Ports;
+using GarleRio.Mux.MuxConfigItf.Tables;
 using GarleRio.Mux.TsFilePlayerItf;
 using GarleRio.Mux.TsInfoItf;
 using MultiplexConfig;
@@ -191,5 +192,29 @@ public class RemoteApiTests
         Assert.Same(tsIn, tsIns.Get(id));
         Assert.NotSame(tsIn, tsIns.Set(id));
         Assert.Equal(1, tsIns.Count);
+    }
+
+    [Fact]
+    public void SubtableAssembliesAreFoundByTheirKey()
+    {
+        var eits = new EitPfActualAsmCollection();
+        var svcA = new EitActualFromScratchType(new LogSvcSelType(new LogTsIdType(1), new SvcIdType(10)));
+        var svcB = new EitActualFromCompositionType(new LogSvcSelType(new LogTsIdType(1), new SvcIdType(11)));
+        EitActualFromScratch a = eits.Add(svcA);
+        Assert.NotNull(eits.Add(svcB));
+        Assert.Null(eits.Add(svcA));
+        Assert.Same(a, eits.Get(svcA));
+        Assert.NotSame(a, eits.Set(svcA));
+        Assert.Equal(2, eits.Count);
+        Assert.True(eits.Remove(svcA));
+        Assert.Null(eits.Get(svcA));
+        Assert.Equal(1, eits.Count);
+
+        // The NIT actual of a TS is assembled one way only.
+        var nits = new NitActualAsmCollection();
+        Assert.NotNull(nits.Add(new NitActualFromScratchType()));
+        Assert.Null(nits.Add(new NitActualFromNitActualType(new LogTsSelType(new LogTsIdType(1)))));
+        Assert.IsType<NitActualFromNitActual>(nits.Set(new NitActualFromNitActualType(new LogTsSelType(new LogTsIdType(1)))));
+        Assert.Equal(1, nits.Count);
     }
 }

@@ -554,6 +554,17 @@ namespace GarleRio.Mux.MuxConfigItf.Tables
             Bat2ndLoopForeignTss = new Bat2ndLoopForeignTsCollection();
             Bat2ndLoopNativeTss = new Bat2ndLoopNativeTsCollection();
         }
+
+        /// <summary>True iff item is the key this assembly was made from, or an assembly made from the same key</summary>
+        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+        public virtual bool AreEqual(object item)
+        {
+            if (item is BatFromScratchType)
+                return BouquetId.Equals(((BatFromScratchType)item).BouquetId);
+            if (item is BatFromScratch)
+                return BouquetId.Equals(((BatFromScratch)item).BouquetId);
+            return false;
+        }
     }; // End of: class BatFromScratch
 
 

@@ -134,6 +134,17 @@ namespace GarleRio.Mux.MuxConfigItf.Tables
             EitOtherTsSel = tsInSel;
             DvbTsSel = dvbTsSel;
         }
+
+        /// <summary>True iff item is the key this assembly was made from, or an assembly made from the same key</summary>
+        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+        public virtual bool AreEqual(object item)
+        {
+            if (item is EitActualFromEitOtherType)
+                return EitOtherTsSel.Equals(((EitActualFromEitOtherType)item).EitOtherTsSel) && DvbTsSel.Equals(((EitActualFromEitOtherType)item).DvbTsSel);
+            if (item is EitActualFromEitOther)
+                return EitOtherTsSel.Equals(((EitActualFromEitOther)item).EitOtherTsSel) && DvbTsSel.Equals(((EitActualFromEitOther)item).DvbTsSel);
+            return false;
+        }
     } // End of: class EitActualFromEitOther
 
 
@@ -155,6 +166,17 @@ namespace GarleRio.Mux.MuxConfigItf.Tables
         internal EitActualFromComposition(SvcSelType svcSel)
         {
             SvcSel = svcSel;
+        }
+
+        /// <summary>True iff item is the key this assembly was made from, or an assembly made from the same key</summary>
+        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+        public virtual bool AreEqual(object item)
+        {
+            if (item is EitActualFromCompositionType)
+                return SvcSel.Equals(((EitActualFromCompositionType)item).SvcSel);
+            if (item is EitActualFromComposition)
+                return SvcSel.Equals(((EitActualFromComposition)item).SvcSel);
+            return false;
         }
     } // End of: class EitActualFromComposition
 
@@ -189,6 +211,17 @@ namespace GarleRio.Mux.MuxConfigItf.Tables
             // put into this collection in place. A Set of the same key hands back a new assembly
             // with an empty list.
             Events = new EitEventCollection();
+        }
+
+        /// <summary>True iff item is the key this assembly was made from, or an assembly made from the same key</summary>
+        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+        public virtual bool AreEqual(object item)
+        {
+            if (item is EitActualFromScratchType)
+                return SvcSel.Equals(((EitActualFromScratchType)item).SvcSel);
+            if (item is EitActualFromScratch)
+                return SvcSel.Equals(((EitActualFromScratch)item).SvcSel);
+            return false;
         }
     } // End of class: EitActualFromScratch
 

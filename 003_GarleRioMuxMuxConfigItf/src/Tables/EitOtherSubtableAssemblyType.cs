@@ -84,6 +84,17 @@ namespace GarleRio.Mux.MuxConfigItf.Tables
         {
             EitActualTsSel = tsSel;
         }
+
+        /// <summary>True iff item is the key this assembly was made from, or an assembly made from the same key</summary>
+        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+        public virtual bool AreEqual(object item)
+        {
+            if (item is EitOtherFromEitActualType)
+                return EitActualTsSel.Equals(((EitOtherFromEitActualType)item).EitActualTsSel);
+            if (item is EitOtherFromEitActual)
+                return EitActualTsSel.Equals(((EitOtherFromEitActual)item).EitActualTsSel);
+            return false;
+        }
     }
 
     /// <summary>EIT other subtable assembly by copying for EIT other section contents</summary>
@@ -111,6 +122,17 @@ namespace GarleRio.Mux.MuxConfigItf.Tables
             EitOtherTsSel = tsSel;
             m_EitOtherSubtableFilter = new Common.TsFilter();
         }
+
+        /// <summary>True iff item is the key this assembly was made from, or an assembly made from the same key</summary>
+        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+        public virtual bool AreEqual(object item)
+        {
+            if (item is EitOtherFromEitOtherType)
+                return EitOtherTsSel.Equals(((EitOtherFromEitOtherType)item).EitOtherTsSel);
+            if (item is EitOtherFromEitOther)
+                return EitOtherTsSel.Equals(((EitOtherFromEitOther)item).EitOtherTsSel);
+            return false;
+        }
     }
 
     /// <summary>EIT other subtable assembly from scratch</summary>
@@ -137,6 +159,17 @@ namespace GarleRio.Mux.MuxConfigItf.Tables
         {
             DvbSvcId = dvbSvcId;
             Events = new Common.EitEventCollection();
+        }
+
+        /// <summary>True iff item is the key this assembly was made from, or an assembly made from the same key</summary>
+        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+        public virtual bool AreEqual(object item)
+        {
+            if (item is EitOtherFromScratchType)
+                return DvbSvcId.Equals(((EitOtherFromScratchType)item).DvbSvcId);
+            if (item is EitOtherFromScratch)
+                return DvbSvcId.Equals(((EitOtherFromScratch)item).DvbSvcId);
+            return false;
         }
     }
 }

@@ -13,5 +13,16 @@ namespace GarleRio.Mux.MuxConfigItf.Tables
         
         /// <summary>Internal constructor</summary>
         internal NitOtherFromNitActual(TsSelType tsSel) { NitActualTsSel = tsSel; }
+
+        /// <summary>True iff item is the key this assembly was made from, or an assembly made from the same key</summary>
+        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+        public virtual bool AreEqual(object item)
+        {
+            if (item is NitOtherFromNitActualType)
+                return NitActualTsSel.Equals(((NitOtherFromNitActualType)item).NitActualTsSel);
+            if (item is NitOtherFromNitActual)
+                return NitActualTsSel.Equals(((NitOtherFromNitActual)item).NitActualTsSel);
+            return false;
+        }
     }
 }

@@ -22,5 +22,16 @@ namespace GarleRio.Mux.MuxConfigItf.Tables
             NitOtherTsSel = tsSel;
             NitOtherSubtableFilter = new NwFilter();
         }
+
+        /// <summary>True iff item is the key this assembly was made from, or an assembly made from the same key</summary>
+        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+        public virtual bool AreEqual(object item)
+        {
+            if (item is NitOtherFromNitOtherType)
+                return NitOtherTsSel.Equals(((NitOtherFromNitOtherType)item).NitOtherTsSel);
+            if (item is NitOtherFromNitOther)
+                return NitOtherTsSel.Equals(((NitOtherFromNitOther)item).NitOtherTsSel);
+            return false;
+        }
     }
 }

@@ -27,5 +27,16 @@ namespace GarleRio.Mux.MuxConfigItf.Tables
             Nit1stLoop = new DescrCollection();
             Nit2ndLoopForeignTss = new Nit2ndLoopForeignTsCollection();
         }
+
+        /// <summary>True iff item is the key this assembly was made from, or an assembly made from the same key</summary>
+        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+        public virtual bool AreEqual(object item)
+        {
+            if (item is NitOtherFromScratchType)
+                return NwId.Equals(((NitOtherFromScratchType)item).NwId);
+            if (item is NitOtherFromScratch)
+                return NwId.Equals(((NitOtherFromScratch)item).NwId);
+            return false;
+        }
     }
 }

@@ -67,6 +67,17 @@ namespace GarleRio.Mux.MuxConfigItf.Tables
         {
             SdtActualTsSel = tsSel;
         }
+
+        /// <summary>True iff item is the key this assembly was made from, or an assembly made from the same key</summary>
+        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+        public virtual bool AreEqual(object item)
+        {
+            if (item is SdtOtherFromSdtActualType)
+                return SdtActualTsSel.Equals(((SdtOtherFromSdtActualType)item).SdtActualTsSel);
+            if (item is SdtOtherFromSdtActual)
+                return SdtActualTsSel.Equals(((SdtOtherFromSdtActual)item).SdtActualTsSel);
+            return false;
+        }
     } // End of: class SdtOtherFromSdtActual
 
     
@@ -102,6 +113,16 @@ namespace GarleRio.Mux.MuxConfigItf.Tables
             SdtOtherSubtableFilter = new TsFilter();
         }
 
+        /// <summary>True iff item is the key this assembly was made from, or an assembly made from the same key</summary>
+        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+        public virtual bool AreEqual(object item)
+        {
+            if (item is SdtOtherFromSdtOtherType)
+                return SdtOtherTsSel.Equals(((SdtOtherFromSdtOtherType)item).SdtOtherTsSel);
+            if (item is SdtOtherFromSdtOther)
+                return SdtOtherTsSel.Equals(((SdtOtherFromSdtOther)item).SdtOtherTsSel);
+            return false;
+        }
     } // End of: class SdtOtherFromSdtOther
 
 
@@ -135,6 +156,17 @@ namespace GarleRio.Mux.MuxConfigItf.Tables
             // this collection object. A later Set of the same key returns a new assembly with an
             // empty one.
             SvcLoops  = new SdtSvcLoopCollection();
+        }
+
+        /// <summary>True iff item is the key this assembly was made from, or an assembly made from the same key</summary>
+        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+        public virtual bool AreEqual(object item)
+        {
+            if (item is SdtOtherFromScratchType)
+                return DvbTsId.Equals(((SdtOtherFromScratchType)item).DvbTsId);
+            if (item is SdtOtherFromScratch)
+                return DvbTsId.Equals(((SdtOtherFromScratch)item).DvbTsId);
+            return false;
         }
     } // End of: class SdtOtherFromScratch
 
