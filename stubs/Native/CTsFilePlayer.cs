@@ -118,10 +118,20 @@ internal class CTsFilePlayer
 			if (liCount > 0)
 			{
 				byte[] gData = new byte[liCount];
-				using (FileStream gFile = File.OpenRead(m_gPlayList[m_iCurItem].gFilename))
+				try
 				{
-					gFile.Seek(m_liPosition, SeekOrigin.Begin);
-					liCount = gFile.Read(gData, 0, (int)liCount);
+					using (FileStream gFile = File.OpenRead(m_gPlayList[m_iCurItem].gFilename))
+					{
+						gFile.Seek(m_liPosition, SeekOrigin.Begin);
+						liCount = gFile.Read(gData, 0, (int)liCount);
+					}
+				}
+				catch (IOException)
+				{
+					// The file went away while playing: it ends here
+					m_gPlayInfo[m_iCurItem].FileStatus = FileStatusType.NotFound;
+					m_liPosition = liEnd;
+					liCount = 0;
 				}
 				if (gExtractor != null)
 					gExtractor.Feed(gData, (int)liCount, m_gPacketSizes[m_iCurItem]);
