@@ -10,6 +10,8 @@ using System.Runtime.Remoting;
 
 using RemuxConfigReader;
 using RemuxConfigDataTypes;
+using RmxRemotingMuxConfig;
+using RmxRemotingMuxApp;
 
 using ITblIns00;
 using ITsFileIn00;
