@@ -93,7 +93,7 @@ namespace RemuxConfigDataTypes
     /// <summary>
     /// ASI output parameters
     /// </summary>
-    public struct AsiOutParsType : TsOutParsType
+    public partial struct AsiOutParsType : TsOutParsType
     {
         BitrateType m_Bitrate;    // Readback rate, unmuxed or muxed bitrate
         TxMode m_TransmitMode;    // Transmit mode 188 TS/ 204 TS/ 204M TS/ 204 TS + RS
@@ -130,7 +130,7 @@ namespace RemuxConfigDataTypes
     /// <summary>
     /// ATSC VSB MOD output parameters
     /// </summary>
-    public struct AtscOutParsType : TsOutParsType
+    public partial struct AtscOutParsType : TsOutParsType
     {
         AtscModPar m_Constellation; // Constellation.
         RfFrequencyType m_RfFrequency;  // RF frequency
@@ -179,7 +179,7 @@ namespace RemuxConfigDataTypes
     /// <summary>
     /// SPI output parameters
     /// </summary>
-    public struct SpiOutParsType : TsOutParsType
+    public partial struct SpiOutParsType : TsOutParsType
     {
         BitrateType m_Bitrate;    // Readback rate, unmuxed or muxed bitrate
         TxMode m_TransmitMode;    // Transmit mode 188 TS/ 204 TS/ 204M TS/ 204 TS + RS
@@ -313,7 +313,7 @@ namespace RemuxConfigDataTypes
     /// <summary>
     /// ANSI/SCTE 40 output parameters used by the encoded transcode modulator for QAM-B
     /// </summary>
-    public struct QambOutParsType : J83OutParsType
+    public partial struct QambOutParsType : J83OutParsType
     {
         #region Muxer Configuration
         SymbolRateType m_SymbolRate; // Symbol Rate, only valid for DVB-C
@@ -483,7 +483,7 @@ namespace RemuxConfigDataTypes
     /// <summary>
     /// DMB-TH output parameters
     /// </summary>
-    public struct DmbthOutParsType : TsOutParsType
+    public partial struct DmbthOutParsType : TsOutParsType
     {
         ModType m_ModulationType;
         DtmbModPars m_Bandwidth;
@@ -578,7 +578,7 @@ namespace RemuxConfigDataTypes
     /// <summary>
     /// ADTB-T output parameters
     /// </summary>
-    public struct AdtbtOutParsType : TsOutParsType
+    public partial struct AdtbtOutParsType : TsOutParsType
     {
         ModType m_ModulationType;
         DtmbModPars m_Bandwidth;
@@ -971,7 +971,7 @@ namespace RemuxConfigDataTypes
     /// <summary>
     /// DVB-C2 output parameters
     /// </summary>
-    public struct Dvbc2OutParsType : TsOutParsType
+    public partial struct Dvbc2OutParsType : TsOutParsType
     {
         Dvbc2GeneralType m_General;
         Dvbc2DSliceParsType m_DSlice0;

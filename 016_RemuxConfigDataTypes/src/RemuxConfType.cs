@@ -6,7 +6,7 @@ using GarleRio.Mux.CommonTypes;
 namespace RemuxConfigDataTypes
 {
     /// <summary>ISDB-T modulator output parameters</summary>
-    public struct IsdbtOutParsType : TsOutParsType
+    public partial struct IsdbtOutParsType : TsOutParsType
     {
         /// <summary>Broadcast type</summary>
         private IsdbtBType m_broadcastType;

@@ -88,7 +88,7 @@ public partial struct Dvbs2OutParsType : TsOutParsType
 }    
 
 [StructLayout(LayoutKind.Sequential)]
-public struct DvbtOutParsType : TsOutParsType
+public partial struct DvbtOutParsType : TsOutParsType
 {
     private ModType m_modulationType;
     private ModCodeRate m_codeRate;
@@ -355,7 +355,7 @@ public struct Dvbt2RfType
 }
 
 [StructLayout(LayoutKind.Sequential)]
-public struct Dvbt2OutParsType : TsOutParsType
+public partial struct Dvbt2OutParsType : TsOutParsType
 {
     private Dvbt2T2GeneralType m_general;
     private Dvbt2T2FrameType m_t2Frame;
@@ -390,7 +390,7 @@ public struct Dvbt2OutParsType : TsOutParsType
 }
 
 [StructLayout(LayoutKind.Sequential)]
-public struct IpOutParsType : TsOutParsType
+public partial struct IpOutParsType : TsOutParsType
 {
     private BitrateType m_bitrate;
     private IpAddressType m_ipAddress;
@@ -466,7 +466,7 @@ public struct IsdbsLayerParsType
 }
 
 [StructLayout(LayoutKind.Sequential)]
-public struct IsdbsOutParsType : TsOutParsType
+public partial struct IsdbsOutParsType : TsOutParsType
 {
     public static int cNumSlots     = 48;
     public static int cNumLayers    = 4;

@@ -1,6 +1,6 @@
 namespace RemuxConfigDataTypes
 {
-    public struct DvbhOutParsType : TsOutParsType
+    public partial struct DvbhOutParsType : TsOutParsType
     {
         public DvbhOutParsType(
             GarleRio.Mux.CommonTypes.ModType modulationType,
@@ -111,7 +111,7 @@ namespace RemuxConfigDataTypes
         private int mpeFec;
     }
 
-    public struct DvbsOutParsType : TsOutParsType
+    public partial struct DvbsOutParsType : TsOutParsType
     {
         public DvbsOutParsType(
             GarleRio.Mux.CommonTypes.SymbolRateType symbolRate, 
