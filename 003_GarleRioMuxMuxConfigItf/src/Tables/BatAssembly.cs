@@ -351,6 +351,9 @@ namespace GarleRio.Mux.MuxConfigItf.Tables
     /// <summary>Collection of BAT 2nd loop for native TSs.</summary>
     public class Bat2ndLoopNativeTsCollection : MarshalByRefObject
     {
+        /// <summary>The BAT 2nd loops of native TSs.</summary>
+        private ItemCollection m_Bat2ndLoops;
+
         /// <summary>Constructor.</summary>
         public Bat2ndLoopNativeTsCollection()
         {
@@ -551,12 +554,26 @@ namespace GarleRio.Mux.MuxConfigItf.Tables
             Bat2ndLoopForeignTss = new Bat2ndLoopForeignTsCollection();
             Bat2ndLoopNativeTss = new Bat2ndLoopNativeTsCollection();
         }
+
+        /// <summary>True iff item is the key this assembly was made from, or an assembly made from the same key</summary>
+        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+        public virtual bool AreEqual(object item)
+        {
+            if (item is BatFromScratchType)
+                return BouquetId.Equals(((BatFromScratchType)item).BouquetId);
+            if (item is BatFromScratch)
+                return BouquetId.Equals(((BatFromScratch)item).BouquetId);
+            return false;
+        }
     }; // End of: class BatFromScratch
 
 
     /// <summary>A collection of BAT assemblies.</summary>
     public class BatAsmCollection : MarshalByRefObject, SubtableAsmCollection
     {
+        /// <summary>The BAT assemblies.</summary>
+        private ItemCollection m_BatAssembly;
+
         /// <summary>Constructor.</summary>
         public BatAsmCollection()
         {
