@@ -289,11 +289,11 @@ namespace RemuxConfigDataTypes
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                if( m_ModulationType != ModType.m_16 &&
-                    m_ModulationType != ModType.m_32 &&
-                    m_ModulationType != ModType.m_64 &&
-                    m_ModulationType != ModType.m_128 &&
-                    m_ModulationType != ModType.m_256)
+                if( m_ModulationType != ModType.QAM16 &&
+                    m_ModulationType != ModType.QAM32 &&
+                    m_ModulationType != ModType.QAM64 &&
+                    m_ModulationType != ModType.QAM128 &&
+                    m_ModulationType != ModType.QAM256)
                 {
                     return false;
                 }
@@ -459,11 +459,11 @@ namespace RemuxConfigDataTypes
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                if( m_ModulationType != ModType.m_16 &&
-                    m_ModulationType != ModType.m_32 &&
-                    m_ModulationType != ModType.m_64 &&
-                    m_ModulationType != ModType.m_128 &&
-                    m_ModulationType != ModType.m_256)
+                if( m_ModulationType != ModType.QAM16 &&
+                    m_ModulationType != ModType.QAM32 &&
+                    m_ModulationType != ModType.QAM64 &&
+                    m_ModulationType != ModType.QAM128 &&
+                    m_ModulationType != ModType.QAM256)
                 {
                     return false;
                 }

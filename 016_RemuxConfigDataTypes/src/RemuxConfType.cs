@@ -283,11 +283,11 @@ namespace RemuxConfigDataTypes
         /// <summary>Constructor</summary>
         public AtscInParsType(RfFrequencyType rfFrequency)
         {
-            m_Constellation = AtscModPar.Unknown;
+            m_Constellation = (AtscModPar)(-1);
             m_RfFrequency = rfFrequency;
         }
         /// <summary>Return true if the parameters are valid</summary>
-        public bool IsValid { [return: MarshalAs(UnmanagedType.U1)] get { return m_Constellation != AtscModPar.Unknown ? true : false; } }
+        public bool IsValid { [return: MarshalAs(UnmanagedType.U1)] get { return m_Constellation != (AtscModPar)(-1) ? true : false; } }
     }
 
     /// <summary>DVB-C2 input parameters</summary>
@@ -344,12 +344,12 @@ namespace RemuxConfigDataTypes
             {
                 switch (m_ModulationType)
                 {
-                    case ModType.Mod_Qam16:
-                    case ModType.Mod_Qam32:
-                    case ModType.Mod_Qam64:
-                    case ModType.Mod_Qam128:
-                    case ModType.Mod_Qam256:
-                    case ModType.Mod_QamAuto:
+                    case ModType.QAM16:
+                    case ModType.QAM32:
+                    case ModType.QAM64:
+                    case ModType.QAM128:
+                    case ModType.QAM256:
+                    case ModType.QAM_AUTO:
                         return true;
 
                     default:
@@ -386,8 +386,8 @@ namespace RemuxConfigDataTypes
             {
                 switch (m_ModulationType)
                 {
-                    case ModType.Mod_Qam64:
-                    case ModType.Mod_Qam256:
+                    case ModType.QAM64:
+                    case ModType.QAM256:
                         return true;
 
                     default:
@@ -424,11 +424,11 @@ namespace RemuxConfigDataTypes
             {
                 switch (m_ModulationType)
                 {
-                    case ModType.Mod_Qam16:
-                    case ModType.Mod_Qam32:
-                    case ModType.Mod_Qam64:
-                    case ModType.Mod_Qam128:
-                    case ModType.Mod_Qam256:
+                    case ModType.QAM16:
+                    case ModType.QAM32:
+                    case ModType.QAM64:
+                    case ModType.QAM128:
+                    case ModType.QAM256:
                         return true;
 
                     default:
@@ -596,9 +596,9 @@ namespace RemuxConfigDataTypes
         public IoItfType IoItf { get { return m_IoItf; } }
 
         /// <summary>Get input/output type of this IO port</summary>
-        public bool IsInput { [return: MarshalAs(UnmanagedType.U1)] get { return ((m_IoItf & IoItfType.Input) != 0) ? true : false; } }
+        public bool IsInput { [return: MarshalAs(UnmanagedType.U1)] get { return ((m_IoItf & IoItfType.In) != 0) ? true : false; } }
         /// <summary>Get input/output type of this IO port</summary>
-        public bool IsOutput { [return: MarshalAs(UnmanagedType.U1)] get { return ((m_IoItf & IoItfType.Output) != 0) ? true : false; } }
+        public bool IsOutput { [return: MarshalAs(UnmanagedType.U1)] get { return ((m_IoItf & IoItfType.Out) != 0) ? true : false; } }
 
         /// <summary>Constructor with input parameters</summary>
         public TsHwPortType(int adapterType, int relDvcNr, int portNr, IoItfType ioItf)
@@ -632,9 +632,9 @@ namespace RemuxConfigDataTypes
         public IoItfType IoItf { get { return m_IoItf; } }
 
         /// <summary>Get input/output type of this IO port</summary>
-        public bool IsInput { [return: MarshalAs(UnmanagedType.U1)] get { return ((m_IoItf & IoItfType.Input) != 0) ? true : false; } }
+        public bool IsInput { [return: MarshalAs(UnmanagedType.U1)] get { return ((m_IoItf & IoItfType.In) != 0) ? true : false; } }
         /// <summary>Get input/output type of this IO port</summary>
-        public bool IsOutput { [return: MarshalAs(UnmanagedType.U1)] get { return ((m_IoItf & IoItfType.Output) != 0) ? true : false; } }
+        public bool IsOutput { [return: MarshalAs(UnmanagedType.U1)] get { return ((m_IoItf & IoItfType.Out) != 0) ? true : false; } }
 
         /// <summary>Constructor with input parameters</summary>
         public TsNwPortType(int adapterType, IpAddressType ipAddress, int portNr, IoItfType ioItf)
@@ -660,9 +660,9 @@ namespace RemuxConfigDataTypes
         public IoItfType IoItf { get { return m_IoItf; } }
 
         /// <summary>Get input/output type of this IO port</summary>
-        public bool IsInput { [return: MarshalAs(UnmanagedType.U1)] get { return ((m_IoItf & IoItfType.Input) != 0) ? true : false; } }
+        public bool IsInput { [return: MarshalAs(UnmanagedType.U1)] get { return ((m_IoItf & IoItfType.In) != 0) ? true : false; } }
         /// <summary>Get input/output type of this IO port</summary>
-        public bool IsOutput { [return: MarshalAs(UnmanagedType.U1)] get { return ((m_IoItf & IoItfType.Output) != 0) ? true : false; } }
+        public bool IsOutput { [return: MarshalAs(UnmanagedType.U1)] get { return ((m_IoItf & IoItfType.Out) != 0) ? true : false; } }
 
         /// <summary>Constructor with input parameters</summary>
         public TsNicPortType(IpAddressType ipAddress, IoItfType ioItf)
@@ -686,9 +686,9 @@ namespace RemuxConfigDataTypes
         /// <summary>Get IO-interface type</summary>
         public IoItfType IoItf { get { return m_IoItf; } }
         /// <summary>Get input/output type of this IO port</summary>
-        public bool IsInput { [return: MarshalAs(UnmanagedType.U1)] get { return ((m_IoItf & IoItfType.Input) != 0) ? true : false; } }
+        public bool IsInput { [return: MarshalAs(UnmanagedType.U1)] get { return ((m_IoItf & IoItfType.In) != 0) ? true : false; } }
         /// <summary>Get input/output type of this IO port</summary>
-        public bool IsOutput { [return: MarshalAs(UnmanagedType.U1)] get { return ((m_IoItf & IoItfType.Output) != 0) ? true : false; } }
+        public bool IsOutput { [return: MarshalAs(UnmanagedType.U1)] get { return ((m_IoItf & IoItfType.Out) != 0) ? true : false; } }
 
         /// <summary>Constructor with input parameters</summary>
         public TsFilePortType(int playerNr, IoItfType ioItf)

@@ -455,7 +455,7 @@ public struct IsdbsLayerParsType
     public int NumSlots { get { return m_numSlots; } set { m_numSlots = value; } }
 
     /// <summary>See property</summary>
-    public IsdbsModCod ModCod { get { return m_modCod; } }
+    public IsdbsModCod ModCod { get { return m_modCod; } set { m_modCod = value; } }
 
     /// <summary>Constructor for output parameters associated with a layer of <see cref="OutputStandard.Isdbs"/>.</summary>
     public IsdbsLayerParsType(int numSlots, IsdbsModCod modCod)
@@ -524,7 +524,7 @@ public partial struct IsdbsOutParsType : TsOutParsType
         for (; i < cNumLayers; i++)
         {
             m_layerPars[i].NumSlots = 0;
-            m_layerPars[i].ModCod = IsdbsModCod.Undefined;
+            m_layerPars[i].ModCod = IsdbsModCod.MC_NOT_ALLOC;
         }
     }
 
@@ -547,11 +547,11 @@ public partial struct IsdbsOutParsType : TsOutParsType
 
         m_layerPars = new IsdbsLayerParsType[IsdbsOutParsType.cNumLayers];
         m_layerPars[0].NumSlots = 0;
-        m_layerPars[0].ModCod = IsdbsModCod.Qpsk23;
+        m_layerPars[0].ModCod = IsdbsModCod.MC_QPSK_2_3;
         for (int i = 1; i < IsdbsOutParsType.cNumLayers; i++)
         {
              m_layerPars[i].NumSlots = 0;
-             m_layerPars[i].ModCod = IsdbsModCod.Undefined;
+             m_layerPars[i].ModCod = IsdbsModCod.MC_NOT_ALLOC;
         }
     }
 }
