@@ -21,6 +21,8 @@ public class CSystemMonitor : IDisposable
     private UInt32 m_uiOperationalStateChanged;
 	private CLogging m_gLogging;
     private ISwe00.AvailabilityStatus m_CurAvailStatus;
+    private DateTime m_LastLoadTime = DateTime.MinValue;
+    private TimeSpan m_LastCpuTime;
 
 /// <summary>
 /// Setloglevel
@@ -90,8 +92,8 @@ public class CSystemMonitor : IDisposable
             //Get the ISweApplication interface 
             m_gISweApp = new CISweApplication00Rcw(m_gIunkRcw);
 
-			if (m_gLogging != null && m_gLogging.IsInLevel((int)LogLevels.LOG_L5))
-				m_gLogging.DebugLog((int)LogLevels.LOG_L5, "InitSystem() Got ISweApplication()");
+			if (m_gLogging != null && m_gLogging.IsInLevel((int)CLogging.DebugLoggingLevel.FULL))
+				m_gLogging.DebugLog((int)CLogging.DebugLoggingLevel.FULL, "InitSystem() Got ISweApplication()");
 
             rgIunkRcw = m_gIunkRcw;
             m_gSystemStatusControls = gSystemStatusControls;
@@ -129,8 +131,8 @@ public class CSystemMonitor : IDisposable
         {
 			m_gLogging.EventLog("Remux-subsytem Init failure" + ex.Message);
 
-			if (m_gLogging != null && m_gLogging.IsInLevel((int)LogLevels.LOG_L5))
-				m_gLogging.DebugLog((int)LogLevels.LOG_L5, "Remux-subsytem Init failure" + '\n' + ex.Message + '\n' + ex.StackTrace);
+			if (m_gLogging != null && m_gLogging.IsInLevel((int)CLogging.DebugLoggingLevel.FULL))
+				m_gLogging.DebugLog((int)CLogging.DebugLoggingLevel.FULL, "Remux-subsytem Init failure" + '\n' + ex.Message + '\n' + ex.StackTrace);
 
 			throw new RemuxException(ex.Message);
 		}
@@ -162,14 +164,75 @@ public class CSystemMonitor : IDisposable
         {
 			m_gLogging.EventLog("Remux-subsytem Init failure" + '\n' + '\t' + ex.Message);
 
-			if (m_gLogging != null && m_gLogging.IsInLevel((int)LogLevels.LOG_L5))
-				m_gLogging.DebugLog((int)LogLevels.LOG_L5, "Remux-subsytem Init failure" + '\n' + ex.Message + '\n' + ex.StackTrace);
+			if (m_gLogging != null && m_gLogging.IsInLevel((int)CLogging.DebugLoggingLevel.FULL))
+				m_gLogging.DebugLog((int)CLogging.DebugLoggingLevel.FULL, "Remux-subsytem Init failure" + '\n' + ex.Message + '\n' + ex.StackTrace);
 
 			throw new RemuxException(ex.Message);
 		}
 
 		GC.KeepAlive(this);
 		return;
+    }
+
+    /// <summary>
+    /// Polled from the UI timer: takes over an operational state change that the event sink
+    /// received, and shows the availability and the CPU load.
+    /// </summary>
+    public void DoSomething(ref ISwe00.AvailabilityStatus rStatus)
+    {
+        ISwe00.OperationalState eOperationalState;
+        if (!m_bStop && m_gSystemEventHandler.GetOperationalState(out eOperationalState))
+        {
+            ISwe00.AvailabilityStatus eShownStatus;
+            switch (eOperationalState)
+            {
+                case ISwe00.OperationalState.OperationalStateRunning:
+                    m_CurAvailStatus = ISwe00.AvailabilityStatus.ASI_OK;
+                    eShownStatus = ISwe00.AvailabilityStatus.AS_AVAILABLE;
+                    break;
+                case ISwe00.OperationalState.OperationalStateStopped:
+                    m_CurAvailStatus = ISwe00.AvailabilityStatus.E_SWE_STATUS_SYSTEM_STOPPED;
+                    eShownStatus = ISwe00.AvailabilityStatus.AS_EXIT;
+                    break;
+                default:
+                    m_CurAvailStatus = ISwe00.AvailabilityStatus.ASI_Service_Temporarily;
+                    eShownStatus = ISwe00.AvailabilityStatus.AS_INIT;
+                    break;
+            }
+            if (m_gSystemStatusControls != null)
+                m_gSystemStatusControls.SetAvailabilityStatus(eShownStatus);
+        }
+
+        // CPU load of the engine (in this process) since the previous poll
+        System.Diagnostics.Process gProcess = System.Diagnostics.Process.GetCurrentProcess();
+        DateTime now = DateTime.UtcNow;
+        TimeSpan cpuTime = gProcess.TotalProcessorTime;
+        double dWallMs = (now - m_LastLoadTime).TotalMilliseconds;
+        if (m_gSystemStatusControls != null && dWallMs > 0 && m_LastLoadTime != DateTime.MinValue)
+            m_gSystemStatusControls.SetCpuLoad((cpuTime - m_LastCpuTime).TotalMilliseconds * 100.0
+                                               / (dWallMs * Environment.ProcessorCount));
+        m_LastLoadTime = now;
+        m_LastCpuTime = cpuTime;
+
+        rStatus = m_CurAvailStatus;
+        GC.KeepAlive(this);
+    }
+
+    /// <summary>
+    /// True once the engine reports that it runs.
+    /// </summary>
+    public bool ApplicationStarted()
+    {
+        return !m_bStop && m_CurAvailStatus == ISwe00.AvailabilityStatus.ASI_OK;
+    }
+
+    /// <summary>
+    /// Ends the subscription to the engine's state events and releases the engine application.
+    /// </summary>
+    public void ShutDownSystem()
+    {
+        m_CurAvailStatus = ISwe00.AvailabilityStatus.E_SWE_STATUS_SYSTEM_STOPPED;
+        FreeResources();
     }
 
     /// <summary>
@@ -203,8 +266,8 @@ public class CSystemMonitor : IDisposable
         {
 			m_gLogging.EventLog("Remux-subsytem Stop failure" + '\n' + '\t' + ex.Message);
 
-			if (m_gLogging != null && m_gLogging.IsInLevel((int)LogLevels.LOG_L5))
-				m_gLogging.DebugLog((int)LogLevels.LOG_L5, "Remux-subsytem Stop failure" + "\n" + ex.Message + '\n' + ex.StackTrace);
+			if (m_gLogging != null && m_gLogging.IsInLevel((int)CLogging.DebugLoggingLevel.FULL))
+				m_gLogging.DebugLog((int)CLogging.DebugLoggingLevel.FULL, "Remux-subsytem Stop failure" + "\n" + ex.Message + '\n' + ex.StackTrace);
 				
 		}
 

@@ -8,10 +8,8 @@ using System;
 using System.Windows.Forms;
 using System.Runtime.Remoting;
 
-using RemuxConfigReader;
 using RemuxConfigDataTypes;
 using RmxRemotingMuxConfig;
-using RmxRemotingMuxApp;
 
 using ITblIns00;
 using ITsFileIn00;
@@ -37,4 +35,22 @@ public class SystemRestartRequest : System.ApplicationException
 {
     public SystemRestartRequest(string message) : base(message)
     {}
+}
+
+/// <summary>
+/// What changed since the worker's last pass; each handler's DoSomethingWork acts on the bits
+/// that concern it.
+/// </summary>
+[Flags]
+public enum RemuxChangeType
+{
+    NoChange = 0,
+    ConfigChanged = 0x01,
+    CompositionChanged = 0x02,
+    AdaptationChanged = 0x04,
+    AllocationChange = 0x08,
+    NitActualOutChanged = 0x10,
+    TsInIfPars = 0x20,
+    TsInfoChange = 0x40,
+    TsInfoRemoveLevelChange = 0x80
 }

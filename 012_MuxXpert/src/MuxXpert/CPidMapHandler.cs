@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
-using MuxXpert.Properties;
 using Logger;
 using Allocator;
 

@@ -4,14 +4,12 @@
  * length. Each Convert2PidBitrates overload builds a fresh lookup table indexed by PID from a list
  * of PID and bitrate pairs. All overloads share the same loop.
  */
-using MuxConfigDll;
 using RmxRemotingMuxConfig;
 using ITblIns00;
 using IMux00;
 using ITblEx00;
 using ITsFileIn00;
 using ITsIn00;
-using ReportHandler;
 using RemuxConfigDataTypes;
 
 public class CTypeConvertor

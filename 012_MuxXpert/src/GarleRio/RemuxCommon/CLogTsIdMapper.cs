@@ -1,7 +1,6 @@
 using System;
 using GarleRio.Mux.CommonTypes;
 using RemuxConfigDataTypes;
-using GarleRio.RemuxConfigReader;
 
 namespace GarleRio.RemuxCommon
 {
@@ -424,8 +423,8 @@ namespace GarleRio.RemuxCommon
 
                     // Check if port was already in use
                     if (numAllocatedPorts > 1
-                        && ioPort.IoItf != IoItfType.Itf_Srt
-                        && ioPort.IoItf != IoItfType.Itf_Rtp)
+                        && ioPort.IoItf != IoItfType.TsIpIn
+                        && ioPort.IoItf != IoItfType.TsIpOut)
                     {
                         throw new RemuxException("Port already in use,"
                                                  + " Type: " + iTypeNumber
@@ -459,11 +458,10 @@ namespace GarleRio.RemuxCommon
                                      string topologyName, int graphDataMB)
         {
             // Reset registry information
-            RegInfo.ClearRegInfo();
-            RegInfo.ClearRegPortInfo();
+            Module1.ClearIoLocations();
 
             // Update topology and port counts in registry
-            RegInfo.SetRegTopology(numTsIn, numTsFileIn, numTsOut, topologyName);
+            Module1.SaveRemuxPlayerConfig(numTsIn, numTsFileIn, numTsOut, topologyName);
 
             int iIdx;
 
@@ -482,7 +480,7 @@ namespace GarleRio.RemuxCommon
                         ref ipAddress, ref iPortNr);
 
                     // Store port info
-                    RegInfo.SetRegTsPort("TSIN_" + iIdx.ToString("000"), type, iTypeNumber,
+                    Module1.SetTsInLocation(iIdx, type, iTypeNumber,
                         iRelDvcNr, ipAddress, iPortNr);
 
                     // Next port
@@ -505,7 +503,7 @@ namespace GarleRio.RemuxCommon
                             ref ipAddress, ref iPortNr);
 
                     // Store port info
-                    RegInfo.SetRegTsPort("TSOUT_" + iIdx.ToString("000"), type, iTypeNumber,
+                    Module1.SetTsOutLocation(iIdx, type, iTypeNumber,
                         iRelDvcNr, ipAddress, iPortNr);
 
                     // Next port
@@ -514,7 +512,7 @@ namespace GarleRio.RemuxCommon
             }
 
             // Write graph data size
-            RegInfo.SetRegGraphDataMb(graphDataMB);
+            Module1.SetGraphDataMemory(graphDataMB);
         }
 
 
@@ -751,43 +749,38 @@ namespace GarleRio.RemuxCommon
             // Map input type to output type
             switch (itf)
             {
-                case IoItfType.Itf_Asi:
-                case IoItfType.Itf_Spi:
+                case IoItfType.AsiIn:
+                case IoItfType.AsiOut:
+                case IoItfType.SpiIn:
+                case IoItfType.SpiOut:
                     return 34;
-                case IoItfType.Itf_3g:
-                    return 35;
-                case IoItfType.Itf_Aes:
-                case IoItfType.Itf_C2:
-                case IoItfType.Itf_T2:
-                case IoItfType.Itf_S2:
-                case IoItfType.Itf_A2:
-                case IoItfType.Itf_J83B:
-                case IoItfType.Itf_Isdbt:
-                case IoItfType.Itf_DvbT:
-                case IoItfType.Itf_DvbS:
-                case IoItfType.Itf_DvbC:
-                case IoItfType.Itf_Atsc:
-                case IoItfType.Itf_Atsc3:
-                case IoItfType.Itf_DvbT2:
-                case IoItfType.Itf_DvbS2X:
-                case IoItfType.Itf_DvbT2_Lite:
-                case IoItfType.Itf_Isdbs:
+                case IoItfType.Dvbc2In:
+                case IoItfType.Dvbc2Out:
+                case IoItfType.Dvbt2In:
+                case IoItfType.Dvbt2Out:
+                case IoItfType.Dvbs2In:
+                case IoItfType.Dvbs2Out:
+                case IoItfType.Dvbs2XOut:
+                case IoItfType.QambIn:
+                case IoItfType.QambOut:
+                case IoItfType.QamcIn:
+                case IoItfType.QamcOut:
+                case IoItfType.IsdbtOut:
+                case IoItfType.DvbtIn:
+                case IoItfType.DvbtOut:
+                case IoItfType.DvbhOut:
+                case IoItfType.DvbsIn:
+                case IoItfType.DvbsOut:
+                case IoItfType.DvbcIn:
+                case IoItfType.DvbcOut:
+                case IoItfType.AtscIn:
+                case IoItfType.AtscOut:
+                case IoItfType.DmbthOut:
+                case IoItfType.AdtbtOut:
+                case IoItfType.IsdbsOut:
                     return 43;
-                case IoItfType.Itf_IqIn:
-                case IoItfType.Itf_IqOut:
-                case IoItfType.Itf_FccIqMd:
-                case IoItfType.Itf_ChirpIq:
-                case IoItfType.Itf_7100:
-                case IoItfType.Itf_7121:
-                case IoItfType.Itf_7383:
-                case IoItfType.Itf_742:
-                case IoItfType.Itf_7536:
-                    return 37;
-                case IoItfType.Itf_ViAv_GsIl:
-                case IoItfType.Itf_ViAv_GsQcFqc:
-                    return 48;
-                case IoItfType.Itf_Srt:
-                case IoItfType.Itf_Rtp:
+                case IoItfType.TsIpIn:
+                case IoItfType.TsIpOut:
                     return 42;
                 default:
                     break;

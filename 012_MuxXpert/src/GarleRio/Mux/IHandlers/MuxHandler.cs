@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using GarleRio.Mux.Allocator;
-using GarleRio.Mux.Main;
-using GarleRio.Mux.Main.Utils;
-using GarleRio.Mux.MuxConfigData;
-using Logger = GarleRio.Mux.Utils.Logger;
+using Allocator;
+using GarleRio.Mux.CommonTypes;
+using GarleRio.RemuxCommon;
 using RmxRemotingTsInfo;
 
 namespace GarleRio.Mux.IHandlers
@@ -360,11 +358,11 @@ namespace GarleRio.Mux.IHandlers
                                     {
                                         // Even though the layer of the pid is a bitmask -> Assume
                                         // a pid in only one layer (E.g. ~(0x01 | 0x02 | 0x04) == 0)
-                                        if ((it.Value & CommonTypes.IsdbtLayer.LayerA) > 0)
+                                        if ((it.Value & CommonTypes.IsdbtLayer.A) > 0)
                                             ulLayerABits = f2ulPidBitrates[it.Key] + ulLayerABits;
-                                        if ((it.Value & CommonTypes.IsdbtLayer.LayerB) > 0)
+                                        if ((it.Value & CommonTypes.IsdbtLayer.B) > 0)
                                             ulLayerBBits = f2ulPidBitrates[it.Key] + ulLayerBBits;
-                                        if ((it.Value & CommonTypes.IsdbtLayer.LayerC) > 0)
+                                        if ((it.Value & CommonTypes.IsdbtLayer.C) > 0)
                                             ulLayerCBits = f2ulPidBitrates[it.Key] + ulLayerCBits;
                                     }
                                 }
