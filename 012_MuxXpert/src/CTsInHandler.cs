@@ -18,7 +18,7 @@ using RemuxControls;
 using ITsIn00Wrapper ;
 using TridWrapper ;
 using IUnknownWrapper;
-using ITsIn00;
+using GarleRio.RemuxCommon;
 using RemuxConfigDataTypes ;
 using RemuxConfigData ;
 using RmxRemotingTsInfo ;
@@ -104,9 +104,6 @@ public partial class CTsInHandler : IHandler, IDisposable
 	private Byte m_CurSrcFltIpAddr3;
 	private Int32 m_CurSrcFltIpPortNr;
 
-	/// <summary>
-	/// DoSetIpPars always records Ip_Auto here on success, whatever protocol the caller passed.
-	/// </summary>
 	private GarleRio.Mux.CommonTypes.IpProtocol m_CurIpProtocol;
 	private IpFecMode m_CurFecMode;
 	/// <summary>
@@ -233,19 +230,19 @@ public partial class CTsInHandler : IHandler, IDisposable
 			GarleRio.Mux.CommonTypes.LogTsIdType gTsId = gLogTsId;
 			{
 				// Get input status
-				PacketSize lPacketSize = new PacketSize();
-				InvalidBytes lInvalidBytes = new InvalidBytes();
-				ClockDetect lClockDetect = new ClockDetect();
-				ClockLock lClockLock = new ClockLock();
-				RateStatus lRateStatus = new RateStatus();
-				SignalInvert lSignalInvert = new SignalInvert();
+				ITsIn00.PacketSize lPacketSize = new ITsIn00.PacketSize();
+				ITsIn00.InvalidBytes lInvalidBytes = new ITsIn00.InvalidBytes();
+				ITsIn00.ClockDetect lClockDetect = new ITsIn00.ClockDetect();
+				ITsIn00.ClockLock lClockLock = new ITsIn00.ClockLock();
+				ITsIn00.RateStatus lRateStatus = new ITsIn00.RateStatus();
+				ITsIn00.SignalInvert lSignalInvert = new ITsIn00.SignalInvert();
 				// All six status values are filled by reference; CheckHrResult throws before the
 				// UI or ts-info sees values from a failed call.
 				hr = m_gTsInSwMuxItf.GetInputStatus(m_TsInIdx, ref lPacketSize, ref lInvalidBytes, ref lClockDetect, ref lClockLock, ref lRateStatus, ref lSignalInvert);
                 CheckHrResult(hr, "TsIn::GetInputStatus() failure; ");
 				
 				// If supported get VR SPTS status
-				VrSptsStatus eVrSptsStatus = (VrSptsStatus) (-1);
+				ITsIn00.VrSptsStatus eVrSptsStatus = (ITsIn00.VrSptsStatus) (-1);
 				{
 					if (m_CurVarRateSptsSupport)
 					{
@@ -256,11 +253,11 @@ public partial class CTsInHandler : IHandler, IDisposable
 				}
 				// Update UI
 				if (m_gTsInUiControl != null)
-					m_gTsInUiControl.SetStreamStatus(lPacketSize, lInvalidBytes, lClockDetect, lClockLock, lRateStatus, lSignalInvert, eVrSptsStatus);
+					m_gTsInUiControl.SetStreamStatus((PacketSize)lPacketSize, (InvalidBytes)lInvalidBytes, (ClockDetect)lClockDetect, (ClockLock)lClockLock, (RateStatus)lRateStatus, (SignalInvert)lSignalInvert, (VrSptsStatus)eVrSptsStatus);
 
 				// Update ts-info
 				{
-					TsInStatusType gTsInStatus = new TsInStatusType(lPacketSize, lInvalidBytes, lClockDetect, lClockLock, lRateStatus, lSignalInvert);
+					TsInStatusType gTsInStatus = new TsInStatusType((PacketSize)lPacketSize, (InvalidBytes)lInvalidBytes, (ClockDetect)lClockDetect, (ClockLock)lClockLock, (RateStatus)lRateStatus, (SignalInvert)lSignalInvert);
 					m_RoTsInfo.SetTsStatus(gTsId, gTsInStatus);
 				}
 			}
@@ -504,9 +501,7 @@ public partial class CTsInHandler : IHandler, IDisposable
                     // lock.
                     lock (m_Lock) // locks the TTI
                     {
-						// DoSetIpPars stores Ip_Auto on success, so this test reads the cache and
-						// not e.Protocol.
-						if (m_CurIpProtocol == GarleRio.Mux.CommonTypes.IpProtocol.Ip_Rtp)
+						if (m_CurIpProtocol == GarleRio.Mux.CommonTypes.IpProtocol.Rtp)
 						{
 							m_gTsInUiControl.AllowFullFecModeSelection(true);
 						}
@@ -669,31 +664,31 @@ public partial class CTsInHandler : IHandler, IDisposable
 	{
 		switch (m_IoItf)
 		{
-			case IoItfType.IoItf_QamA:
+			case IoItfType.DvbcIn:
 			{
 				OnQamModTypeChanged(sender, e);
 				break;
 			}
 
-			case IoItfType.IoItf_QamB:
+			case IoItfType.QambIn:
 			{
 				OnQamModTypeChanged(sender, e);
 				break;
 			}
 
-			case IoItfType.IoItf_QamC:
+			case IoItfType.QamcIn:
 			{
 				OnQamModTypeChanged(sender, e);
 				break;
 			}
 
-			case IoItfType.IoItf_DvbC2:
+			case IoItfType.Dvbc2In:
 			{
 				OnDvbC2BandwidthChanged(sender, e);
 				break;
 			}
 
-			case IoItfType.IoItf_DvbT2:
+			case IoItfType.Dvbt2In:
 			{
 				OnDvbT2BandwidthChanged(sender, e);
 				break;
@@ -714,13 +709,13 @@ public partial class CTsInHandler : IHandler, IDisposable
 	{
 		switch (m_IoItf)
 		{
-			case IoItfType.IoItf_DvbC2:
+			case IoItfType.Dvbc2In:
 			{
 				OnDvbC2T2PlpIdChanged(sender, e);
 				break;
 			}
 
-			case IoItfType.IoItf_DvbT2:
+			case IoItfType.Dvbt2In:
 			{
 				OnDvbC2T2PlpIdChanged(sender, e);
 				break;
@@ -968,11 +963,11 @@ public partial class CTsInHandler : IHandler, IDisposable
 		Boolean vertical = ((RadioButton) sender).Checked;
 		Int32 hr ;
 
-		Polarisation lnbPol = Polarisation.Polarisation_Horizontal;
+		Polarisation lnbPol = Polarisation.Horz;
 		if (vertical)
-			lnbPol = Polarisation.Polarisation_Vertical;
+			lnbPol = Polarisation.Vert;
 		else
-			lnbPol = Polarisation.Polarisation_Horizontal;
+			lnbPol = Polarisation.Horz;
 
         lock (m_Lock) // locks the TTI
         {
@@ -1109,26 +1104,21 @@ public partial class CTsInHandler : IHandler, IDisposable
 
 				switch (m_IoItf)
 				{
-					case IoItfType.IoItf_Asi:
+					case IoItfType.AsiIn:
 					{
 						break;
 					}
 
-					case IoItfType.IoItf_Atsc:
+					case IoItfType.AtscIn:
 					{
 						// ATSC
 						m_gTsInUiControl.SetAtscRfRatekHz((Int32) ((m_CurTunerFreqHz + 500) / 1000));
 						break;
 					}
 
-					case IoItfType.IoItf_Sdi:
-					{
-						break;
-					}
-
-					case IoItfType.IoItf_QamA:
-					case IoItfType.IoItf_QamB:
-					case IoItfType.IoItf_QamC:
+					case IoItfType.DvbcIn:
+					case IoItfType.QambIn:
+					case IoItfType.QamcIn:
 					{
 						// DVB-C
 						if (!m_SupportsAutoQamModType)
@@ -1137,7 +1127,7 @@ public partial class CTsInHandler : IHandler, IDisposable
 						break;
 					}
 
-					case IoItfType.IoItf_DvbC2:
+					case IoItfType.Dvbc2In:
 					{
 						m_gTsInUiControl.SetDvbC2RfRatekHz((Int32)((m_CurTunerFreqHz + 500) / 1000));
                         m_gTsInUiControl.SetDvbC2Bandwidth((Dvbc2Bandwidth)m_CurParXtra0);
@@ -1145,8 +1135,8 @@ public partial class CTsInHandler : IHandler, IDisposable
                         break;
 					}
 
-					case IoItfType.IoItf_DvbS:
-					case IoItfType.IoItf_DvbS2:
+					case IoItfType.DvbsIn:
+					case IoItfType.Dvbs2In:
 					{
 						// Dvb-S / DVB-S2
 						m_gTsInUiControl.SetDvbs2RfRatekHz((Int32)((m_CurTunerFreqHz + 500) / 1000));
@@ -1159,7 +1149,7 @@ public partial class CTsInHandler : IHandler, IDisposable
 						break;
 					}
 
-					case IoItfType.IoItf_DvbT:
+					case IoItfType.DvbtIn:
 					{
 						// DVB-T
 						m_gTsInUiControl.SetDvbtBandwidth((OfdmBandwidth) (m_CurParXtra1 & 0x0F));
@@ -1169,7 +1159,7 @@ public partial class CTsInHandler : IHandler, IDisposable
 						break;
 					}
 
-					case IoItfType.IoItf_DvbT2:
+					case IoItfType.Dvbt2In:
 					{
 						// DVB-T2
 						m_gTsInUiControl.SetDvbT2RfRatekHz((Int32) ((m_CurTunerFreqHz + 500) / 1000));
@@ -1178,13 +1168,13 @@ public partial class CTsInHandler : IHandler, IDisposable
 						break;
 					}
 
-					case IoItfType.IoItf_DvbIp:
+					case IoItfType.TsIpIn:
 					{
 						// IP
 						m_gTsInUiControl.SetIpAddress(m_CurIpAddr0, m_CurIpAddr1, m_CurIpAddr2, m_CurIpAddr3);
 						m_gTsInUiControl.SetIpPortNr(m_CurIpPortNr);
 						m_gTsInUiControl.SetProtocol(m_CurIpProtocol);
-						if (m_CurIpProtocol == GarleRio.Mux.CommonTypes.IpProtocol.Ip_Rtp)
+						if (m_CurIpProtocol == GarleRio.Mux.CommonTypes.IpProtocol.Rtp)
 						{
 							m_gTsInUiControl.AllowFullFecModeSelection(true);
 							m_gTsInUiControl.SetFecMode(m_CurFecMode);
@@ -1214,7 +1204,7 @@ public partial class CTsInHandler : IHandler, IDisposable
 						break;
 					}
 
-					case IoItfType.IoItf_Spi:
+					case IoItfType.SpiIn:
 					{
 						break;
 					}
@@ -1238,17 +1228,17 @@ public partial class CTsInHandler : IHandler, IDisposable
 		if (IsMulticastAddress(ip0, ip1, ip2, ip3))
 		{
             // Set Interface multicast
-            hr = gTsInControlItf.SetIpPars(idx, ip0, ip1, ip2, ip3, port, srcFltIp0, srcFltIp1, srcFltIp2, srcFltIp3, srcFltPort, 0, ITsIn00.IpProtocol.Ip_Auto, fecMode, 0);
+            hr = gTsInControlItf.SetIpPars(idx, ip0, ip1, ip2, ip3, port, srcFltIp0, srcFltIp1, srcFltIp2, srcFltIp3, srcFltPort, 0, (ITsIn00.IpProtocol)protocol, (ITsIn00.IpFecMode)fecMode, 0);
         }
         else if (IsLocalHostAddress(ip0, ip1, ip2, ip3))
         {
             // Set interface to localhost
-            hr = gTsInControlItf.SetIpPars(idx, 127, 0, 0, 1, port, 0, 0, 0, 0, 0, 0, ITsIn00.IpProtocol.Ip_Auto, fecMode, 0);
+            hr = gTsInControlItf.SetIpPars(idx, 127, 0, 0, 1, port, 0, 0, 0, 0, 0, 0, (ITsIn00.IpProtocol)protocol, (ITsIn00.IpFecMode)fecMode, 0);
         }
         else
         {
             // Set Interface to any address
-            hr = gTsInControlItf.SetIpPars(idx, 0, 0, 0, 0, port, 0, 0, 0, 0, 0, 0, ITsIn00.IpProtocol.Ip_Auto, fecMode, 0);
+            hr = gTsInControlItf.SetIpPars(idx, 0, 0, 0, 0, port, 0, 0, 0, 0, 0, 0, (ITsIn00.IpProtocol)protocol, (ITsIn00.IpFecMode)fecMode, 0);
         }
 
 		lock (m_Lock) // locks the TTI
@@ -1265,7 +1255,7 @@ public partial class CTsInHandler : IHandler, IDisposable
 				m_CurSrcFltIpAddr2 = srcFltIp2;
 				m_CurSrcFltIpAddr3 = srcFltIp3;
 				m_CurSrcFltIpPortNr = (Int32) srcFltPort;
-				m_CurIpProtocol = GarleRio.Mux.CommonTypes.IpProtocol.Ip_Auto;
+				m_CurIpProtocol = protocol;
 				m_CurFecMode = fecMode;
 			}
 		}
@@ -1282,7 +1272,7 @@ public partial class CTsInHandler : IHandler, IDisposable
 		int hr;
 
 		// Set demodulator parameters
-		hr = gTsInControlItf.SetDemodControl(idx, modType, parXtra0, parXtra1, parXtra2);
+		hr = gTsInControlItf.SetDemodControl(idx, (ITsIn00.ModType)modType, parXtra0, parXtra1, parXtra2);
 
 		lock (m_Lock) // locks the TTI
 		{
@@ -1305,7 +1295,7 @@ public partial class CTsInHandler : IHandler, IDisposable
 
 		// The check uses the current interface type, so m_IoItf must already reflect the
 		// configuration.
-		if (m_IoItf == IoItfType.IoItf_DvbS || m_IoItf == IoItfType.IoItf_DvbS2)
+		if (m_IoItf == IoItfType.DvbsIn || m_IoItf == IoItfType.Dvbs2In)
 		{
             // DVB-S / DVB-S2 IF range is 950-2150 MHz
             inRange = !(freqHz < 950000000L || freqHz > 2150000000L);
@@ -1349,9 +1339,9 @@ public partial class CTsInHandler : IHandler, IDisposable
 
 	private Int32 DoSetLnbSettings(ITsIn00Wrapper.CIControlTsIn00Rcw gTsInControlItf, Int32 idx, Boolean lnbEnable, Boolean lnbTone, Polarisation lnbPolarisation)
 	{
-		LnbVoltage vLnb = LnbVoltage.LnbVoltage_18V;
+		ITsIn00.LnbVoltage vLnb = ITsIn00.LnbVoltage.LNB_18V;
 		// Polarisation is sent as LNB voltage: vertical gives 18 V, horizontal gives 13 V.
-		vLnb = lnbPolarisation == Polarisation.Polarisation_Vertical ? LnbVoltage.LnbVoltage_18V : LnbVoltage.LnbVoltage_13V;
+		vLnb = lnbPolarisation == Polarisation.Vert ? ITsIn00.LnbVoltage.LNB_18V : ITsIn00.LnbVoltage.LNB_13V;
 		Int32 hr = gTsInControlItf.SetLnbSetting(idx, lnbEnable, lnbTone, vLnb);
 
 		lock (m_Lock) // locks the TTI
@@ -1377,11 +1367,11 @@ public partial class CTsInHandler : IHandler, IDisposable
 
 		if (enable)
 		{
-			hr = gTsInControlItf.SetTsMode(idx, TsInpMode.TsInp_SPTS_VR);
+			hr = gTsInControlItf.SetTsMode(idx, ITsIn00.TsInpMode.VarRateSPTS);
 		}
 		else
 		{
-			hr = gTsInControlItf.SetTsMode(idx, TsInpMode.TsInp_SPTS);
+			hr = gTsInControlItf.SetTsMode(idx, ITsIn00.TsInpMode.Normal);
 		}
 
 		lock (m_Lock) // locks the TTI

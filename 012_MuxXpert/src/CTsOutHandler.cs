@@ -12,6 +12,8 @@ using RemuxControls;
 using RmxRemotingMuxConfig;
 using RmxRemotingTsInfo;
 using GarleRio.Mux.CommonTypes;
+using GarleRio.RemuxCommon;
+using GarleRio.Mux.IHandlers;
 
 public partial class CTsOutHandler : IHandler, IDisposable
 {
@@ -177,7 +179,7 @@ public partial class CTsOutHandler : IHandler, IDisposable
       {
         TsOutControl gTsOutUiControl = m_gTsOutUiControl;
         if (gTsOutUiControl != null)
-          gTsOutUiControl.SetRecordStatus(eRecStatus, tsRecFileSize);
+          gTsOutUiControl.SetRecordStatus((RecordStatus)eRecStatus, tsRecFileSize);
       }
 
       ITsOut00.IpLinkStatus sEIpLinkStatus = (ITsOut00.IpLinkStatus)(-1);
@@ -190,7 +192,7 @@ public partial class CTsOutHandler : IHandler, IDisposable
 
       uiControl = m_gTsOutUiControl;
       if (uiControl != null)
-        uiControl.SetIpLinkStatus(sEIpLinkStatus);
+        uiControl.SetIpLinkStatus((IpLinkStatus)sEIpLinkStatus);
 
       if (m_bUpdateTsOutPars == true)
       {
@@ -342,7 +344,7 @@ public partial class CTsOutHandler : IHandler, IDisposable
 
       // If mapping is changed, do ISDBT mapping
       if (((remuxChange & (RemuxChangeType.CompositionChanged | RemuxChangeType.ConfigChanged)) != 0)
-        && m_IoItf == IoItfType.Isdbt)
+        && m_IoItf == IoItfType.IsdbtOut)
       {
         DoIsdbtLayerMapping();
       }
@@ -573,10 +575,10 @@ public partial class CTsOutHandler : IHandler, IDisposable
 
     // For DVB-S2/S2X, do modcod consistency maintenance
     IoItfType mIoItf = m_IoItf;
-    if (mIoItf == IoItfType.Dvbs2Asi || mIoItf == IoItfType.Dvbs2xAsi)
+    if (mIoItf == IoItfType.Dvbs2Out || mIoItf == IoItfType.Dvbs2XOut)
     {
       RemuxConfigDataTypes.DvbS2xModCods.MakeConsistent(
-                      ref newModType, ref codeRate, ref curFecFrameSize, mIoItf == IoItfType.Dvbs2xAsi);
+                      ref newModType, ref codeRate, ref curFecFrameSize, mIoItf == IoItfType.Dvbs2XOut);
     }
 
     // Transmit new DVB-S(2)(X) parameters
@@ -591,7 +593,7 @@ public partial class CTsOutHandler : IHandler, IDisposable
       {
         // Are we allowed to update symbol rate
         mIoItf = m_IoItf;
-        if (mIoItf == IoItfType.Dvbs2Asi || mIoItf == IoItfType.Dvbs2xAsi)
+        if (mIoItf == IoItfType.Dvbs2Out || mIoItf == IoItfType.Dvbs2XOut)
         {
           // Set types
           m_gTsOutUiControl.SetDvbsModType(m_CurModType);
@@ -624,9 +626,9 @@ public partial class CTsOutHandler : IHandler, IDisposable
 
     // For DVB-S2/S2X, do modcod consistency maintenance
     IoItfType mIoItf = m_IoItf;
-    if (mIoItf == IoItfType.Dvbs2Asi || mIoItf == IoItfType.Dvbs2xAsi)
+    if (mIoItf == IoItfType.Dvbs2Out || mIoItf == IoItfType.Dvbs2XOut)
         DvbS2xModCods.MakeConsistent(
-                      ref curModType, ref codeRate, ref curFecFrameSize, mIoItf == IoItfType.Dvbs2xAsi);
+                      ref curModType, ref codeRate, ref curFecFrameSize, mIoItf == IoItfType.Dvbs2XOut);
 
     int result = DoSetDvbsPars(m_gTsOutSwMuxlItf, m_TsOutIdx, curModType,
       codeRate, m_CurDvbs2Pilots,curFecFrameSize, m_CurDvbSorS2Rolloff);
@@ -639,7 +641,7 @@ public partial class CTsOutHandler : IHandler, IDisposable
       {
         // Are we allowed to update bitrate
         mIoItf = m_IoItf;
-        if (mIoItf == IoItfType.Dvbs2Asi || mIoItf == IoItfType.Dvbs2xAsi)
+        if (mIoItf == IoItfType.Dvbs2Out || mIoItf == IoItfType.Dvbs2XOut)
         {
           // Set types
           m_gTsOutUiControl.SetDvbsModType(m_CurModType);
@@ -672,9 +674,9 @@ public partial class CTsOutHandler : IHandler, IDisposable
 
     // For DVB-S2/S2X, do modcod consistency maintenance
     IoItfType mIoItf = m_IoItf;
-    if (mIoItf == IoItfType.Dvbs2Asi || mIoItf == IoItfType.Dvbs2xAsi)
+    if (mIoItf == IoItfType.Dvbs2Out || mIoItf == IoItfType.Dvbs2XOut)
       DvbS2xModCods.MakeConsistent(
-                    ref curModType, ref codeRate, ref curFecFrameSize, mIoItf == IoItfType.Dvbs2xAsi);
+                    ref curModType, ref codeRate, ref curFecFrameSize, mIoItf == IoItfType.Dvbs2XOut);
 
     int result = DoSetDvbsPars(m_gTsOutSwMuxlItf, m_TsOutIdx, curModType,
       codeRate, m_CurDvbs2Pilots, curFecFrameSize, m_CurDvbSorS2Rolloff);
@@ -687,7 +689,7 @@ public partial class CTsOutHandler : IHandler, IDisposable
       {
         // Are we allowed to update bitrate
         mIoItf = m_IoItf;
-        if (mIoItf == IoItfType.Dvbs2Asi || mIoItf == IoItfType.Dvbs2xAsi)
+        if (mIoItf == IoItfType.Dvbs2Out || mIoItf == IoItfType.Dvbs2XOut)
         {
           // Set types
           m_gTsOutUiControl.SetDvbsModType(m_CurModType);
@@ -820,7 +822,7 @@ public partial class CTsOutHandler : IHandler, IDisposable
 
     AtscModPar constellation = (AtscModPar)e.NewSelection;
     int result = DoSetAtscPars(m_gTsOutSwMuxlItf, m_TsOutIdx, 
-      ModType.Mod8Atsc, constellation);
+      ModType.Atsc, constellation);
     e.Accepted = (result == 0);
     if(result == 0)
     {
@@ -976,7 +978,7 @@ public partial class CTsOutHandler : IHandler, IDisposable
     {
       int result;
       // Only RTP keeps the FEC settings
-      if (e.Protocol == IpProtocol.IpProtocolRtp)
+      if (e.Protocol == IpProtocol.Rtp)
         result = DoSetIpPars(m_gTsOutSwMuxlItf, m_TsOutIdx,
           m_CurIpAddr0, m_CurIpAddr1, m_CurIpAddr2, m_CurIpAddr3,
           (uint)m_CurIpPortNr, m_CurIpTimeToLive,
@@ -985,7 +987,7 @@ public partial class CTsOutHandler : IHandler, IDisposable
         result = DoSetIpPars(m_gTsOutSwMuxlItf, m_TsOutIdx,
           m_CurIpAddr0, m_CurIpAddr1, m_CurIpAddr2, m_CurIpAddr3,
           (uint)m_CurIpPortNr, m_CurIpTimeToLive,
-          m_CurTpPerIp, e.Protocol, IpFecMode.IpFecNone, 0, 0);
+          m_CurTpPerIp, e.Protocol, IpFecMode.Disable, 0, 0);
       e.Accepted = (result == 0);
       if (result != 0)
       {
@@ -995,7 +997,7 @@ public partial class CTsOutHandler : IHandler, IDisposable
       }
 
       // Check protocol
-      if (m_CurIpProtocol == IpProtocol.IpProtocolRtp)
+      if (m_CurIpProtocol == IpProtocol.Rtp)
       {
         // RTP allows full FEC mode selection
         m_gTsOutUiControl.AllowFullFecModeSelection(true);
@@ -1048,14 +1050,14 @@ public partial class CTsOutHandler : IHandler, IDisposable
       if (!indEnabled) 
       {
         indVal = -1;
-        svcInd |= OfdmSvcIndication.ReservedBits;
+        svcInd |= OfdmSvcIndication.Dis4849;
       }
       if (!s48Enabled)
-        svcInd |= OfdmSvcIndication.ReservedBits;
+        svcInd |= OfdmSvcIndication.Dis4849;
       if ((bool)e.NewSelection) // Enabled
-        svcInd |= OfdmSvcIndication.TimeSlicing;
+        svcInd |= OfdmSvcIndication.S48;
       if (s50Enabled)
-        svcInd |= OfdmSvcIndication.MpeFec;
+        svcInd |= OfdmSvcIndication.S49;
 
       // Try to apply
       e.Accepted = DoSetOfdmPars(m_gTsOutSwMuxlItf, m_TsOutIdx, m_CurModType, 
@@ -1095,14 +1097,14 @@ public partial class CTsOutHandler : IHandler, IDisposable
       if (!indEnabled) 
       {
         indVal = -1;
-        svcInd |= OfdmSvcIndication.ReservedBits;
+        svcInd |= OfdmSvcIndication.Dis4849;
       }
       if (!s48Enabled)
-        svcInd |= OfdmSvcIndication.ReservedBits;
+        svcInd |= OfdmSvcIndication.Dis4849;
       if (s49Enabled)
-        svcInd |= OfdmSvcIndication.TimeSlicing;
+        svcInd |= OfdmSvcIndication.S48;
       if ((bool)e.NewSelection) // Enabled
-        svcInd |= OfdmSvcIndication.MpeFec;
+        svcInd |= OfdmSvcIndication.S49;
 
       e.Accepted = DoSetOfdmPars(m_gTsOutSwMuxlItf, m_TsOutIdx, m_CurModType, 
         m_CurCodeRate, m_CurOfdmBandwidth, m_CurOfdmConstellation, m_CurOfdmGuardInterval, 
@@ -1142,14 +1144,14 @@ public partial class CTsOutHandler : IHandler, IDisposable
       if (!indEnabled) 
       {
         indVal = -1;
-        svcInd |= OfdmSvcIndication.ReservedBits;
+        svcInd |= OfdmSvcIndication.Dis4849;
       }
       if (!s48Enabled)
-        svcInd |= OfdmSvcIndication.ReservedBits;
+        svcInd |= OfdmSvcIndication.Dis4849;
       if (s49Enabled)
-        svcInd |= OfdmSvcIndication.TimeSlicing;
+        svcInd |= OfdmSvcIndication.S48;
       if (s50Enabled)
-        svcInd |= OfdmSvcIndication.MpeFec;
+        svcInd |= OfdmSvcIndication.S49;
 
       e.Accepted = DoSetOfdmPars(m_gTsOutSwMuxlItf, m_TsOutIdx, m_CurModType, 
         m_CurCodeRate, m_CurOfdmBandwidth, m_CurOfdmConstellation, m_CurOfdmGuardInterval, 
@@ -1173,7 +1175,7 @@ public partial class CTsOutHandler : IHandler, IDisposable
       return;
     }
 
-    if(m_IoItf == IoItfType.Dvbc2)
+    if(m_IoItf == IoItfType.Dvbc2Out)
     {
       // Collect settings from dialog
       Dvbc2Settings.Dvbc2ParsType dvbc2Settings = new Dvbc2Settings.Dvbc2ParsType();
@@ -1231,7 +1233,7 @@ public partial class CTsOutHandler : IHandler, IDisposable
         }
       }
     }
-    else if(m_IoItf == IoItfType.Dvbt2)
+    else if(m_IoItf == IoItfType.Dvbt2Out)
     {
       // Collect settings from dialog
       Dvbt2Settings.Dvbt2ParsType dvbt2Settings = new Dvbt2Settings.Dvbt2ParsType();
@@ -1309,7 +1311,7 @@ public partial class CTsOutHandler : IHandler, IDisposable
     ModType modType,
     AtscModPar constellation)
   {
-    int sResult = tsOutControlItf.SetModControl(tsOutIdx, modType, (int)constellation, 32, 0);
+    int sResult = tsOutControlItf.SetModControl(tsOutIdx, (ITsOut00.ModType)modType, (int)constellation, 32, 0);
     if (sResult == 0)
     {
       // Lock global data and update the fields there
@@ -1333,7 +1335,7 @@ public partial class CTsOutHandler : IHandler, IDisposable
     // SetBitrate(int nTsOutIdx, ClockGenMode eMode, int nBitrate)
     sResult = tsOutControlItf.SetBitrate(
         tsOutIdx,
-        clockGenMode,
+        (ITsOut00.ClockGenMode)clockGenMode,
         bitrate);
     if (sResult == 0)
     {
@@ -1352,7 +1354,7 @@ public partial class CTsOutHandler : IHandler, IDisposable
    int tsOutIdx,
    TxMode txMode)
   {
-    int sResult = tsOutControlItf.SetTxMode(tsOutIdx, txMode);
+    int sResult = tsOutControlItf.SetTxMode(tsOutIdx, (ITsOut00.TxMode)txMode);
     if(sResult == 0)
     {
       // Lock global data and update the fields there
@@ -1374,8 +1376,8 @@ public partial class CTsOutHandler : IHandler, IDisposable
     DvbS2Rolloff rollOff)
   {
     int sResult = tsOutControlItf.SetModControl(
-      tsOutIdx, 
-      modType, 
+      tsOutIdx,
+      (ITsOut00.ModType)modType, 
       (int)codeRate, 
       (int)pilots | (int)fecFrameSize | (int)rollOff,
       0);
@@ -1413,8 +1415,8 @@ public partial class CTsOutHandler : IHandler, IDisposable
     QambInterleaving interleaving)  // Zero except for QAM-B
  {
    int sResult = tsOutControlItf.SetModControl(
-      tsOutIdx, 
-      modType, 
+      tsOutIdx,
+      (ITsOut00.ModType)modType, 
       (int)annex, 
       (int)interleaving,
       0);
@@ -1446,7 +1448,7 @@ public partial class CTsOutHandler : IHandler, IDisposable
   {
     int sResult = tsOutControlItf.SetModControl(
         tsOutIdx,
-        modType,
+        (ITsOut00.ModType)modType,
         (int)codeRate,
         (int)bandwidth | (int)constellation | (int)guardInterval | (int)interleaving 
         | (int)transmissionMode | (int)svcIndication,
@@ -1536,17 +1538,17 @@ public partial class CTsOutHandler : IHandler, IDisposable
     int fecNumCols)
   {
     // SetIpPars(int nTsOutIdx, byte Ip0, byte Ip1, byte Ip2, byte Ip3, uint uPort, int nTimeToLive,
-    //           int nNumTpPerIp, IpProtocol eProtocol, IpTimingMode eTimingMode, IpFecMode eFecMode,
-    //           int nFecNumRows, int nFecNumCols, int nFecColFirst);
+    //           int nNumTpPerIp, IpProtocol eProtocol, int nDiffServ, IpFecMode eFecMode,
+    //           int nFecNumRows, int nFecNumCols, int nFlags);
     int sResult = tsOutControlItf.SetIpPars(
       tsOutIdx,
       ip0, ip1, ip2, ip3,
       port,
       timeToLive,
       numTpPerIp,
-      protocol,
-      IpTimingMode.IpTimingSendWhenAvailable,
-      fecMode,
+      (ITsOut00.IpProtocol)protocol,
+      0,
+      (ITsOut00.IpFecMode)fecMode,
       fecNumRows,
       fecNumCols,
       0);
@@ -1576,7 +1578,7 @@ public partial class CTsOutHandler : IHandler, IDisposable
     int tsOutIdx,
     ITsOut00.IsdbtPars isdbtPars)
   {
-    int sResult = tsOutControlItf.SetModControl(tsOutIdx, isdbtPars);
+    int sResult = tsOutControlItf.SetModControlIsdbt(tsOutIdx, isdbtPars);
     if (sResult == 0)
     {
       // Lock global data and update the fields there
@@ -1600,8 +1602,8 @@ public partial class CTsOutHandler : IHandler, IDisposable
     DtmbModPars pilots)
   {
     int sResult = tsOutControlItf.SetModControl(
-      tsOutIdx, 
-      modType, 
+      tsOutIdx,
+      (ITsOut00.ModType)modType, 
       (int)codeRate | (int)bandwidth | (int)constellation | (int)guardItv | (int)ilMode | (int)frameNr | (int)pilots,
       0,
       0);

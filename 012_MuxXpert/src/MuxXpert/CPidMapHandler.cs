@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using Logger;
 using Allocator;
+using GarleRio.RemuxCommon;
 
 [assembly: SuppressMessage("Microsoft.Usage", 
   "CA2213:DisposableFieldsShouldBeDisposed", 
@@ -131,6 +132,51 @@ namespace MuxXpert
       }
 
    
+    }
+
+    // Pushes the PID mappings of the output TS's allocation into the PID mapper
+    public void DoSomethingWork(ref RemuxChangeType RemuxChange)
+    {
+      int iResult;
+
+      try
+      {
+        if (m_bStop || (RemuxChange & (RemuxChangeType.ConfigChanged | RemuxChangeType.AllocationChange)) == 0)
+          return;
+
+        GarleRio.Mux.CommonTypes.LogTsIdType gLogTsId = m_gLogTsIdMapper.TopoOutIdx2LogTsId(m_PidMapIdx);
+        m_gTsOut = null;
+        if (!gLogTsId.IsUndefined)
+          m_gTsOut = m_gTssOut.GetTs(new GarleRio.Mux.CommonTypes.LogTsSelType(gLogTsId));
+        if (m_gTsOut == null)
+          return;
+
+        GarleRio.Mux.CommonTypes.PidMappingType[] gPidMappings = ((CAllocator)m_gTsOut.Allocator).GetPidMappings();
+        IPidMap00.PidMapType[] gPidMap = new IPidMap00.PidMapType[(gPidMappings != null) ? gPidMappings.Length : 0];
+        for (int i = 0; i < gPidMap.Length; i++)
+        {
+          gPidMap[i].iInPid = gPidMappings[i].m_SrcPid.m_Pid;
+          gPidMap[i].iOutPid = gPidMappings[i].m_DstPid.m_Pid;
+        }
+
+        iResult = m_gPidMapSwMuxItf.SetPidMapping(m_PidMapIdx, gPidMap);
+        if (iResult != 0)
+        {
+          throw new RemuxException("PidMap::SetPidMapping() Failure, ErrorCode : " + iResult.ToString("X"));
+        }
+      }
+      catch (Exception e)
+      {
+        m_gLogging.EventLog("PidMapper Worker error\n\t" +
+                    e.Message.ToString());
+
+        // Do debug logging
+        if (m_gLogging != null && m_gLogging.IsInLevel(5))
+          m_gLogging.DebugLog(5, "PidMapper Worker error\n"
+            +e.Message.ToString()+"\n"+e.StackTrace.ToString());
+
+        throw new RemuxException(e.Message.ToString());
+      }
     }
 
     // IDisposable implementation

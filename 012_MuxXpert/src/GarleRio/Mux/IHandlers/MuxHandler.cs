@@ -131,6 +131,12 @@ namespace GarleRio.Mux.IHandlers
 
         private RoTsInfo m_RoTsInfo = null;
 
+        public CMuxHandler()
+        {
+            m_Lock = new object();
+            m_bStop = true;
+        }
+
         public override void SetLogLevel(int iNewLogLevel)
         {
             m_gLogging.SetLogLevel(iNewLogLevel);
