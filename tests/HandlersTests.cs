@@ -1,0 +1,147 @@
+using System;
+using System.Collections;
+using System.Linq;
+using System.Reflection;
+using Allocator;
+using GarleRio.Mux.CommonTypes;
+using GarleRio.Mux.IHandlers;
+using GarleRio.RemuxCommon;
+using Microsoft.Win32;
+using MultiplexConfig;
+using RemuxConfigDataTypes;
+using RemuxControls;
+using Xunit;
+
+public class HandlersTests
+{
+    const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+    static object Field(object o, string name) => o.GetType().GetField(name, Any).GetValue(o);
+    static object Engine() => typeof(CLogTsIdMapper).Assembly.GetType("CSwMuxEngine").GetMethod("GetEngine", Any).Invoke(null, null);
+
+    // The network port of the loopback interface, as the device driver finds it
+    static int LoopbackPort() => Dtapi.DtapiService.HwFuncScan().First(f => f.m_Ip.SequenceEqual(new byte[] { 127, 0, 0, 1 })).m_Port;
+
+    static LogTsIdDescrType FileIn(int logTsId) =>
+        new LogTsIdDescrType(new LogTsIdType(logTsId), new TsFilePortType(0, IoItfType.TsFileIn), "file");
+    static LogTsIdDescrType NwOut(int logTsId, int portNr) =>
+        new LogTsIdDescrType(new LogTsIdType(logTsId), new TsNwPortType(0, new IpAddressType(127, 0, 0, 1), portNr, IoItfType.TsIpOut), "net");
+
+    // The program's start seeds the registry keys that the mapper clears (Module1.InitAppConfigRegistry)
+    public HandlersTests()
+    {
+        Registry.CurrentUser.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\IoLocations").Close();
+    }
+
+    [Fact]
+    public void FileInputAndNetworkOutputGiveTopologyAndRegistryIoLocations()
+    {
+        int port = LoopbackPort();
+        var mapper = new CLogTsIdMapper();
+        mapper.SetLogTsIdPortMapping(new[] { FileIn(1), NwOut(2, port) });
+
+        int numIn = -1, numFileIn = -1, numOut = -1;
+        mapper.GetConfig(ref numIn, ref numFileIn, ref numOut);
+        Assert.Equal((0, 1, 1), (numIn, numFileIn, numOut));
+        Assert.Equal(1, mapper.TopoInIdx2LogTsId(mapper.FileInIdx2TopoInIdx(0)).m_LogTsId);
+        Assert.Equal(2, mapper.TopoOutIdx2LogTsId(mapper.OutIdx2TopoOutIdx(0)).m_LogTsId);
+        Assert.Equal(IoItfType.TsIpOut, mapper.TopoOutIdx2IoItfType(0));
+
+        using (var topology = Registry.CurrentUser.OpenSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\Topology"))
+            Assert.Equal("ToRemuxPlayer4_2in1out00", topology.GetValue("ProgID"));
+        using (var locations = Registry.CurrentUser.OpenSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\IoLocations"))
+            Assert.Equal("DTIP:127.0.0.1 " + port, locations.GetValue("TSOUT_000"));
+        using (var players = Registry.CurrentUser.OpenSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\RemuxPlayerConfig"))
+            Assert.Equal(1, players.GetValue("NumTsFileIn"));
+
+        bool same = false;
+        mapper.CompareLogTsIdPortMapping(new[] { FileIn(1), NwOut(2, port) }, ref same);
+        Assert.True(same);
+        mapper.CompareLogTsIdPortMapping(new[] { FileIn(1), NwOut(3, port) }, ref same);
+        Assert.False(same);
+    }
+
+    [Fact]
+    public void PortMappingErrorsAreRefusedAndLeaveNoMapping()
+    {
+        var mapper = new CLogTsIdMapper();
+        Func<LogTsIdDescrType[], string> refused = mapping =>
+            Assert.Throws<RemuxException>(() => mapper.SetLogTsIdPortMapping(mapping)).Message;
+
+        Assert.StartsWith("Unsupported combination of IoPorts", refused(Enumerable.Range(1, 33).Select(FileIn).ToArray()));
+        Assert.StartsWith("Port not found", refused(new[] { NwOut(2, 999) }));
+        Assert.Equal("LogTsId already defined", refused(new[] { FileIn(1), FileIn(1) }));
+
+        int numIn = -1, numFileIn = -1, numOut = -1;
+        mapper.GetConfig(ref numIn, ref numFileIn, ref numOut);
+        Assert.Equal((0, 0, 0), (numIn, numFileIn, numOut));
+        Assert.True(mapper.TopoInIdx2LogTsId(0).IsUndefined);
+    }
+
+    [Fact]
+    public void SystemMonitorShowsTheEngineAvailableOnceItRuns()
+    {
+        var monitor = new CSystemMonitor();
+        var status = new SystemStatus();
+        IUnknownWrapper.CIUnknownRcw iunk = null;
+        monitor.InitSystem(ref iunk, status, null, null, 0);
+        monitor.StartApplication();
+
+        var availability = ISwe00.AvailabilityStatus.AvailabilityStatusFail;
+        monitor.DoSomething(ref availability);
+        Assert.Equal(ISwe00.AvailabilityStatus.ASI_OK, availability);
+        Assert.True(monitor.ApplicationStarted());
+        Assert.Equal("Status : Available", ((System.Windows.Forms.ToolStripItem)Field(status, "StatusToolStripStatusLabel")).Text);
+
+        monitor.StopApplication();
+        monitor.DoSomething(ref availability);
+        Assert.False(monitor.ApplicationStarted());
+        monitor.ShutDownSystem();
+        monitor.Dispose();
+    }
+
+    [Fact]
+    public void MuxHandlerSendsTheRemoveLevelsOfTheOutputAllocation()
+    {
+        var mapper = new CLogTsIdMapper();
+        mapper.SetLogTsIdPortMapping(new[] { FileIn(1), NwOut(7, LoopbackPort()) });
+        var svc = new CSvc(new NwIdType(1), new TsIdType(1), new LogTsIdType(1), new SvcIdType(5));
+        svc.PmtPid = new PidType(0x100);
+        svc.SvcComps.AddComp(new CComp(new CElem(new NwIdType(1), new TsIdType(1), new LogTsIdType(1), new PidType(0x101))));
+        var ts = new CTs(new NwIdType(1), new TsIdType(7), new LogTsIdType(7));
+        ts.TsSvcs.AddSvc(svc);
+        var allocator = new CAllocator();
+        allocator.SvcIdAllocation(ts);
+        allocator.PidAllocation(ts);
+        ts.Allocator = allocator;
+        var tssOut = new CTsCollection();
+        tssOut.AddTs(ts);
+
+        var handler = new CMuxHandler();
+        handler.Init(new IUnknownWrapper.CIUnknownRcw(Guid.Empty, 21), null, tssOut, null, null, 0, mapper, mapper.OutIdx2TopoOutIdx(0));
+        handler.InitWorker(new IUnknownWrapper.CIUnknownRcw(Guid.Empty, 21));
+        var change = RemuxChangeType.AllocationChange;
+        handler.DoSomethingWork(ref change);
+        handler.DoSomethingUI();
+
+        var sent = (IMux00.RemoveLevelType[])((IDictionary)Field(Engine(), "m_gRemoveLevels"))[0];
+        Assert.Equal(allocator.GetRemoveLevels(ts).Select(l => l.m_Pid.m_Pid).OrderBy(p => p),
+                     sent.Select(l => l.iPid).OrderBy(p => p));
+        Assert.Contains(svc.SvcComps[0].ElemStream.AssignedPid.m_Pid, sent.Select(l => l.iPid));
+        handler.Dispose();
+    }
+
+    [Fact]
+    public void Dvbt2TsRateFollowsTheFrameStructure()
+    {
+        // 8 MHz, 32K, GI 1/128, 256-QAM rate 2/3, 64K FEC, 59 data symbols and 202 FEC blocks
+        // per frame, HEM: the 40.2 Mbps of the common UK multiplexes
+        var t2 = new Dvbt2OutParsType(
+            new Dvbt2T2GeneralType(Dvbt2Bandwidth.BW_8MHZ, true, Dvbt2FftMode.FFT_32K, Dvbt2GuardInterval.G_1_128,
+                                   Dvbt2L1Modulation.BPSK, 7, Dvbt2Papr.None, Dvbt2Miso.Off, 0, 0, 0, 0),
+            new Dvbt2T2FrameType(2, 59),
+            new Dvbt2FefType(),
+            new Dvbt2PlpType(Dvbt2PlpModulation.QAM256, Dvbt2PlpCodeRate.CR_2_3, Dvbt2PlpFec.LDPC_64K, 0, 3, false, true, true, 202),
+            new Dvbt2RfType());
+        Assert.InRange(t2.T2Pars2TsRate(), 40100000, 40300000);
+    }
+}
