@@ -294,7 +294,8 @@ public partial class CTsOutHandler
       case IoItfType.DvbsOut:
       case IoItfType.Dvbs2Out:
       case IoItfType.Dvbs2XOut:
-        DvbsUpdateBitrateOrSymbolRate();
+        result = DoSetBitrate(itf, m_TsOutIdx, m_CurClockGen, DvbsTsRateFromSymRate(m_CurSymRate, m_CurModType,
+          m_CurCodeRate, m_CurDvbs2Pilots, m_CurDvbs2FecFrameSize));
         break;
       case IoItfType.DvbcOut:
       case IoItfType.QamcOut:
@@ -444,7 +445,7 @@ public partial class CTsOutHandler
     int tsRate = DvbsTsRateFromSymRate(m_CurSymRate, m_CurModType, m_CurCodeRate, m_CurDvbs2Pilots,
       m_CurDvbs2FecFrameSize);
     if (tsRate > 0 && tsRate != m_CurBitrate)
-      DoSetBitrate(m_gTsOutSwMuxlItf ?? m_gTsOutControlItfWork, m_TsOutIdx, m_CurClockGen, tsRate);
+      DoSetBitrate(m_gTsOutSwMuxlItf, m_TsOutIdx, m_CurClockGen, tsRate);
     if (m_gTsOutUiControl != null)
     {
       m_gTsOutUiControl.SetRate(m_CurSymRate);
