@@ -131,6 +131,24 @@ public class HandlersTests
     }
 
     [Fact]
+    public void LogHandlerShowsTheCollectedEventsAndDebugMessages()
+    {
+        var display = new LogDisplay();
+        var type = typeof(CLogTsIdMapper).Assembly.GetType("CLogHandler");
+        var handler = Activator.CreateInstance(type, Any, null, new object[] { display }, null);
+        ((Logger.LogHandlerType)type.GetProperty("SendEventLog").GetValue(handler))("started");
+        ((Logger.LogHandlerType)type.GetProperty("SendDebugLog").GetValue(handler))("not collected");
+        type.GetMethod("EnableDebugLog").Invoke(handler, new object[] { true });
+        ((Logger.LogHandlerType)type.GetProperty("SendDebugLog").GetValue(handler))("detail");
+        type.GetMethod("ShowMessages").Invoke(handler, null);
+
+        Assert.Contains("started", display.Controls.Find("EventsRichTextBox", true)[0].Text);
+        string logs = display.Controls.Find("LogsRichTextBox", true)[0].Text;
+        Assert.Contains("detail", logs);
+        Assert.DoesNotContain("not collected", logs);
+    }
+
+    [Fact]
     public void Dvbt2TsRateFollowsTheFrameStructure()
     {
         // 8 MHz, 32K, GI 1/128, 256-QAM rate 2/3, 64K FEC, 59 data symbols and 202 FEC blocks
