@@ -225,7 +225,7 @@ namespace RemuxConfigReader {
                         
             XmlAttribute attr = gNode.Attributes["EventType"];
             if (attr == null) {
-                return EitEventType.Original;
+                return EitEventType.Undefined;
             }
             else {                                    
                 if (attr.Value.Equals("automatic"))      
@@ -249,7 +249,7 @@ namespace RemuxConfigReader {
             if (elem == null)
                 throw new ConfigReaderException("SetEventTypeAttr() Null element");
 
-            if (eventType == EitEventType.Original)
+            if (eventType == EitEventType.Undefined)
                 return;
             
             String eventTypeStr;

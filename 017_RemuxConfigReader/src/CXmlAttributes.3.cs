@@ -2,8 +2,8 @@ using System;
 using System.Xml;
 using System.Globalization;
 using GarleRio.Mux.CommonTypes;
-using GarleRio.MpTs.DescriptorUtils;
-using GarleRio.Mux.TableDefinitions;
+using DescriptorUtils;
+using TableDefinitions;
 
 namespace RemuxConfigReader
 {
@@ -168,15 +168,15 @@ namespace RemuxConfigReader
 
         public static TablePriority GetPriorityAttr(XmlNode gNode)
         {
-            if (gNode == null) return TablePriority.TP_Normal;
+            if (gNode == null) return TablePriority.Normal;
             XmlAttribute xmlAttr = gNode.Attributes["Priority"];
-            if (xmlAttr == null) return TablePriority.TP_Normal;
+            if (xmlAttr == null) return TablePriority.Normal;
             if (xmlAttr.Value.Equals("low"))
-                return TablePriority.TP_Low;
+                return TablePriority.Low;
             else if (xmlAttr.Value.Equals("normal"))
-                return TablePriority.TP_Normal;
+                return TablePriority.Normal;
             else if (xmlAttr.Value.Equals("high"))
-                return TablePriority.TP_High;
+                return TablePriority.High;
             else
                 throw new ConfigReaderException("GetPriorityAttr() Invalid PriorityAttr" + " XML: " + gNode.OuterXml);
         }
@@ -184,11 +184,11 @@ namespace RemuxConfigReader
         public static void SetPriorityAttr(XmlElement elem, TablePriority prio)
         {
             if (elem == null) throw new ConfigReaderException("SetPriorityAttr() Null element");
-            if (prio == TablePriority.TP_Low)
+            if (prio == TablePriority.Low)
                 elem.SetAttribute("Priority", "low");
-            else if (prio == TablePriority.TP_Normal)
+            else if (prio == TablePriority.Normal)
                 elem.SetAttribute("Priority", "normal");
-            else if (prio == TablePriority.TP_High)
+            else if (prio == TablePriority.High)
                 elem.SetAttribute("Priority", "high");
             else
                 throw new ConfigReaderException("SetPriorityAttr() Invalid PriorityAttr");
@@ -282,9 +282,9 @@ namespace RemuxConfigReader
                 throw new ConfigReaderException("GetAssignmentAttr() Attribute is missing" + " XML: " + gNode.OuterXml);
             }
             if (xmlAttr.Value.Equals("mandatory"))
-                return AssignmentType.ASSIGN_Mandatory;
+                return AssignmentType.Mandatory;
             else if (xmlAttr.Value.Equals("preferred"))
-                return AssignmentType.ASSIGN_Preferred;
+                return AssignmentType.Preferred;
             else
                 throw new ConfigReaderException("GetAssignmentAttr() invalid AssignmentAttr" + " XML: " + gNode.OuterXml);
         }
@@ -292,9 +292,9 @@ namespace RemuxConfigReader
         public static void SetAssignmentAttr(XmlElement elem, AssignmentType assignType)
         {
             if (elem == null) throw new ConfigReaderException("SetAssignmentAttr() Null element");
-            if (assignType == AssignmentType.ASSIGN_Mandatory)
+            if (assignType == AssignmentType.Mandatory)
                 elem.SetAttribute("Assignment", "mandatory");
-            else if (assignType == AssignmentType.ASSIGN_Preferred)
+            else if (assignType == AssignmentType.Preferred)
                 elem.SetAttribute("Assignment", "preferred");
             else
                 throw new ConfigReaderException("SetAssignmentAttr() Invalid AssignmentAttr");
@@ -346,11 +346,11 @@ namespace RemuxConfigReader
             XmlAttribute xmlAttr = gNode.Attributes["ClockGenerationMode"];
             if (xmlAttr == null)
                 // default value
-                return ClockGenMode.CGM_Internal;
+                return ClockGenMode.Internal;
             if (xmlAttr.Value.Equals("internal"))
-                return ClockGenMode.CGM_Internal;
+                return ClockGenMode.Internal;
             else if (xmlAttr.Value.Equals("external"))
-                return ClockGenMode.CGM_External;
+                return ClockGenMode.External;
             else
                 throw new ConfigReaderException("GetClockGenerationMode() Invalid ClockGenerationMode"
                                 + " XML: " + gNode.OuterXml);
@@ -359,9 +359,9 @@ namespace RemuxConfigReader
         public static void SetClockGenerationMode(XmlElement elem, ClockGenMode mode)
         {
             if (elem == null) throw new ConfigReaderException("SetClockGenerationMode() Null element");
-            if (mode == ClockGenMode.CGM_Internal)
+            if (mode == ClockGenMode.Internal)
                 elem.SetAttribute("ClockGenerationMode", "internal");
-            else if (mode == ClockGenMode.CGM_External)
+            else if (mode == ClockGenMode.External)
                 elem.SetAttribute("ClockGenerationMode", "external");
             else
                 throw new ConfigReaderException("SetClockGenerationMode() Invalid ClockGenerationMode");
@@ -376,9 +376,9 @@ namespace RemuxConfigReader
                 throw new ConfigReaderException("GetTransmitMode() Attribute is missing" + " XML: " + gNode.OuterXml);
             }
             if (xmlAttr.Value.Equals("188"))
-                return TxMode.TXMODE_188_0;
+                return TxMode.Tm188;
             else if (xmlAttr.Value.Equals("add16"))
-                return TxMode.TXMODE_204_16;
+                return TxMode.TmAdd16;
             else
                 throw new ConfigReaderException("GetTransmitMode() Invalid TransmitMode" + " XML: " + gNode.OuterXml);
         }
@@ -386,9 +386,9 @@ namespace RemuxConfigReader
         public static void SetTransmitMode(XmlElement elem, TxMode txMode)
         {
             if (elem == null) throw new ConfigReaderException("SetTransmitMode() Null element");
-            if (txMode == TxMode.TXMODE_188_0)
+            if (txMode == TxMode.Tm188)
                 elem.SetAttribute("TransmitMode", "188");
-            else if (txMode == TxMode.TXMODE_204_16)
+            else if (txMode == TxMode.TmAdd16)
                 elem.SetAttribute("TransmitMode", "add16");
             else
                 throw new ConfigReaderException("SetTransmitMode() Invalid TransmitMode");
@@ -423,14 +423,14 @@ namespace RemuxConfigReader
                 if (xmlAttr == null) throw new ConfigReaderException("GetDvbsModulationType() Attribute is missing" + " XML: " + gNode.OuterXml);
             }
             if (xmlAttr.Value.Equals("qpsk"))
-                return ModType.M_QPSK;
+                return ModType.Dvbs_QPSK;
             throw new ConfigReaderException("GetDvbsModulationType() Invalid ModulationType" + " XML: " + gNode.OuterXml);
         }
 
         public static void SetDvbsModulationType(XmlElement elem, ModType modType)
         {
             if (elem == null) throw new ConfigReaderException("SetDvbsModulationType() Null element");
-            if (modType == ModType.M_QPSK)
+            if (modType == ModType.Dvbs_QPSK)
                 elem.SetAttribute("DvbsModulationType", "qpsk");
             else
                 throw new ConfigReaderException("SetDvbsModulationType() Invalid DvbsModulationType");
@@ -448,34 +448,34 @@ namespace RemuxConfigReader
                                       " XML: " + gNode.OuterXml);
 
             if (xmlAttr.Value.Equals("qpsk"))
-                return ModType.M_DVBS2_QPSK;
+                return ModType.Dvbs2_QPSK;
             else if (xmlAttr.Value.Equals("8-psk"))
-                return ModType.M_DVBS2_8PSK;
+                return ModType.Dvbs2_8PSK;
             else if (xmlAttr.Value.Equals("16-apsk"))
-                return ModType.M_DVBS2_16APSK;
+                return ModType.Dvbs2_16APSK;
             else if (xmlAttr.Value.Equals("32-apsk"))
-                return ModType.M_DVBS2_32APSK;
+                return ModType.Dvbs2_32APSK;
             
             if (IsDvbS2X == false)
                 throw new ConfigReaderException("GetDvbS2ModulationType() Invalid DVB-S2 ModulationType" +
                                       " XML: " + gNode.OuterXml);
 
             if (xmlAttr.Value.Equals("8-apsk-l"))
-                return ModType.M_DVBS2X_8APSKL;
+                return ModType.Dvbs2X_8APSK_L;
             else if (xmlAttr.Value.Equals("16-apsk-l"))
-                return ModType.M_DVBS2X_16APSKL;
+                return ModType.Dvbs2X_16APSK_L;
             else if (xmlAttr.Value.Equals("32-apsk-l"))
-                return ModType.M_DVBS2X_32APSKL;
+                return ModType.Dvbs2X_32APSK_L;
             else if (xmlAttr.Value.Equals("64-apsk"))
-                return ModType.M_DVBS2X_64APSK;
+                return ModType.Dvbs2X_64APSK;
             else if (xmlAttr.Value.Equals("64-apsk-l"))
-                return ModType.M_DVBS2X_64APSKL;
+                return ModType.Dvbs2X_64APSK_L;
             else if (xmlAttr.Value.Equals("128-apsk"))
-                return ModType.M_DVBS2X_128APSK;
+                return ModType.Dvbs2X_128APSK;
             else if (xmlAttr.Value.Equals("256-apsk"))
-                return ModType.M_DVBS2X_256APSK;
+                return ModType.Dvbs2X_256APSK;
             else if (xmlAttr.Value.Equals("256-apsk-l"))
-                return ModType.M_DVBS2X_256APSKL;
+                return ModType.Dvbs2X_256APSK_L;
 
             throw new ConfigReaderException("GetDvbS2ModulationType() Invalid DVB-S2X ModulationType" +
                                   " XML: " + gNode.OuterXml);
@@ -486,51 +486,51 @@ namespace RemuxConfigReader
             if (elem == null) throw new ConfigReaderException("SetDvbS2ModulationType() Null element");
             String attr;
 
-            if (modType == ModType.M_DVBS2_QPSK)
+            if (modType == ModType.Dvbs2_QPSK)
             {
                 attr = "qpsk";
             }
-            else if (modType == ModType.M_DVBS2_8PSK)
+            else if (modType == ModType.Dvbs2_8PSK)
             {
                 attr = "8-psk";
             }
-            else if (modType == ModType.M_DVBS2_16APSK)
+            else if (modType == ModType.Dvbs2_16APSK)
             {
                 attr = "16-apsk";
             }
-            else if (modType == ModType.M_DVBS2_32APSK)
+            else if (modType == ModType.Dvbs2_32APSK)
             {
                 attr = "32-apsk";
             }
-            else if (modType == ModType.M_DVBS2X_8APSKL)
+            else if (modType == ModType.Dvbs2X_8APSK_L)
             {
                 attr = "8-apsk-l";
             }
-            else if (modType == ModType.M_DVBS2X_16APSKL)
+            else if (modType == ModType.Dvbs2X_16APSK_L)
             {
                 attr = "16-apsk-l";
             }
-            else if (modType == ModType.M_DVBS2X_32APSKL)
+            else if (modType == ModType.Dvbs2X_32APSK_L)
             {
                 attr = "32-apsk-l";
             }
-            else if (modType == ModType.M_DVBS2X_64APSK)
+            else if (modType == ModType.Dvbs2X_64APSK)
             {
                 attr = "64-apsk";
             }
-            else if (modType == ModType.M_DVBS2X_64APSKL)
+            else if (modType == ModType.Dvbs2X_64APSK_L)
             {
                 attr = "64-apsk-l";
             }
-            else if (modType == ModType.M_DVBS2X_128APSK)
+            else if (modType == ModType.Dvbs2X_128APSK)
             {
                 attr = "128-apsk";
             }
-            else if (modType == ModType.M_DVBS2X_256APSK)
+            else if (modType == ModType.Dvbs2X_256APSK)
             {
                 attr = "256-apsk";
             }
-            else if (modType == ModType.M_DVBS2X_256APSKL)
+            else if (modType == ModType.Dvbs2X_256APSK_L)
             {
                 attr = "256-apsk-l";
             }
@@ -582,13 +582,13 @@ namespace RemuxConfigReader
 
         public static Polarisation GetLnbPolarisationAttr(XmlNode gNode)
         {
-            if (gNode == null) return Polarisation.P_Horz;
+            if (gNode == null) return Polarisation.Horz;
             XmlAttribute xmlAttr = gNode.Attributes["LnbPolarisation"];
-            if (xmlAttr == null) return Polarisation.P_Horz;
+            if (xmlAttr == null) return Polarisation.Horz;
             if (xmlAttr.Value.Equals("horz"))
-                return Polarisation.P_Horz;
+                return Polarisation.Horz;
             else if (xmlAttr.Value.Equals("vert"))
-                return Polarisation.P_Vert;
+                return Polarisation.Vert;
             else
                 throw new ConfigReaderException("GetLnbPolarisationAttr() Invalid Polarisation"
                                 + " XML: " + gNode.OuterXml);
@@ -597,9 +597,9 @@ namespace RemuxConfigReader
         public static void SetLnbPolarisationAttr(XmlElement elem, Polarisation lnbPolarisation)
         {
             if (elem == null) throw new ConfigReaderException("SetLnbPolarisationAttr() Null element");
-            if (lnbPolarisation == Polarisation.P_Horz)
+            if (lnbPolarisation == Polarisation.Horz)
                 elem.SetAttribute("LnbPolarisation", "horz");
-            else if (lnbPolarisation == Polarisation.P_Vert)
+            else if (lnbPolarisation == Polarisation.Vert)
                 elem.SetAttribute("LnbPolarisation", "vert");
             else
                 throw new ConfigReaderException("SetLnbPolarisationAttr() Invalid LnbPolarisation");

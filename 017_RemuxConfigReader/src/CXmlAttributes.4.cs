@@ -1,6 +1,5 @@
 using System.Xml;
 using GarleRio.Mux.CommonTypes;
-using GarleRio.Mux.CommonTypes.TsUtils;
 
 namespace RemuxConfigReader
 {
@@ -19,9 +18,9 @@ namespace RemuxConfigReader
                 throw new ConfigReaderException("GetAtscConstellation() Attribute is missing" + " XML: " + gNode.OuterXml);
 
             if (attrib.Value.Equals("8-vsb"))
-                return GarleRio.Mux.CommonTypes.AtscModPar.Vsb8;
+                return GarleRio.Mux.CommonTypes.AtscModPar.VSB8;
             if (attrib.Value.Equals("16-vsb"))
-                return GarleRio.Mux.CommonTypes.AtscModPar.Vsb16;
+                return GarleRio.Mux.CommonTypes.AtscModPar.VSB16;
 
             throw new ConfigReaderException("GetAtscConstellation() Invalid Constellation" + " XML: " + gNode.OuterXml);
         }
@@ -32,9 +31,9 @@ namespace RemuxConfigReader
             if (elem == null)
                 throw new ConfigReaderException("SetAtscConstellation() Null element");
 
-            if (atcPar == GarleRio.Mux.CommonTypes.AtscModPar.Vsb8)
+            if (atcPar == GarleRio.Mux.CommonTypes.AtscModPar.VSB8)
                 elem.SetAttribute("AtscConstellation", "8-vsb");
-            else if (atcPar == GarleRio.Mux.CommonTypes.AtscModPar.Vsb16)
+            else if (atcPar == GarleRio.Mux.CommonTypes.AtscModPar.VSB16)
                 elem.SetAttribute("AtscConstellation", "16-vsb");
             else
                 throw new ConfigReaderException("SetAtscConstellation() Invalid AtscConstellation");
@@ -52,11 +51,11 @@ namespace RemuxConfigReader
                 true, // Required
                 0, // No default
                 new string[] { "qam16", "qam64", "qam128", "qam256", "auto" },
-                new object[] { GarleRio.Mux.CommonTypes.ModType.Qam16, 
-                    GarleRio.Mux.CommonTypes.ModType.Qam64, 
-                    GarleRio.Mux.CommonTypes.ModType.Qam128,
-                    GarleRio.Mux.CommonTypes.ModType.Qam256,
-                    GarleRio.Mux.CommonTypes.ModType.QamAuto });
+                new object[] { GarleRio.Mux.CommonTypes.ModType.QAM16, 
+                    GarleRio.Mux.CommonTypes.ModType.QAM64, 
+                    GarleRio.Mux.CommonTypes.ModType.QAM128,
+                    GarleRio.Mux.CommonTypes.ModType.QAM256,
+                    GarleRio.Mux.CommonTypes.ModType.QAM_AUTO });
         }
 
         /// <summary>Set the given element's QamModulationType to the given value.</summary>
@@ -68,11 +67,11 @@ namespace RemuxConfigReader
                 "QamModulationType",
                 value,
                 new string[] { "qam16", "qam64", "qam128", "qam256",  "auto" },
-                new object[] { GarleRio.Mux.CommonTypes.ModType.Qam16,
-                    GarleRio.Mux.CommonTypes.ModType.Qam64, 
-                    GarleRio.Mux.CommonTypes.ModType.Qam128,
-                    GarleRio.Mux.CommonTypes.ModType.Qam256,
-                    GarleRio.Mux.CommonTypes.ModType.QamAuto });
+                new object[] { GarleRio.Mux.CommonTypes.ModType.QAM16,
+                    GarleRio.Mux.CommonTypes.ModType.QAM64, 
+                    GarleRio.Mux.CommonTypes.ModType.QAM128,
+                    GarleRio.Mux.CommonTypes.ModType.QAM256,
+                    GarleRio.Mux.CommonTypes.ModType.QAM_AUTO });
         }
 
         /// <summary>Get the interleaving mode from the given XML node.</summary>
@@ -86,31 +85,31 @@ namespace RemuxConfigReader
                 throw new ConfigReaderException("GetQambInterleaving() Attribute is missing" + " XML: " + gNode.OuterXml);
 
             if (attrib.Value.Equals("i128_j1"))
-                return GarleRio.Mux.CommonTypes.QambInterleaving.i128_j1;
+                return GarleRio.Mux.CommonTypes.QambInterleaving.I128_J1;
             if (attrib.Value.Equals("i128_j1d"))
-                return GarleRio.Mux.CommonTypes.QambInterleaving.i128_j1d;
+                return GarleRio.Mux.CommonTypes.QambInterleaving.I128_J1D;
             if (attrib.Value.Equals("i128_j2"))
-                return GarleRio.Mux.CommonTypes.QambInterleaving.i128_j2;
+                return GarleRio.Mux.CommonTypes.QambInterleaving.I128_J2;
             if (attrib.Value.Equals("i128_j3"))
-                return GarleRio.Mux.CommonTypes.QambInterleaving.i128_j3;
+                return GarleRio.Mux.CommonTypes.QambInterleaving.I128_J3;
             if (attrib.Value.Equals("i128_j4"))
-                return GarleRio.Mux.CommonTypes.QambInterleaving.i128_j4;
+                return GarleRio.Mux.CommonTypes.QambInterleaving.I128_J4;
             if (attrib.Value.Equals("i128_j5"))
-                return GarleRio.Mux.CommonTypes.QambInterleaving.i128_j5;
+                return GarleRio.Mux.CommonTypes.QambInterleaving.I128_J5;
             if (attrib.Value.Equals("i128_j6"))
-                return GarleRio.Mux.CommonTypes.QambInterleaving.i128_j6;
+                return GarleRio.Mux.CommonTypes.QambInterleaving.I128_J6;
             if (attrib.Value.Equals("i128_j7"))
-                return GarleRio.Mux.CommonTypes.QambInterleaving.i128_j7;
+                return GarleRio.Mux.CommonTypes.QambInterleaving.I128_J7;
             if (attrib.Value.Equals("i128_j8"))
-                return GarleRio.Mux.CommonTypes.QambInterleaving.i128_j8;
+                return GarleRio.Mux.CommonTypes.QambInterleaving.I128_J8;
             if (attrib.Value.Equals("i16_j8"))
-                return GarleRio.Mux.CommonTypes.QambInterleaving.i16_j8;
+                return GarleRio.Mux.CommonTypes.QambInterleaving.I16_J8;
             if (attrib.Value.Equals("i32_j4"))
-                return GarleRio.Mux.CommonTypes.QambInterleaving.i32_j4;
+                return GarleRio.Mux.CommonTypes.QambInterleaving.I32_J4;
             if (attrib.Value.Equals("i64_j2"))
-                return GarleRio.Mux.CommonTypes.QambInterleaving.i64_j2;
+                return GarleRio.Mux.CommonTypes.QambInterleaving.I64_J2;
             if (attrib.Value.Equals("i8_j16"))
-                return GarleRio.Mux.CommonTypes.QambInterleaving.i8_j16;
+                return GarleRio.Mux.CommonTypes.QambInterleaving.I8_J16;
 
             throw new ConfigReaderException("GetQambInterleaving() Invalid InterleavingMode" + " XML: " + gNode.OuterXml);
         }
@@ -121,31 +120,31 @@ namespace RemuxConfigReader
             if (elem == null)
                 throw new ConfigReaderException("SetQambInterleaving() Null element");
 
-            if (ilMode == GarleRio.Mux.CommonTypes.QambInterleaving.i128_j1)
+            if (ilMode == GarleRio.Mux.CommonTypes.QambInterleaving.I128_J1)
                 elem.SetAttribute("QambInterleaving", "i128_j1");
-            else if (ilMode == GarleRio.Mux.CommonTypes.QambInterleaving.i128_j1d)
+            else if (ilMode == GarleRio.Mux.CommonTypes.QambInterleaving.I128_J1D)
                 elem.SetAttribute("QambInterleaving", "i128_j1d");
-            else if (ilMode == GarleRio.Mux.CommonTypes.QambInterleaving.i128_j2)
+            else if (ilMode == GarleRio.Mux.CommonTypes.QambInterleaving.I128_J2)
                 elem.SetAttribute("QambInterleaving", "i128_j2");
-            else if (ilMode == GarleRio.Mux.CommonTypes.QambInterleaving.i128_j3)
+            else if (ilMode == GarleRio.Mux.CommonTypes.QambInterleaving.I128_J3)
                 elem.SetAttribute("QambInterleaving", "i128_j3");
-            else if (ilMode == GarleRio.Mux.CommonTypes.QambInterleaving.i128_j4)
+            else if (ilMode == GarleRio.Mux.CommonTypes.QambInterleaving.I128_J4)
                 elem.SetAttribute("QambInterleaving", "i128_j4");
-            else if (ilMode == GarleRio.Mux.CommonTypes.QambInterleaving.i128_j5)
+            else if (ilMode == GarleRio.Mux.CommonTypes.QambInterleaving.I128_J5)
                 elem.SetAttribute("QambInterleaving", "i128_j5");
-            else if (ilMode == GarleRio.Mux.CommonTypes.QambInterleaving.i128_j6)
+            else if (ilMode == GarleRio.Mux.CommonTypes.QambInterleaving.I128_J6)
                 elem.SetAttribute("QambInterleaving", "i128_j6");
-            else if (ilMode == GarleRio.Mux.CommonTypes.QambInterleaving.i128_j7)
+            else if (ilMode == GarleRio.Mux.CommonTypes.QambInterleaving.I128_J7)
                 elem.SetAttribute("QambInterleaving", "i128_j7");
-            else if (ilMode == GarleRio.Mux.CommonTypes.QambInterleaving.i128_j8)
+            else if (ilMode == GarleRio.Mux.CommonTypes.QambInterleaving.I128_J8)
                 elem.SetAttribute("QambInterleaving", "i128_j8");
-            else if (ilMode == GarleRio.Mux.CommonTypes.QambInterleaving.i16_j8)
+            else if (ilMode == GarleRio.Mux.CommonTypes.QambInterleaving.I16_J8)
                 elem.SetAttribute("QambInterleaving", "i16_j8");
-            else if (ilMode == GarleRio.Mux.CommonTypes.QambInterleaving.i32_j4)
+            else if (ilMode == GarleRio.Mux.CommonTypes.QambInterleaving.I32_J4)
                 elem.SetAttribute("QambInterleaving", "i32_j4");
-            else if (ilMode == GarleRio.Mux.CommonTypes.QambInterleaving.i64_j2)
+            else if (ilMode == GarleRio.Mux.CommonTypes.QambInterleaving.I64_J2)
                 elem.SetAttribute("QambInterleaving", "i64_j2");
-            else if (ilMode == GarleRio.Mux.CommonTypes.QambInterleaving.i8_j16)
+            else if (ilMode == GarleRio.Mux.CommonTypes.QambInterleaving.I8_J16)
                 elem.SetAttribute("QambInterleaving", "i8_j16");
             else
                 throw new ConfigReaderException("SetQambInterleaving() Invalid QambInterleaving");
@@ -165,7 +164,7 @@ namespace RemuxConfigReader
                 throw new ConfigReaderException("GetOfdmModulationType() Attribute is missing" + " XML: " + gNode.OuterXml);
 
             if (attrib.Value.Equals("ofdm"))
-                return GarleRio.Mux.CommonTypes.ModType.Ofdm;
+                return GarleRio.Mux.CommonTypes.ModType.Dvbt;
 
             throw new ConfigReaderException("GetOfdmModulationType() Invalid ModulationType" + " XML: " + gNode.OuterXml);
         }
@@ -176,7 +175,7 @@ namespace RemuxConfigReader
             if (elem == null)
                 throw new ConfigReaderException("SetOfdmModulationType() Null element");
 
-            if (modType == GarleRio.Mux.CommonTypes.ModType.Ofdm)
+            if (modType == GarleRio.Mux.CommonTypes.ModType.Dvbt)
                 elem.SetAttribute("OfdmModulationType", "ofdm");
             else
                 throw new ConfigReaderException("SetOfdmModulationType() Invalid OfdmModulationType");
@@ -198,15 +197,15 @@ namespace RemuxConfigReader
                 throw new ConfigReaderException("GetDvbsCodeRate() Attribute is missing" + " XML: " + gNode.OuterXml);
 
             if (attrib.Value.Equals("1_2"))
-                return GarleRio.Mux.CommonTypes.ModCodeRate.Dvb1_2;
+                return GarleRio.Mux.CommonTypes.ModCodeRate.CR_1_2;
             if (attrib.Value.Equals("2_3"))
-                return GarleRio.Mux.CommonTypes.ModCodeRate.Dvb2_3;
+                return GarleRio.Mux.CommonTypes.ModCodeRate.CR_2_3;
             if (attrib.Value.Equals("3_4"))
-                return GarleRio.Mux.CommonTypes.ModCodeRate.Dvb3_4;
+                return GarleRio.Mux.CommonTypes.ModCodeRate.CR_3_4;
             if (attrib.Value.Equals("5_6"))
-                return GarleRio.Mux.CommonTypes.ModCodeRate.Dvb5_6;
+                return GarleRio.Mux.CommonTypes.ModCodeRate.CR_5_6;
             if (attrib.Value.Equals("7_8"))
-                return GarleRio.Mux.CommonTypes.ModCodeRate.Dvb7_8;
+                return GarleRio.Mux.CommonTypes.ModCodeRate.CR_7_8;
 
             throw new ConfigReaderException("GetDvbsCodeRate() Invalid CodeRate" + " XML: " + gNode.OuterXml);
         }
@@ -217,15 +216,15 @@ namespace RemuxConfigReader
             if (elem == null)
                 throw new ConfigReaderException("SetDvbsCodeRate() Null element");
 
-            if (codeRate == GarleRio.Mux.CommonTypes.ModCodeRate.Dvb1_2)
+            if (codeRate == GarleRio.Mux.CommonTypes.ModCodeRate.CR_1_2)
                 elem.SetAttribute("DvbsCodeRate", "1_2");
-            else if (codeRate == GarleRio.Mux.CommonTypes.ModCodeRate.Dvb2_3)
+            else if (codeRate == GarleRio.Mux.CommonTypes.ModCodeRate.CR_2_3)
                 elem.SetAttribute("DvbsCodeRate", "2_3");
-            else if (codeRate == GarleRio.Mux.CommonTypes.ModCodeRate.Dvb3_4)
+            else if (codeRate == GarleRio.Mux.CommonTypes.ModCodeRate.CR_3_4)
                 elem.SetAttribute("DvbsCodeRate", "3_4");
-            else if (codeRate == GarleRio.Mux.CommonTypes.ModCodeRate.Dvb5_6)
+            else if (codeRate == GarleRio.Mux.CommonTypes.ModCodeRate.CR_5_6)
                 elem.SetAttribute("DvbsCodeRate", "5_6");
-            else if (codeRate == GarleRio.Mux.CommonTypes.ModCodeRate.Dvb7_8)
+            else if (codeRate == GarleRio.Mux.CommonTypes.ModCodeRate.CR_7_8)
                 elem.SetAttribute("DvbsCodeRate", "7_8");
             else
                 throw new ConfigReaderException("SetDvbsCodeRate() Invalid DvbsCodeRate");
@@ -239,16 +238,16 @@ namespace RemuxConfigReader
 
             XmlAttribute attrib = gNode.Attributes["DvbsRolloff"];
             if (attrib == null)
-                return GarleRio.Mux.CommonTypes.DvbsRolloff.Auto;
+                return GarleRio.Mux.CommonTypes.DvbsRolloff.Rolloff_Auto;
 
             if (attrib.Value.Equals("auto"))
-                return GarleRio.Mux.CommonTypes.DvbsRolloff.Auto;
+                return GarleRio.Mux.CommonTypes.DvbsRolloff.Rolloff_Auto;
             if (attrib.Value.Equals("20pct"))
-                return GarleRio.Mux.CommonTypes.DvbsRolloff.R20;
+                return GarleRio.Mux.CommonTypes.DvbsRolloff.Rolloff_20pct;
             if (attrib.Value.Equals("25pct"))
-                return GarleRio.Mux.CommonTypes.DvbsRolloff.R25;
+                return GarleRio.Mux.CommonTypes.DvbsRolloff.Rolloff_25pct;
             if (attrib.Value.Equals("35pct"))
-                return GarleRio.Mux.CommonTypes.DvbsRolloff.R35;
+                return GarleRio.Mux.CommonTypes.DvbsRolloff.Rolloff_35pct;
 
             throw new ConfigReaderException("GetDvbsRolloff() Invalid DvbsRolloff" + " XML: " + gNode.OuterXml);
         }
@@ -257,13 +256,13 @@ namespace RemuxConfigReader
             if (elem == null)
                 throw new ConfigReaderException("SetDvbsRolloff() Null element");
 
-            if (par == GarleRio.Mux.CommonTypes.DvbsRolloff.Auto)
+            if (par == GarleRio.Mux.CommonTypes.DvbsRolloff.Rolloff_Auto)
                 elem.SetAttribute("DvbsRolloff", "auto");
-            else if (par == GarleRio.Mux.CommonTypes.DvbsRolloff.R20)
+            else if (par == GarleRio.Mux.CommonTypes.DvbsRolloff.Rolloff_20pct)
                 elem.SetAttribute("DvbsRolloff", "20pct");
-            else if (par == GarleRio.Mux.CommonTypes.DvbsRolloff.R25)
+            else if (par == GarleRio.Mux.CommonTypes.DvbsRolloff.Rolloff_25pct)
                 elem.SetAttribute("DvbsRolloff", "25pct");
-            else if (par == GarleRio.Mux.CommonTypes.DvbsRolloff.R35)
+            else if (par == GarleRio.Mux.CommonTypes.DvbsRolloff.Rolloff_35pct)
                 elem.SetAttribute("DvbsRolloff", "35pct");
             else
                 throw new ConfigReaderException("SetDvbsRolloff() Invalid DvbsRolloff");
@@ -285,75 +284,75 @@ namespace RemuxConfigReader
                 throw new ConfigReaderException("GetDvbS2CodeRate() Attribute is missing" + " XML: " + gNode.OuterXml);
 
             if (attrib.Value.Equals("1_4"))
-                return GarleRio.Mux.CommonTypes.ModCodeRate.Dvb1_4;
+                return GarleRio.Mux.CommonTypes.ModCodeRate.CR_1_4;
             if (attrib.Value.Equals("1_3"))
-                return GarleRio.Mux.CommonTypes.ModCodeRate.Dvb1_3;
+                return GarleRio.Mux.CommonTypes.ModCodeRate.CR_1_3;
             if (attrib.Value.Equals("2_5"))
-                return GarleRio.Mux.CommonTypes.ModCodeRate.Dvb2_5;
+                return GarleRio.Mux.CommonTypes.ModCodeRate.CR_2_5;
             if (attrib.Value.Equals("1_2"))
-                return GarleRio.Mux.CommonTypes.ModCodeRate.Dvb1_2;
+                return GarleRio.Mux.CommonTypes.ModCodeRate.CR_1_2;
             if (attrib.Value.Equals("3_5"))
-                return GarleRio.Mux.CommonTypes.ModCodeRate.Dvb3_5;
+                return GarleRio.Mux.CommonTypes.ModCodeRate.CR_3_5;
             if (attrib.Value.Equals("2_3"))
-                return GarleRio.Mux.CommonTypes.ModCodeRate.Dvb2_3;
+                return GarleRio.Mux.CommonTypes.ModCodeRate.CR_2_3;
             if (attrib.Value.Equals("3_4"))
-                return GarleRio.Mux.CommonTypes.ModCodeRate.Dvb3_4;
+                return GarleRio.Mux.CommonTypes.ModCodeRate.CR_3_4;
             if (attrib.Value.Equals("4_5"))
-                return GarleRio.Mux.CommonTypes.ModCodeRate.Dvb4_5;
+                return GarleRio.Mux.CommonTypes.ModCodeRate.CR_4_5;
             if (attrib.Value.Equals("5_6"))
-                return GarleRio.Mux.CommonTypes.ModCodeRate.Dvb5_6;
+                return GarleRio.Mux.CommonTypes.ModCodeRate.CR_5_6;
             if (attrib.Value.Equals("8_9"))
-                return GarleRio.Mux.CommonTypes.ModCodeRate.Dvb8_9;
+                return GarleRio.Mux.CommonTypes.ModCodeRate.CR_8_9;
             if (attrib.Value.Equals("9_10"))
-                return GarleRio.Mux.CommonTypes.ModCodeRate.Dvb9_10;
+                return GarleRio.Mux.CommonTypes.ModCodeRate.CR_9_10;
 
             // DVB-S2X
             if (IsDvbS2X)
             {
                 if (attrib.Value.Equals("1_5"))
-                    return ModCodeRate.Dvb1_5;
+                    return ModCodeRate.CR_1_5;
                 else if (attrib.Value.Equals("2_9"))
-                    return ModCodeRate.Dvb2_9;
+                    return ModCodeRate.CR_2_9;
                 else if (attrib.Value.Equals("11_45"))
-                    return ModCodeRate.Dvb11_45;
+                    return ModCodeRate.CR_11_45;
                 else if (attrib.Value.Equals("4_15"))
-                    return ModCodeRate.Dvb4_15;
+                    return ModCodeRate.CR_4_15;
                 else if (attrib.Value.Equals("13_45"))
-                    return ModCodeRate.Dvb13_45;
+                    return ModCodeRate.CR_13_45;
                 else if (attrib.Value.Equals("14_45"))
-                    return ModCodeRate.Dvb14_45;
+                    return ModCodeRate.CR_14_45;
                 else if (attrib.Value.Equals("9_20"))
-                    return ModCodeRate.Dvb9_20;
+                    return ModCodeRate.CR_9_20;
                 else if (attrib.Value.Equals("7_15"))
-                    return ModCodeRate.Dvb7_15;
+                    return ModCodeRate.CR_7_15;
                 else if (attrib.Value.Equals("8_15"))
-                    return ModCodeRate.Dvb8_15;
+                    return ModCodeRate.CR_8_15;
                 else if (attrib.Value.Equals("11_20"))
-                    return ModCodeRate.Dvb11_20;
+                    return ModCodeRate.CR_11_20;
                 else if (attrib.Value.Equals("5_9"))
-                    return ModCodeRate.Dvb5_9;
+                    return ModCodeRate.CR_5_9;
                 else if (attrib.Value.Equals("26_45"))
-                    return ModCodeRate.Dvb26_45;
+                    return ModCodeRate.CR_26_45;
                 else if (attrib.Value.Equals("28_45"))
-                    return ModCodeRate.Dvb28_45;
+                    return ModCodeRate.CR_28_45;
                 else if (attrib.Value.Equals("23_36"))
-                    return ModCodeRate.Dvb23_36;
+                    return ModCodeRate.CR_23_36;
                 else if (attrib.Value.Equals("29_45"))
-                    return ModCodeRate.Dvb29_45;
+                    return ModCodeRate.CR_29_45;
                 else if (attrib.Value.Equals("31_45"))
-                    return ModCodeRate.Dvb31_45;
+                    return ModCodeRate.CR_31_45;
                 else if (attrib.Value.Equals("25_36"))
-                    return ModCodeRate.Dvb25_36;
+                    return ModCodeRate.CR_25_36;
                 else if (attrib.Value.Equals("32_45"))
-                    return ModCodeRate.Dvb32_45;
+                    return ModCodeRate.CR_32_45;
                 else if (attrib.Value.Equals("13_18"))
-                    return ModCodeRate.Dvb13_18;
+                    return ModCodeRate.CR_13_18;
                 else if (attrib.Value.Equals("11_15"))
-                    return ModCodeRate.Dvb11_15;
+                    return ModCodeRate.CR_11_15;
                 else if (attrib.Value.Equals("7_9"))
-                    return ModCodeRate.Dvb7_9;
+                    return ModCodeRate.CR_7_9;
                 else if (attrib.Value.Equals("77_90"))
-                    return ModCodeRate.Dvb77_90;
+                    return ModCodeRate.CR_77_90;
             }
             throw new ConfigReaderException("GetDvbS2CodeRate() Invalid " + (IsDvbS2X ? "DVB-S2X" : "DVB-S2") + " CodeRate" + " XML: " + gNode.OuterXml);
         }
@@ -368,73 +367,73 @@ namespace RemuxConfigReader
                 throw new ConfigReaderException("SetDvbS2CodeRate() Null element");
 
             string strCodeRate = "";
-            if (codeRate == GarleRio.Mux.CommonTypes.ModCodeRate.Dvb1_4)
+            if (codeRate == GarleRio.Mux.CommonTypes.ModCodeRate.CR_1_4)
                 strCodeRate = "1_4";
-            else if (codeRate == GarleRio.Mux.CommonTypes.ModCodeRate.Dvb1_3)
+            else if (codeRate == GarleRio.Mux.CommonTypes.ModCodeRate.CR_1_3)
                 strCodeRate = "1_3";
-            else if (codeRate == GarleRio.Mux.CommonTypes.ModCodeRate.Dvb2_5)
+            else if (codeRate == GarleRio.Mux.CommonTypes.ModCodeRate.CR_2_5)
                 strCodeRate = "2_5";
-            else if (codeRate == GarleRio.Mux.CommonTypes.ModCodeRate.Dvb1_2)
+            else if (codeRate == GarleRio.Mux.CommonTypes.ModCodeRate.CR_1_2)
                 strCodeRate = "1_2";
-            else if (codeRate == GarleRio.Mux.CommonTypes.ModCodeRate.Dvb3_5)
+            else if (codeRate == GarleRio.Mux.CommonTypes.ModCodeRate.CR_3_5)
                 strCodeRate = "3_5";
-            else if (codeRate == GarleRio.Mux.CommonTypes.ModCodeRate.Dvb2_3)
+            else if (codeRate == GarleRio.Mux.CommonTypes.ModCodeRate.CR_2_3)
                 strCodeRate = "2_3";
-            else if (codeRate == GarleRio.Mux.CommonTypes.ModCodeRate.Dvb3_4)
+            else if (codeRate == GarleRio.Mux.CommonTypes.ModCodeRate.CR_3_4)
                 strCodeRate = "3_4";
-            else if (codeRate == GarleRio.Mux.CommonTypes.ModCodeRate.Dvb4_5)
+            else if (codeRate == GarleRio.Mux.CommonTypes.ModCodeRate.CR_4_5)
                 strCodeRate = "4_5";
-            else if (codeRate == GarleRio.Mux.CommonTypes.ModCodeRate.Dvb5_6)
+            else if (codeRate == GarleRio.Mux.CommonTypes.ModCodeRate.CR_5_6)
                 strCodeRate = "5_6";
-            else if (codeRate == GarleRio.Mux.CommonTypes.ModCodeRate.Dvb8_9)
+            else if (codeRate == GarleRio.Mux.CommonTypes.ModCodeRate.CR_8_9)
                 strCodeRate = "8_9";
-            else if (codeRate == GarleRio.Mux.CommonTypes.ModCodeRate.Dvb9_10)
+            else if (codeRate == GarleRio.Mux.CommonTypes.ModCodeRate.CR_9_10)
                 strCodeRate = "9_10";
 
             // DVB-S2X
-            else if (codeRate == ModCodeRate.Dvb1_5)
+            else if (codeRate == ModCodeRate.CR_1_5)
                 strCodeRate = "1_5";
-            else if (codeRate == ModCodeRate.Dvb2_9)
+            else if (codeRate == ModCodeRate.CR_2_9)
                 strCodeRate = "2_9";
-            else if (codeRate == ModCodeRate.Dvb11_45)
+            else if (codeRate == ModCodeRate.CR_11_45)
                 strCodeRate = "11_45";
-            else if (codeRate == ModCodeRate.Dvb4_15)
+            else if (codeRate == ModCodeRate.CR_4_15)
                 strCodeRate = "4_15";
-            else if (codeRate == ModCodeRate.Dvb13_45)
+            else if (codeRate == ModCodeRate.CR_13_45)
                 strCodeRate = "13_45";
-            else if (codeRate == ModCodeRate.Dvb14_45)
+            else if (codeRate == ModCodeRate.CR_14_45)
                 strCodeRate = "14_45";
-            else if (codeRate == ModCodeRate.Dvb9_20)
+            else if (codeRate == ModCodeRate.CR_9_20)
                 strCodeRate = "9_20";
-            else if (codeRate == ModCodeRate.Dvb7_15)
+            else if (codeRate == ModCodeRate.CR_7_15)
                 strCodeRate = "7_15";
-            else if (codeRate == ModCodeRate.Dvb8_15)
+            else if (codeRate == ModCodeRate.CR_8_15)
                 strCodeRate = "8_15";
-            else if (codeRate == ModCodeRate.Dvb11_20)
+            else if (codeRate == ModCodeRate.CR_11_20)
                 strCodeRate = "11_20";
-            else if (codeRate == ModCodeRate.Dvb5_9)
+            else if (codeRate == ModCodeRate.CR_5_9)
                 strCodeRate = "5_9";
-            else if (codeRate == ModCodeRate.Dvb26_45)
+            else if (codeRate == ModCodeRate.CR_26_45)
                 strCodeRate = "26_45";
-            else if (codeRate == ModCodeRate.Dvb28_45)
+            else if (codeRate == ModCodeRate.CR_28_45)
                 strCodeRate = "28_45";
-            else if (codeRate == ModCodeRate.Dvb23_36)
+            else if (codeRate == ModCodeRate.CR_23_36)
                 strCodeRate = "23_36";
-            else if (codeRate == ModCodeRate.Dvb29_45)
+            else if (codeRate == ModCodeRate.CR_29_45)
                 strCodeRate = "29_45";
-            else if (codeRate == ModCodeRate.Dvb31_45)
+            else if (codeRate == ModCodeRate.CR_31_45)
                 strCodeRate = "31_45";
-            else if (codeRate == ModCodeRate.Dvb25_36)
+            else if (codeRate == ModCodeRate.CR_25_36)
                 strCodeRate = "25_36";
-            else if (codeRate == ModCodeRate.Dvb32_45)
+            else if (codeRate == ModCodeRate.CR_32_45)
                 strCodeRate = "32_45";
-            else if (codeRate == ModCodeRate.Dvb13_18)
+            else if (codeRate == ModCodeRate.CR_13_18)
                 strCodeRate = "13_18";
-            else if (codeRate == ModCodeRate.Dvb11_15)
+            else if (codeRate == ModCodeRate.CR_11_15)
                 strCodeRate = "11_15";
-            else if (codeRate == ModCodeRate.Dvb7_9)
+            else if (codeRate == ModCodeRate.CR_7_9)
                 strCodeRate = "7_9";
-            else if (codeRate == ModCodeRate.Dvb77_90)
+            else if (codeRate == ModCodeRate.CR_77_90)
                 strCodeRate = "77_90";
 
             else
@@ -489,18 +488,18 @@ namespace RemuxConfigReader
                 return (GarleRio.Mux.CommonTypes.DvbS2ModPars)GetEnumAttrValue(node,
                 "DvbS2XFecFrameSize",
                 false, // Required
-                GarleRio.Mux.CommonTypes.DvbS2ModPars.FecFrameLong, // Default
+                GarleRio.Mux.CommonTypes.DvbS2ModPars.LongFrame, // Default
                 new string[] { "short", "long" },
-                new object[] { GarleRio.Mux.CommonTypes.DvbS2ModPars.FecFrameShort, 
-                    GarleRio.Mux.CommonTypes.DvbS2ModPars.FecFrameLong });
+                new object[] { GarleRio.Mux.CommonTypes.DvbS2ModPars.ShortFrame, 
+                    GarleRio.Mux.CommonTypes.DvbS2ModPars.LongFrame });
             else
             return (GarleRio.Mux.CommonTypes.DvbS2ModPars)GetEnumAttrValue(node,
                 "DvbS2FecFrameSize",
                 false, // Required
-                GarleRio.Mux.CommonTypes.DvbS2ModPars.FecFrameLong, // Default
+                GarleRio.Mux.CommonTypes.DvbS2ModPars.LongFrame, // Default
                 new string[] { "short", "long" },
-                new object[] { GarleRio.Mux.CommonTypes.DvbS2ModPars.FecFrameShort, 
-                    GarleRio.Mux.CommonTypes.DvbS2ModPars.FecFrameLong });
+                new object[] { GarleRio.Mux.CommonTypes.DvbS2ModPars.ShortFrame, 
+                    GarleRio.Mux.CommonTypes.DvbS2ModPars.LongFrame });
         }
 
         /// <summary>Set the given element's DvbS2FecFrameSize to the given value.</summary>
@@ -517,15 +516,15 @@ namespace RemuxConfigReader
                 "DvbS2XFecFrameSize",
                 value,
                 new string[] { "short", "long" },
-                new object[] { GarleRio.Mux.CommonTypes.DvbS2ModPars.FecFrameShort,
-                    GarleRio.Mux.CommonTypes.DvbS2ModPars.FecFrameLong });
+                new object[] { GarleRio.Mux.CommonTypes.DvbS2ModPars.ShortFrame,
+                    GarleRio.Mux.CommonTypes.DvbS2ModPars.LongFrame });
             else
             SetEnumAttrValue(elem,
                 "DvbS2FecFrameSize",
                 value,
                 new string[] { "short", "long"},
-                new object[] { GarleRio.Mux.CommonTypes.DvbS2ModPars.FecFrameShort,
-                    GarleRio.Mux.CommonTypes.DvbS2ModPars.FecFrameLong });
+                new object[] { GarleRio.Mux.CommonTypes.DvbS2ModPars.ShortFrame,
+                    GarleRio.Mux.CommonTypes.DvbS2ModPars.LongFrame });
         }
 
         /// <summary>Get the DVB-S2 rolloff from the the given XML node.</summary>
@@ -536,26 +535,26 @@ namespace RemuxConfigReader
 
             XmlAttribute attrib = IsDvbS2X ? gNode.Attributes["DvbS2XRolloff"] : gNode.Attributes["DvbS2Rolloff"];
             if (attrib == null)
-                return GarleRio.Mux.CommonTypes.DvbS2Rolloff.Auto;
+                return GarleRio.Mux.CommonTypes.DvbS2Rolloff.Rolloff_Auto;
 
             if (attrib.Value.Equals("auto"))
-                return GarleRio.Mux.CommonTypes.DvbS2Rolloff.Auto;
+                return GarleRio.Mux.CommonTypes.DvbS2Rolloff.Rolloff_Auto;
             if (attrib.Value.Equals("20pct"))
-                return GarleRio.Mux.CommonTypes.DvbS2Rolloff.R20;
+                return GarleRio.Mux.CommonTypes.DvbS2Rolloff.Rolloff_20pct;
             if (attrib.Value.Equals("25pct"))
-                return GarleRio.Mux.CommonTypes.DvbS2Rolloff.R25;
+                return GarleRio.Mux.CommonTypes.DvbS2Rolloff.Rolloff_25pct;
             if (attrib.Value.Equals("35pct"))
-                return GarleRio.Mux.CommonTypes.DvbS2Rolloff.R35;
+                return GarleRio.Mux.CommonTypes.DvbS2Rolloff.Rolloff_35pct;
             
             // DVB-S2X
             if (IsDvbS2X)
             {
                 if (attrib.Value.Equals("5pct"))
-                    return DvbS2Rolloff.R05;
+                    return DvbS2Rolloff.Rolloff_5pct;
                 else if (attrib.Value.Equals("10pct"))
-                    return DvbS2Rolloff.R10;
+                    return DvbS2Rolloff.Rolloff_10pct;
                 else if (attrib.Value.Equals("15pct"))
-                    return DvbS2Rolloff.R15;
+                    return DvbS2Rolloff.Rolloff_15pct;
             }
 
             throw new ConfigReaderException("GetDvbS2Rolloff() Invalid " + (IsDvbS2X ? "DVB-S2X" : "DVB-S2") + " rolloff" + " XML: " + gNode.OuterXml);
@@ -568,19 +567,19 @@ namespace RemuxConfigReader
                 throw new ConfigReaderException("SetDvbS2Rolloff() Null element");
 
             string strRolloff;
-            if (par == GarleRio.Mux.CommonTypes.DvbS2Rolloff.Auto)
+            if (par == GarleRio.Mux.CommonTypes.DvbS2Rolloff.Rolloff_Auto)
                 strRolloff = "auto";
-            else if (par == GarleRio.Mux.CommonTypes.DvbS2Rolloff.R05)
+            else if (par == GarleRio.Mux.CommonTypes.DvbS2Rolloff.Rolloff_5pct)
                 strRolloff = "5pct";
-            else if (par == GarleRio.Mux.CommonTypes.DvbS2Rolloff.R10)
+            else if (par == GarleRio.Mux.CommonTypes.DvbS2Rolloff.Rolloff_10pct)
                 strRolloff = "10pct";
-            else if (par == GarleRio.Mux.CommonTypes.DvbS2Rolloff.R15)
+            else if (par == GarleRio.Mux.CommonTypes.DvbS2Rolloff.Rolloff_15pct)
                 strRolloff = "15pct";
-            else if (par == GarleRio.Mux.CommonTypes.DvbS2Rolloff.R20)
+            else if (par == GarleRio.Mux.CommonTypes.DvbS2Rolloff.Rolloff_20pct)
                 strRolloff = "20pct";
-            else if (par == GarleRio.Mux.CommonTypes.DvbS2Rolloff.R25)
+            else if (par == GarleRio.Mux.CommonTypes.DvbS2Rolloff.Rolloff_25pct)
                 strRolloff = "25pct";
-            else if (par == GarleRio.Mux.CommonTypes.DvbS2Rolloff.R35)
+            else if (par == GarleRio.Mux.CommonTypes.DvbS2Rolloff.Rolloff_35pct)
                 strRolloff = "35pct";
             else
                 throw new ConfigReaderException("SetDvbS2Rolloff() Invalid DvbS2Rolloff");

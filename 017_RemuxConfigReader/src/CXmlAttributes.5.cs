@@ -27,15 +27,15 @@ namespace RemuxConfigReader
 
             // Test on the five different values
             if (attrib.Value.Equals("qam4-nr"))
-                return DtmbModPars.M_CONSTEL_QAM4NR;
+                return DtmbModPars.QAM4NR;
             if (attrib.Value.Equals("qam4"))
-                return DtmbModPars.M_CONSTEL_QAM4;
+                return DtmbModPars.QAM4;
             if (attrib.Value.Equals("qam16"))
-                return DtmbModPars.M_CONSTEL_QAM16;
+                return DtmbModPars.QAM16;
             if (attrib.Value.Equals("qam32"))
-                return DtmbModPars.M_CONSTEL_QAM32;
+                return DtmbModPars.QAM32;
             if (attrib.Value.Equals("qam64"))
-                return DtmbModPars.M_CONSTEL_QAM64;
+                return DtmbModPars.QAM64;
 
             // Otherwise, invalid
             throw new ConfigReaderException("GetDtmbConstellation() Invalid DtmbConstellation"
@@ -49,18 +49,18 @@ namespace RemuxConfigReader
                 throw new ConfigReaderException("SetDtmbConstellation() Null element");
 
             // Convert the enumerated type into XML string
-            DtmbModPars constelBits = constel & (DtmbModPars.M_CONSTEL_QAM4NR
-                | DtmbModPars.M_CONSTEL_QAM4 | DtmbModPars.M_CONSTEL_QAM32);
+            DtmbModPars constelBits = constel & (DtmbModPars.QAM4NR
+                | DtmbModPars.QAM4 | DtmbModPars.QAM32);
             string strConstel;
-            if (constelBits == DtmbModPars.M_CONSTEL_QAM4NR)
+            if (constelBits == DtmbModPars.QAM4NR)
                 strConstel = "qam4-nr";
-            else if (constelBits == DtmbModPars.M_CONSTEL_QAM4)
+            else if (constelBits == DtmbModPars.QAM4)
                 strConstel = "qam4";
-            else if (constelBits == DtmbModPars.M_CONSTEL_QAM16)
+            else if (constelBits == DtmbModPars.QAM16)
                 strConstel = "qam16";
-            else if (constelBits == DtmbModPars.M_CONSTEL_QAM32)
+            else if (constelBits == DtmbModPars.QAM32)
                 strConstel = "qam32";
-            else if (constelBits == DtmbModPars.M_CONSTEL_QAM64)
+            else if (constelBits == DtmbModPars.QAM64)
                 strConstel = "qam64";
             else
                 throw new ConfigReaderException("SetDtmbConstellation() Invalid DtmbConstellation");
@@ -82,11 +82,11 @@ namespace RemuxConfigReader
 
             // Test on the three different values
             if (attrib.Value.Equals("0.4"))
-                return DtmbModPars.M_CODERATE_0_4;
+                return DtmbModPars.CR_0_4;
             if (attrib.Value.Equals("0.6"))
-                return DtmbModPars.M_CODERATE_0_6;
+                return DtmbModPars.CR_0_6;
             if (attrib.Value.Equals("0.8"))
-                return DtmbModPars.M_CODERATE_0_8;
+                return DtmbModPars.CR_0_8;
 
             // Otherwise, invalid
             throw new ConfigReaderException("GetDtmbCodeRate() Invalid DtmbCodeRate"
@@ -100,13 +100,13 @@ namespace RemuxConfigReader
                 throw new ConfigReaderException("SetDtmbCodeRate() Null element");
 
             // Convert the enumerated type into XML string
-            DtmbModPars codeRateBits = codeRate & (DtmbModPars.M_CODERATE_0_4 | DtmbModPars.M_CODERATE_0_6);
+            DtmbModPars codeRateBits = codeRate & (DtmbModPars.CR_0_4 | DtmbModPars.CR_0_6);
             string strCodeRate;
-            if (codeRateBits == DtmbModPars.M_CODERATE_0_4)
+            if (codeRateBits == DtmbModPars.CR_0_4)
                 strCodeRate = "0.4";
-            else if (codeRateBits == DtmbModPars.M_CODERATE_0_6)
+            else if (codeRateBits == DtmbModPars.CR_0_6)
                 strCodeRate = "0.6";
-            else if (codeRateBits == DtmbModPars.M_CODERATE_0_8)
+            else if (codeRateBits == DtmbModPars.CR_0_8)
                 strCodeRate = "0.8";
             else
                 throw new ConfigReaderException("SetDtmbCodeRate() Invalid DtmbCodeRate");
@@ -128,13 +128,13 @@ namespace RemuxConfigReader
 
             // Test on the four different values
             if (attrib.Value.Equals("5MHz"))
-                return DtmbModPars.M_BANDWIDTH_5MHZ;
+                return DtmbModPars.BW_5MHZ;
             if (attrib.Value.Equals("6MHz"))
-                return DtmbModPars.M_BANDWIDTH_6MHZ;
+                return DtmbModPars.BW_6MHZ;
             if (attrib.Value.Equals("7MHz"))
-                return DtmbModPars.M_BANDWIDTH_7MHZ;
+                return DtmbModPars.BW_7MHZ;
             if (attrib.Value.Equals("8MHz"))
-                return DtmbModPars.M_BANDWIDTH_8MHZ;
+                return DtmbModPars.BW_8MHZ;
 
             // Otherwise, invalid
             throw new ConfigReaderException("GetDtmbBandwidth() Invalid DtmbBandwidth"
@@ -148,16 +148,16 @@ namespace RemuxConfigReader
                 throw new ConfigReaderException("SetDtmbBandwidth() Null element");
 
             // Convert the enumerated type into XML string
-            DtmbModPars bwBits = bandwidth & (DtmbModPars.M_BANDWIDTH_5MHZ
-                | DtmbModPars.M_BANDWIDTH_6MHZ | DtmbModPars.M_BANDWIDTH_8MHZ);
+            DtmbModPars bwBits = bandwidth & (DtmbModPars.BW_5MHZ
+                | DtmbModPars.BW_6MHZ | DtmbModPars.BW_8MHZ);
             string strBw;
-            if (bwBits == DtmbModPars.M_BANDWIDTH_5MHZ)
+            if (bwBits == DtmbModPars.BW_5MHZ)
                 strBw = "5MHz";
-            else if (bwBits == DtmbModPars.M_BANDWIDTH_6MHZ)
+            else if (bwBits == DtmbModPars.BW_6MHZ)
                 strBw = "6MHz";
-            else if (bwBits == DtmbModPars.M_BANDWIDTH_7MHZ)
+            else if (bwBits == DtmbModPars.BW_7MHZ)
                 strBw = "7MHz";
-            else if (bwBits == DtmbModPars.M_BANDWIDTH_8MHZ)
+            else if (bwBits == DtmbModPars.BW_8MHZ)
                 strBw = "8MHz";
             else
                 throw new ConfigReaderException("SetDtmbBandwidth() Invalid DtmbBandwidth");
@@ -179,9 +179,9 @@ namespace RemuxConfigReader
 
             // Test on the two different values
             if (attrib.Value.Equals("1"))
-                return DtmbModPars.M_INTERLEAVER_I1;
+                return DtmbModPars.IL_1;
             if (attrib.Value.Equals("2"))
-                return DtmbModPars.M_INTERLEAVER_I2;
+                return DtmbModPars.IL_2;
 
             // Otherwise, invalid
             throw new ConfigReaderException("GetDtmbInterleaverMode() Invalid DtmbInterleaverMode"
@@ -196,9 +196,9 @@ namespace RemuxConfigReader
 
             // Convert the enumerated type into XML string
             string strInterMode;
-            if ((interleaverMode & DtmbModPars.M_INTERLEAVER_I1) != 0)
+            if ((interleaverMode & DtmbModPars.IL_1) != 0)
                 strInterMode = "1";
-            else if ((interleaverMode & DtmbModPars.M_INTERLEAVER_I2) == DtmbModPars.M_INTERLEAVER_I2)
+            else if ((interleaverMode & DtmbModPars.IL_2) == DtmbModPars.IL_2)
                 strInterMode = "2";
             else
                 throw new ConfigReaderException("SetDtmbInterleaverMode() Invalid DtmbInterleaverMode");
@@ -220,9 +220,9 @@ namespace RemuxConfigReader
 
             // Test on the two different values
             if (attrib.Value.Equals("on"))
-                return DtmbModPars.M_MULTICARRIER_MODE_ON;
+                return DtmbModPars.FrameNoOn;
             if (attrib.Value.Equals("off"))
-                return DtmbModPars.M_MULTICARRIER_MODE_OFF;
+                return DtmbModPars.FrameNoOff;
 
             // Otherwise, invalid
             throw new ConfigReaderException("GetDtmbFrameNumbering() Invalid DtmbFrameNumbering"
@@ -237,10 +237,10 @@ namespace RemuxConfigReader
 
             // Convert the enumerated type into XML string
             string strFrameNbr;
-            if ((frameNumbering & DtmbModPars.M_MULTICARRIER_MODE_ON) != 0)
+            if ((frameNumbering & DtmbModPars.FrameNoOn) != 0)
                 strFrameNbr = "on";
-            else if ((frameNumbering & DtmbModPars.M_MULTICARRIER_MODE_OFF) == 
-                         DtmbModPars.M_MULTICARRIER_MODE_OFF)
+            else if ((frameNumbering & DtmbModPars.FrameNoOff) == 
+                         DtmbModPars.FrameNoOff)
                 strFrameNbr = "off";
             else
                 throw new ConfigReaderException("SetDtmbFrameNumbering() Invalid DtmbFrameNumbering");
@@ -262,9 +262,9 @@ namespace RemuxConfigReader
 
             // Test on the two different values
             if (attrib.Value.Equals("on"))
-                return DtmbModPars.M_PILOT_MODE_ON;
+                return DtmbModPars.PilotsOn;
             if (attrib.Value.Equals("off"))
-                return DtmbModPars.M_PILOT_MODE_OFF;
+                return DtmbModPars.PilotsOff;
 
             // Otherwise, invalid
             throw new ConfigReaderException("GetDtmbPilots() Invalid DtmbPilots"
@@ -279,9 +279,9 @@ namespace RemuxConfigReader
 
             // Convert the enumerated type into XML string
             string strPilots;
-            if ((pilots & DtmbModPars.M_PILOT_MODE_ON) != 0)
+            if ((pilots & DtmbModPars.PilotsOn) != 0)
                 strPilots = "on";
-            else if ((pilots & DtmbModPars.M_PILOT_MODE_OFF) == DtmbModPars.M_PILOT_MODE_OFF)
+            else if ((pilots & DtmbModPars.PilotsOff) == DtmbModPars.PilotsOff)
                 strPilots = "off";
             else
                 throw new ConfigReaderException("SetDtmbPilots() Invalid DtmbPilots");
@@ -303,11 +303,11 @@ namespace RemuxConfigReader
 
             // Test on the three different values
             if (attrib.Value.Equals("pn420"))
-                return DtmbModPars.M_PRBS_PN_420;
+                return DtmbModPars.PN420;
             if (attrib.Value.Equals("pn595"))
-                return DtmbModPars.M_PRBS_PN_595;
+                return DtmbModPars.PN595;
             if (attrib.Value.Equals("pn945"))
-                return DtmbModPars.M_PRBS_PN_945;
+                return DtmbModPars.PN945;
 
             // Otherwise, invalid
             throw new ConfigReaderException("GetDtmbFrameHeader() Invalid DtmbFrameHeader"
@@ -321,13 +321,13 @@ namespace RemuxConfigReader
                 throw new ConfigReaderException("SetDtmbFrameHeader() Null element");
 
             // Convert the enumerated type into XML string
-            DtmbModPars guardBits = guard & (DtmbModPars.M_PRBS_PN_420 | DtmbModPars.M_PRBS_PN_595);
+            DtmbModPars guardBits = guard & (DtmbModPars.PN420 | DtmbModPars.PN595);
             string strGuard;
-            if (guardBits == DtmbModPars.M_PRBS_PN_420)
+            if (guardBits == DtmbModPars.PN420)
                 strGuard = "pn420";
-            else if (guardBits == DtmbModPars.M_PRBS_PN_595)
+            else if (guardBits == DtmbModPars.PN595)
                 strGuard = "pn595";
-            else if (guardBits == DtmbModPars.M_PRBS_PN_945)
+            else if (guardBits == DtmbModPars.PN945)
                 strGuard = "pn945";
             else
                 throw new ConfigReaderException("SetDtmbFrameHeader() Invalid DtmbFrameHeader");
@@ -352,15 +352,15 @@ namespace RemuxConfigReader
 
             // Test on the five different values
             if (attrib.Value.Equals("1_2"))
-                return ModCodeRate.M_CODERATE_1_2;
+                return ModCodeRate.CR_1_2;
             if (attrib.Value.Equals("2_3"))
-                return ModCodeRate.M_CODERATE_2_3;
+                return ModCodeRate.CR_2_3;
             if (attrib.Value.Equals("3_4"))
-                return ModCodeRate.M_CODERATE_3_4;
+                return ModCodeRate.CR_3_4;
             if (attrib.Value.Equals("5_6"))
-                return ModCodeRate.M_CODERATE_5_6;
+                return ModCodeRate.CR_5_6;
             if (attrib.Value.Equals("7_8"))
-                return ModCodeRate.M_CODERATE_7_8;
+                return ModCodeRate.CR_7_8;
 
             // Otherwise, invalid
             throw new ConfigReaderException("GetOfdmCodeRate() Invalid CodeRate"
@@ -375,15 +375,15 @@ namespace RemuxConfigReader
 
             // Convert the enumerated type into XML string
             string strCodeRate;
-            if (codeRate == ModCodeRate.M_CODERATE_1_2)
+            if (codeRate == ModCodeRate.CR_1_2)
                 strCodeRate = "1_2";
-            else if (codeRate == ModCodeRate.M_CODERATE_2_3)
+            else if (codeRate == ModCodeRate.CR_2_3)
                 strCodeRate = "2_3";
-            else if (codeRate == ModCodeRate.M_CODERATE_3_4)
+            else if (codeRate == ModCodeRate.CR_3_4)
                 strCodeRate = "3_4";
-            else if (codeRate == ModCodeRate.M_CODERATE_5_6)
+            else if (codeRate == ModCodeRate.CR_5_6)
                 strCodeRate = "5_6";
-            else if (codeRate == ModCodeRate.M_CODERATE_7_8)
+            else if (codeRate == ModCodeRate.CR_7_8)
                 strCodeRate = "7_8";
             else
                 throw new ConfigReaderException("SetOfdmCodeRate() Invalid OfdmCodeRate");
@@ -405,13 +405,13 @@ namespace RemuxConfigReader
 
             // Test on the four different values
             if (attrib.Value.Equals("5MHz"))
-                return OfdmBandwidth.M_BANDWIDTH_5MHZ;
+                return OfdmBandwidth.BW_5MHZ;
             if (attrib.Value.Equals("6MHz"))
-                return OfdmBandwidth.M_BANDWIDTH_6MHZ;
+                return OfdmBandwidth.BW_6MHZ;
             if (attrib.Value.Equals("7MHz"))
-                return OfdmBandwidth.M_BANDWIDTH_7MHZ;
+                return OfdmBandwidth.BW_7MHZ;
             if (attrib.Value.Equals("8MHz"))
-                return OfdmBandwidth.M_BANDWIDTH_8MHZ;
+                return OfdmBandwidth.BW_8MHZ;
 
             // Otherwise, invalid
             throw new ConfigReaderException("GetOfdmBandwidth() Invalid OfdmBandwidth"
@@ -426,13 +426,13 @@ namespace RemuxConfigReader
 
             // Convert the enumerated type into XML string
             string strBw;
-            if (bandwidth == OfdmBandwidth.M_BANDWIDTH_5MHZ)
+            if (bandwidth == OfdmBandwidth.BW_5MHZ)
                 strBw = "5MHz";
-            else if (bandwidth == OfdmBandwidth.M_BANDWIDTH_6MHZ)
+            else if (bandwidth == OfdmBandwidth.BW_6MHZ)
                 strBw = "6MHz";
-            else if (bandwidth == OfdmBandwidth.M_BANDWIDTH_7MHZ)
+            else if (bandwidth == OfdmBandwidth.BW_7MHZ)
                 strBw = "7MHz";
-            else if (bandwidth == OfdmBandwidth.M_BANDWIDTH_8MHZ)
+            else if (bandwidth == OfdmBandwidth.BW_8MHZ)
                 strBw = "8MHz";
             else
                 throw new ConfigReaderException("SetOfdmBandwidth() Invalid OfdmBandwidth");
@@ -454,11 +454,11 @@ namespace RemuxConfigReader
 
             // Test on the three different values
             if (attrib.Value.Equals("qpsk"))
-                return OfdmConstellation.M_CONS_QPSK;
+                return OfdmConstellation.QPSK;
             if (attrib.Value.Equals("qam16"))
-                return OfdmConstellation.M_CONS_QAM16;
+                return OfdmConstellation.QAM16;
             if (attrib.Value.Equals("qam64"))
-                return OfdmConstellation.M_CONS_QAM64;
+                return OfdmConstellation.QAM64;
 
             // Otherwise, invalid
             throw new ConfigReaderException("GetOfdmConstellation() Invalid OfdmConstellation"
@@ -473,11 +473,11 @@ namespace RemuxConfigReader
 
             // Convert the enumerated type into XML string
             string strConstel;
-            if (constel == OfdmConstellation.M_CONS_QPSK)
+            if (constel == OfdmConstellation.QPSK)
                 strConstel = "qpsk";
-            else if (constel == OfdmConstellation.M_CONS_QAM16)
+            else if (constel == OfdmConstellation.QAM16)
                 strConstel = "qam16";
-            else if (constel == OfdmConstellation.M_CONS_QAM64)
+            else if (constel == OfdmConstellation.QAM64)
                 strConstel = "qam64";
             else
                 throw new ConfigReaderException("SetOfdmConstellation() Invalid OfdmConstellation");
@@ -499,13 +499,13 @@ namespace RemuxConfigReader
 
             // Test on the four different values
             if (attrib.Value.Equals("1_32"))
-                return OfdmGuardInterval.M_GUARD_1_32;
+                return OfdmGuardInterval.G_1_32;
             if (attrib.Value.Equals("1_16"))
-                return OfdmGuardInterval.M_GUARD_1_16;
+                return OfdmGuardInterval.G_1_16;
             if (attrib.Value.Equals("1_8"))
-                return OfdmGuardInterval.M_GUARD_1_8;
+                return OfdmGuardInterval.G_1_8;
             if (attrib.Value.Equals("1_4"))
-                return OfdmGuardInterval.M_GUARD_1_4;
+                return OfdmGuardInterval.G_1_4;
 
             // Otherwise, invalid
             throw new ConfigReaderException("GetOfdmGuardInterval() Invalid OfdmGuardInterval"
@@ -520,13 +520,13 @@ namespace RemuxConfigReader
 
             // Convert the enumerated type into XML string
             string strGuard;
-            if (guard == OfdmGuardInterval.M_GUARD_1_32)
+            if (guard == OfdmGuardInterval.G_1_32)
                 strGuard = "1_32";
-            else if (guard == OfdmGuardInterval.M_GUARD_1_16)
+            else if (guard == OfdmGuardInterval.G_1_16)
                 strGuard = "1_16";
-            else if (guard == OfdmGuardInterval.M_GUARD_1_8)
+            else if (guard == OfdmGuardInterval.G_1_8)
                 strGuard = "1_8";
-            else if (guard == OfdmGuardInterval.M_GUARD_1_4)
+            else if (guard == OfdmGuardInterval.G_1_4)
                 strGuard = "1_4";
             else
                 throw new ConfigReaderException("SetOfdmGuardInterval() Invalid OfdmGuardInterval");
@@ -548,9 +548,9 @@ namespace RemuxConfigReader
 
             // Test on the two different values
             if (attrib.Value.Equals("indepth"))
-                return OfdmInterleaving.M_INTERLEAVING_INDEPTH;
+                return OfdmInterleaving.Indepth;
             if (attrib.Value.Equals("native"))
-                return OfdmInterleaving.M_INTERLEAVING_NATIVE;
+                return OfdmInterleaving.Native;
 
             // Otherwise, invalid
             throw new ConfigReaderException("GetOfdmInterleaving() Invalid OfdmInterleaving"
@@ -565,9 +565,9 @@ namespace RemuxConfigReader
 
             // Convert the enumerated type into XML string
             string strInterleaving;
-            if (il == OfdmInterleaving.M_INTERLEAVING_INDEPTH)
+            if (il == OfdmInterleaving.Indepth)
                 strInterleaving = "indepth";
-            else if (il == OfdmInterleaving.M_INTERLEAVING_NATIVE)
+            else if (il == OfdmInterleaving.Native)
                 strInterleaving = "native";
             else
                 throw new ConfigReaderException("SetOfdmInterleaving() Invalid OfdmInterleaving");
@@ -589,11 +589,11 @@ namespace RemuxConfigReader
 
             // Test on the three different values
             if (attrib.Value.Equals("2k"))
-                return OfdmTransmissionMode.M_TRANS_MODE_2K;
+                return OfdmTransmissionMode.TM_2K;
             if (attrib.Value.Equals("4k"))
-                return OfdmTransmissionMode.M_TRANS_MODE_4K;
+                return OfdmTransmissionMode.TM_4K;
             if (attrib.Value.Equals("8k"))
-                return OfdmTransmissionMode.M_TRANS_MODE_8K;
+                return OfdmTransmissionMode.TM_8K;
 
             // Otherwise, invalid
             throw new ConfigReaderException("GetOfdmTransmissionMode() Invalid OfdmTransmissionMode"
@@ -608,11 +608,11 @@ namespace RemuxConfigReader
 
             // Convert the enumerated type into XML string
             string strTM;
-            if (tm == OfdmTransmissionMode.M_TRANS_MODE_2K)
+            if (tm == OfdmTransmissionMode.TM_2K)
                 strTM = "2k";
-            else if (tm == OfdmTransmissionMode.M_TRANS_MODE_4K)
+            else if (tm == OfdmTransmissionMode.TM_4K)
                 strTM = "4k";
-            else if (tm == OfdmTransmissionMode.M_TRANS_MODE_8K)
+            else if (tm == OfdmTransmissionMode.TM_8K)
                 strTM = "8k";
             else
                 throw new ConfigReaderException("SetOfdmTransmissionMode() Invalid OfdmTransmissionMode");
@@ -746,7 +746,7 @@ namespace RemuxConfigReader
         public static Dvbc2Bandwidth GetDvbc2Bandwidth(XmlNode node)
         {
             string name = "Bandwidth";
-            object[] values = { Dvbc2Bandwidth.Bw6MHz, Dvbc2Bandwidth.Bw8MHz };
+            object[] values = { Dvbc2Bandwidth.BW_6MHZ, Dvbc2Bandwidth.BW_8MHZ };
             string[] strValues = { "6MHz", "8MHz" };
 
             return (Dvbc2Bandwidth)GetEnumAttrValue(node, name, true, 0, strValues, values);
@@ -755,7 +755,7 @@ namespace RemuxConfigReader
         public static void SetDvbc2Bandwidth(XmlElement elem, Dvbc2Bandwidth value)
         {
             string name = "Bandwidth";
-            object[] values = { Dvbc2Bandwidth.Bw6MHz, Dvbc2Bandwidth.Bw8MHz };
+            object[] values = { Dvbc2Bandwidth.BW_6MHZ, Dvbc2Bandwidth.BW_8MHZ };
             string[] strValues = { "6MHz", "8MHz"};
             SetEnumAttrValue(elem, name, (object)value, strValues, values);
         }

@@ -16,11 +16,11 @@ namespace RemuxConfigReader
         {
             String[] strValuesDvbC2GuardInterval = new string[] { "1_128", "1_64" };
             Object[] objValuesDvbC2GuardInterval = new Object[] {
-                    Dvbc2GuardInterval.DVBC2_GUARD_INTERVAL_1_128,
-                    Dvbc2GuardInterval.DVBC2_GUARD_INTERVAL_1_64};
+                    Dvbc2GuardInterval.G_1_128,
+                    Dvbc2GuardInterval.G_1_64};
             return (Dvbc2GuardInterval)GetEnumAttrValue(
                 node, "GuardInterval", true,
-                (Int32)Dvbc2GuardInterval.DVBC2_GUARD_INTERVAL_1_128,
+                (Int32)Dvbc2GuardInterval.G_1_128,
                 strValuesDvbC2GuardInterval, objValuesDvbC2GuardInterval);
         }
 
@@ -32,8 +32,8 @@ namespace RemuxConfigReader
         {
             String[] strValuesDvbC2GuardInterval = new string[] { "1_128", "1_64" };
             Object[] objValuesDvbC2GuardInterval = new Object[] {
-                    Dvbc2GuardInterval.DVBC2_GUARD_INTERVAL_1_128,
-                    Dvbc2GuardInterval.DVBC2_GUARD_INTERVAL_1_64};
+                    Dvbc2GuardInterval.G_1_128,
+                    Dvbc2GuardInterval.G_1_64};
             SetEnumAttrValue(elem, "GuardInterval", value, strValuesDvbC2GuardInterval, objValuesDvbC2GuardInterval);
         }
 
@@ -67,13 +67,13 @@ namespace RemuxConfigReader
         {
             String[] strValuesDvbC2L1TiMode = new string[] { "none", "best_fit", "4_symbols", "8_symbols" };
             Object[] objValuesDvbC2L1TiMode = new Object[] {
-                    Dvbc2L1TiMode.DVBC2_L1_TIME_INTERLEAVING_NONE,
-                    Dvbc2L1TiMode.DVBC2_L1_TIME_INTERLEAVING_BEST_FIT,
-                    Dvbc2L1TiMode.DVBC2_L1_TIME_INTERLEAVING_4_SYMBOLS,
-                    Dvbc2L1TiMode.DVBC2_L1_TIME_INTERLEAVING_8_SYMBOLS };
+                    Dvbc2L1TiMode.None,
+                    Dvbc2L1TiMode.Best,
+                    Dvbc2L1TiMode.Sym4,
+                    Dvbc2L1TiMode.Sym8 };
             return (Dvbc2L1TiMode)GetEnumAttrValue(
                 node, "L1TiMode", true,
-                (Int32)Dvbc2L1TiMode.DVBC2_L1_TIME_INTERLEAVING_NONE,
+                (Int32)Dvbc2L1TiMode.None,
                 strValuesDvbC2L1TiMode, objValuesDvbC2L1TiMode);
         }
 
@@ -85,10 +85,10 @@ namespace RemuxConfigReader
         {
             String[] strValuesDvbC2L1TiMode = new string[] { "none", "best_fit", "4_symbols", "8_symbols" };
             Object[] objValuesDvbC2L1TiMode = new Object[] {
-                    Dvbc2L1TiMode.DVBC2_L1_TIME_INTERLEAVING_NONE,
-                    Dvbc2L1TiMode.DVBC2_L1_TIME_INTERLEAVING_BEST_FIT,
-                    Dvbc2L1TiMode.DVBC2_L1_TIME_INTERLEAVING_4_SYMBOLS,
-                    Dvbc2L1TiMode.DVBC2_L1_TIME_INTERLEAVING_8_SYMBOLS };
+                    Dvbc2L1TiMode.None,
+                    Dvbc2L1TiMode.Best,
+                    Dvbc2L1TiMode.Sym4,
+                    Dvbc2L1TiMode.Sym8 };
             SetEnumAttrValue(elem, "L1TiMode", value, strValuesDvbC2L1TiMode, objValuesDvbC2L1TiMode);
         }
 
@@ -142,9 +142,9 @@ namespace RemuxConfigReader
         {
             String[] strValuesDvbC2DSliceType = new string[] { "type1", "type2" };
             Object[] objValuesDvbC2DSliceType = new Object[] {
-                Dvbc2DSliceType.DVBC2_D_SLICE_TYPE_1, Dvbc2DSliceType.DVBC2_D_SLICE_TYPE_2 };
+                Dvbc2DSliceType.Type1, Dvbc2DSliceType.Type2 };
             return (Dvbc2DSliceType)GetEnumAttrValue(
-                node, "Type", true, (Int32)Dvbc2DSliceType.DVBC2_D_SLICE_TYPE_1,
+                node, "Type", true, (Int32)Dvbc2DSliceType.Type1,
                 strValuesDvbC2DSliceType, objValuesDvbC2DSliceType);
         }
 
@@ -156,7 +156,7 @@ namespace RemuxConfigReader
         {
             String[] strValuesDvbC2DSliceType = new string[] { "type1", "type2" };
             Object[] objValuesDvbC2DSliceType = new Object[] {
-                Dvbc2DSliceType.DVBC2_D_SLICE_TYPE_1, Dvbc2DSliceType.DVBC2_D_SLICE_TYPE_2 };
+                Dvbc2DSliceType.Type1, Dvbc2DSliceType.Type2 };
            SetEnumAttrValue(elem, "Type", value, strValuesDvbC2DSliceType, objValuesDvbC2DSliceType);
         }
 
@@ -230,9 +230,9 @@ namespace RemuxConfigReader
         {
             String[] strValuesDvbC2DSliceFecHdr = new string[] { "robust", "hem" };
             Object[] objValuesDvbC2DSliceFecHdr = new Object[] {
-                Dvbc2DSliceFecHdr.DVBC2_D_SLICE_FEC_HEADER_ROBUST, Dvbc2DSliceFecHdr.DVBC2_D_SLICE_FEC_HEADER_HEM };
+                Dvbc2DSliceFecHdr.Robust, Dvbc2DSliceFecHdr.Hem };
             return (Dvbc2DSliceFecHdr)GetEnumAttrValue(
-                node, "FecHdr", true, (Int32)Dvbc2DSliceFecHdr.DVBC2_D_SLICE_FEC_HEADER_ROBUST,
+                node, "FecHdr", true, (Int32)Dvbc2DSliceFecHdr.Robust,
                 strValuesDvbC2DSliceFecHdr, objValuesDvbC2DSliceFecHdr);
         }
 
@@ -244,7 +244,7 @@ namespace RemuxConfigReader
         {
             String[] strValuesDvbC2DSliceFecHdr = new string[] { "robust", "hem" };
             Object[] objValuesDvbC2DSliceFecHdr = new Object[] {
-                Dvbc2DSliceFecHdr.DVBC2_D_SLICE_FEC_HEADER_ROBUST, Dvbc2DSliceFecHdr.DVBC2_D_SLICE_FEC_HEADER_HEM };
+                Dvbc2DSliceFecHdr.Robust, Dvbc2DSliceFecHdr.Hem };
             SetEnumAttrValue(elem, "FecHdr", value, strValuesDvbC2DSliceFecHdr, objValuesDvbC2DSliceFecHdr);
         }
 
@@ -258,13 +258,13 @@ namespace RemuxConfigReader
         {
             String[] strValuesDvbC2DSliceTiDepth = new string[] { "none", "4_symbols", "8_symbols", "16_symbols" };
             Object[] objValuesDvbC2DSliceTiDepth = new Object[] {
-                    Dvbc2DSliceTiDepth.DVBC2_D_SLICE_NOT_APPLICABLE,
-                    Dvbc2DSliceTiDepth.DVBC2_D_SLICE_TI_DEPTH_4_SYMBOLS,
-                    Dvbc2DSliceTiDepth.DVBC2_D_SLICE_TI_DEPTH_8_SYMBOLS,
-                    Dvbc2DSliceTiDepth.DVBC2_D_SLICE_TI_DEPTH_16_SYMBOLS };
+                    Dvbc2DSliceTiDepth.None,
+                    Dvbc2DSliceTiDepth.Sym4,
+                    Dvbc2DSliceTiDepth.Sym8,
+                    Dvbc2DSliceTiDepth.Sym16 };
             return (Dvbc2DSliceTiDepth)GetEnumAttrValue(
                 node, "TiDepth", true,
-                (Int32)Dvbc2DSliceTiDepth.DVBC2_D_SLICE_NOT_APPLICABLE,
+                (Int32)Dvbc2DSliceTiDepth.None,
                 strValuesDvbC2DSliceTiDepth, objValuesDvbC2DSliceTiDepth);
         }
 
@@ -276,10 +276,10 @@ namespace RemuxConfigReader
         {
             String[] strValuesDvbC2DSliceTiDepth = new string[] { "none", "4_symbols", "8_symbols", "16_symbols" };
             Object[] objValuesDvbC2DSliceTiDepth = new Object[] {
-                    Dvbc2DSliceTiDepth.DVBC2_D_SLICE_NOT_APPLICABLE,
-                    Dvbc2DSliceTiDepth.DVBC2_D_SLICE_TI_DEPTH_4_SYMBOLS,
-                    Dvbc2DSliceTiDepth.DVBC2_D_SLICE_TI_DEPTH_8_SYMBOLS,
-                    Dvbc2DSliceTiDepth.DVBC2_D_SLICE_TI_DEPTH_16_SYMBOLS };
+                    Dvbc2DSliceTiDepth.None,
+                    Dvbc2DSliceTiDepth.Sym4,
+                    Dvbc2DSliceTiDepth.Sym8,
+                    Dvbc2DSliceTiDepth.Sym16 };
             SetEnumAttrValue(elem, "TiDepth", value, strValuesDvbC2DSliceTiDepth, objValuesDvbC2DSliceTiDepth);
         }
 
@@ -293,11 +293,11 @@ namespace RemuxConfigReader
         {
             String[] strValuesDvbC2PlpModulation = new string[] { "qam16", "qam64", "qam256", "qam1024", "qam4096" };
             Object[] objValuesDvbC2PlpModulation = new Object[] {
-                    Dvbc2PlpModulation.DVBC2_PLP_MODULATION_16QAM,
-                    Dvbc2PlpModulation.DVBC2_PLP_MODULATION_64QAM,
-                    Dvbc2PlpModulation.DVBC2_PLP_MODULATION_256QAM,
-                    Dvbc2PlpModulation.DVBC2_PLP_MODULATION_1024QAM,
-                    Dvbc2PlpModulation.DVBC2_PLP_MODULATION_4096QAM };
+                    Dvbc2PlpModulation.QAM16,
+                    Dvbc2PlpModulation.QAM64,
+                    Dvbc2PlpModulation.QAM256,
+                    Dvbc2PlpModulation.QAM1024,
+                    Dvbc2PlpModulation.QAM4096 };
             return (Dvbc2PlpModulation)GetEnumAttrValue(
                 node, "Modulation", true, 0,
                 strValuesDvbC2PlpModulation, objValuesDvbC2PlpModulation);
@@ -311,11 +311,11 @@ namespace RemuxConfigReader
         {
             String[] strValuesDvbC2PlpModulation = new string[] { "qam16", "qam64", "qam256", "qam1024", "qam4096" };
             Object[] objValuesDvbC2PlpModulation = new Object[] {
-                    Dvbc2PlpModulation.DVBC2_PLP_MODULATION_16QAM,
-                    Dvbc2PlpModulation.DVBC2_PLP_MODULATION_64QAM,
-                    Dvbc2PlpModulation.DVBC2_PLP_MODULATION_256QAM,
-                    Dvbc2PlpModulation.DVBC2_PLP_MODULATION_1024QAM,
-                    Dvbc2PlpModulation.DVBC2_PLP_MODULATION_4096QAM };
+                    Dvbc2PlpModulation.QAM16,
+                    Dvbc2PlpModulation.QAM64,
+                    Dvbc2PlpModulation.QAM256,
+                    Dvbc2PlpModulation.QAM1024,
+                    Dvbc2PlpModulation.QAM4096 };
             SetEnumAttrValue(elem, "Modulation", value, strValuesDvbC2PlpModulation, objValuesDvbC2PlpModulation);
         }
 
@@ -329,12 +329,12 @@ namespace RemuxConfigReader
         {
             String[] strValuesDvbC2PlpCodeRate = new string[] { "2_3", "3_4", "4_5", "5_6", "8_9", "9_10" };
             Object[] objValuesDvbC2PlpCodeRate = new Object[] {
-                    Dvbc2PlpCodeRate.DVBC2_PLP_CODE_RATE_2_3,
-                    Dvbc2PlpCodeRate.DVBC2_PLP_CODE_RATE_3_4,
-                    Dvbc2PlpCodeRate.DVBC2_PLP_CODE_RATE_4_5,
-                    Dvbc2PlpCodeRate.DVBC2_PLP_CODE_RATE_5_6,
-                    Dvbc2PlpCodeRate.DVBC2_PLP_CODE_RATE_8_9,
-                    Dvbc2PlpCodeRate.DVBC2_PLP_CODE_RATE_9_10 };
+                    Dvbc2PlpCodeRate.CR_2_3,
+                    Dvbc2PlpCodeRate.CR_3_4,
+                    Dvbc2PlpCodeRate.CR_4_5,
+                    Dvbc2PlpCodeRate.CR_5_6,
+                    Dvbc2PlpCodeRate.CR_8_9_OR_9_10,
+                    Dvbc2PlpCodeRate.CR_8_9_OR_9_10 };
             return (Dvbc2PlpCodeRate)GetEnumAttrValue(
                 node, "CodeRate", true, 0,
                 strValuesDvbC2PlpCodeRate, objValuesDvbC2PlpCodeRate);
@@ -347,26 +347,26 @@ namespace RemuxConfigReader
         /// <exception cref="System.ArgumentNullException">Argument <paramref name="elem"/> is <see langword="null"/>.</exception>
         public static void SetDvbc2PlpCodeRate(XmlElement elem, Dvbc2PlpCodeRate value, Dvbc2PlpFec fec)
         {
-            if (fec == Dvbc2PlpFec.DVBC2_PLP_FEC_16K)
+            if (fec == Dvbc2PlpFec.LDPC_16K)
             {
                 String[] strValuesDvbC2PlpCodeRate = new string[] { "2_3", "3_4", "4_5", "5_6", "8_9" };
                 Object[] objValuesDvbC2PlpCodeRate = new Object[] {
-                        Dvbc2PlpCodeRate.DVBC2_PLP_CODE_RATE_2_3,
-                        Dvbc2PlpCodeRate.DVBC2_PLP_CODE_RATE_3_4,
-                        Dvbc2PlpCodeRate.DVBC2_PLP_CODE_RATE_4_5,
-                        Dvbc2PlpCodeRate.DVBC2_PLP_CODE_RATE_5_6,
-                        Dvbc2PlpCodeRate.DVBC2_PLP_CODE_RATE_8_9 };
+                        Dvbc2PlpCodeRate.CR_2_3,
+                        Dvbc2PlpCodeRate.CR_3_4,
+                        Dvbc2PlpCodeRate.CR_4_5,
+                        Dvbc2PlpCodeRate.CR_5_6,
+                        Dvbc2PlpCodeRate.CR_8_9_OR_9_10 };
                 SetEnumAttrValue(elem, "CodeRate", value, strValuesDvbC2PlpCodeRate, objValuesDvbC2PlpCodeRate);
             }
             else
             {
                 String[] strValuesDvbC2PlpCodeRate = new string[] { "2_3", "3_4", "4_5", "5_6", "9_10" };
                 Object[] objValuesDvbC2PlpCodeRate = new Object[] {
-                        Dvbc2PlpCodeRate.DVBC2_PLP_CODE_RATE_2_3,
-                        Dvbc2PlpCodeRate.DVBC2_PLP_CODE_RATE_3_4,
-                        Dvbc2PlpCodeRate.DVBC2_PLP_CODE_RATE_4_5,
-                        Dvbc2PlpCodeRate.DVBC2_PLP_CODE_RATE_5_6,
-                        Dvbc2PlpCodeRate.DVBC2_PLP_CODE_RATE_9_10 };
+                        Dvbc2PlpCodeRate.CR_2_3,
+                        Dvbc2PlpCodeRate.CR_3_4,
+                        Dvbc2PlpCodeRate.CR_4_5,
+                        Dvbc2PlpCodeRate.CR_5_6,
+                        Dvbc2PlpCodeRate.CR_8_9_OR_9_10 };
                 SetEnumAttrValue(elem, "CodeRate", value, strValuesDvbC2PlpCodeRate, objValuesDvbC2PlpCodeRate);
             }
         }
@@ -381,11 +381,11 @@ namespace RemuxConfigReader
         {
             String[] strValuesDvbC2PlpFec = new string[] { "16k", "64k" };
             Object[] objValuesDvbC2PlpFec = new Object[] {
-                    Dvbc2PlpFec.DVBC2_PLP_FEC_16K,
-                    Dvbc2PlpFec.DVBC2_PLP_FEC_64K };
+                    Dvbc2PlpFec.LDPC_16K,
+                    Dvbc2PlpFec.LDPC_64K };
             return (Dvbc2PlpFec)GetEnumAttrValue(
                 node, "Fec", true,
-                (Int32)Dvbc2PlpFec.DVBC2_PLP_FEC_16K,
+                (Int32)Dvbc2PlpFec.LDPC_16K,
                 strValuesDvbC2PlpFec, objValuesDvbC2PlpFec);
         }
 
@@ -397,8 +397,8 @@ namespace RemuxConfigReader
         {
             String[] strValuesDvbC2PlpFec = new string[] { "16k", "64k" };
             Object[] objValuesDvbC2PlpFec = new Object[] {
-                    Dvbc2PlpFec.DVBC2_PLP_FEC_16K,
-                    Dvbc2PlpFec.DVBC2_PLP_FEC_64K };
+                    Dvbc2PlpFec.LDPC_16K,
+                    Dvbc2PlpFec.LDPC_64K };
             SetEnumAttrValue(elem, "Fec", value, strValuesDvbC2PlpFec, objValuesDvbC2PlpFec);
         }
 
@@ -532,12 +532,12 @@ namespace RemuxConfigReader
         {
             String[] strDvbT2Bandwidth = new string[] { "1_7MHz", "5MHz", "6MHz", "7MHz", "8MHz", "10MHz" };
             Object[] objDvbT2Bandwidth = new Object[] {
-                    Dvbt2Bandwidth.DVBT2_BW_1_7MHz,
-                    Dvbt2Bandwidth.DVBT2_BW_5MHz,
-                    Dvbt2Bandwidth.DVBT2_BW_6MHz,
-                    Dvbt2Bandwidth.DVBT2_BW_7MHz,
-                    Dvbt2Bandwidth.DVBT2_BW_8MHz,
-                    Dvbt2Bandwidth.DVBT2_BW_10MHz };
+                    Dvbt2Bandwidth.BW_1_7MHZ,
+                    Dvbt2Bandwidth.BW_5MHZ,
+                    Dvbt2Bandwidth.BW_6MHZ,
+                    Dvbt2Bandwidth.BW_7MHZ,
+                    Dvbt2Bandwidth.BW_8MHZ,
+                    Dvbt2Bandwidth.BW_10MHZ };
             return (Dvbt2Bandwidth)GetEnumAttrValue(node, "Bandwidth", true,
                     0, strDvbT2Bandwidth, objDvbT2Bandwidth);
         }
@@ -550,12 +550,12 @@ namespace RemuxConfigReader
         {
             String[] strDvbT2Bandwidth = new string[] { "1_7MHz", "5MHz", "6MHz", "7MHz", "8MHz", "10MHz" };
             Object[] objDvbT2Bandwidth = new Object[] {
-                    Dvbt2Bandwidth.DVBT2_BW_1_7MHz,
-                    Dvbt2Bandwidth.DVBT2_BW_5MHz,
-                    Dvbt2Bandwidth.DVBT2_BW_6MHz,
-                    Dvbt2Bandwidth.DVBT2_BW_7MHz,
-                    Dvbt2Bandwidth.DVBT2_BW_8MHz,
-                    Dvbt2Bandwidth.DVBT2_BW_10MHz };
+                    Dvbt2Bandwidth.BW_1_7MHZ,
+                    Dvbt2Bandwidth.BW_5MHZ,
+                    Dvbt2Bandwidth.BW_6MHZ,
+                    Dvbt2Bandwidth.BW_7MHZ,
+                    Dvbt2Bandwidth.BW_8MHZ,
+                    Dvbt2Bandwidth.BW_10MHZ };
             SetEnumAttrValue(elem, "Bandwidth", value, strDvbT2Bandwidth, objDvbT2Bandwidth);
         }
 
@@ -589,12 +589,12 @@ namespace RemuxConfigReader
         {
             String[] strDvbT2FftMode = new string[] { "1k", "2k", "4k", "8k", "16k", "32k" };
             Object[] objDvbT2FftMode = new Object[] {
-                Dvbt2FftMode.DVBT2_FFT_1K,
-                Dvbt2FftMode.DVBT2_FFT_2K,
-                Dvbt2FftMode.DVBT2_FFT_4K,
-                Dvbt2FftMode.DVBT2_FFT_8K,
-                Dvbt2FftMode.DVBT2_FFT_16K,
-                Dvbt2FftMode.DVBT2_FFT_32K };
+                Dvbt2FftMode.FFT_1K,
+                Dvbt2FftMode.FFT_2K,
+                Dvbt2FftMode.FFT_4K,
+                Dvbt2FftMode.FFT_8K,
+                Dvbt2FftMode.FFT_16K,
+                Dvbt2FftMode.FFT_32K };
             return (Dvbt2FftMode)GetEnumAttrValue(node, "FftMode", true, 0,
                 strDvbT2FftMode, objDvbT2FftMode);
         }
@@ -607,12 +607,12 @@ namespace RemuxConfigReader
         {
             String[] strDvbT2FftMode = new string[] { "1k", "2k", "4k", "8k", "16k", "32k" };
             Object[] objDvbT2FftMode = new Object[] {
-                Dvbt2FftMode.DVBT2_FFT_1K,
-                Dvbt2FftMode.DVBT2_FFT_2K,
-                Dvbt2FftMode.DVBT2_FFT_4K,
-                Dvbt2FftMode.DVBT2_FFT_8K,
-                Dvbt2FftMode.DVBT2_FFT_16K,
-                Dvbt2FftMode.DVBT2_FFT_32K };
+                Dvbt2FftMode.FFT_1K,
+                Dvbt2FftMode.FFT_2K,
+                Dvbt2FftMode.FFT_4K,
+                Dvbt2FftMode.FFT_8K,
+                Dvbt2FftMode.FFT_16K,
+                Dvbt2FftMode.FFT_32K };
             SetEnumAttrValue(elem, "FftMode", value, strDvbT2FftMode, objDvbT2FftMode);
         }
 
@@ -627,17 +627,17 @@ namespace RemuxConfigReader
             String[] strDvbT2GuardInterval = new string[] {
                 "1_128", "1_32", "1_16", "1_8", "1_4", "19_128", "19_256" };
             Object[] objDvbT2GuardInterval = new Object[] {
-                    Dvbt2GuardInterval.DVBT2_GUARD_INTERVAL_1_128,
-                    Dvbt2GuardInterval.DVBT2_GUARD_INTERVAL_1_32,
-                    Dvbt2GuardInterval.DVBT2_GUARD_INTERVAL_1_16,
-                    Dvbt2GuardInterval.DVBT2_GUARD_INTERVAL_1_4,
-                    Dvbt2GuardInterval.DVBT2_GUARD_INTERVAL_19_256,
-                    Dvbt2GuardInterval.DVBT2_GUARD_INTERVAL_19_128,
-                    Dvbt2GuardInterval.DVBT2_GUARD_INTERVAL_1_8,
+                    Dvbt2GuardInterval.G_1_128,
+                    Dvbt2GuardInterval.G_1_32,
+                    Dvbt2GuardInterval.G_1_16,
+                    Dvbt2GuardInterval.G_1_4,
+                    Dvbt2GuardInterval.G_19_256,
+                    Dvbt2GuardInterval.G_19_128,
+                    Dvbt2GuardInterval.G_1_8,
             };
             return (Dvbt2GuardInterval)GetEnumAttrValue(
                 node, "GuardInterval", true,
-                (Int32)Dvbt2GuardInterval.DVBT2_GUARD_INTERVAL_1_128,
+                (Int32)Dvbt2GuardInterval.G_1_128,
                 strDvbT2GuardInterval, objDvbT2GuardInterval);
         }
 
@@ -650,13 +650,13 @@ namespace RemuxConfigReader
             String[] strDvbT2GuardInterval = new string[] {
                 "1_128", "1_32", "1_16", "1_8", "1_4", "19_128", "19_256" };
             Object[] objDvbT2GuardInterval = new Object[] {
-                    Dvbt2GuardInterval.DVBT2_GUARD_INTERVAL_1_128,
-                    Dvbt2GuardInterval.DVBT2_GUARD_INTERVAL_1_32,
-                    Dvbt2GuardInterval.DVBT2_GUARD_INTERVAL_1_16,
-                    Dvbt2GuardInterval.DVBT2_GUARD_INTERVAL_1_4,
-                    Dvbt2GuardInterval.DVBT2_GUARD_INTERVAL_19_256,
-                    Dvbt2GuardInterval.DVBT2_GUARD_INTERVAL_19_128,
-                    Dvbt2GuardInterval.DVBT2_GUARD_INTERVAL_1_8,
+                    Dvbt2GuardInterval.G_1_128,
+                    Dvbt2GuardInterval.G_1_32,
+                    Dvbt2GuardInterval.G_1_16,
+                    Dvbt2GuardInterval.G_1_4,
+                    Dvbt2GuardInterval.G_19_256,
+                    Dvbt2GuardInterval.G_19_128,
+                    Dvbt2GuardInterval.G_1_8,
             };
             SetEnumAttrValue(elem, "GuardInterval", value, strDvbT2GuardInterval, objDvbT2GuardInterval);
         }
@@ -671,10 +671,10 @@ namespace RemuxConfigReader
         {
             String[] strDvbT2L1Modulation = new string[] { "bpsk", "qpsk", "qam16", "qam64" };
             Object[] objDvbT2L1Modulation = new Object[] {
-                Dvbt2L1Modulation.DVB_L1_BPSK_MODULATION,
-                Dvbt2L1Modulation.DVB_L1_QPSK_MODULATION,
-                Dvbt2L1Modulation.DVB_L1_QAM16_MODULATION,
-                Dvbt2L1Modulation.DVB_L1_QAM64_MODULATION };
+                Dvbt2L1Modulation.BPSK,
+                Dvbt2L1Modulation.QPSK,
+                Dvbt2L1Modulation.QAM16,
+                Dvbt2L1Modulation.QAM64 };
             return (Dvbt2L1Modulation)GetEnumAttrValue(node, "L1Modulation", true, 0,
                 strDvbT2L1Modulation, objDvbT2L1Modulation);
         }
@@ -687,10 +687,10 @@ namespace RemuxConfigReader
         {
             String[] strDvbT2L1Modulation = new string[] { "bpsk", "qpsk", "qam16", "qam64" };
             Object[] objDvbT2L1Modulation = new Object[] {
-                Dvbt2L1Modulation.DVB_L1_BPSK_MODULATION,
-                Dvbt2L1Modulation.DVB_L1_QPSK_MODULATION,
-                Dvbt2L1Modulation.DVB_L1_QAM16_MODULATION,
-                Dvbt2L1Modulation.DVB_L1_QAM64_MODULATION };
+                Dvbt2L1Modulation.BPSK,
+                Dvbt2L1Modulation.QPSK,
+                Dvbt2L1Modulation.QAM16,
+                Dvbt2L1Modulation.QAM64 };
             SetEnumAttrValue(elem, "L1Modulation", value, strDvbT2L1Modulation, objDvbT2L1Modulation);
         }
 
@@ -724,10 +724,10 @@ namespace RemuxConfigReader
         {
             String[] strDvbT2Papr = new string[] { "none", "ace", "tr", "ace_tr" };
             Object[] objDvbT2Papr = new Object[] {
-                Dvbt2Papr.NONE,
-                Dvbt2Papr.ACE,
-                Dvbt2Papr.TR,
-                Dvbt2Papr.ACE_TR};
+                Dvbt2Papr.None,
+                Dvbt2Papr.Ace,
+                Dvbt2Papr.Tr,
+                Dvbt2Papr.AceTr};
             return (Dvbt2Papr)GetEnumAttrValue(node, "Papr", true, 0,
                                                         strDvbT2Papr,
                                                         objDvbT2Papr);
@@ -741,10 +741,10 @@ namespace RemuxConfigReader
         {
             String[] strDvbT2Papr = new string[] { "none", "ace", "tr", "ace_tr" };
             Object[] objDvbT2Papr = new Object[] {
-                Dvbt2Papr.NONE,
-                Dvbt2Papr.ACE,
-                Dvbt2Papr.TR,
-                Dvbt2Papr.ACE_TR};
+                Dvbt2Papr.None,
+                Dvbt2Papr.Ace,
+                Dvbt2Papr.Tr,
+                Dvbt2Papr.AceTr};
             SetEnumAttrValue(elem, "Papr", value, strDvbT2Papr, objDvbT2Papr);
         }
 
@@ -758,10 +758,10 @@ namespace RemuxConfigReader
         {
             String[] strDvbT2Miso = new string[] { "off", "tx1", "tx2", "sum" };
             Object[] objDvbT2Miso = new Object[] {
-                Dvbt2Miso.MISO_OFF,
-                Dvbt2Miso.MISO_TX1,
-                Dvbt2Miso.MISO_TX2,
-                Dvbt2Miso.MISO_SUM};
+                Dvbt2Miso.Off,
+                Dvbt2Miso.Tx1,
+                Dvbt2Miso.Tx2,
+                Dvbt2Miso.Tx1Tx2};
             return (Dvbt2Miso)GetEnumAttrValue(node, "Miso", true, 0,
                                                         strDvbT2Miso,
                                                         objDvbT2Miso);
@@ -775,10 +775,10 @@ namespace RemuxConfigReader
         {
             String[] strDvbT2Miso = new string[] { "off", "tx1", "tx2", "sum" };
             Object[] objDvbT2Miso = new Object[] {
-                Dvbt2Miso.MISO_OFF,
-                Dvbt2Miso.MISO_TX1,
-                Dvbt2Miso.MISO_TX2,
-                Dvbt2Miso.MISO_SUM};
+                Dvbt2Miso.Off,
+                Dvbt2Miso.Tx1,
+                Dvbt2Miso.Tx2,
+                Dvbt2Miso.Tx1Tx2};
             SetEnumAttrValue(elem, "Miso", value, strDvbT2Miso, objDvbT2Miso);
         }
 

@@ -176,8 +176,8 @@ namespace RemuxConfigReader
             string[] validAttributes = { "zero", "prbs" };
             object[] validValues =
             {
-                GarleRio.Mux.CommonTypes.Dvbt2FefSignal.Zero,
-                GarleRio.Mux.CommonTypes.Dvbt2FefSignal.Prbs
+                GarleRio.Mux.CommonTypes.Dvbt2FefSignal.FEF_Zero,
+                GarleRio.Mux.CommonTypes.Dvbt2FefSignal.FEF_1kOfdm
             };
             return (GarleRio.Mux.CommonTypes.Dvbt2FefSignal)GetEnumAttrValue(node, "Signal", true, 0, validAttributes, validValues);
         }
@@ -192,8 +192,8 @@ namespace RemuxConfigReader
             string[] validAttributes = { "zero", "prbs" };
             object[] validValues =
             {
-                GarleRio.Mux.CommonTypes.Dvbt2FefSignal.Zero,
-                GarleRio.Mux.CommonTypes.Dvbt2FefSignal.Prbs
+                GarleRio.Mux.CommonTypes.Dvbt2FefSignal.FEF_Zero,
+                GarleRio.Mux.CommonTypes.Dvbt2FefSignal.FEF_1kOfdm
             };
             CXmlAttributes.SetEnumAttrValue(elem, "Signal", value, validAttributes, validValues);
         }
@@ -263,10 +263,10 @@ namespace RemuxConfigReader
             string[] validAttributes = { "qpsk", "qam16", "qam64", "qam256" };
             object[] validValues =
             {
-                (GarleRio.Mux.CommonTypes.Dvbt2PlpModulation.Qpsk),
-                (GarleRio.Mux.CommonTypes.Dvbt2PlpModulation.Qam16),
-                (GarleRio.Mux.CommonTypes.Dvbt2PlpModulation.Qam64),
-                (GarleRio.Mux.CommonTypes.Dvbt2PlpModulation.Qam256)
+                (GarleRio.Mux.CommonTypes.Dvbt2PlpModulation.QPSK),
+                (GarleRio.Mux.CommonTypes.Dvbt2PlpModulation.QAM16),
+                (GarleRio.Mux.CommonTypes.Dvbt2PlpModulation.QAM64),
+                (GarleRio.Mux.CommonTypes.Dvbt2PlpModulation.QAM256)
             };
             return (GarleRio.Mux.CommonTypes.Dvbt2PlpModulation)GetEnumAttrValue(node, "Modulation", true, 0, validAttributes, validValues);
         }
@@ -281,10 +281,10 @@ namespace RemuxConfigReader
             string[] validAttributes = { "qpsk", "qam16", "qam64", "qam256" };
             object[] validValues =
             {
-                (GarleRio.Mux.CommonTypes.Dvbt2PlpModulation.Qpsk),
-                (GarleRio.Mux.CommonTypes.Dvbt2PlpModulation.Qam16),
-                (GarleRio.Mux.CommonTypes.Dvbt2PlpModulation.Qam64),
-                (GarleRio.Mux.CommonTypes.Dvbt2PlpModulation.Qam256)
+                (GarleRio.Mux.CommonTypes.Dvbt2PlpModulation.QPSK),
+                (GarleRio.Mux.CommonTypes.Dvbt2PlpModulation.QAM16),
+                (GarleRio.Mux.CommonTypes.Dvbt2PlpModulation.QAM64),
+                (GarleRio.Mux.CommonTypes.Dvbt2PlpModulation.QAM256)
             };
             CXmlAttributes.SetEnumAttrValue(elem, "Modulation", value, validAttributes, validValues);
         }
@@ -304,12 +304,12 @@ namespace RemuxConfigReader
             string[] validAttributes = { "1_2", "2_3", "3_4", "3_5", "4_5", "5_6" };
             object[] validValues =
             {
-                (GarleRio.Mux.CommonTypes.Dvbt2PlpCodeRate.CR1_2),
-                (GarleRio.Mux.CommonTypes.Dvbt2PlpCodeRate.CR2_3),
-                (GarleRio.Mux.CommonTypes.Dvbt2PlpCodeRate.CR3_4),
-                (GarleRio.Mux.CommonTypes.Dvbt2PlpCodeRate.CR3_5),
-                (GarleRio.Mux.CommonTypes.Dvbt2PlpCodeRate.CR4_5),
-                (GarleRio.Mux.CommonTypes.Dvbt2PlpCodeRate.CR5_6)
+                (GarleRio.Mux.CommonTypes.Dvbt2PlpCodeRate.CR_1_2),
+                (GarleRio.Mux.CommonTypes.Dvbt2PlpCodeRate.CR_2_3),
+                (GarleRio.Mux.CommonTypes.Dvbt2PlpCodeRate.CR_3_4),
+                (GarleRio.Mux.CommonTypes.Dvbt2PlpCodeRate.CR_3_5),
+                (GarleRio.Mux.CommonTypes.Dvbt2PlpCodeRate.CR_4_5),
+                (GarleRio.Mux.CommonTypes.Dvbt2PlpCodeRate.CR_5_6)
             };
             return (GarleRio.Mux.CommonTypes.Dvbt2PlpCodeRate)GetEnumAttrValue(node, "CodeRate", true, 0, validAttributes, validValues);
         }
@@ -324,12 +324,12 @@ namespace RemuxConfigReader
             string[] validAttributes = { "1_2", "2_3", "3_4", "3_5", "4_5", "5_6" };
             object[] validValues =
             {
-                (GarleRio.Mux.CommonTypes.Dvbt2PlpCodeRate.CR1_2),
-                (GarleRio.Mux.CommonTypes.Dvbt2PlpCodeRate.CR2_3),
-                (GarleRio.Mux.CommonTypes.Dvbt2PlpCodeRate.CR3_4),
-                (GarleRio.Mux.CommonTypes.Dvbt2PlpCodeRate.CR3_5),
-                (GarleRio.Mux.CommonTypes.Dvbt2PlpCodeRate.CR4_5),
-                (GarleRio.Mux.CommonTypes.Dvbt2PlpCodeRate.CR5_6)
+                (GarleRio.Mux.CommonTypes.Dvbt2PlpCodeRate.CR_1_2),
+                (GarleRio.Mux.CommonTypes.Dvbt2PlpCodeRate.CR_2_3),
+                (GarleRio.Mux.CommonTypes.Dvbt2PlpCodeRate.CR_3_4),
+                (GarleRio.Mux.CommonTypes.Dvbt2PlpCodeRate.CR_3_5),
+                (GarleRio.Mux.CommonTypes.Dvbt2PlpCodeRate.CR_4_5),
+                (GarleRio.Mux.CommonTypes.Dvbt2PlpCodeRate.CR_5_6)
             };
             CXmlAttributes.SetEnumAttrValue(elem, "CodeRate", value, validAttributes, validValues);
         }
@@ -349,8 +349,8 @@ namespace RemuxConfigReader
             string[] validAttributes = { "16k", "64k" };
             object[] validValues =
             {
-                (GarleRio.Mux.CommonTypes.Dvbt2PlpFec.Fec16k),
-                (GarleRio.Mux.CommonTypes.Dvbt2PlpFec.Fec64k)
+                (GarleRio.Mux.CommonTypes.Dvbt2PlpFec.LDPC_16K),
+                (GarleRio.Mux.CommonTypes.Dvbt2PlpFec.LDPC_64K)
             };
             return (GarleRio.Mux.CommonTypes.Dvbt2PlpFec)GetEnumAttrValue(node, "Fec", true, 0, validAttributes, validValues);
         }
@@ -365,8 +365,8 @@ namespace RemuxConfigReader
             string[] validAttributes = { "16k", "64k" };
             object[] validValues =
             {
-                (GarleRio.Mux.CommonTypes.Dvbt2PlpFec.Fec16k),
-                (GarleRio.Mux.CommonTypes.Dvbt2PlpFec.Fec64k)
+                (GarleRio.Mux.CommonTypes.Dvbt2PlpFec.LDPC_16K),
+                (GarleRio.Mux.CommonTypes.Dvbt2PlpFec.LDPC_64K)
             };
             CXmlAttributes.SetEnumAttrValue(elem, "Fec", value, validAttributes, validValues);
         }
@@ -1089,14 +1089,14 @@ namespace RemuxConfigReader
             string[] validAttributes = { "bpsk_1_2", "qpsk_1_2", "qpsk_2_3", "qpsk_3_4", "qpsk_5_6", "qpsk_7_8", "8psk_2_3", "not_alloc" };
             object[] validValues =
             {
-                GarleRio.Mux.CommonTypes.IsdbsModCod.Bpsk_1_2,
-                GarleRio.Mux.CommonTypes.IsdbsModCod.Qpsk_1_2,
-                GarleRio.Mux.CommonTypes.IsdbsModCod.Qpsk_2_3,
-                GarleRio.Mux.CommonTypes.IsdbsModCod.Qpsk_3_4,
-                GarleRio.Mux.CommonTypes.IsdbsModCod.Qpsk_5_6,
-                GarleRio.Mux.CommonTypes.IsdbsModCod.Qpsk_7_8,
-                GarleRio.Mux.CommonTypes.IsdbsModCod.Psk8_2_3,
-                GarleRio.Mux.CommonTypes.IsdbsModCod.NotAlloc
+                GarleRio.Mux.CommonTypes.IsdbsModCod.MC_BPSK_1_2,
+                GarleRio.Mux.CommonTypes.IsdbsModCod.MC_QPSK_1_2,
+                GarleRio.Mux.CommonTypes.IsdbsModCod.MC_QPSK_2_3,
+                GarleRio.Mux.CommonTypes.IsdbsModCod.MC_QPSK_3_4,
+                GarleRio.Mux.CommonTypes.IsdbsModCod.MC_QPSK_5_6,
+                GarleRio.Mux.CommonTypes.IsdbsModCod.MC_QPSK_7_8,
+                GarleRio.Mux.CommonTypes.IsdbsModCod.MC_8PSK_2_3,
+                GarleRio.Mux.CommonTypes.IsdbsModCod.MC_NOT_ALLOC
             };
             return (GarleRio.Mux.CommonTypes.IsdbsModCod)GetEnumAttrValue(node, "ModCod", true, 0, validAttributes, validValues);
         }
@@ -1111,14 +1111,14 @@ namespace RemuxConfigReader
             string[] validAttributes = { "bpsk_1_2", "qpsk_1_2", "qpsk_2_3", "qpsk_3_4", "qpsk_5_6", "qpsk_7_8", "8psk_2_3", "not_alloc" };
             object[] validValues =
             {
-                GarleRio.Mux.CommonTypes.IsdbsModCod.Bpsk_1_2,
-                GarleRio.Mux.CommonTypes.IsdbsModCod.Qpsk_1_2,
-                GarleRio.Mux.CommonTypes.IsdbsModCod.Qpsk_2_3,
-                GarleRio.Mux.CommonTypes.IsdbsModCod.Qpsk_3_4,
-                GarleRio.Mux.CommonTypes.IsdbsModCod.Qpsk_5_6,
-                GarleRio.Mux.CommonTypes.IsdbsModCod.Qpsk_7_8,
-                GarleRio.Mux.CommonTypes.IsdbsModCod.Psk8_2_3,
-                GarleRio.Mux.CommonTypes.IsdbsModCod.NotAlloc
+                GarleRio.Mux.CommonTypes.IsdbsModCod.MC_BPSK_1_2,
+                GarleRio.Mux.CommonTypes.IsdbsModCod.MC_QPSK_1_2,
+                GarleRio.Mux.CommonTypes.IsdbsModCod.MC_QPSK_2_3,
+                GarleRio.Mux.CommonTypes.IsdbsModCod.MC_QPSK_3_4,
+                GarleRio.Mux.CommonTypes.IsdbsModCod.MC_QPSK_5_6,
+                GarleRio.Mux.CommonTypes.IsdbsModCod.MC_QPSK_7_8,
+                GarleRio.Mux.CommonTypes.IsdbsModCod.MC_8PSK_2_3,
+                GarleRio.Mux.CommonTypes.IsdbsModCod.MC_NOT_ALLOC
             };
             CXmlAttributes.SetEnumAttrValue(elem, "ModCod", value, validAttributes, validValues);
         }

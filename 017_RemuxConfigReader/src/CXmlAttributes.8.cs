@@ -144,8 +144,8 @@ namespace RemuxConfigReader
             }
             if (attr.Value.Equals("tv")) return IsdbtBType.Tv;
             if (attr.Value.Equals("tv1")) return IsdbtBType.Tv;
-            if (attr.Value.Equals("rad1")) return IsdbtBType.Radio1;
-            if (attr.Value.Equals("rad3")) return IsdbtBType.Radio3;
+            if (attr.Value.Equals("rad1")) return IsdbtBType.Rad1;
+            if (attr.Value.Equals("rad3")) return IsdbtBType.Rad3;
 
             String ErrMsg2 = "GetIsdbtBroadcastType() Invalid BroadcastType"
                                                 + " XML: " + gNode.OuterXml;
@@ -167,10 +167,10 @@ namespace RemuxConfigReader
             if (bType == IsdbtBType.Tv) 
                 aValue = "tv";
             else
-            if (bType == IsdbtBType.Radio1) 
+            if (bType == IsdbtBType.Rad1) 
                 aValue = "rad1";
             else
-            if (bType == IsdbtBType.Radio3) 
+            if (bType == IsdbtBType.Rad3) 
                 aValue = "rad3";
             else
                 throw new ConfigReaderException("SetIsdbtBroadcastType() Invalid BroadcastType");
@@ -244,10 +244,10 @@ namespace RemuxConfigReader
                                                     + " XML: " + gNode.OuterXml;
                 throw new ConfigReaderException(ErrMsg);
             }
-            if (attr.Value.Equals("1_32")) return IsdbtGuard.G1_32;
-            if (attr.Value.Equals("1_16")) return IsdbtGuard.G1_16;
-            if (attr.Value.Equals("1_8")) return IsdbtGuard.G1_8;
-            if (attr.Value.Equals("1_4")) return IsdbtGuard.G1_4;
+            if (attr.Value.Equals("1_32")) return IsdbtGuard.G_1_32;
+            if (attr.Value.Equals("1_16")) return IsdbtGuard.G_1_16;
+            if (attr.Value.Equals("1_8")) return IsdbtGuard.G_1_8;
+            if (attr.Value.Equals("1_4")) return IsdbtGuard.G_1_4;
 
             String ErrMsg2 = "GetIsdbtGuardInterval() Invalid GuardInterval"
                                                 + " XML: " + gNode.OuterXml;
@@ -266,16 +266,16 @@ namespace RemuxConfigReader
             if (elem == null)
                 throw new ConfigReaderException("SetIsdbtGuardInterval() Null element");
             String aValue;
-            if (guard == IsdbtGuard.G1_32) 
+            if (guard == IsdbtGuard.G_1_32) 
                 aValue = "1_32";
             else
-            if (guard == IsdbtGuard.G1_16) 
+            if (guard == IsdbtGuard.G_1_16) 
                 aValue = "1_16";
             else
-            if (guard == IsdbtGuard.G1_8) 
+            if (guard == IsdbtGuard.G_1_8) 
                 aValue = "1_8";
             else
-            if (guard == IsdbtGuard.G1_4) 
+            if (guard == IsdbtGuard.G_1_4) 
                 aValue = "1_4";
             else
                 throw new ConfigReaderException("SetIsdbtGuardInterval() Invalid GuardInterval");
@@ -530,10 +530,10 @@ namespace RemuxConfigReader
                                                     + " XML: " + gNode.OuterXml;
                 throw new ConfigReaderException(ErrMsg);
             }
-            if (attr.Value.Equals("dqpsk")) return IsdbtModType.DQpsk;
-            if (attr.Value.Equals("qpsk")) return IsdbtModType.Qpsk;
-            if (attr.Value.Equals("qam16")) return IsdbtModType.Qam16;
-            if (attr.Value.Equals("qam64")) return IsdbtModType.Qam64;
+            if (attr.Value.Equals("dqpsk")) return IsdbtModType.DQPSK;
+            if (attr.Value.Equals("qpsk")) return IsdbtModType.QPSK;
+            if (attr.Value.Equals("qam16")) return IsdbtModType.QAM16;
+            if (attr.Value.Equals("qam64")) return IsdbtModType.QAM64;
 
             string ErrMsg2 = "GetIsdbtModulationType() Invalid value"
                                                 + " XML: " + gNode.OuterXml;
@@ -552,16 +552,16 @@ namespace RemuxConfigReader
             if (elem == null)
                 throw new ConfigReaderException("SetIsdbtModulationType() Null element");
             String aValue;
-            if (modType == IsdbtModType.DQpsk)
+            if (modType == IsdbtModType.DQPSK)
                 aValue = "dqpsk";
             else
-            if (modType == IsdbtModType.Qpsk)
+            if (modType == IsdbtModType.QPSK)
                 aValue = "qpsk";
             else
-            if (modType == IsdbtModType.Qam16)
+            if (modType == IsdbtModType.QAM16)
                 aValue = "qam16";
             else
-            if (modType == IsdbtModType.Qam64)
+            if (modType == IsdbtModType.QAM64)
                 aValue = "qam64";
             else
                 throw new ConfigReaderException("SetIsdbtModulationType() Invalid ModulationType");
@@ -584,11 +584,11 @@ namespace RemuxConfigReader
                                                     + " XML: " + gNode.OuterXml;
                 throw new ConfigReaderException(ErrMsg);
             }
-            if (attr.Value.Equals("1_2")) return IsdbtCodeRate.R1_2;
-            if (attr.Value.Equals("2_3")) return IsdbtCodeRate.R2_3;
-            if (attr.Value.Equals("3_4")) return IsdbtCodeRate.R3_4;
-            if (attr.Value.Equals("5_6")) return IsdbtCodeRate.R5_6;
-            if (attr.Value.Equals("7_8")) return IsdbtCodeRate.R7_8;
+            if (attr.Value.Equals("1_2")) return IsdbtCodeRate.CR_1_2;
+            if (attr.Value.Equals("2_3")) return IsdbtCodeRate.CR_2_3;
+            if (attr.Value.Equals("3_4")) return IsdbtCodeRate.CR_3_4;
+            if (attr.Value.Equals("5_6")) return IsdbtCodeRate.CR_5_6;
+            if (attr.Value.Equals("7_8")) return IsdbtCodeRate.CR_7_8;
 
             string ErrMsg2 = "GetIsdbtCodeRate() Invalid value"
                                                 + " XML: " + gNode.OuterXml;
@@ -607,19 +607,19 @@ namespace RemuxConfigReader
             if (elem == null)
                 throw new ConfigReaderException("SetIsdbtCodeRate() Null element");
             String aValue;
-            if (codeRate == IsdbtCodeRate.R1_2)
+            if (codeRate == IsdbtCodeRate.CR_1_2)
                 aValue = "1_2";
             else
-            if (codeRate == IsdbtCodeRate.R2_3)
+            if (codeRate == IsdbtCodeRate.CR_2_3)
                 aValue = "2_3";
             else
-            if (codeRate == IsdbtCodeRate.R3_4)
+            if (codeRate == IsdbtCodeRate.CR_3_4)
                 aValue = "3_4";
             else
-            if (codeRate == IsdbtCodeRate.R5_6)
+            if (codeRate == IsdbtCodeRate.CR_5_6)
                 aValue = "5_6";
             else
-            if (codeRate == IsdbtCodeRate.R7_8)
+            if (codeRate == IsdbtCodeRate.CR_7_8)
                 aValue = "7_8";
             else
                 throw new ConfigReaderException("SetIsdbtCodeRate() Invalid CodeRate");

@@ -414,9 +414,9 @@ namespace RemuxConfigReader
                                                 + " XML: " + gNode.OuterXml);
             }
             if (attr.Value.Equals("replace"))
-                return DescrInsertMode.DescrReplaceMode;
+                return DescrInsertMode.Replace;
             if (attr.Value.Equals("add"))
-                return DescrInsertMode.DescrAddMode;
+                return DescrInsertMode.Add;
 
             throw new ConfigReaderException("GetDescrInsertModeAttr() Invalid DescrInsertMode"
                                             + " XML: " + gNode.OuterXml);
@@ -428,9 +428,9 @@ namespace RemuxConfigReader
             if (elem == null)
                 throw new ConfigReaderException("SetDescrInsertModeAttr() Null element");
             string value;
-            if (insertMode == DescrInsertMode.DescrReplaceMode)
+            if (insertMode == DescrInsertMode.Replace)
                 value = "replace";
-            else if (insertMode == DescrInsertMode.DescrAddMode)
+            else if (insertMode == DescrInsertMode.Add)
                 value = "add";
             else
                 throw new ConfigReaderException("SetDescrInsertModeAttr() Invalid DescrInsertMode");

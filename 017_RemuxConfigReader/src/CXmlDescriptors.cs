@@ -4,7 +4,7 @@ using System.Xml;
 using DescriptorUtils;
 
 using GarleRio.Mux.CommonTypes;
-using GarleRio.Mux.RemuxConfigDataTypes;
+using RemuxConfigDataTypes;
 
 
 namespace RemuxConfigReader

@@ -83,94 +83,94 @@ namespace RemuxConfigReader
             string itfName;
             switch (ioItf)
             {
-                case IoItfType.Asi:
+                case IoItfType.AsiIn:
                     itfName = "ASI";
                     break;
-                case IoItfType.TxAsi:
+                case IoItfType.AsiOut:
                     itfName = "ASI";
                     break;
-                case IoItfType.RxAtsc:
+                case IoItfType.AtscIn:
                     itfName = "ATSC";
                     break;
-                case IoItfType.TxAtsc:
+                case IoItfType.AtscOut:
                     itfName = "ATSC";
                     break;
-                case IoItfType.TxSpi:
+                case IoItfType.SpiOut:
                     itfName = "SPI";
                     break;
-                case IoItfType.TxDmbth:
+                case IoItfType.DmbthOut:
                     itfName = "DMBTH";
                     break;
-                case IoItfType.RxDvbc:
+                case IoItfType.DvbcIn:
                     itfName = "DVBC";
                     break;
-                case IoItfType.TxDvbc:
+                case IoItfType.DvbcOut:
                     itfName = "DVBC";
                     break;
-                case IoItfType.RxQamB:
+                case IoItfType.QambIn:
                     itfName = "QAMB";
                     break;
-                case IoItfType.TxQamB:
+                case IoItfType.QambOut:
                     itfName = "QAMB";
                     break;
-                case IoItfType.RxQamC:
+                case IoItfType.QamcIn:
                     itfName = "QAMC";
                     break;
-                case IoItfType.TxQamC:
+                case IoItfType.QamcOut:
                     itfName = "QAMC";
                     break;
-                case IoItfType.RxDvbC2:
+                case IoItfType.Dvbc2In:
                     itfName = "DVBC2";
                     break;
-                case IoItfType.TxDvbC2:
+                case IoItfType.Dvbc2Out:
                     itfName = "DVBC2";
                     break;
-                case IoItfType.RxDvbh:
+                case IoItfType.DvbhOut:
                     itfName = "DVBH";
                     break;
-                case IoItfType.RxDvbs:
+                case IoItfType.DvbsIn:
                     itfName = "DVBS";
                     break;
-                case IoItfType.TxDvbs:
+                case IoItfType.DvbsOut:
                     itfName = "DVBS";
                     break;
-                case IoItfType.RxDvbs2:
+                case IoItfType.Dvbs2In:
                     itfName = "DVBS2";
                     break;
-                case IoItfType.TxDvbs2:
+                case IoItfType.Dvbs2Out:
                     itfName = "DVBS2";
                     break;
-                case IoItfType.TxDvbs2X:
+                case IoItfType.Dvbs2XOut:
                     itfName = "DVBS2X";
                     break;
-                case IoItfType.RxDvbT:
+                case IoItfType.DvbtIn:
                     itfName = "DVBT";
                     break;
-                case IoItfType.TxDvbT:
+                case IoItfType.DvbtOut:
                     itfName = "DVBT";
                     break;
-                case IoItfType.RxDvbT2:
+                case IoItfType.Dvbt2In:
                     itfName = "DVBT2";
                     break;
-                case IoItfType.TxDvbT2:
+                case IoItfType.Dvbt2Out:
                     itfName = "DVBT2";
                     break;
-                case IoItfType.Ip:
+                case IoItfType.TsIpOut:
                     itfName = "IP";
                     break;
-                case IoItfType.RxIp:
+                case IoItfType.TsIpIn:
                     itfName = "IP";
                     break;
-                case IoItfType.TxIsdbS:
+                case IoItfType.IsdbsOut:
                     itfName = "ISDBS";
                     break;
-                case IoItfType.TxIsdbT:
+                case IoItfType.IsdbtOut:
                     itfName = "ISDBT";
                     break;                                        
-                case IoItfType.TxAdtbt:
+                case IoItfType.AdtbtOut:
                     itfName = "ADTBT";
                     break;
-                case IoItfType.AvEncOut:
+                case IoItfType.AvEncIn:
                     itfName = "AVENC";
                     break;
                 default:
@@ -187,7 +187,7 @@ namespace RemuxConfigReader
         {
             if (adapterType >= 100 && adapterType < 200)
             {
-                if ((adapterType == 107) && (ioItf == IoItfType.TxDvbs2))
+                if ((adapterType == 107) && (ioItf == IoItfType.Dvbs2Out))
                 {
                     return "DTA107S2";
                 }
@@ -253,59 +253,59 @@ namespace RemuxConfigReader
             {
                 if (gNode.SelectSingleNode("ASI") != null)
                 {
-                    return GetAsiInPort(gNode.SelectSingleNode("ASI"), IoItfType.Asi);
+                    return GetAsiInPort(gNode.SelectSingleNode("ASI"), IoItfType.AsiIn);
                 }
                 else if (gNode.SelectSingleNode("ATSC") != null)
                 {
-                    return GetModInPort(gNode.SelectSingleNode("ATSC"), IoItfType.RxAtsc);
+                    return GetModInPort(gNode.SelectSingleNode("ATSC"), IoItfType.AtscIn);
                 }
                 else if (gNode.SelectSingleNode("AVENC") != null)
                 {
-                    return GetAvEncInPort(gNode.SelectSingleNode("AVENC"), IoItfType.AvEncOut);
+                    return GetAvEncInPort(gNode.SelectSingleNode("AVENC"), IoItfType.AvEncIn);
                 }
                 else if (gNode.SelectSingleNode("DVBC") != null)
                 {
-                    return GetModInPort(gNode.SelectSingleNode("DVBC"), IoItfType.RxDvbc);
+                    return GetModInPort(gNode.SelectSingleNode("DVBC"), IoItfType.DvbcIn);
                 }
                 else if (gNode.SelectSingleNode("DVBC2") != null)
                 {
-                    return GetModInPort(gNode.SelectSingleNode("DVBC2"), IoItfType.RxDvbC2);
+                    return GetModInPort(gNode.SelectSingleNode("DVBC2"), IoItfType.Dvbc2In);
                 }
                 else if (gNode.SelectSingleNode("DVBS") != null)
                 {
-                    return GetModInPort(gNode.SelectSingleNode("DVBS"), IoItfType.RxDvbs);
+                    return GetModInPort(gNode.SelectSingleNode("DVBS"), IoItfType.DvbsIn);
                 }
                 else if (gNode.SelectSingleNode("DVBS2") != null)
                 {
-                    return GetModInPort(gNode.SelectSingleNode("DVBS2"), IoItfType.RxDvbs2);
+                    return GetModInPort(gNode.SelectSingleNode("DVBS2"), IoItfType.Dvbs2In);
                 }
                 else if (gNode.SelectSingleNode("DVBT") != null)
                 {
-                    return GetModInPort(gNode.SelectSingleNode("DVBT"), IoItfType.RxDvbT);
+                    return GetModInPort(gNode.SelectSingleNode("DVBT"), IoItfType.DvbtIn);
                 }
                 else if (gNode.SelectSingleNode("DVBT2") != null)
                 {
-                    return GetModInPort(gNode.SelectSingleNode("DVBT2"), IoItfType.RxDvbT2);
+                    return GetModInPort(gNode.SelectSingleNode("DVBT2"), IoItfType.Dvbt2In);
                 }
                 else if (gNode.SelectSingleNode("QAMB") != null)
                 {
-                    return GetModInPort(gNode.SelectSingleNode("QAMB"), IoItfType.RxQamB);
+                    return GetModInPort(gNode.SelectSingleNode("QAMB"), IoItfType.QambIn);
                 }
                 else if (gNode.SelectSingleNode("QAMC") != null)
                 {
-                    return GetModInPort(gNode.SelectSingleNode("QAMC"), IoItfType.RxQamC);
+                    return GetModInPort(gNode.SelectSingleNode("QAMC"), IoItfType.QamcIn);
                 }
                 else if (gNode.SelectSingleNode("SPI") != null)
                 {
-                    return GetSpiInPort(gNode.SelectSingleNode("SPI"), IoItfType.Spi);
+                    return GetSpiInPort(gNode.SelectSingleNode("SPI"), IoItfType.SpiIn);
                 }
                 else if (gNode.SelectSingleNode("IP") != null)
                 {
-                    return GetIpInPort(gNode.SelectSingleNode("IP"), IoItfType.RxIp);
+                    return GetIpInPort(gNode.SelectSingleNode("IP"), IoItfType.TsIpIn);
                 }
                 else if (gNode.SelectSingleNode("File") != null)
                 {
-                    return GetFileInPort(gNode.SelectSingleNode("File"), IoItfType.File);
+                    return GetFileInPort(gNode.SelectSingleNode("File"), IoItfType.TsFileIn);
                 }
                 else
                 {
@@ -327,75 +327,75 @@ namespace RemuxConfigReader
             {
                 if (gNode.SelectSingleNode("ADTBT") != null)
                 {
-                    return GetModOutPort(gNode.SelectSingleNode("ADTBT"), IoItfType.TxAdtbt);
+                    return GetModOutPort(gNode.SelectSingleNode("ADTBT"), IoItfType.AdtbtOut);
                 }
                 else if (gNode.SelectSingleNode("ASI") != null)
                 {
-                    return GetAsiOutPort(gNode.SelectSingleNode("ASI"), IoItfType.TxAsi);
+                    return GetAsiOutPort(gNode.SelectSingleNode("ASI"), IoItfType.AsiOut);
                 }
                 else if (gNode.SelectSingleNode("ATSC") != null)
                 {
-                    return GetModOutPort(gNode.SelectSingleNode("ATSC"), IoItfType.TxAtsc);
+                    return GetModOutPort(gNode.SelectSingleNode("ATSC"), IoItfType.AtscOut);
                 }
                 else if (gNode.SelectSingleNode("SPI") != null)
                 {
-                    return GetSpiOutPort(gNode.SelectSingleNode("SPI"), IoItfType.TxSpi);
+                    return GetSpiOutPort(gNode.SelectSingleNode("SPI"), IoItfType.SpiOut);
                 }
                 else if (gNode.SelectSingleNode("IP") != null)
                 {
-                    return GetIpOutPort(gNode.SelectSingleNode("IP"), IoItfType.Ip);
+                    return GetIpOutPort(gNode.SelectSingleNode("IP"), IoItfType.TsIpOut);
                 }
                 else if (gNode.SelectSingleNode("DVBC") != null)
                 {
-                    return GetModOutPort(gNode.SelectSingleNode("DVBC"), IoItfType.TxDvbc);
+                    return GetModOutPort(gNode.SelectSingleNode("DVBC"), IoItfType.DvbcOut);
                 }
                 else if (gNode.SelectSingleNode("DVBC2") != null)
                 {
-                    return GetModOutPort(gNode.SelectSingleNode("DVBC2"), IoItfType.TxDvbC2);
+                    return GetModOutPort(gNode.SelectSingleNode("DVBC2"), IoItfType.Dvbc2Out);
                 }
                 else if (gNode.SelectSingleNode("QAMB") != null)
                 {
-                    return GetModOutPort(gNode.SelectSingleNode("QAMB"), IoItfType.TxQamB);
+                    return GetModOutPort(gNode.SelectSingleNode("QAMB"), IoItfType.QambOut);
                 }
                 else if (gNode.SelectSingleNode("QAMC") != null)
                 {
-                    return GetModOutPort(gNode.SelectSingleNode("QAMC"), IoItfType.TxQamC);
+                    return GetModOutPort(gNode.SelectSingleNode("QAMC"), IoItfType.QamcOut);
                 }
                 else if (gNode.SelectSingleNode("DVBH") != null)
                 {
-                    return GetModOutPort(gNode.SelectSingleNode("DVBH"), IoItfType.RxDvbh);
+                    return GetModOutPort(gNode.SelectSingleNode("DVBH"), IoItfType.DvbhOut);
                 }
                 else if (gNode.SelectSingleNode("DVBS") != null)
                 {
-                    return GetModOutPort(gNode.SelectSingleNode("DVBS"), IoItfType.TxDvbs);
+                    return GetModOutPort(gNode.SelectSingleNode("DVBS"), IoItfType.DvbsOut);
                 }
                 else if (gNode.SelectSingleNode("DVBS2") != null)
                 {
-                    return GetModOutPort(gNode.SelectSingleNode("DVBS2"), IoItfType.TxDvbs2);
+                    return GetModOutPort(gNode.SelectSingleNode("DVBS2"), IoItfType.Dvbs2Out);
                 }
                 else if (gNode.SelectSingleNode("DVBS2X") != null)
                 {
-                    return GetModOutPort(gNode.SelectSingleNode("DVBS2X"), IoItfType.TxDvbs2X);
+                    return GetModOutPort(gNode.SelectSingleNode("DVBS2X"), IoItfType.Dvbs2XOut);
                 }
                 else if (gNode.SelectSingleNode("DMBTH") != null)
                 {
-                    return GetModOutPort(gNode.SelectSingleNode("DMBTH"), IoItfType.TxDmbth);
+                    return GetModOutPort(gNode.SelectSingleNode("DMBTH"), IoItfType.DmbthOut);
                 }
                 else if (gNode.SelectSingleNode("DVBT") != null)
                 {
-                    return GetModOutPort(gNode.SelectSingleNode("DVBT"), IoItfType.TxDvbT);
+                    return GetModOutPort(gNode.SelectSingleNode("DVBT"), IoItfType.DvbtOut);
                 }
                 else if (gNode.SelectSingleNode("DVBT2") != null)
                 {
-                    return GetModOutPort(gNode.SelectSingleNode("DVBT2"), IoItfType.TxDvbT2);
+                    return GetModOutPort(gNode.SelectSingleNode("DVBT2"), IoItfType.Dvbt2Out);
                 }
                 else if (gNode.SelectSingleNode("ISDBS") != null)
                 {
-                    return GetModOutPort(gNode.SelectSingleNode("ISDBS"), IoItfType.TxIsdbS);
+                    return GetModOutPort(gNode.SelectSingleNode("ISDBS"), IoItfType.IsdbsOut);
                 }
                 else if (gNode.SelectSingleNode("ISDBT") != null)
                 {
-                    return GetModOutPort(gNode.SelectSingleNode("ISDBT"), IoItfType.TxIsdbT);
+                    return GetModOutPort(gNode.SelectSingleNode("ISDBT"), IoItfType.IsdbtOut);
                 }
                 else
                 {

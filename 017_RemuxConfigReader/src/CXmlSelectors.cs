@@ -2,7 +2,7 @@ using System;
 using System.Xml;
 
 using GarleRio.Mux.CommonTypes;
-using GarleRio.Mux.RemuxConfigDataTypes;
+using RemuxConfigDataTypes;
 
 
 namespace RemuxConfigReader
