@@ -488,7 +488,7 @@ namespace RemuxConfigReader
                 return (GarleRio.Mux.CommonTypes.DvbS2ModPars)GetEnumAttrValue(node,
                 "DvbS2XFecFrameSize",
                 false, // Required
-                GarleRio.Mux.CommonTypes.DvbS2ModPars.LongFrame, // Default
+                (int)GarleRio.Mux.CommonTypes.DvbS2ModPars.LongFrame, // Default
                 new string[] { "short", "long" },
                 new object[] { GarleRio.Mux.CommonTypes.DvbS2ModPars.ShortFrame, 
                     GarleRio.Mux.CommonTypes.DvbS2ModPars.LongFrame });
@@ -496,7 +496,7 @@ namespace RemuxConfigReader
             return (GarleRio.Mux.CommonTypes.DvbS2ModPars)GetEnumAttrValue(node,
                 "DvbS2FecFrameSize",
                 false, // Required
-                GarleRio.Mux.CommonTypes.DvbS2ModPars.LongFrame, // Default
+                (int)GarleRio.Mux.CommonTypes.DvbS2ModPars.LongFrame, // Default
                 new string[] { "short", "long" },
                 new object[] { GarleRio.Mux.CommonTypes.DvbS2ModPars.ShortFrame, 
                     GarleRio.Mux.CommonTypes.DvbS2ModPars.LongFrame });

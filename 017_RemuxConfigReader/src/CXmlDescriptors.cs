@@ -88,7 +88,7 @@ namespace RemuxConfigReader
                     // get the prive data specifier
                     PrivDataSpecifierType gPdSpec = CXmlAttributes.GetPrivDataSpecifierAttr(descrSortings[i], false);
                     // get the descriptor scope
-                    DescrTagScopeType tagScope = CXmlAttributes.GetDescrTagScopeAttr(descrSortings[i]);
+                    DescrTagScope tagScope = CXmlAttributes.GetDescrTagScopeAttr(descrSortings[i]);
 
                     // create the DescrSortOrderType object
                     gDescrSortings[i] = new DescrSortOrderType(tagScope, gPdSpec, gTags);

@@ -56,7 +56,7 @@ namespace RemuxConfigReader
 
                 for (int i = 0; i < pids.Length; i++)
                 {
-                    XmlNode rpidNode = ConfigUtils.CreateXmlChildElem(xmlDoc, node, "ReservedPid", "");
+                    XmlElement rpidNode = ConfigUtils.CreateXmlChildElem(xmlDoc, node, "ReservedPid", "");
                     CXmlAttributes.SetPidAttr(rpidNode, pids[i]);
                 }
             }

@@ -90,7 +90,7 @@ namespace RemuxConfigReader
                 throw new ConfigReaderException("GetDescrSelector() Null Node");
 
             DescrTagType gDescrTag = CXmlAttributes.GetDescrTagAttr(gNode);
-            DescrTagScopeType gDescrTagScope = CXmlAttributes.GetDescrTagScopeAttr(gNode);
+            DescrTagScope gDescrTagScope = CXmlAttributes.GetDescrTagScopeAttr(gNode);
             PrivDataSpecifierType gPrivDataSpec = CXmlAttributes.GetPrivDataSpecifierAttr(gNode, false);
             return (new TagDescrSelType(gDescrTag, gDescrTagScope, gPrivDataSpec));
         }

@@ -316,7 +316,7 @@ namespace RemuxConfigReader
             for(Int32 i=0; i<tablePids.Length; i++)
             {
                 //Create a node for the table Pid
-                XmlNode pidNode = ConfigUtils.CreateXmlChildElem(xmlDoc, tablesNode,
+                XmlElement pidNode = ConfigUtils.CreateXmlChildElem(xmlDoc, tablesNode,
                                     "TablePid", "");
 
                 //Set the PID
@@ -547,7 +547,7 @@ namespace RemuxConfigReader
     /// <summary>
     /// static class for reading and writing the TS time offset in an XML configuration file.
     /// </summary>
-    internal class CXmlTsTimeOffset
+    internal partial class CXmlTsTimeOffset
     {
         //==================  static gLogging  ==================
 
