@@ -33,6 +33,86 @@ namespace RemuxConfigReader
             //Set the event logger and associated output stream
             m_gLogging = new CLogging();
         }
+
+        //Get the Table node of the given table id; bCustomTable tells whether it is a custom table
+        private static XmlNode GetTableNode(XmlNode gNode, TableIdType tableId, ref bool bCustomTable)
+        {
+            bCustomTable = false;
+            if (gNode == null)
+                return null;
+
+            foreach (XmlNode node in gNode.ChildNodes)
+            {
+                if ((node.Name == "Table" || node.Name == "CustomTable") && CXmlAttributes.GetTableIdAttr(node) == tableId)
+                {
+                    bCustomTable = node.Name == "CustomTable";
+                    return node;
+                }
+            }
+            return null;
+        }
+
+        //Get the assembly and generation instructions of a table
+        public static TableAsmAndGenType GetTsTableAsmAndGeneration(XmlNode gNode, TableIdType tableId, ref bool bCustomTable)
+        {
+            XmlNode tableNode = GetTableNode(gNode, tableId, ref bCustomTable);
+            if (tableNode == null)
+                return null;
+
+            XmlNode node;
+            if (tableNode.SelectSingleNode("NotGenerated") != null)
+                return new TableNotGeneratedType();
+            if (tableNode.SelectSingleNode("FromTsComposition") != null)
+                return new TableFromTsCompositionType();
+            if (tableNode.SelectSingleNode("TdtFromScratch") != null)
+                return new TdtFromScratchType();
+            if ((node = tableNode.SelectSingleNode("SdtActualFromSdtOther")) != null)
+                return new SdtActualTableFromSdtOtherType(CXmlSelectors.GetTsSelector(node.SelectSingleNode("TsInSelector")),
+                                                          CXmlSelectors.GetTsSelector(node.SelectSingleNode("TsSdtSelector")));
+            if ((node = tableNode.SelectSingleNode("NitActualFromNitOther")) != null)
+                return new NitActualTableFromNitOtherType(CXmlSelectors.GetTsSelector(node.SelectSingleNode("TsInSelector")),
+                                                          CXmlSelectors.GetNwSelector(node.SelectSingleNode("NwSelector")));
+            if (tableNode.SelectSingleNode("CycleProperties") != null || tableNode.SelectSingleNode("TableDescriptorSorting") != null)
+                return null;
+            throw new ConfigReaderException("GetTsTableAsmAndGeneration() Invalid type XML: " + tableNode.OuterXml);
+        }
+
+        //Get the cycle properties of a table
+        public static ValueType GetTsTableCycleProperties(XmlNode gNode, TableIdType tableId, ref bool bCustomTable)
+        {
+            XmlNode tableNode = GetTableNode(gNode, tableId, ref bCustomTable);
+            if (tableNode == null)
+                return null;
+
+            XmlNode node = tableNode.SelectSingleNode("CycleProperties");
+            if (node == null)
+                return null;
+
+            return new TableCyclePropertiesType(tableId, CXmlAttributes.GetMinimumCycleRateAttr(node),
+                                                CXmlAttributes.GetTargetCycleRateAttr(node),
+                                                CXmlAttributes.GetMinimumSectionDistanceAttr(node),
+                                                CXmlAttributes.GetPriorityAttr(node), CXmlAttributes.GetVersionNrAttr(node),
+                                                CXmlAttributes.GetMinimumVersionTimeAttr(node));
+        }
+
+        //Get the descriptor sorting of a table
+        public static DescrSortOrderType[] GetTsTableDescrSorting(XmlNode gNode, TableIdType tableId, ref bool bCustomTable)
+        {
+            XmlNode tableNode = GetTableNode(gNode, tableId, ref bCustomTable);
+            if (tableNode == null || tableNode.SelectSingleNode("TableDescriptorSorting") == null)
+                return null;
+
+            return CXmlDescriptors.GetTableDescriptorSorting(tableNode);
+        }
+
+        //Get the table parameters of the output
+        public static ValueType GetTsTableParams(XmlNode gNode)
+        {
+            if (gNode == null || gNode.Attributes["Bitrate"] == null)
+                return null;
+
+            return new TableParamsType(CXmlAttributes.GetBitrate(gNode));
+        }
     }
 
     //-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.-.
@@ -59,6 +139,93 @@ namespace RemuxConfigReader
         {
             //Set the event logger and associated output stream
             m_gLogging = new CLogging();
+        }
+
+        //Get or create the Table node of the given table id in the TsTableAssembly node of the output
+        private static XmlElement GetOrCreateTableNode(XmlDocument xmlDoc, XmlNode outNode, TableIdType tableId, bool isCustomTable)
+        {
+            string comment = " ************************************************************************************ \n" +
+                             " =*=*=*=*=*=*=*=*=*=*=*=*=*=*=*=*= Table Assembly =*=*=*=*=*=*=*=*=*=*=*=*=*=*=*=*=*=* \n" +
+                             " ************************************************************************************ ";
+            XmlElement asmNode = ConfigUtils.GetOrCreateXmlElem(xmlDoc, outNode, "TsTableAssembly", comment);
+            string name = isCustomTable ? "CustomTable" : "Table";
+            foreach (XmlNode node in asmNode.SelectNodes(name))
+            {
+                if (CXmlAttributes.GetTableIdAttr(node) == tableId)
+                    return (XmlElement)node;
+            }
+            XmlElement tableNode = ConfigUtils.CreateXmlChildElem(xmlDoc, asmNode, name, "");
+            CXmlAttributes.SetTableIdAttr(tableNode, tableId);
+            return tableNode;
+        }
+
+        //Set the assembly and generation instructions of a table
+        public static void SetTsTableAsmAndGeneration(XmlDocument xmlDoc, XmlNode outNode, TableIdType tableId,
+                                                      bool isCustomTable, TableAsmAndGenType tableAsm)
+        {
+            if (outNode == null || tableAsm == null)
+                return;
+
+            XmlElement tableNode = GetOrCreateTableNode(xmlDoc, outNode, tableId, isCustomTable);
+            if (tableAsm is TableNotGeneratedType)
+                ConfigUtils.CreateXmlChildElem(xmlDoc, tableNode, "NotGenerated", "");
+            else if (tableAsm is TableFromTsCompositionType)
+                ConfigUtils.CreateXmlChildElem(xmlDoc, tableNode, "FromTsComposition", "");
+            else if (tableAsm is TdtFromScratchType)
+                ConfigUtils.CreateXmlChildElem(xmlDoc, tableNode, "TdtFromScratch", "");
+            else if (tableAsm is SdtActualTableFromSdtOtherType)
+            {
+                XmlElement node = ConfigUtils.CreateXmlChildElem(xmlDoc, tableNode, "SdtActualFromSdtOther", "");
+                CXmlSelectors.SetTsSelector(xmlDoc, node, ((SdtActualTableFromSdtOtherType)tableAsm).m_gTsInSel, "TsInSelector");
+                CXmlSelectors.SetTsSelector(xmlDoc, node, ((SdtActualTableFromSdtOtherType)tableAsm).m_gTsSdtSel, "TsSdtSelector");
+            }
+            else if (tableAsm is NitActualTableFromNitOtherType)
+            {
+                XmlElement node = ConfigUtils.CreateXmlChildElem(xmlDoc, tableNode, "NitActualFromNitOther", "");
+                CXmlSelectors.SetTsSelector(xmlDoc, node, ((NitActualTableFromNitOtherType)tableAsm).m_gTsInSel, "TsInSelector");
+                CXmlSelectors.SetNwSelector(xmlDoc, node, ((NitActualTableFromNitOtherType)tableAsm).m_gNwSel);
+            }
+            else
+                throw new ConfigReaderException("SetTsTableAsmAndGeneration() " + tableAsm.GetType().Name + " not supported");
+        }
+
+        //Set the cycle properties of a table
+        public static void SetTsTableCycleProperties(XmlDocument xmlDoc, XmlNode outNode, TableIdType tableId,
+                                                     bool isCustomTable, ValueType tableProps)
+        {
+            if (outNode == null || tableProps == null)
+                return;
+
+            TableCyclePropertiesType props = (TableCyclePropertiesType)tableProps;
+            XmlElement node = ConfigUtils.CreateXmlChildElem(xmlDoc, GetOrCreateTableNode(xmlDoc, outNode, tableId, isCustomTable),
+                                                             "CycleProperties", "");
+            CXmlAttributes.SetMinimumCycleRateAttr(node, props.m_MinimumCycleRate);
+            CXmlAttributes.SetTargetCycleRateAttr(node, props.m_TargetCycleRate);
+            CXmlAttributes.SetMinimumSectionDistanceAttr(node, props.m_MinimumSectionDistance);
+            CXmlAttributes.SetPriorityAttr(node, props.m_Priority);
+            CXmlAttributes.SetVersionNrAttr(node, props.m_VersionNr);
+            CXmlAttributes.SetMinimumVersionTimeAttr(node, props.m_MinimumVersionTime);
+        }
+
+        //Set the descriptor sorting of a table
+        public static void SetTsTableDescrSorting(XmlDocument xmlDoc, XmlNode outNode, TableIdType tableId,
+                                                  bool isCustomTable, DescrSortOrderType[] descrSorting)
+        {
+            if (outNode == null || descrSorting == null)
+                return;
+
+            CXmlDescriptors.SetTableDescriptorSorting(xmlDoc, GetOrCreateTableNode(xmlDoc, outNode, tableId, isCustomTable),
+                                                      descrSorting);
+        }
+
+        //Set the table parameters of the output
+        public static void SetTsTableParams(XmlDocument xmlDoc, XmlNode outNode, ValueType tableParams)
+        {
+            if (outNode == null || tableParams == null)
+                return;
+
+            CXmlAttributes.SetBitrate(ConfigUtils.GetOrCreateXmlElem(xmlDoc, outNode, "TsTableAssembly", ""),
+                                      ((TableParamsType)tableParams).m_MaxTableBitrate);
         }
     }
 }
