@@ -259,7 +259,7 @@ namespace RemuxConfigReader
             {
                 throw new ConfigReaderException("SetNwIdAttr() Null element");
             }
-            elem.SetAttribute("NwId", nwId.ToString());
+            elem.SetAttribute("NwId", nwId.m_NwId.ToString());
         }
 
         #endregion
@@ -388,7 +388,7 @@ namespace RemuxConfigReader
             {
                 throw new ConfigReaderException("SetTsIdAttr() Null element");
             }
-            elem.SetAttribute("TsId", tsId.ToString());
+            elem.SetAttribute("TsId", tsId.m_TsId.ToString());
         }
 
         #endregion
