@@ -169,7 +169,7 @@ namespace RemuxConfigReader
             //Invalid type
             else
             {
-                throw new ConfigReaderException(string.Format("GetTsOutPars() Invalid type"));
+                throw new ConfigReaderException(string.Format("GetTsOutPars() Invalid type XML: {0}", TsOutParsNode.OuterXml));
             }
 
             //Check if valid
@@ -470,7 +470,7 @@ namespace RemuxConfigReader
             }
 
             //Invalid type
-            throw new ConfigReaderException(string.Format("GetTsInPars() Invalid type"));
+            throw new ConfigReaderException(string.Format("GetTsInPars() Invalid type XML: {0}", TsInParsNode.OuterXml));
         }
 
         //Get the play list
