@@ -115,14 +115,60 @@ namespace RemuxConfigReader
         }
     
         //Output standards whose parameter sets this reader does not hold yet
+        //DVB-C2: general and RF parameters on the node, the data slice and its PLP in child nodes
         private static TsOutParsType GetDvbc2OutPars(XmlNode node)
         {
-            throw new ConfigReaderException("GetDvbc2OutPars() DVBC2 settings not supported");
+            XmlNode dsNode = node.SelectSingleNode("DSlice");
+            XmlNode plpNode = dsNode == null ? null : dsNode.SelectSingleNode("Plp");
+            if (plpNode == null)
+                throw new ConfigReaderException("GetDvbc2OutPars() DSlice/Plp missing XML: " + node.OuterXml);
+
+            Dvbc2PlpParsType plp = new Dvbc2PlpParsType(CXmlAttributes.GetDvbc2PlpModulation(plpNode),
+                CXmlAttributes.GetDvbc2PlpCodeRate(plpNode), CXmlAttributes.GetDvbc2PlpFec(plpNode),
+                CXmlAttributes.GetDvbc2PlpIssy(plpNode), CXmlAttributes.GetDvbc2PlpIssyBufs(plpNode),
+                CXmlAttributes.GetDvbc2PlpHem(plpNode), CXmlAttributes.GetDvbc2PlpNpd(plpNode),
+                CXmlAttributes.GetDvbc2PlpHeaderCounter(plpNode), CXmlAttributes.GetDvbc2PlpTsRate(plpNode));
+            Dvbc2DSliceParsType dslice = new Dvbc2DSliceParsType(CXmlAttributes.GetDvbc2DSliceType(dsNode),
+                CXmlAttributes.GetDvbc2DSliceTunePosition(dsNode), CXmlAttributes.GetDvbc2DSliceOffsetLeft(dsNode),
+                CXmlAttributes.GetDvbc2DSliceOffsetRight(dsNode), CXmlAttributes.GetDvbc2DSliceFecHdr(dsNode),
+                CXmlAttributes.GetDvbc2DSliceTiDepth(dsNode), plp);
+            Dvbc2GeneralType general = new Dvbc2GeneralType(CXmlAttributes.GetDvbc2Bandwidth(node),
+                CXmlAttributes.GetDvbc2C2Bandwidth(node), CXmlAttributes.GetDvbc2StartFrequency(node),
+                CXmlAttributes.GetDvbc2GuardInterval(node), CXmlAttributes.GetDvbc2ReservedTone(node),
+                CXmlAttributes.GetDvbc2L1TiMode(node), CXmlAttributes.GetDvbc2NetworkId(node),
+                CXmlAttributes.GetDvbc2SystemId(node));
+            return new Dvbc2OutParsType(general, dslice,
+                new Dvbc2RfType(CXmlAttributes.GetRfFrequency(node), CXmlAttributes.GetRfLevel(node)));
         }
 
+        //DVB-T2: general, T2 frame and RF parameters on the node, FEF (when enabled) and PLP in child nodes
         private static TsOutParsType GetDvbt2OutPars(XmlNode node)
         {
-            throw new ConfigReaderException("GetDvbt2OutPars() DVBT2 settings not supported");
+            XmlNode plpNode = node.SelectSingleNode("Plp");
+            if (plpNode == null)
+                throw new ConfigReaderException("GetDvbt2OutPars() Plp missing XML: " + node.OuterXml);
+            XmlNode fefNode = node.SelectSingleNode("Fef");
+
+            Dvbt2T2GeneralType general = new Dvbt2T2GeneralType(CXmlAttributes.GetDvbt2Bandwidth(node),
+                CXmlAttributes.GetDvbt2ExtBandwidth(node), CXmlAttributes.GetDvbt2FftMode(node),
+                CXmlAttributes.GetDvbt2GuardInterval(node), CXmlAttributes.GetDvbt2L1Modulation(node),
+                CXmlAttributes.GetDvbt2PilotPattern(node), CXmlAttributes.GetDvbt2Papr(node), CXmlAttributes.GetDvbt2Miso(node),
+                CXmlAttributes.GetDvbt2NetworkId(node), CXmlAttributes.GetDvbt2SystemId(node),
+                CXmlAttributes.GetDvbt2CellId(node), CXmlAttributes.GetDvbt2Frequency(node));
+            Dvbt2T2FrameType t2Frame = new Dvbt2T2FrameType(CXmlAttributes.GetDvbt2NumT2Frames(node),
+                CXmlAttributes.GetDvbt2NumDataSymbols(node));
+            Dvbt2FefType fef = new Dvbt2FefType();
+            if (fefNode != null)
+                fef = new Dvbt2FefType(true, CXmlAttributes.GetDvbt2FefType(fefNode), CXmlAttributes.GetDvbt2FefS1(fefNode),
+                    CXmlAttributes.GetDvbt2FefS2(fefNode), CXmlAttributes.GetDvbt2FefSignal(fefNode),
+                    CXmlAttributes.GetDvbt2FefLength(fefNode), CXmlAttributes.GetDvbt2FefInterval(fefNode));
+            Dvbt2PlpType plp = new Dvbt2PlpType(CXmlAttributes.GetDvbt2PlpModulation(plpNode),
+                CXmlAttributes.GetDvbt2PlpCodeRate(plpNode), CXmlAttributes.GetDvbt2PlpFec(plpNode),
+                CXmlAttributes.GetDvbt2PlpIlType(plpNode), CXmlAttributes.GetDvbt2PlpIlLength(plpNode),
+                CXmlAttributes.GetDvbt2PlpIssy(plpNode), CXmlAttributes.GetDvbt2PlpHem(plpNode),
+                CXmlAttributes.GetDvbt2PlpRotation(plpNode), CXmlAttributes.GetDvbt2PlpNumBlocks(plpNode));
+            return new Dvbt2OutParsType(general, t2Frame, fef, plp,
+                new Dvbt2RfType(CXmlAttributes.GetRfFrequency(node), CXmlAttributes.GetRfLevel(node)));
         }
 
         private static TsOutParsType GetIsdbsOutPars(XmlNode node)
@@ -288,6 +334,89 @@ namespace RemuxConfigReader
                 CXmlAttributes.SetDtmbPilots(node, adtbt.Pilots);
                 CXmlAttributes.SetRfFrequency(node, adtbt.RfFrequency);
                 CXmlAttributes.SetRfLevel(node, adtbt.RfLevel);
+            }
+            else if (tsOutPars is Dvbc2OutParsType)
+            {
+                Dvbc2OutParsType dvbc2 = (Dvbc2OutParsType)tsOutPars;
+                Dvbc2GeneralType general = dvbc2.General;
+                node = ConfigUtils.CreateXmlChildElem(xmlDoc, parsNode, "DVBC2", "");
+                CXmlAttributes.SetDvbc2Bandwidth(node, general.Bandwidth);
+                CXmlAttributes.SetDvbc2C2Bandwidth(node, general.C2Bandwidth);
+                CXmlAttributes.SetDvbc2StartFrequency(node, general.StartFrequency);
+                CXmlAttributes.SetDvbc2GuardInterval(node, general.GuardInterval);
+                CXmlAttributes.SetDvbc2ReservedTone(node, general.ReservedTone);
+                CXmlAttributes.SetDvbc2L1TiMode(node, general.L1TiMode);
+                CXmlAttributes.SetDvbc2NetworkId(node, general.NetworkId);
+                CXmlAttributes.SetDvbc2SystemId(node, general.C2SystemId);
+                CXmlAttributes.SetRfFrequency(node, dvbc2.Rf.RfFrequency);
+                CXmlAttributes.SetRfLevel(node, dvbc2.Rf.RfLevel);
+
+                Dvbc2DSliceParsType dslice = dvbc2.DSlice0;
+                XmlElement dsNode = ConfigUtils.CreateXmlChildElem(xmlDoc, node, "DSlice", "");
+                CXmlAttributes.SetDvbc2DSliceType(dsNode, dslice.Type);
+                CXmlAttributes.SetDvbc2DSliceTunePosition(dsNode, dslice.TunePosition);
+                CXmlAttributes.SetDvbc2DSliceOffsetLeft(dsNode, dslice.OffsetLeft);
+                CXmlAttributes.SetDvbc2DSliceOffsetRight(dsNode, dslice.OffsetRight);
+                CXmlAttributes.SetDvbc2DSliceFecHdr(dsNode, dslice.FecHdr);
+                CXmlAttributes.SetDvbc2DSliceTiDepth(dsNode, dslice.TiDepth);
+
+                Dvbc2PlpParsType plp = dslice.Plp0;
+                XmlElement plpNode = ConfigUtils.CreateXmlChildElem(xmlDoc, dsNode, "Plp", "");
+                CXmlAttributes.SetDvbc2PlpModulation(plpNode, plp.Modulation);
+                CXmlAttributes.SetDvbc2PlpCodeRate(plpNode, plp.CodeRate, plp.Fec);
+                CXmlAttributes.SetDvbc2PlpFec(plpNode, plp.Fec);
+                CXmlAttributes.SetDvbc2PlpIssy(plpNode, plp.Issy);
+                CXmlAttributes.SetDvbc2PlpIssyBufs(plpNode, plp.IssyBufs);
+                CXmlAttributes.SetDvbc2PlpHem(plpNode, plp.Hem);
+                CXmlAttributes.SetDvbc2PlpNpd(plpNode, plp.Npd);
+                CXmlAttributes.SetDvbc2PlpHeaderCounter(plpNode, plp.HeaderCounter);
+                CXmlAttributes.SetDvbc2PlpTsRate(plpNode, plp.TsRate);
+            }
+            else if (tsOutPars is Dvbt2OutParsType)
+            {
+                Dvbt2OutParsType dvbt2 = (Dvbt2OutParsType)tsOutPars;
+                Dvbt2T2GeneralType general = dvbt2.General;
+                node = ConfigUtils.CreateXmlChildElem(xmlDoc, parsNode, "DVBT2", "");
+                CXmlAttributes.SetDvbt2Bandwidth(node, general.Bandwidth);
+                CXmlAttributes.SetDvbt2ExtBandwidth(node, general.ExtBandwidth);
+                CXmlAttributes.SetDvbt2FftMode(node, general.FftMode);
+                CXmlAttributes.SetDvbt2GuardInterval(node, general.GuardInterval);
+                CXmlAttributes.SetDvbt2L1Modulation(node, general.L1Modulation);
+                CXmlAttributes.SetDvbt2PilotPattern(node, general.PilotPattern);
+                CXmlAttributes.SetDvbt2Papr(node, general.Papr);
+                CXmlAttributes.SetDvbt2Miso(node, general.Miso);
+                CXmlAttributes.SetDvbt2NetworkId(node, general.NetworkId);
+                CXmlAttributes.SetDvbt2SystemId(node, general.T2SystemId);
+                CXmlAttributes.SetDvbt2CellId(node, general.CellId);
+                CXmlAttributes.SetDvbt2Frequency(node, general.Frequency);
+                CXmlAttributes.SetDvbt2NumT2Frames(node, dvbt2.T2Frame.NumT2Frames);
+                CXmlAttributes.SetDvbt2NumDataSymbols(node, dvbt2.T2Frame.NumDataSymbols);
+                CXmlAttributes.SetRfFrequency(node, dvbt2.Rf.RfFrequency);
+                CXmlAttributes.SetRfLevel(node, dvbt2.Rf.RfLevel);
+
+                Dvbt2FefType fef = dvbt2.Fef;
+                if (fef.Enable)
+                {
+                    XmlElement fefNode = ConfigUtils.CreateXmlChildElem(xmlDoc, node, "Fef", "");
+                    CXmlAttributes.SetDvbt2FefType(fefNode, fef.FefType);
+                    CXmlAttributes.SetDvbt2FefS1(fefNode, fef.S1);
+                    CXmlAttributes.SetDvbt2FefS2(fefNode, fef.S2);
+                    CXmlAttributes.SetDvbt2FefSignal(fefNode, fef.Signal);
+                    CXmlAttributes.SetDvbt2FefLength(fefNode, fef.Length);
+                    CXmlAttributes.SetDvbt2FefInterval(fefNode, fef.Interval);
+                }
+
+                Dvbt2PlpType plp = dvbt2.Plp0;
+                XmlElement plpNode = ConfigUtils.CreateXmlChildElem(xmlDoc, node, "Plp", "");
+                CXmlAttributes.SetDvbt2PlpModulation(plpNode, plp.Modulation);
+                CXmlAttributes.SetDvbt2PlpCodeRate(plpNode, plp.CodeRate);
+                CXmlAttributes.SetDvbt2PlpFec(plpNode, plp.Fec);
+                CXmlAttributes.SetDvbt2PlpIlType(plpNode, plp.IlType);
+                CXmlAttributes.SetDvbt2PlpIlLength(plpNode, plp.IlLength);
+                CXmlAttributes.SetDvbt2PlpIssy(plpNode, plp.Issy);
+                CXmlAttributes.SetDvbt2PlpHem(plpNode, plp.Hem);
+                CXmlAttributes.SetDvbt2PlpRotation(plpNode, plp.Rotation);
+                CXmlAttributes.SetDvbt2PlpNumBlocks(plpNode, plp.NumBlocks);
             }
             else
             {
