@@ -32,6 +32,21 @@ public class HandlersTests
         Registry.CurrentUser.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\IoLocations").Close();
     }
 
+    // Output TS logTsId with one service of input 1 (PMT 0x100, component 0x101), allocated
+    static CTs AllocatedTs(int logTsId)
+    {
+        var svc = new CSvc(new NwIdType(1), new TsIdType(1), new LogTsIdType(1), new SvcIdType(5));
+        svc.PmtPid = new PidType(0x100);
+        svc.SvcComps.AddComp(new CComp(new CElem(new NwIdType(1), new TsIdType(1), new LogTsIdType(1), new PidType(0x101))));
+        var ts = new CTs(new NwIdType(1), new TsIdType(logTsId), new LogTsIdType(logTsId));
+        ts.TsSvcs.AddSvc(svc);
+        var allocator = new CAllocator();
+        allocator.SvcIdAllocation(ts);
+        allocator.PidAllocation(ts);
+        ts.Allocator = allocator;
+        return ts;
+    }
+
     [Fact]
     public void FileInputAndNetworkOutputGiveTopologyAndRegistryIoLocations()
     {
@@ -104,15 +119,9 @@ public class HandlersTests
     {
         var mapper = new CLogTsIdMapper();
         mapper.SetLogTsIdPortMapping(new[] { FileIn(1), NwOut(7, LoopbackPort()) });
-        var svc = new CSvc(new NwIdType(1), new TsIdType(1), new LogTsIdType(1), new SvcIdType(5));
-        svc.PmtPid = new PidType(0x100);
-        svc.SvcComps.AddComp(new CComp(new CElem(new NwIdType(1), new TsIdType(1), new LogTsIdType(1), new PidType(0x101))));
-        var ts = new CTs(new NwIdType(1), new TsIdType(7), new LogTsIdType(7));
-        ts.TsSvcs.AddSvc(svc);
-        var allocator = new CAllocator();
-        allocator.SvcIdAllocation(ts);
-        allocator.PidAllocation(ts);
-        ts.Allocator = allocator;
+        var ts = AllocatedTs(7);
+        var allocator = (CAllocator)ts.Allocator;
+        var svc = (CSvc)ts.TsSvcs[0];
         var tssOut = new CTsCollection();
         tssOut.AddTs(ts);
 
@@ -127,6 +136,30 @@ public class HandlersTests
         Assert.Equal(allocator.GetRemoveLevels(ts).Select(l => l.m_Pid.m_Pid).OrderBy(p => p),
                      sent.Select(l => l.iPid).OrderBy(p => p));
         Assert.Contains(svc.SvcComps[0].ElemStream.AssignedPid.m_Pid, sent.Select(l => l.iPid));
+        handler.Dispose();
+    }
+
+    [Fact]
+    public void PidMapHandlerSendsTheOutputAllocationsPidMappings()
+    {
+        var mapper = new CLogTsIdMapper();
+        mapper.SetLogTsIdPortMapping(new[] { FileIn(1), NwOut(8, LoopbackPort()) });
+        var ts = AllocatedTs(8);
+        var tssOut = new CTsCollection();
+        tssOut.AddTs(ts);
+
+        var handler = new MuxXpert.CPidMapHandler();
+        var iunk = new IUnknownWrapper.CIUnknownRcw(Guid.Empty, 21);
+        int idx = mapper.OutIdx2TopoOutIdx(0);
+        handler.Init(iunk, tssOut, null, null, 0, mapper, RemuxConfigData.CRemuxConfigData.CreateNewRemuxConfigData(), idx);
+        handler.InitWorker(iunk);
+        var change = RemuxChangeType.ConfigChanged;
+        handler.DoSomethingWork(ref change);
+
+        var sent = (IPidMap00.PidMapType[])((IDictionary)Field(Engine(), "m_gPidMaps"))[idx];
+        var elem = ((CSvc)ts.TsSvcs[0]).SvcComps[0].ElemStream;
+        Assert.Contains(sent, m => m.iInPid == elem.Pid.m_Pid && m.iOutPid == elem.AssignedPid.m_Pid);
+        Assert.Equal(((CAllocator)ts.Allocator).GetPidMappings().Length, sent.Length);
         handler.Dispose();
     }
 
