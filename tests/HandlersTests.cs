@@ -18,13 +18,18 @@ public class HandlersTests
     static object Field(object o, string name) => o.GetType().GetField(name, Any).GetValue(o);
     static object Engine() => typeof(CLogTsIdMapper).Assembly.GetType("CSwMuxEngine").GetMethod("GetEngine", Any).Invoke(null, null);
 
-    // The network port of the loopback interface, as the device driver finds it
-    static int LoopbackPort() => Dtapi.DtapiService.HwFuncScan().First(f => f.m_Ip.SequenceEqual(new byte[] { 127, 0, 0, 1 })).m_Port;
+    static string SamplePath()
+    {
+        var dir = new System.IO.DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+        while (!System.IO.File.Exists(System.IO.Path.Combine(dir.FullName, "config", "RemuxConfig.xml")))
+            dir = dir.Parent;
+        return System.IO.Path.Combine(dir.FullName, "config", "RemuxConfig.xml");
+    }
 
     static LogTsIdDescrType FileIn(int logTsId) =>
         new LogTsIdDescrType(new LogTsIdType(logTsId), new TsFilePortType(0, IoItfType.TsFileIn), "file");
-    static LogTsIdDescrType NwOut(int logTsId, int portNr) =>
-        new LogTsIdDescrType(new LogTsIdType(logTsId), new TsNwPortType(0, new IpAddressType(127, 0, 0, 1), portNr, IoItfType.TsIpOut), "net");
+    static LogTsIdDescrType NicOut(int logTsId) =>
+        new LogTsIdDescrType(new LogTsIdType(logTsId), new TsNicPortType(new IpAddressType(127, 0, 0, 1), IoItfType.TsIpOut), "net");
 
     // The program's start seeds the registry keys that the mapper clears (Module1.InitAppConfigRegistry)
     public HandlersTests()
@@ -50,28 +55,29 @@ public class HandlersTests
     [Fact]
     public void FileInputAndNetworkOutputGiveTopologyAndRegistryIoLocations()
     {
-        int port = LoopbackPort();
+        var config = RemuxConfigData.CRemuxConfigData.CreateNewRemuxConfigData();
+        config.Load(SamplePath());
         var mapper = new CLogTsIdMapper();
-        mapper.SetLogTsIdPortMapping(new[] { FileIn(1), NwOut(2, port) });
+        mapper.SetLogTsIdPortMapping(config.GetLogTsIdIoPortMappings());
 
         int numIn = -1, numFileIn = -1, numOut = -1;
         mapper.GetConfig(ref numIn, ref numFileIn, ref numOut);
         Assert.Equal((0, 1, 1), (numIn, numFileIn, numOut));
         Assert.Equal(1, mapper.TopoInIdx2LogTsId(mapper.FileInIdx2TopoInIdx(0)).m_LogTsId);
-        Assert.Equal(2, mapper.TopoOutIdx2LogTsId(mapper.OutIdx2TopoOutIdx(0)).m_LogTsId);
+        Assert.Equal(101, mapper.TopoOutIdx2LogTsId(mapper.OutIdx2TopoOutIdx(0)).m_LogTsId);
         Assert.Equal(IoItfType.TsIpOut, mapper.TopoOutIdx2IoItfType(0));
 
         using (var topology = Registry.CurrentUser.OpenSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\Topology"))
             Assert.Equal("ToRemuxPlayer4_2in1out00", topology.GetValue("ProgID"));
         using (var locations = Registry.CurrentUser.OpenSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\IoLocations"))
-            Assert.Equal("DTIP:127.0.0.1 " + port, locations.GetValue("TSOUT_000"));
+            Assert.Equal("DTNIC:127.0.0.1", locations.GetValue("TSOUT_000"));
         using (var players = Registry.CurrentUser.OpenSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\RemuxPlayerConfig"))
             Assert.Equal(1, players.GetValue("NumTsFileIn"));
 
         bool same = false;
-        mapper.CompareLogTsIdPortMapping(new[] { FileIn(1), NwOut(2, port) }, ref same);
+        mapper.CompareLogTsIdPortMapping(config.GetLogTsIdIoPortMappings(), ref same);
         Assert.True(same);
-        mapper.CompareLogTsIdPortMapping(new[] { FileIn(1), NwOut(3, port) }, ref same);
+        mapper.CompareLogTsIdPortMapping(new[] { FileIn(1), NicOut(102) }, ref same);
         Assert.False(same);
     }
 
@@ -83,7 +89,7 @@ public class HandlersTests
             Assert.Throws<RemuxException>(() => mapper.SetLogTsIdPortMapping(mapping)).Message;
 
         Assert.StartsWith("Unsupported combination of IoPorts", refused(Enumerable.Range(1, 33).Select(FileIn).ToArray()));
-        Assert.StartsWith("Port not found", refused(new[] { NwOut(2, 999) }));
+        Assert.StartsWith("Port not found", refused(new[] { new LogTsIdDescrType(new LogTsIdType(2), new TsNwPortType(0, new IpAddressType(127, 0, 0, 1), 999, IoItfType.TsIpOut), "net") }));
         Assert.Equal("LogTsId already defined", refused(new[] { FileIn(1), FileIn(1) }));
 
         int numIn = -1, numFileIn = -1, numOut = -1;
@@ -118,7 +124,7 @@ public class HandlersTests
     public void MuxHandlerSendsTheRemoveLevelsOfTheOutputAllocation()
     {
         var mapper = new CLogTsIdMapper();
-        mapper.SetLogTsIdPortMapping(new[] { FileIn(1), NwOut(7, LoopbackPort()) });
+        mapper.SetLogTsIdPortMapping(new[] { FileIn(1), NicOut(7) });
         var ts = AllocatedTs(7);
         var allocator = (CAllocator)ts.Allocator;
         var svc = (CSvc)ts.TsSvcs[0];
@@ -143,7 +149,7 @@ public class HandlersTests
     public void PidMapHandlerSendsTheOutputAllocationsPidMappings()
     {
         var mapper = new CLogTsIdMapper();
-        mapper.SetLogTsIdPortMapping(new[] { FileIn(1), NwOut(8, LoopbackPort()) });
+        mapper.SetLogTsIdPortMapping(new[] { FileIn(1), NicOut(8) });
         var ts = AllocatedTs(8);
         var tssOut = new CTsCollection();
         tssOut.AddTs(ts);

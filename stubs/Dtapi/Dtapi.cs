@@ -20,7 +20,7 @@ namespace Dtapi
 		public int m_TypeNumber;	// device type number; 0 for a network interface of this machine
 		public long m_Serial;		// the interface's physical address
 		public int m_Category;		// PCI 0, USB 1, IP 3
-		public int m_Port;			// 1-based, in the order of the interfaces
+		public int m_Port;			// port of a device; 0 for a network interface of this machine
 		public byte[] m_Ip;			// IPv4 address
 		public DtCaps m_Flags;
 	}
@@ -44,7 +44,6 @@ namespace Dtapi
 					DtHwFuncDesc gHwFunc = new DtHwFuncDesc();
 					gHwFunc.m_Serial = liSerial;
 					gHwFunc.m_Category = 3;
-					gHwFunc.m_Port = i + 1;
 					gHwFunc.m_Ip = gAddress.Address.GetAddressBytes();
 					gHwFunc.m_Flags.m_Caps = 1UL << 42;
 					gHwFuncs.Add(gHwFunc);

@@ -12,7 +12,7 @@ namespace GarleRio.RemuxCommon
         /// <summary>
         /// Scan the ports of the device driver.
         /// </summary>
-        /// <param name="bNw">[In] Also take the network ports</param>
+        /// <param name="bNw">[In] Also take the ports of network devices</param>
         /// <returns>The ports found</returns>
         private unsafe CTsPort[] GetAvailableIoPorts(bool bNw)
         {
@@ -29,8 +29,9 @@ namespace GarleRio.RemuxCommon
                 *port.m_iFlags = hwFunc.m_Flags;
                 if (hwFunc.m_Ip != null)
                 {
-                    // Network port: found by its IP address
-                    if (!bNw)
+                    // Network port: found by its IP address; the ports of network devices
+                    // only when asked for, those of this machine's interfaces (port 0) always
+                    if (!bNw && hwFunc.m_Port != 0)
                     {
                         port.Dispose();
                         continue;
