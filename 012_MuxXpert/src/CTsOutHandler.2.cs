@@ -378,7 +378,9 @@ public partial class CTsOutHandler
         case IoItfType.TsIpOut:
           ui.SetIpAddress(m_CurIpAddr0, m_CurIpAddr1, m_CurIpAddr2, m_CurIpAddr3);
           ui.SetIpPortNr(m_CurIpPortNr);
-          ui.SetProtocol(m_CurIpProtocol);
+          // The output's protocol list has UDP and RTP; automatic leaves the choice shown
+          if (m_CurIpProtocol != IpProtocol.Auto)
+            ui.SetProtocol(m_CurIpProtocol);
           ui.EnableFec(m_SupportsFec);
           ui.AllowFullFecModeSelection(m_CurIpProtocol == IpProtocol.Rtp);
           ui.SetFecMode(m_CurFecMode, m_CurFecNumRows, m_CurFecNumCols);
