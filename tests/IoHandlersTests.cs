@@ -102,4 +102,19 @@ public class IoHandlersTests
         Assert.Equal("{127,0,0,1,5004,0,0,0,0,0,0,1,0,0}", EngineParams("TsIn", idx)["IpPars"]);
         handler.Dispose();
     }
+
+    [Fact]
+    public void OutputRatesFollowTheModulationStandards()
+    {
+        Func<string, object[], int> rate = (name, args) => (int)typeof(CTsOutHandler).GetMethod(name, Any).Invoke(null, args);
+        // DVB-S QPSK 3/4 and DVB-S2 8PSK 2/3 (normal frames, no pilots) at 27.5 MBd
+        Assert.InRange(rate("DvbsTsRateFromSymRate", new object[] { 27500000, ModType.Dvbs_QPSK, ModCodeRate.CR_3_4, DvbS2ModPars.PilotsOff, DvbS2ModPars.LongFrame }), 38010000, 38020000);
+        Assert.InRange(rate("DvbsTsRateFromSymRate", new object[] { 27500000, ModType.Dvbs2_8PSK, ModCodeRate.CR_2_3, DvbS2ModPars.PilotsOff, DvbS2ModPars.LongFrame }), 54400000, 54500000);
+        Assert.Equal(0, rate("DvbsTsRateFromSymRate", new object[] { 27500000, ModType.Dvbs2_8PSK, ModCodeRate.CR_6_7, DvbS2ModPars.PilotsOff, DvbS2ModPars.LongFrame }));
+        // J.83 annex A: 50.87 Mbps of 256-QAM at 6.9 MBd; annex B has fixed symbol rates
+        Assert.InRange(rate("QamSymRateFromTsRate", new object[] { 50870588, ModType.QAM256, J83Annex.A, QambInterleaving.Null }), 6899990, 6900010);
+        Assert.Equal(5360537, rate("QamSymRateFromTsRate", new object[] { 0, ModType.QAM256, J83Annex.B, QambInterleaving.I128_J1 }));
+        // ATSC 8-VSB
+        Assert.Equal(19392658, rate("AtscComputeTsRate", new object[] { AtscModPar.VSB8 }));
+    }
 }
