@@ -171,14 +171,62 @@ namespace RemuxConfigReader
                 new Dvbt2RfType(CXmlAttributes.GetRfFrequency(node), CXmlAttributes.GetRfLevel(node)));
         }
 
+        //ISDB-S: the layers, the TS ids of the relative TSs and the slot ranges of each relative TS in child nodes
         private static TsOutParsType GetIsdbsOutPars(XmlNode node)
         {
-            throw new ConfigReaderException("GetIsdbsOutPars() ISDBS settings not supported");
+            IsdbsLayerParsType[] layers = new IsdbsLayerParsType[IsdbsOutParsType.cNumLayers];
+            foreach (XmlNode layerNode in node.SelectNodes("Layer"))
+                layers[CXmlAttributes.GetIsdbsLayer(layerNode)] = new IsdbsLayerParsType(CXmlAttributes.GetIsdbsNumSlots(layerNode),
+                                                                                       CXmlAttributes.GetIsdbsModCod(layerNode));
+            TsIdType[] relTs2TsId = new TsIdType[IsdbsOutParsType.cNumTSs];
+            for (int i = 0; i < relTs2TsId.Length; i++)
+                relTs2TsId[i] = new TsIdType(65535);
+            foreach (XmlNode tsNode in node.SelectNodes("RelativeTs"))
+                relTs2TsId[CXmlAttributes.GetIsdbsRelativeTs(tsNode)] = CXmlAttributes.GetTsIdAttr(tsNode);
+            int[] slot2RelTs = new int[IsdbsOutParsType.cNumSlots];
+            foreach (XmlNode slotNode in node.SelectNodes("Slots"))
+                for (int i = CXmlAttributes.GetIsdbsMinSlotNr(slotNode); i <= CXmlAttributes.GetIsdbsMaxSlotNr(slotNode); i++)
+                    slot2RelTs[i] = CXmlAttributes.GetIsdbsRelativeTs(slotNode);
+            return new IsdbsOutParsType(CXmlAttributes.GetIsdbsEmergency(node), CXmlAttributes.GetRfFrequency(node),
+                                        CXmlAttributes.GetRfLevel(node), relTs2TsId, slot2RelTs, layers);
         }
 
+        //ISDB-T: the layers A, B and C in child nodes with their EMM streams, elementary streams and tables
         private static TsOutParsType GetIsdbtOutPars(XmlNode node)
         {
-            throw new ConfigReaderException("GetIsdbtOutPars() ISDBT settings not supported");
+            return new IsdbtOutParsType(CXmlAttributes.GetIsdbtBroadcastType(node), CXmlAttributes.GetIsdbtTransmissionMode(node),
+                                        CXmlAttributes.GetIsdbtGuardInterval(node), CXmlAttributes.GetIsdbtPartialRx(node),
+                                        CXmlAttributes.GetIsdbtEmergency(node), CXmlAttributes.GetIsdbtIipPid(node),
+                                        CXmlAttributes.GetIsdbtDefaultLayer(node), CXmlAttributes.GetRfFrequency(node),
+                                        CXmlAttributes.GetRfLevel(node), GetIsdbtLayerPars(node.SelectSingleNode("LayerA")),
+                                        GetIsdbtLayerPars(node.SelectSingleNode("LayerB")), GetIsdbtLayerPars(node.SelectSingleNode("LayerC")));
+        }
+
+        private static ValueType GetIsdbtLayerPars(XmlNode node)
+        {
+            if (node == null)
+                return null;
+
+            return new IsdbtLayerParsType(CXmlAttributes.GetIsdbtNumSegments(node), CXmlAttributes.GetIsdbtModulationType(node),
+                                          CXmlAttributes.GetIsdbtCodeRate(node), CXmlAttributes.GetIsdbtTimeInterleaving(node),
+                                          null, null, GetEmmStreams(node.SelectSingleNode("EmmStreams")),
+                                          GetElemStreams(node.SelectSingleNode("ElemStreams")), GetTables(node.SelectSingleNode("Tables")));
+        }
+
+        private static void SetIsdbtLayerPars(XmlDocument xmlDoc, XmlNode parentNode, string name, ValueType layerPars)
+        {
+            if (layerPars == null)
+                return;
+
+            IsdbtLayerParsType layer = (IsdbtLayerParsType)layerPars;
+            XmlElement node = ConfigUtils.CreateXmlChildElem(xmlDoc, parentNode, name, "");
+            CXmlAttributes.SetIsdbtNumSegments(node, layer.NumSegments);
+            CXmlAttributes.SetIsdbtModulationType(node, layer.ModulationType);
+            CXmlAttributes.SetIsdbtCodeRate(node, layer.CodeRate);
+            CXmlAttributes.SetIsdbtTimeInterleaving(node, layer.TimeInterleave);
+            SetEmmStreams(xmlDoc, node, layer.EmmStreams);
+            SetElemStreams(xmlDoc, node, layer.ElemStreams);
+            SetTables(xmlDoc, node, layer.Tables);
         }
 
         //Set output parameters
@@ -417,6 +465,52 @@ namespace RemuxConfigReader
                 CXmlAttributes.SetDvbt2PlpHem(plpNode, plp.Hem);
                 CXmlAttributes.SetDvbt2PlpRotation(plpNode, plp.Rotation);
                 CXmlAttributes.SetDvbt2PlpNumBlocks(plpNode, plp.NumBlocks);
+            }
+            else if (tsOutPars is IsdbsOutParsType)
+            {
+                IsdbsOutParsType isdbs = (IsdbsOutParsType)tsOutPars;
+                node = ConfigUtils.CreateXmlChildElem(xmlDoc, parsNode, "ISDBS", "");
+                CXmlAttributes.SetIsdbsEmergency(node, isdbs.Emergency);
+                CXmlAttributes.SetRfFrequency(node, isdbs.RfFrequency);
+                CXmlAttributes.SetRfLevel(node, isdbs.RfLevel);
+                for (int i = 0; i < isdbs.LayerPars.Length; i++)
+                {
+                    XmlElement layerNode = ConfigUtils.CreateXmlChildElem(xmlDoc, node, "Layer", "");
+                    CXmlAttributes.SetIsdbsLayer(layerNode, i);
+                    CXmlAttributes.SetIsdbsNumSlots(layerNode, isdbs.LayerPars[i].NumSlots);
+                    CXmlAttributes.SetIsdbsModCod(layerNode, isdbs.LayerPars[i].ModCod);
+                }
+                for (int i = 0; i < isdbs.RelTs2TsId.Length; i++)
+                {
+                    XmlElement tsNode = ConfigUtils.CreateXmlChildElem(xmlDoc, node, "RelativeTs", "");
+                    CXmlAttributes.SetIsdbsRelativeTs(tsNode, i);
+                    CXmlAttributes.SetTsIdAttr(tsNode, isdbs.RelTs2TsId[i]);
+                }
+                for (int i = 0, j; i < isdbs.Slot2RelTs.Length; i = j)
+                {
+                    for (j = i + 1; j < isdbs.Slot2RelTs.Length && isdbs.Slot2RelTs[j] == isdbs.Slot2RelTs[i]; j++) ;
+                    XmlElement slotNode = ConfigUtils.CreateXmlChildElem(xmlDoc, node, "Slots", "");
+                    CXmlAttributes.SetIsdbsMinSlotNr(slotNode, i);
+                    CXmlAttributes.SetIsdbsMaxSlotNr(slotNode, j - 1);
+                    CXmlAttributes.SetIsdbsRelativeTs(slotNode, isdbs.Slot2RelTs[i]);
+                }
+            }
+            else if (tsOutPars is IsdbtOutParsType)
+            {
+                IsdbtOutParsType isdbt = (IsdbtOutParsType)tsOutPars;
+                node = ConfigUtils.CreateXmlChildElem(xmlDoc, parsNode, "ISDBT", "");
+                CXmlAttributes.SetIsdbtBroadcastType(node, isdbt.BroadcastType);
+                CXmlAttributes.SetIsdbtTransmissionMode(node, isdbt.TransmissionMode);
+                CXmlAttributes.SetIsdbtGuardInterval(node, isdbt.GuardInterval);
+                CXmlAttributes.SetIsdbtPartialRx(node, isdbt.PartialRx);
+                CXmlAttributes.SetIsdbtEmergency(node, isdbt.Emergency);
+                CXmlAttributes.SetIsdbtIipPid(node, isdbt.IipPid);
+                CXmlAttributes.SetIsdbtDefaultLayer(node, isdbt.DefaultLayer);
+                CXmlAttributes.SetRfFrequency(node, isdbt.RfFrequency);
+                CXmlAttributes.SetRfLevel(node, isdbt.RfLevel);
+                SetIsdbtLayerPars(xmlDoc, node, "LayerA", isdbt.LayerA);
+                SetIsdbtLayerPars(xmlDoc, node, "LayerB", isdbt.LayerB);
+                SetIsdbtLayerPars(xmlDoc, node, "LayerC", isdbt.LayerC);
             }
             else
             {
