@@ -16,9 +16,7 @@ using System.Security.AccessControl;
 using System.Runtime.InteropServices;
 using System.Runtime.ExceptionServices;
 
-using MuxConfigDll;
 using RemuxConfigDataTypes;
-using ReportHandler;
 using RmxRemotingMuxConfig;
 using RmxRemotingMuxApp;
 using RemuxControls;
