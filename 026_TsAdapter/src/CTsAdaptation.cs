@@ -83,7 +83,7 @@ namespace TsAdapter
                 gCompGroup = gTsAdapt.TsSvcs[iSvc].SvcComps.GetCompGroup(gCompSel);
 
                 // Spec. assumption
-                if (gCompGroup.NumComps > 1 && gCompSel.SingleGroup == CompSelMode.mAssureSingleSelect)
+                if (gCompGroup.NumComps > 1 && gCompSel.SingleGroup == CompSelMode.Single)
                 {
                     CComp gAssureComp = gCompGroup[0];
                     if (m_gLogging.IsInLevel(1))
@@ -120,7 +120,7 @@ namespace TsAdapter
                                          PidType NewPid, AssignmentType eAssignment)
         {
             // Spec. assumption
-            if (gCompSel.SingleGroup != CompSelMode.mAssureSingleSelect && eAssignment == AssignmentType.Mandatory)
+            if (gCompSel.SingleGroup != CompSelMode.Single && eAssignment == AssignmentType.Mandatory)
             {
                 if (m_gLogging.IsInLevel(1))
                     m_gLogging.DebugLog(1, "TsWideCompPidAdaptation() Single Component Selection Expected");
@@ -132,7 +132,7 @@ namespace TsAdapter
                 CCompCollection gCompGroup = gTsAdapt.TsSvcs[iSvc].SvcComps.GetCompGroup(gCompSel);
 
                 // Spec. assumption
-                if (gCompGroup.NumComps > 1 && gCompSel.SingleGroup == CompSelMode.mAssureSingleSelect)
+                if (gCompGroup.NumComps > 1 && gCompSel.SingleGroup == CompSelMode.Single)
                 {
                     CComp gAssureComp = gCompGroup[0];
                     if (m_gLogging.IsInLevel(1))
@@ -191,7 +191,7 @@ namespace TsAdapter
                 gCompGroup = gTsAdapt.TsSvcs[iSvc].SvcComps.GetCompGroup(gCompSel);
 
                 // Spec. assumption
-                if (gCompGroup.NumComps > 1 && gCompSel.SingleGroup == CompSelMode.mAssureSingleSelect)
+                if (gCompGroup.NumComps > 1 && gCompSel.SingleGroup == CompSelMode.Single)
                 {
                     CComp gAssureComp = gCompGroup[0];
                     if (m_gLogging.IsInLevel(1))
@@ -228,7 +228,7 @@ namespace TsAdapter
                                                   ComponentTagType NewComponentTag, AssignmentType eAssignment)
         {
             // Spec. assumption
-            if (gCompSel.SingleGroup != CompSelMode.mAssureSingleSelect)
+            if (gCompSel.SingleGroup != CompSelMode.Single)
             {
                 if (m_gLogging.IsInLevel(1))
                     m_gLogging.DebugLog(1, "TsWideCompComponentTagAdaptation() Single Component Selection Expected");
@@ -248,7 +248,7 @@ namespace TsAdapter
                     gAssureComp = gCompGroup[0];
 
                     // Spec. assumption
-                    if (gCompGroup.NumComps > 1 && gCompSel.SingleGroup == CompSelMode.mAssureSingleSelect)
+                    if (gCompGroup.NumComps > 1 && gCompSel.SingleGroup == CompSelMode.Single)
                     {
                         if (m_gLogging.IsInLevel(1))
                             m_gLogging.DebugLog(1, "TsWideCompComponentTagAdaptation() Assumption failed multiple components match selection"
@@ -299,7 +299,7 @@ namespace TsAdapter
                 gCompGroup = gTsAdapt.TsSvcs[iSvc].SvcComps.GetCompGroup(gCompSel);
 
                 // Spec. assumption
-                if (gCompGroup.NumComps > 1 && gCompSel.SingleGroup == CompSelMode.mAssureSingleSelect)
+                if (gCompGroup.NumComps > 1 && gCompSel.SingleGroup == CompSelMode.Single)
                 {
                     CComp gAssureComp = gCompGroup[0];
                     if (m_gLogging.IsInLevel(1))
@@ -335,7 +335,7 @@ namespace TsAdapter
                         for (int iDescr = 0; iDescr < gDescrsWithInsertMode.Length; ++iDescr)
                         {
                             // Check for PrivDataSpecifier Insert Mode and do special removal in normal subset (All or None) 
-                            if (gDescrsWithInsertMode[iDescr].eInsertMode == DescrInsertMode.mInsertPrivDataSpecifierEs)
+                            if (gDescrsWithInsertMode[iDescr].eInsertMode == DescrInsertMode.Replace)
                             {
                                 PrivDataSpecifierType PrivDataSpecifier = gDescrsWithInsertMode[iDescr].gDescr.PrivDataSpecifier;
                                 DescrTagType DescrTag = gDescrsWithInsertMode[iDescr].gDescr.DescrTag;
@@ -594,7 +594,7 @@ namespace TsAdapter
             CCompCollection gCompGroup = gSvcAdapt.SvcComps.GetCompGroup(gCompSel);
 
             // Spec. assumption
-            if (gCompGroup.NumComps > 1 && gCompSel.SingleGroup == CompSelMode.mAssureSingleSelect)
+            if (gCompGroup.NumComps > 1 && gCompSel.SingleGroup == CompSelMode.Single)
             {
                 CComp gAssureComp = gCompGroup[0];
                 if (m_gLogging.IsInLevel(1))
@@ -633,7 +633,7 @@ namespace TsAdapter
             CCompCollection gCompGroup = gSvcAdapt.SvcComps.GetCompGroup(gCompSel);
 
             // Spec. assumption
-            if (gCompGroup.NumComps > 1 && gCompSel.SingleGroup == CompSelMode.mAssureSingleSelect)
+            if (gCompGroup.NumComps > 1 && gCompSel.SingleGroup == CompSelMode.Single)
             {
                 CComp gAssureComp = gCompGroup[0];
                 if (m_gLogging.IsInLevel(1))
@@ -670,7 +670,7 @@ namespace TsAdapter
                                          PidType NewPid, AssignmentType eAssignment)
         {
             // Spec. assumption
-            if (gCompSel.SingleGroup != CompSelMode.mAssureSingleSelect && eAssignment == AssignmentType.Mandatory)
+            if (gCompSel.SingleGroup != CompSelMode.Single && eAssignment == AssignmentType.Mandatory)
             {
                 if (m_gLogging.IsInLevel(1))
                     m_gLogging.DebugLog(1, "SvcWideCompPidAdaptation() Single Component Selection Expected");
@@ -680,7 +680,7 @@ namespace TsAdapter
             CCompCollection gCompGroup = gSvcAdapt.SvcComps.GetCompGroup(gCompSel);
             
             // Spec. assumption
-            if (gCompGroup.NumComps > 1 && gCompSel.SingleGroup == CompSelMode.mAssureSingleSelect)
+            if (gCompGroup.NumComps > 1 && gCompSel.SingleGroup == CompSelMode.Single)
             {
                 CComp gAssureComp = gCompGroup[0];
                 if (m_gLogging.IsInLevel(1))
@@ -732,7 +732,7 @@ namespace TsAdapter
                                                   ComponentTagType NewComponentTag, AssignmentType eAssignment)
         {
             // Spec. assumption
-            if (gCompSel.SingleGroup != CompSelMode.mAssureSingleSelect)
+            if (gCompSel.SingleGroup != CompSelMode.Single)
             {
                 if (m_gLogging.IsInLevel(1))
                     m_gLogging.DebugLog(1, "SvcWideCompComponentTagAdaptation() Single Component Selection Expected");
@@ -747,7 +747,7 @@ namespace TsAdapter
                 gAssureComp = gCompGroup[0];
             }
             // Spec. assumption
-            if (gCompGroup.NumComps > 1 && gCompSel.SingleGroup == CompSelMode.mAssureSingleSelect)
+            if (gCompGroup.NumComps > 1 && gCompSel.SingleGroup == CompSelMode.Single)
             {
                 if (m_gLogging.IsInLevel(1))
                     m_gLogging.DebugLog(1, "SvcWideCompComponentTagAdaptation() Assumption failed multiple components match selection"
@@ -791,7 +791,7 @@ namespace TsAdapter
             CCompCollection gCompGroup = gSvcAdapt.SvcComps.GetCompGroup(gCompSel);
 
             // Spec. assumption
-            if (gCompGroup.NumComps > 1 && gCompSel.SingleGroup == CompSelMode.mAssureSingleSelect)
+            if (gCompGroup.NumComps > 1 && gCompSel.SingleGroup == CompSelMode.Single)
             {
                 CComp gAssureComp = gCompGroup[0];
                 if (m_gLogging.IsInLevel(1))
@@ -827,7 +827,7 @@ namespace TsAdapter
                     for (int iDescr = 0; iDescr < gDescrsWithInsertMode.Length; ++iDescr)
                     {
                         // Check for PrivDataSpecifier Insert Mode and do special removal in normal subset (All or None) 
-                        if (gDescrsWithInsertMode[iDescr].eInsertMode == DescrInsertMode.mInsertPrivDataSpecifierEs)
+                        if (gDescrsWithInsertMode[iDescr].eInsertMode == DescrInsertMode.Replace)
                         {
                             PrivDataSpecifierType PrivDataSpecifier = gDescrsWithInsertMode[iDescr].gDescr.PrivDataSpecifier;
                             DescrTagType DescrTag = gDescrsWithInsertMode[iDescr].gDescr.DescrTag;
@@ -922,7 +922,7 @@ namespace TsAdapter
             gPcrSvcAdapt = gTsAdapt.TsSvcs.GetSvc(gPcrSvcCompSel);
             if (gPcrSvcAdapt != null)
             {
-                if (gPcrCompSel.SingleGroup != CompSelMode.mAssureSingleSelect)
+                if (gPcrCompSel.SingleGroup != CompSelMode.Single)
                 {
                     if (m_gLogging.IsInLevel(1))
                         m_gLogging.DebugLog(1, "SvcPcrByCompSelAdaptation() Single Component Selection Expected");
@@ -937,7 +937,7 @@ namespace TsAdapter
                     gComp = gCollection[0];
                 }
                 // Spec. assumption
-                if (gCollection.NumComps > 1 && gPcrCompSel.SingleGroup == CompSelMode.mAssureSingleSelect)
+                if (gCollection.NumComps > 1 && gPcrCompSel.SingleGroup == CompSelMode.Single)
                 {
                     if (m_gLogging.IsInLevel(1))
                         m_gLogging.DebugLog(1, "SvcPcrByCompSelAdaptation() Assumption failed multiple components match selection"
@@ -1085,7 +1085,7 @@ namespace TsAdapter
                 {
                     DescrSelType[] gPrivDataSpecSelArray = new DescrSelType[1];
                     // Check for PrivDataSpecifier Insert Mode and do special removal in normal subset (All or None) 
-                    if (gDescrsWithInsertMode[iDescr].eInsertMode == DescrInsertMode.mInsertPrivDataSpecifierEs)
+                    if (gDescrsWithInsertMode[iDescr].eInsertMode == DescrInsertMode.Replace)
                     {
                         PrivDataSpecifierType PrivDataSpecifier = gDescrsWithInsertMode[iDescr].gDescr.PrivDataSpecifier;
                         DescrTagType DescrTag = gDescrsWithInsertMode[iDescr].gDescr.DescrTag;
@@ -1180,7 +1180,7 @@ namespace TsAdapter
                 for (int iDescr = 0; iDescr < gDescrsWithInsertMode.Length; ++iDescr)
                 {
                     // Check for PrivDataSpecifier Insert Mode and do special removal in normal subset (All or None) 
-                    if (gDescrsWithInsertMode[iDescr].eInsertMode == DescrInsertMode.mInsertPrivDataSpecifierEs)
+                    if (gDescrsWithInsertMode[iDescr].eInsertMode == DescrInsertMode.Replace)
                     {
                         PrivDataSpecifierType PrivDataSpecifier = gDescrsWithInsertMode[iDescr].gDescr.PrivDataSpecifier;
                         DescrTagType DescrTag = gDescrsWithInsertMode[iDescr].gDescr.DescrTag;

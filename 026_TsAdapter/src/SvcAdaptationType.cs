@@ -2,7 +2,7 @@ using GarleRio.Mux.CommonTypes;
 
 namespace TsAdapter
 {
-    public interface NewPcrType
+    public interface NewPcrType : SvcAdaptationType
     {
         SvcSelType SvcSel { get; }
     }
@@ -10,6 +10,10 @@ namespace TsAdapter
     public interface SvcAdaptationType
     {
         SvcSelType SvcSel { get; }
+    }
+
+    public interface SdtActualAdaptationType : SvcAdaptationType
+    {
     }
 
     public struct NewSvcIdType : SvcAdaptationType
