@@ -63,9 +63,9 @@ public class ConfigTests
         Assert.Equal(5000, ip.IpPortNr);
         Assert.Equal("127.0.0.1", ip.IpAddress.ToString());
         var composition = (TsCompositionType)config.GetTsComposition(outId);
-        var subset = composition.m_gTsWideComposition.m_gTsSvcsSubsets.Single();
-        Assert.Equal(1, ((LogTsSelType)subset.m_gTsSel).LogTsId.m_LogTsId);
-        Assert.Equal(SelectionMethod.Negative, subset.m_gSvcSubsetSel.SelMethod);
+        var tsWide = composition.m_gTsWideComposition;
+        Assert.Equal(1, ((LogTsSelType)tsWide.m_gTsSels.Single()).LogTsId.m_LogTsId);
+        Assert.Equal(SelectionMethod.Negative, tsWide.m_TsSvcsSubsetSel.SelMethod);
     }
 
     [Fact]

@@ -104,9 +104,9 @@ namespace RemuxControls
 
         private void UserInit( IoItfType ioItf )
         {
-            if( ioItf == IoItfType.Asi )
+            if( ioItf == IoItfType.AsiOut )
                 this.Text = "ASI Settings";
-            else if( ioItf == IoItfType.Spi )
+            else if( ioItf == IoItfType.SpiOut )
                 this.Text = "SPI Settings";
             m_ioItf = ioItf;
             rate1.InitRate( false, "Out rate", "bps", false, false, 0 );
@@ -130,6 +130,18 @@ namespace RemuxControls
         public virtual void SetTxModeChangedEventHandler( TxmitMode.NewTxModeEventHandler gEventHandler )
         {
             txMode1.NewTxModeSet += gEventHandler;
+        }
+
+        // Create settings text message that can be used in setting verification message box
+        public void CreateSettingMsg( ref string msg )
+        {
+            string rateStr = null;
+            string txModeStr = null;
+            rate1.GetRate( ref rateStr );
+            txMode1.GetTxMode( ref txModeStr );
+            msg = this.Text + ":\n";
+            msg += "  Out rate\t\t: " + rateStr + " bps\n";
+            msg += "  Transmit mode\t: " + txModeStr;
         }
 
         private void OkButton_Click( object sender, System.EventArgs e )

@@ -37,7 +37,7 @@ namespace RemuxControls
             if (this.m_iSelectedFecMode != this.FecModeComboBox.SelectedIndex)
             {
                 NewFecModeEventArgs args = new NewFecModeEventArgs();
-                IpFecMode fecMode = IpFecMode.NoFec;
+                IpFecMode fecMode = IpFecMode.Disable;
                 int num2 = 0;
                 int num = 0;
                 this.Sel2FecMode(this.FecModeComboBox.SelectedIndex, ref fecMode, ref num2, ref num);
@@ -91,7 +91,7 @@ namespace RemuxControls
 
         private int IpFecMode2Sel(IpFecMode fecMode, int numRows, int numCols)
         {
-            if (fecMode == IpFecMode.NoFec)
+            if (fecMode == IpFecMode.Disable)
             {
                 if ((numRows == 0) && (numCols == 0))
                 {
@@ -99,7 +99,7 @@ namespace RemuxControls
                 }
                 throw new RemuxControlsException("Invalid FecMode");
             }
-            for (int index = 0; index < this.m_fecModes.Length; index++)
+            for (int index = 1; index < this.m_fecModes.Length; index++)
             {
                 int mode = this.m_fecModes[index];
                 int rows = (mode >> 16) & 0xffff;
@@ -110,6 +110,21 @@ namespace RemuxControls
                 }
             }
             throw new RemuxControlsException("Invalid FecMode");
+        }
+
+        private void Sel2FecMode(int sel, ref IpFecMode fecMode, ref int numRows, ref int numCols)
+        {
+            if (sel == 0)
+            {
+                fecMode = IpFecMode.Disable;
+                numRows = 0;
+                numCols = 0;
+                return;
+            }
+            int mode = this.m_fecModes[sel];
+            fecMode = IpFecMode.Fec2D;
+            numRows = (mode >> 16) & 0xffff;
+            numCols = mode & 0xffff;
         }
 
         private void UserInit()

@@ -3,10 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using GarleRio.TsAdapter;
-using GarleRio.Mux.Composer;
-using GarleRio.Mux.Insertion;
-using GarleRio.Mux.Utils;
 using GarleRio.Mux.CommonTypes;
 
 namespace RemuxControls
@@ -233,7 +229,7 @@ namespace RemuxControls
             m_gTsFileSave = new CGenFileDialog();
             m_RecordError = "";
             m_Filename = "";
-            m_RecordStatus = RecordStatus.RecordStatusOff;
+            m_RecordStatus = RecordStatus.None;
             m_NumWritten = 0;
             m_RecordBusy = false;
             m_RecordLedOn = false;
@@ -259,7 +255,7 @@ namespace RemuxControls
                     btRecord.ImageIndex = cImgIdxStopButton;
                     btSave.Enabled = false;
                     m_RecordStartTime = System.DateTime.Now;
-                    SetRecordStatus(RecordStatus.RecordStatusOff, 0);
+                    SetRecordStatus(RecordStatus.None, 0);
                     m_RecordLedOn = true;
                     timer1.Enabled = true;
                 }
@@ -275,6 +271,24 @@ namespace RemuxControls
             SelRecordImage();
         }
 
+
+        public void SetRecordStatus(RecordStatus status, long numWritten)
+        {
+            m_RecordStatus = status;
+            m_NumWritten = numWritten;
+
+            // Show the number of MBytes written and the errors met
+            tbRecSize.Text = (m_NumWritten / 1048576).ToString("##,###,##0");
+            m_RecordError = "";
+            if ((status & RecordStatus.FileOpenError) != 0)
+                m_RecordError += "Failed to open/create the record file\n";
+            if ((status & RecordStatus.FileWriteError) != 0)
+                m_RecordError += "Error while writing the record file\n";
+            if ((status & RecordStatus.Overflow) != 0)
+                m_RecordError += "Recorder FIFO overflow\n";
+            lblError.Text = (status != RecordStatus.None) ? "Error" : "";
+            SelRecordImage();
+        }
 
         private void btSave_Click(object sender, EventArgs e)
         {
@@ -382,7 +396,7 @@ namespace RemuxControls
             }
             if (m_RecordLedOn)
             {
-                if (m_RecordStatus == RecordStatus.RecordStatusOff)
+                if (m_RecordStatus == RecordStatus.None)
                 {
                      pbRecStatus.Image = imgListRecorder.Images[cImgIdxRecLedOn];
                 }
@@ -393,7 +407,7 @@ namespace RemuxControls
             }
             else
             {
-                if (m_RecordStatus == RecordStatus.RecordStatusOff)
+                if (m_RecordStatus == RecordStatus.None)
                 {
                     pbRecStatus.Image = imgListRecorder.Images[cImgIdxRecLedOff];
                 }
