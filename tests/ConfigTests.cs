@@ -119,4 +119,40 @@ public class ConfigTests
             Assert.True(nwId.IsUndefined && tsId.IsUndefined);
         }
     }
+
+    [Fact]
+    public void OutputParameterSetsAreWrittenAsTheyAreRead()
+    {
+        var pars = new TsOutParsType[] {
+            new AsiOutParsType(new BitrateType(1000000), TxMode.TmAdd16),
+            new Dvbs2OutParsType(true, new SymbolRateType(27500000), ModType.Dvbs2X_64APSK, ModCodeRate.CR_11_15, DvbS2ModPars.PilotsOn,
+                                 DvbS2ModPars.LongFrame, DvbS2Rolloff.Rolloff_5pct, new RfFrequencyType(1200000000), RfLevelType.Undefined),
+            new Dvbt2OutParsType(new Dvbt2T2GeneralType(Dvbt2Bandwidth.BW_8MHZ, false, Dvbt2FftMode.FFT_32K, Dvbt2GuardInterval.G_1_128,
+                                     Dvbt2L1Modulation.QAM16, 7, Dvbt2Papr.None, Dvbt2Miso.Off, 1, 1, 1, 474000000),
+                                 new Dvbt2T2FrameType(2, 59), new Dvbt2FefType(),
+                                 new Dvbt2PlpType(Dvbt2PlpModulation.QAM256, Dvbt2PlpCodeRate.CR_3_5, Dvbt2PlpFec.LDPC_64K, 0, 3, false, false, true, 100),
+                                 new Dvbt2RfType(new RfFrequencyType(474000000), RfLevelType.Undefined)),
+        };
+        var ports = new LogTsIdDescrType[pars.Length];
+        var outs = new Dictionary<LogTsIdType, TsOutConfigType>();
+        for (int i = 0; i < pars.Length; i++)
+        {
+            var id = new LogTsIdType(100 + i);
+            ports[i] = new LogTsIdDescrType(id, new TsHwPortType(2137, 0, 1, IoItfType.AsiOut), "");
+            outs[id] = new TsOutConfigType { m_NwId = new NwIdType(1), m_OnwId = NwIdType.Undefined, m_TsId = new TsIdType(1),
+                m_TsOutParams = pars[i], m_CustomTable = new bool[256], m_TableAsmAndGenInstr = new TableAssembler.TableAsmAndGenType[256],
+                m_TableCycleProps = new ValueType[256], m_TableDescrSorting = new DescriptorUtils.DescrSortOrderType[256][] };
+        }
+        var config = CRemuxConfigData.CreateNewRemuxConfigData();
+        config.SetConfig(ports, outs, new Dictionary<LogTsIdType, TsInConfigType>());
+        config = SaveAndLoad(config);
+
+        Assert.Equal(TxMode.TmAdd16, ((AsiOutParsType)config.GetTsOutPars(new LogTsIdType(100))).TransmitMode);
+        var s2x = (Dvbs2OutParsType)config.GetTsOutPars(new LogTsIdType(101));
+        Assert.Equal(new object[] { true, ModType.Dvbs2X_64APSK, ModCodeRate.CR_11_15, DvbS2Rolloff.Rolloff_5pct },
+                     new object[] { s2x.IsDvbS2X, s2x.ModulationType, s2x.CodeRate, s2x.Rolloff });
+        var t2 = (Dvbt2OutParsType)config.GetTsOutPars(new LogTsIdType(102));
+        Assert.Equal(new object[] { Dvbt2FftMode.FFT_32K, 59, Dvbt2PlpCodeRate.CR_3_5, true },
+                     new object[] { t2.General.FftMode, t2.T2Frame.NumDataSymbols, t2.Plp0.CodeRate, t2.Plp0.Rotation });
+    }
 }
