@@ -14,160 +14,209 @@ namespace RemuxConfigReader
             if (gNode == null)
                 return null;
 
-            XmlNode tsWide = gNode.SelectSingleNode(elTsWideComposition);
-            if (tsWide == null)
-                throw new ConfigReaderException("GetTsComposition() " + elTsWideComposition + " missing XML: " + gNode.OuterXml);
-
-            XmlNodeList subsetNodes = tsWide.SelectNodes(elTsSvcsSubset);
-            TsSvcsSubsetType[] subsets = new TsSvcsSubsetType[subsetNodes.Count];
-            for (int i = 0; i < subsetNodes.Count; i++)
-                subsets[i] = new TsSvcsSubsetType(CXmlSelectors.GetTsSelector(subsetNodes[i].SelectSingleNode("TsSelector")),
-                                                  CXmlSelectors.GetSvcSubsetSelector(subsetNodes[i].SelectSingleNode("SvcSubsetSelector")));
-
-            SvcSelType[] directSvcs = new SvcSelType[0];
-            XmlNode directNode = tsWide.SelectSingleNode(elDirectSelectedSvcs);
-            if (directNode != null)
-            {
-                XmlNodeList svcNodes = directNode.SelectNodes("SvcSelector");
-                directSvcs = new SvcSelType[svcNodes.Count];
-                for (int i = 0; i < svcNodes.Count; i++)
-                    directSvcs[i] = CXmlSelectors.GetSvcSelector(svcNodes[i]);
-            }
-
-            XmlNode compNode = tsWide.SelectSingleNode(elTsSvcComponents);
-            CompSubsetSelType comps = CXmlSelectors.GetCompSubsetSelector(compNode == null ? null : compNode.SelectSingleNode("CompSubsetSelector"));
-
-            TsEmmSubsetType[] emms = new TsEmmSubsetType[0];
-            XmlNode emmNode = tsWide.SelectSingleNode(elEmmStreams);
-            if (emmNode != null)
-            {
-                XmlNodeList emmNodes = emmNode.SelectNodes(elEmmsSubset);
-                emms = new TsEmmSubsetType[emmNodes.Count];
-                for (int i = 0; i < emmNodes.Count; i++)
-                    emms[i] = new TsEmmSubsetType(CXmlSelectors.GetTsSelector(emmNodes[i].SelectSingleNode("TsSelector")),
-                                                  CXmlSelectors.GetCaCompSubsetSelector(emmNodes[i].SelectSingleNode("CaCompSubsetSelector")));
-            }
-
-            TsWideCompositionType tsWideComposition = new TsWideCompositionType(subsets, directSvcs, comps, emms,
-                                                                                GetElemStreams(tsWide.SelectSingleNode(elElemStreams)));
-            return new TsCompositionType(tsWideComposition, GetSvcWideCompositions(gNode.SelectSingleNode(elSvcWideCompositions)));
+            return new TsCompositionType(GetTsWideComposition(gNode.SelectSingleNode(elTsWideComposition)),
+                                         GetSvcWideCompositions(gNode.SelectSingleNode(elSvcWideCompositions)));
         }
 
         public static void SetTsComposition(XmlDocument xmlDoc, XmlNode parentNode, ValueType tsCompos)
         {
-            if (parentNode == null || tsCompos == null)
+            if (parentNode != null && tsCompos != null)
+            {
+                string comment = " ************************************************************************************ \n" +
+                                 " =*=*=*=*=*=*=*=*=*=*=*=*=*=*=*=*= TS Composition *=*=*=*=*=*=*=*=*=*=*=*=*=*=*=*=*=*= \n" +
+                                 " ************************************************************************************ ";
+                XmlNode node = ConfigUtils.CreateXmlChildElem(xmlDoc, parentNode, elTsComposition, comment);
+                TsCompositionType tsComposition = (TsCompositionType)tsCompos;
+                SetTsWideComposition(xmlDoc, node, tsComposition.m_gTsWideComposition);
+                SetSvcWideCompositions(xmlDoc, node, tsComposition.m_gSvcWideCompositions);
+            }
+        }
+
+        public static TsWideCompositionType GetTsWideComposition(XmlNode gNode)
+        {
+            XmlNode tsSvcsNode = (gNode == null) ? null : gNode.SelectSingleNode(elTsSvcsSubset);
+            XmlNode svcCompsNode = (gNode == null) ? null : gNode.SelectSingleNode(elTsSvcComponents);
+
+            // Input TSs whose services are taken, and which of their services
+            TsSelType[] tsSels = null;
+            if (tsSvcsNode != null)
+            {
+                XmlNodeList tsNodes = tsSvcsNode.SelectNodes("TsSelector");
+                tsSels = new TsSelType[tsNodes.Count];
+                for (int i = 0; i < tsNodes.Count; i++)
+                    tsSels[i] = CXmlSelectors.GetTsSelector(tsNodes[i]);
+            }
+            SvcSubsetSelType tsSvcsSubset = CXmlSelectors.GetSvcSubsetSelector(
+                (tsSvcsNode == null) ? null : tsSvcsNode.SelectSingleNode("SvcSubsetSelector"));
+
+            return new TsWideCompositionType(tsSels, tsSvcsSubset,
+                GetSvcSelectors((gNode == null) ? null : gNode.SelectSingleNode(elDirectSelectedSvcs)),
+                CXmlSelectors.GetCompSubsetSelector((svcCompsNode == null) ? null : svcCompsNode.SelectSingleNode("CompSubsetSelector")),
+                CXmlSelectors.GetCaCompSubsetSelector((svcCompsNode == null) ? null : svcCompsNode.SelectSingleNode("CaCompSubsetSelector")),
+                GetEmmStreams((gNode == null) ? null : gNode.SelectSingleNode(elEmmStreams)),
+                GetElemStreams((gNode == null) ? null : gNode.SelectSingleNode(elElemStreams)));
+        }
+
+        public static void SetTsWideComposition(XmlDocument xmlDoc, XmlNode parentNode,
+                                                TsWideCompositionType tsWideCompos)
+        {
+            string comment = " =+=+=+=+=+=+=+=+=+=+=+=+=+=+= TS Wide Composition =+=+=+=+=+=+=+=+=+=+=+=+=+=+=+= ";
+            XmlNode node = ConfigUtils.CreateXmlChildElem(xmlDoc, parentNode, elTsWideComposition, comment);
+
+            if (tsWideCompos.m_gTsSels != null && tsWideCompos.m_gTsSels.Length != 0)
+            {
+                XmlNode tsSvcsNode = ConfigUtils.CreateXmlChildElem(xmlDoc, node, elTsSvcsSubset,
+                                                                    "Services taken from whole input transport streams");
+                for (int i = 0; i < tsWideCompos.m_gTsSels.Length; i++)
+                    CXmlSelectors.SetTsSelector(xmlDoc, tsSvcsNode, tsWideCompos.m_gTsSels[i]);
+                CXmlSelectors.SetSvcSubsetSelector(xmlDoc, tsSvcsNode, tsWideCompos.m_TsSvcsSubsetSel);
+            }
+
+            if (tsWideCompos.m_gSvcSels != null && tsWideCompos.m_gSvcSels.Length != 0)
+            {
+                XmlNode svcsNode = ConfigUtils.CreateXmlChildElem(xmlDoc, node, elDirectSelectedSvcs,
+                                                                  "Services selected one by one");
+                for (int i = 0; i < tsWideCompos.m_gSvcSels.Length; i++)
+                    CXmlSelectors.SetSvcSelector(xmlDoc, svcsNode, tsWideCompos.m_gSvcSels[i]);
+            }
+
+            XmlNode svcCompsNode = ConfigUtils.CreateXmlChildElem(xmlDoc, node, elTsSvcComponents,
+                                                                  "Components and ECMs kept in the services");
+            CXmlSelectors.SetCompSubsetSelector(xmlDoc, svcCompsNode, tsWideCompos.m_CompSubsetSel);
+            CXmlSelectors.SetCaCompSubsetSelector(xmlDoc, svcCompsNode, tsWideCompos.m_EcmSubsetSel);
+
+            SetEmmStreams(xmlDoc, node, tsWideCompos.m_gEmmStreams);
+            SetElemStreams(xmlDoc, node, tsWideCompos.m_gElemStreams);
+        }
+
+        public static ValueType GetSvcWideComposition(XmlNode gNode)
+        {
+            XmlNode node;
+            if ((node = gNode.SelectSingleNode(elSvcFromTsComposition)) != null)
+            {
+                return new SvcFromTsCompositionType(
+                    CXmlSelectors.GetSvcSelector(node.SelectSingleNode(elSelectedSvc)),
+                    CXmlSelectors.GetCompSubsetSelector(node.SelectSingleNode("CompSubsetSelector")),
+                    CXmlSelectors.GetCaCompSubsetSelector(node.SelectSingleNode("CaCompSubsetSelector")),
+                    GetSvcComponents(node.SelectSingleNode(elSvcComponents)));
+            }
+            else if ((node = gNode.SelectSingleNode(elSvcFromScratch)) != null)
+            {
+                return new SvcFromScratchType(
+                    CXmlSelectors.GetSvcSelector(node.SelectSingleNode("SvcSelector")),
+                    GetSvcComponents(node.SelectSingleNode(elSvcComponents)));
+            }
+            throw new ConfigReaderException("GetSvcWideComposition() Invalid type");
+        }
+
+        public static void SetSvcWideComposition(XmlDocument xmlDoc, XmlNode parentNode, ValueType svcCompos)
+        {
+            XmlNode node = ConfigUtils.CreateXmlChildElem(xmlDoc, parentNode, elSvcWideComposition, "");
+            if (svcCompos is SvcFromTsCompositionType)
+            {
+                SvcFromTsCompositionType fromTsCompos = (SvcFromTsCompositionType)svcCompos;
+                XmlNode fromTsNode = ConfigUtils.CreateXmlChildElem(xmlDoc, node, elSvcFromTsComposition, "");
+                CXmlSelectors.SetSvcSelector(xmlDoc, fromTsNode, fromTsCompos.m_gSvcSel, elSelectedSvc);
+                CXmlSelectors.SetCompSubsetSelector(xmlDoc, fromTsNode, fromTsCompos.m_CompSubsetSel);
+                CXmlSelectors.SetCaCompSubsetSelector(xmlDoc, fromTsNode, fromTsCompos.m_EcmSubsetSel);
+                SetSvcComponents(xmlDoc, fromTsNode, fromTsCompos.m_gSvcComps);
+            }
+            else if (svcCompos is SvcFromScratchType)
+            {
+                SvcFromScratchType fromScratch = (SvcFromScratchType)svcCompos;
+                XmlNode fromScratchNode = ConfigUtils.CreateXmlChildElem(xmlDoc, node, elSvcFromScratch, "");
+                CXmlSelectors.SetSvcSelector(xmlDoc, fromScratchNode, fromScratch.m_gSvcSel);
+                SetSvcComponents(xmlDoc, fromScratchNode, fromScratch.m_gSvcComps);
+            }
+        }
+
+        private static SvcCompSelType[] GetSvcComponents(XmlNode gNode)
+        {
+            if (gNode == null)
+                return null;
+
+            XmlNodeList compNodes = gNode.SelectNodes(elSvcComponent);
+            SvcCompSelType[] svcComps = new SvcCompSelType[compNodes.Count];
+            for (int i = 0; i < compNodes.Count; i++)
+                svcComps[i] = new SvcCompSelType(CXmlSelectors.GetSvcSelector(compNodes[i].SelectSingleNode("SvcSelector")),
+                                                 CXmlSelectors.GetCompSelector(compNodes[i].SelectSingleNode("CompSelector")));
+            return svcComps;
+        }
+
+        private static void SetSvcComponents(XmlDocument xmlDoc, XmlNode parentNode, SvcCompSelType[] svcComps)
+        {
+            if (svcComps == null || svcComps.Length == 0)
                 return;
 
-            TsCompositionType composition = (TsCompositionType)tsCompos;
-            TsWideCompositionType tsWideComposition = composition.m_gTsWideComposition;
-            string comment = " ************************************************************************************ \n" +
-                             " =*=*=*=*=*=*=*=*=*=*=*=*=*=*=*=*= TS Composition *=*=*=*=*=*=*=*=*=*=*=*=*=*=*=*=*=*= \n" +
-                             " ************************************************************************************ ";
-            XmlElement node = ConfigUtils.CreateXmlChildElem(xmlDoc, parentNode, elTsComposition, comment);
-            XmlElement tsWide = ConfigUtils.CreateXmlChildElem(xmlDoc, node, elTsWideComposition, "");
-
-            for (int i = 0; tsWideComposition.m_gTsSvcsSubsets != null && i < tsWideComposition.m_gTsSvcsSubsets.Length; i++)
+            XmlNode node = ConfigUtils.CreateXmlChildElem(xmlDoc, parentNode, elSvcComponents,
+                                                          "Components taken from input services");
+            for (int i = 0; i < svcComps.Length; i++)
             {
-                XmlElement subset = ConfigUtils.CreateXmlChildElem(xmlDoc, tsWide, elTsSvcsSubset, "");
-                CXmlSelectors.SetTsSelector(xmlDoc, subset, tsWideComposition.m_gTsSvcsSubsets[i].m_gTsSel);
-                CXmlSelectors.SetSvcSubsetSelector(xmlDoc, subset, tsWideComposition.m_gTsSvcsSubsets[i].m_gSvcSubsetSel);
+                XmlNode compNode = ConfigUtils.CreateXmlChildElem(xmlDoc, node, elSvcComponent, "");
+                CXmlSelectors.SetSvcSelector(xmlDoc, compNode, svcComps[i].SvcSel);
+                CXmlSelectors.SetCompSelector(xmlDoc, compNode, svcComps[i].CompSel);
             }
-
-            if (tsWideComposition.m_gDirectSelectedSvcs != null && tsWideComposition.m_gDirectSelectedSvcs.Length != 0)
-            {
-                XmlElement direct = ConfigUtils.CreateXmlChildElem(xmlDoc, tsWide, elDirectSelectedSvcs, "");
-                for (int i = 0; i < tsWideComposition.m_gDirectSelectedSvcs.Length; i++)
-                    CXmlSelectors.SetSvcSelector(xmlDoc, direct, tsWideComposition.m_gDirectSelectedSvcs[i]);
-            }
-
-            CXmlSelectors.SetCompSubsetSelector(xmlDoc, ConfigUtils.CreateXmlChildElem(xmlDoc, tsWide, elTsSvcComponents, ""),
-                                                tsWideComposition.m_gTsSvcComponents);
-
-            if (tsWideComposition.m_gEmmStreams != null && tsWideComposition.m_gEmmStreams.Length != 0)
-            {
-                XmlElement emms = ConfigUtils.CreateXmlChildElem(xmlDoc, tsWide, elEmmStreams, "");
-                for (int i = 0; i < tsWideComposition.m_gEmmStreams.Length; i++)
-                {
-                    XmlElement emm = ConfigUtils.CreateXmlChildElem(xmlDoc, emms, elEmmsSubset, "");
-                    CXmlSelectors.SetTsSelector(xmlDoc, emm, tsWideComposition.m_gEmmStreams[i].TsSel);
-                    CXmlSelectors.SetCaCompSubsetSelector(xmlDoc, emm, tsWideComposition.m_gEmmStreams[i].EmmSubset);
-                }
-            }
-
-            SetElemStreams(xmlDoc, tsWide, tsWideComposition.m_gElemStreams);
-            SetSvcWideCompositions(xmlDoc, node, composition.m_gSvcWideCompositions);
         }
 
-        private static ValueType GetSvcWideComposition(XmlNode gNode)
+        private static SvcSelType[] GetSvcSelectors(XmlNode gNode)
         {
-            XmlNode svcNode = gNode.SelectSingleNode(elSvcFromScratch);
-            bool fromScratch = svcNode != null;
-            if (!fromScratch)
-                svcNode = gNode.SelectSingleNode(elSvcFromTsComposition);
-            if (svcNode == null)
-                throw new ConfigReaderException("GetSvcWideComposition() Invalid type XML: " + gNode.OuterXml);
+            if (gNode == null)
+                return null;
 
-            SvcSelType svcSel = CXmlSelectors.GetSvcSelector(svcNode.SelectSingleNode(elSelectedSvc));
-
-            CompSubsetSelType comps = new CompSubsetSelType(SelectionMethod.Negative, null);
-            SvcCompSelType[] svcComps = new SvcCompSelType[0];
-            XmlNode compsNode = svcNode.SelectSingleNode(elSvcComponents);
-            if (compsNode != null)
-            {
-                comps = CXmlSelectors.GetCompSubsetSelector(compsNode.SelectSingleNode("CompSubsetSelector"));
-                XmlNodeList compNodes = compsNode.SelectNodes(elSvcComponent);
-                svcComps = new SvcCompSelType[compNodes.Count];
-                for (int i = 0; i < compNodes.Count; i++)
-                    svcComps[i] = new SvcCompSelType(CXmlSelectors.GetSvcSelector(compNodes[i].SelectSingleNode("SvcSelector")),
-                                                     CXmlSelectors.GetCompSelector(compNodes[i].SelectSingleNode("CompSelector")));
-            }
-
-            return new SvcWideCompositionType(fromScratch, svcSel, comps, svcComps,
-                                              GetElemStreams(svcNode.SelectSingleNode(elElemStreams)));
+            XmlNodeList svcNodes = gNode.SelectNodes("SvcSelector");
+            SvcSelType[] svcSels = new SvcSelType[svcNodes.Count];
+            for (int i = 0; i < svcNodes.Count; i++)
+                svcSels[i] = CXmlSelectors.GetSvcSelector(svcNodes[i]);
+            return svcSels;
         }
 
-        private static void SetSvcWideComposition(XmlDocument xmlDoc, XmlNode parentNode, ValueType svcCompos)
+        private static TsEmmSubsetType[] GetEmmStreams(XmlNode gNode)
         {
-            SvcWideCompositionType composition = (SvcWideCompositionType)svcCompos;
-            XmlElement node = ConfigUtils.CreateXmlChildElem(xmlDoc, parentNode, elSvcWideComposition, "");
-            XmlElement svcNode = ConfigUtils.CreateXmlChildElem(xmlDoc, node,
-                                        composition.m_bFromScratch ? elSvcFromScratch : elSvcFromTsComposition, "");
-            CXmlSelectors.SetSvcSelector(xmlDoc, svcNode, composition.m_gSvcSel, elSelectedSvc);
+            if (gNode == null)
+                return null;
 
-            XmlElement compsNode = ConfigUtils.CreateXmlChildElem(xmlDoc, svcNode, elSvcComponents, "");
-            CXmlSelectors.SetCompSubsetSelector(xmlDoc, compsNode, composition.m_gSvcComponents);
-            for (int i = 0; composition.m_gSvcComps != null && i < composition.m_gSvcComps.Length; i++)
-            {
-                XmlElement compNode = ConfigUtils.CreateXmlChildElem(xmlDoc, compsNode, elSvcComponent, "");
-                CXmlSelectors.SetSvcSelector(xmlDoc, compNode, composition.m_gSvcComps[i].SvcSel);
-                CXmlSelectors.SetCompSelector(xmlDoc, compNode, composition.m_gSvcComps[i].CompSel);
-            }
-
-            SetElemStreams(xmlDoc, svcNode, composition.m_gElemStreams);
+            XmlNodeList emmSubsetNodes = gNode.SelectNodes(elEmmsSubset);
+            TsEmmSubsetType[] emms = new TsEmmSubsetType[emmSubsetNodes.Count];
+            for (int i = 0; i < emmSubsetNodes.Count; i++)
+                emms[i] = new TsEmmSubsetType(CXmlSelectors.GetTsSelector(emmSubsetNodes[i].SelectSingleNode("TsSelector")),
+                                              CXmlSelectors.GetCaCompSubsetSelector(emmSubsetNodes[i].SelectSingleNode("CaCompSubsetSelector")));
+            return emms;
         }
 
-        //Get the unreferenced PIDs taken into the TS or service
+        private static void SetEmmStreams(XmlDocument xmlDoc, XmlNode parentNode, TsEmmSubsetType[] emms)
+        {
+            if (emms == null || emms.Length == 0)
+                return;
+
+            XmlNode node = ConfigUtils.CreateXmlChildElem(xmlDoc, parentNode, elEmmStreams, "EMM stream selection");
+            for (int i = 0; i < emms.Length; i++)
+            {
+                XmlNode emmSubsetNode = ConfigUtils.CreateXmlChildElem(xmlDoc, node, elEmmsSubset, "");
+                CXmlSelectors.SetTsSelector(xmlDoc, emmSubsetNode, emms[i].TsSel);
+                CXmlSelectors.SetCaCompSubsetSelector(xmlDoc, emmSubsetNode, emms[i].EmmSubset);
+            }
+        }
+
         private static PidSelType[] GetElemStreams(XmlNode gNode)
         {
             if (gNode == null)
-                return new PidSelType[0];
+                return null;
 
-            XmlNodeList pidSelectorNodes = gNode.SelectNodes("PidSelector");
-            PidSelType[] pidSels = new PidSelType[pidSelectorNodes.Count];
-            for (int i = 0; i < pidSelectorNodes.Count; i++)
-                pidSels[i] = CXmlSelectors.GetPidSelector(pidSelectorNodes[i]);
+            XmlNodeList pidNodes = gNode.SelectNodes("PidSelector");
+            PidSelType[] pidSels = new PidSelType[pidNodes.Count];
+            for (int i = 0; i < pidNodes.Count; i++)
+                pidSels[i] = CXmlSelectors.GetPidSelector(pidNodes[i]);
             return pidSels;
         }
 
-        //Set the unreferenced PIDs taken into the TS or service
         private static void SetElemStreams(XmlDocument xmlDoc, XmlNode parentNode, PidSelType[] pidSels)
         {
             if (pidSels == null || pidSels.Length == 0)
                 return;
 
-            XmlNode esStreamsNode = ConfigUtils.CreateXmlChildElem(xmlDoc, parentNode, elElemStreams, "");
+            XmlNode node = ConfigUtils.CreateXmlChildElem(xmlDoc, parentNode, elElemStreams, "Elementary stream selection");
             for (int i = 0; i < pidSels.Length; i++)
-                CXmlSelectors.SetPidSelector(xmlDoc, esStreamsNode, pidSels[i]);
+                CXmlSelectors.SetPidSelector(xmlDoc, node, pidSels[i]);
         }
     }
 }
