@@ -16,16 +16,6 @@ using System.Security.AccessControl;
 using System.Runtime.InteropServices;
 using System.Runtime.ExceptionServices;
 
-using RemuxConfigDataTypes;
-using RmxRemotingMuxConfig;
-using RmxRemotingMuxApp;
-using RemuxControls;
-using ITblIns00;
-using IMux00;
-using ITsFileIn00;
-using GarleRio.Mux.TsFilePlayerItf;
-using ITblEx00;
-using System.Runtime.InteropServices.ComTypes;
 #endregion
 //-----------------------------------------------------------------------------
 

@@ -9,6 +9,9 @@ using IUnknownWrapper;
 using Logger;
 using MultiplexConfig;
 using RemuxControls;
+using GarleRio.RemuxCommon;
+using GarleRio.Mux.IHandlers;
+using RoMuxXpert;
 
 namespace MuxXpert
 {

@@ -21,6 +21,7 @@ using System.Xml.Serialization;
 using RemuxConfigData;
 using RemuxConfigReader;
 using RemuxControls;
+using GarleRio.RemuxCommon;
 using Filter = Modulator_Config.Filter_Functions;
 
 

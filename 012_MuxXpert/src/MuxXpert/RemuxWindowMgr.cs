@@ -560,6 +560,32 @@ namespace MuxXpert
             GC.KeepAlive(this);
         }
 
+        private void GetCtrlGroupColumnNew(int iNumTsIn, int iNumTsFileIn, int iNumTsOut, int column, ref string ctrlGroups)
+        {
+            // Small controls, column by column: four TS inputs, then two file inputs (which are
+            // always large), then four TS outputs to a column.
+            int numInColumns = (iNumTsIn + 3) / 4;
+            int numFileInColumns = (iNumTsFileIn + 1) / 2;
+            int numOutColumns = (iNumTsOut + 3) / 4;
+
+            if (column < numInColumns)
+                ctrlGroups = new string('i', Math.Min(4, iNumTsIn - column * 4)).PadRight(4);
+            else if (column < numInColumns + numFileInColumns)
+            {
+                column -= numInColumns;
+                ctrlGroups = (Math.Min(2, iNumTsFileIn - column * 2) == 2) ? "F-F-" : "F-  ";
+            }
+            else if (column < numInColumns + numFileInColumns + numOutColumns)
+            {
+                column -= numInColumns + numFileInColumns;
+                ctrlGroups = new string('o', Math.Min(4, iNumTsOut - column * 4)).PadRight(4);
+            }
+            else
+                ctrlGroups = "";
+
+            GC.KeepAlive(this);
+        }
+
         public void CreateLogControls(Form form, int iMaxX, int iMaxY,
             ref LogDisplay logDisplay)
         {

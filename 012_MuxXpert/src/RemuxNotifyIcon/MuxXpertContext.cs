@@ -13,6 +13,7 @@ using System.Runtime.Remoting.Channels.Tcp;
 using NotifyIconMenu = RemuxControls.NotifyIconMenu;
 
 using GarleRio.Mux.MuxAppItf;
+using GarleRio.RemuxCommon;
 
 namespace RemuxNotifyIcon
 {
