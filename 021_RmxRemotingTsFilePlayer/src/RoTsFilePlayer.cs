@@ -170,19 +170,17 @@ namespace RmxRemotingTsFilePlayer {
 		private PlayerInfoType IntGetPlayerInfo(LogTsIdType logTsId)
 		{
 			PlayerInfoType result;
+			IRoCbTsFilePlayer opi = null;
 			lock (m_Lock)
 			{
-				IRoCbTsFilePlayer opi = null;
-				if (m_TsFilePlayers.TryGetValue(logTsId, out opi))
-				{
-					ValueType o = opi.FpiGetPlayerInfo();
-					if (o == null)
-						throw new TsFilePlayerException("GetPlayerInfo failed");
-					result = (PlayerInfoType)o;
-				}
-				else
+				if (!m_TsFilePlayers.TryGetValue(logTsId, out opi))
 					throw new TsFilePlayerException("Player not found");
 			}
+			// The player answers from its UI thread, which takes the lock to remove a player
+			ValueType o = opi.FpiGetPlayerInfo();
+			if (o == null)
+				throw new TsFilePlayerException("GetPlayerInfo failed");
+			result = (PlayerInfoType)o;
 			return result;
 		}
 
@@ -190,92 +188,74 @@ namespace RmxRemotingTsFilePlayer {
 		private PlayListItemType[] IntGetPlayList(LogTsIdType logTsId)
 		{
 			PlayListItemType[] result;
+			IRoCbTsFilePlayer opi = null;
 			lock (m_Lock)
 			{
-				IRoCbTsFilePlayer opi = null;
-				if (m_TsFilePlayers.TryGetValue(logTsId, out opi))
-				{
-					result = opi.FpiGetPlayList();
-				}
-				else
+				if (!m_TsFilePlayers.TryGetValue(logTsId, out opi))
 					throw new TsFilePlayerException("Player not found");
 			}
+			result = opi.FpiGetPlayList();
 			return result;
 		}
 
 		// Execute player command
 		private void IntPlayerCommand(LogTsIdType logTsId, PlayerCommand command)
 		{
+			IRoCbTsFilePlayer opi = null;
 			lock (m_Lock)
 			{
-				IRoCbTsFilePlayer opi = null;
-				if (m_TsFilePlayers.TryGetValue(logTsId, out opi))
-				{
-					opi.FpiPlayerCommand(command);
-				}
-				else
+				if (!m_TsFilePlayers.TryGetValue(logTsId, out opi))
 					throw new TsFilePlayerException("Player not found");
 			}
+			opi.FpiPlayerCommand(command);
 		}
 
 		// Set player play mode
 		private void IntSetLoopMode(LogTsIdType logTsId, PlayerLoopMode loopMode)
 		{
+			IRoCbTsFilePlayer opi = null;
 			lock (m_Lock)
 			{
-				IRoCbTsFilePlayer opi = null;
-				if (m_TsFilePlayers.TryGetValue(logTsId, out opi))
-				{
-					opi.FpiSetLoopMode(loopMode);
-				}
-				else
+				if (!m_TsFilePlayers.TryGetValue(logTsId, out opi))
 					throw new TsFilePlayerException("Player not found");
 			}
+			opi.FpiSetLoopMode(loopMode);
 		}
 
 		// Set play list
 		private void IntSetPlayList(LogTsIdType logTsId, PlayListItemType[] playList)
 		{
+			IRoCbTsFilePlayer opi = null;
 			lock (m_Lock)
 			{
-				IRoCbTsFilePlayer opi = null;
-				if (m_TsFilePlayers.TryGetValue(logTsId, out opi))
-				{
-					opi.FpiSetPlayList(playList);
-				}
-				else
+				if (!m_TsFilePlayers.TryGetValue(logTsId, out opi))
 					throw new TsFilePlayerException("Player not found");
 			}
+			opi.FpiSetPlayList(playList);
 		}
 
 		// Set ts play rate
 		private void IntSetTsPlayRate(LogTsIdType logTsId, BitrateType tsRate)
 		{
+			IRoCbTsFilePlayer opi = null;
 			lock (m_Lock)
 			{
-				IRoCbTsFilePlayer opi = null;
-				if (m_TsFilePlayers.TryGetValue(logTsId, out opi))
-				{
-					opi.FpiSetTsPlayRate(tsRate);
-				}
-				else
+				if (!m_TsFilePlayers.TryGetValue(logTsId, out opi))
 					throw new TsFilePlayerException("Player not found");
 			}
+			opi.FpiSetTsPlayRate(tsRate);
 		}
 
 		// Set ts file position
 		private void IntSetTsFilePosition(LogTsIdType logTsId, int fileIid, Int64 byteOffset)
 		{
+			IRoCbTsFilePlayer opi = null;
 			lock (m_Lock)
 			{
-				IRoCbTsFilePlayer opi = null;
-				if (m_TsFilePlayers.TryGetValue(logTsId, out opi))
-				{
-					opi.FpiSetTsFilePosition(fileIid, byteOffset);
-				}
-				else
+				if (!m_TsFilePlayers.TryGetValue(logTsId, out opi))
 					throw new TsFilePlayerException("Player not found");
 			}
+			opi.FpiSetTsFilePosition(fileIid, byteOffset);
 		}
 
 		// Operations

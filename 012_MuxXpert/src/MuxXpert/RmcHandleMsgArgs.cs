@@ -15,6 +15,7 @@ internal class RmcHandleMsgArgs
     public RcFilePlayerMsg Msg
     {
         get { return m_Msg; }
+        set { m_Msg = value; }
     }
 
     /// <summary>The request message (if Msg is of type RcFilePlayerMsg.etRequest)</summary>
@@ -28,6 +29,7 @@ internal class RmcHandleMsgArgs
     public ResultCode ParseResult
     {
         get { return m_ParseResult; }
+        set { m_ParseResult = value; }
     }
 
     /// <summary>The response message</summary>

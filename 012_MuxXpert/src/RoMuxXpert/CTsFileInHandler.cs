@@ -9,7 +9,8 @@ using System.Threading;
 
 using RemuxControls;
 using GarleRio.Mux.CommonTypes;
-using GarleRio.Mux.Mux00ItfIf;
+using GarleRio.RemuxCommon;
+using MuxXpert;
 using GarleRio.Mux.TsFilePlayerItf;
 
 namespace RoMuxXpert
@@ -139,20 +140,20 @@ namespace RoMuxXpert
                 m_CurPlayPause = false;
 
                 // Initialize the ts file player status
-                m_PlayerStatus = ITsFileIn00.PlayerStatusType.PSTATUS_STOPPED;
+                m_PlayerStatus = ITsFileIn00.PlayerStatusType.Idle;
                 
                 // Register the TS in the input table vector
                 m_RoTsInfo = RmxRemotingTsInfo.RoTsInfo.GetRoTsInfo();
                 LogTsIdType logTsId = logTsIdMapper.TopoInIdx2LogTsId(iInIdx);
                 m_RoTsInfo.AddTs(logTsId);
-                m_RoTsInfoFileStatus = GarleRio.Mux.TsInfoItf.TsFileStatus.TSIF_FILE_CLOSED;
+                m_RoTsInfoFileStatus = GarleRio.Mux.TsInfoItf.TsFileStatus.NoFile;
 
                 // Default loop mode is set to no loop
-                iErrorCode = m_gTsFileInSwMuxItf.SetFileLoopMode(m_TsFileInIdx, ITsFileIn00.LoopModeType.PLOOP_NO_LOOP);
+                iErrorCode = m_gTsFileInSwMuxItf.SetFileLoopMode(m_TsFileInIdx, ITsFileIn00.LoopModeType.None);
                 if (iErrorCode != 0)
                     throw new RemuxException("TsFileIn::SetFileLoopMode() Failure, " +
                                              "ErrorCode : " + iErrorCode.ToString("X"));
-                m_CurLoopMode = ITsFileIn00.LoopModeType.PLOOP_NO_LOOP;
+                m_CurLoopMode = ITsFileIn00.LoopModeType.None;
                 m_SingleFile = false;
 
                 // Set some reasonable init value for the bitrate
@@ -370,14 +371,14 @@ namespace RoMuxXpert
                                              "ErrorCode : " + iErrorCode.ToString("X"));
                 m_CurPlayPause = playFile;
 
-                ITsFileIn00.LoopModeType curLoopMode = ITsFileIn00.LoopModeType.PLOOP_NO_LOOP;
+                ITsFileIn00.LoopModeType curLoopMode = ITsFileIn00.LoopModeType.None;
                 if (loopFile)
                 {
                     // Loop file overrides the loop list setting
-                    curLoopMode = ITsFileIn00.LoopModeType.PLOOP_LOOP_FILE;
+                    curLoopMode = ITsFileIn00.LoopModeType.File;
                 }
                 else
-                    curLoopMode = (loopList) ? ITsFileIn00.LoopModeType.PLOOP_LOOP_PROGRAM_FILE : ITsFileIn00.LoopModeType.PLOOP_NO_LOOP;
+                    curLoopMode = (loopList) ? ITsFileIn00.LoopModeType.List : ITsFileIn00.LoopModeType.None;
                 iErrorCode = gTsFileInControlItf.SetFileLoopMode(m_TsFileInIdx, curLoopMode);
                 if (iErrorCode != 0)
                     throw new RemuxException("TsFileIn::SetFileLoopMode() Failure, " +
@@ -404,7 +405,7 @@ namespace RoMuxXpert
                 int iErrorCode = 0;
                 switch (e.FilePlayControl)
                 {
-                    case FilePlayControlType.fpPlay:
+                    case FilePlayControlType.Play:
                         iErrorCode = m_gTsFileInSwMuxItf.SetFilePlayPause(m_TsFileInIdx, true);
                         if (iErrorCode != 0)
                             throw new RemuxException("TsFileIn::SetFilePlayPause() Failure, " +
@@ -412,7 +413,7 @@ namespace RoMuxXpert
                         m_CurPlayPause = true;
                         break;
 
-                    case FilePlayControlType.fpPause:
+                    case FilePlayControlType.Pause:
                         iErrorCode = m_gTsFileInSwMuxItf.SetFilePlayPause(m_TsFileInIdx, false);
                         if (iErrorCode != 0)
                             throw new RemuxException("TsFileIn::SetFilePlayPause() Failure, " +
@@ -428,7 +429,7 @@ namespace RoMuxXpert
                         int tsBitrate = 0;
                         int numLoops = 0;
 
-                        statusPause = ITsFileIn00.PlayerStatusType.PSTATUS_STOPPED;
+                        statusPause = ITsFileIn00.PlayerStatusType.Idle;
                         System.ValueType plusPause = null;
                         iErrorCode = m_gTsFileInSwMuxItf.GetFilePlayStatusInfo(
                                                 m_TsFileInIdx, ref statusPause, ref tsBitrate,
@@ -437,9 +438,9 @@ namespace RoMuxXpert
                         if (iErrorCode != 0)
                             throw new RemuxException("TsFileIn::GetFilePlayStatusInfo() Failure, " +
                                                      "ErrorCode : " + iErrorCode.ToString("X"));
-                        if (statusPause != ITsFileIn00.PlayerStatusType.PSTATUS_STOPPED)
+                        if (statusPause != ITsFileIn00.PlayerStatusType.Idle)
                         {
-                            iErrorCode = m_gTsFileInSwMuxItf.SetFilePlayPosition(m_TsFileInIdx, curIndex, 0);
+                            iErrorCode = m_gTsFileInSwMuxItf.SetFilePlayPosition(m_TsFileInIdx, curIndex, position);
                             if (iErrorCode != 0)
                                 throw new RemuxException("TsFileIn::SetFilePlayPosition() Failure, " +
                                                          "ErrorCode : " + iErrorCode.ToString("X"));
@@ -447,7 +448,7 @@ namespace RoMuxXpert
 
                         break;
 
-                    case FilePlayControlType.fpStop:
+                    case FilePlayControlType.Stop:
                         iErrorCode = m_gTsFileInSwMuxItf.SetFilePlayPause(m_TsFileInIdx, false);
                         if (iErrorCode != 0)
                             throw new RemuxException("TsFileIn::SetFilePlayPause() Failure, " +
@@ -455,31 +456,31 @@ namespace RoMuxXpert
                         m_CurPlayPause = false;
                         break;
 
-                    case FilePlayControlType.fpLoopNone:
+                    case FilePlayControlType.LoopOff:
                         iErrorCode = m_gTsFileInSwMuxItf.SetFileLoopMode(m_TsFileInIdx,
-                                                            ITsFileIn00.LoopModeType.PLOOP_NO_LOOP);
+                                                            ITsFileIn00.LoopModeType.None);
                         if (iErrorCode != 0)
                             throw new RemuxException("TsFileIn::SetFileLoopMode() Failure, " +
                                                      "ErrorCode : " + iErrorCode.ToString("X"));
-                        m_CurLoopMode = ITsFileIn00.LoopModeType.PLOOP_NO_LOOP;
+                        m_CurLoopMode = ITsFileIn00.LoopModeType.None;
                         break;
 
-                    case FilePlayControlType.fpLoopFile:
+                    case FilePlayControlType.LoopFile:
                         iErrorCode = m_gTsFileInSwMuxItf.SetFileLoopMode(m_TsFileInIdx,
-                                                            ITsFileIn00.LoopModeType.PLOOP_LOOP_FILE);
+                                                            ITsFileIn00.LoopModeType.File);
                         if (iErrorCode != 0)
                             throw new RemuxException("TsFileIn::SetFileLoopMode() Failure, " +
                                                      "ErrorCode : " + iErrorCode.ToString("X"));
-                        m_CurLoopMode = ITsFileIn00.LoopModeType.PLOOP_LOOP_FILE;
+                        m_CurLoopMode = ITsFileIn00.LoopModeType.File;
                         break;
 
-                    case FilePlayControlType.fpLoopProgram:
+                    case FilePlayControlType.LoopList:
                         iErrorCode = m_gTsFileInSwMuxItf.SetFileLoopMode(m_TsFileInIdx,
-                                                            ITsFileIn00.LoopModeType.PLOOP_LOOP_PROGRAM_FILE);
+                                                            ITsFileIn00.LoopModeType.List);
                         if (iErrorCode != 0)
                             throw new RemuxException("TsFileIn::SetFileLoopMode() Failure, " +
                                                      "ErrorCode : " + iErrorCode.ToString("X"));
-                        m_CurLoopMode = ITsFileIn00.LoopModeType.PLOOP_LOOP_PROGRAM_FILE;
+                        m_CurLoopMode = ITsFileIn00.LoopModeType.List;
                         break;
 
                 }
@@ -515,7 +516,7 @@ namespace RoMuxXpert
                 return;
             }
 
-            ITsFileIn00.PlayerStatusType playerState = ITsFileIn00.PlayerStatusType.PSTATUS_STOPPED;
+            ITsFileIn00.PlayerStatusType playerState = ITsFileIn00.PlayerStatusType.Idle;
             bool isActivePosition = false;
             int indexNr = 0, numLoops = 0, iErrorCode, bitrate = 0;
             long curPosition = 0, bytePos, fileSize = 0;
@@ -531,14 +532,14 @@ namespace RoMuxXpert
 
             // Calculate the new position and set it
             double fPosFactor = e.RelativeFilePos;
-            if (playerState != ITsFileIn00.PlayerStatusType.PSTATUS_STOPPED)
+            if (playerState != ITsFileIn00.PlayerStatusType.Idle)
             {
                 bytePos = (long)(fileSize * fPosFactor);
                 iErrorCode = m_gTsFileInSwMuxItf.SetFilePlayPosition(m_TsFileInIdx, indexNr, bytePos);
                 if (iErrorCode != 0)
                     throw new RemuxException("TsFileIn::SetFilePlayPosition() Failure, " +
                                              "ErrorCode : " + iErrorCode.ToString("X"));
-                if (playerState == ITsFileIn00.PlayerStatusType.PSTATUS_STARTING)
+                if (playerState == ITsFileIn00.PlayerStatusType.Waiting)
                 {
                     m_RefFilePosTime = System.DateTime.UtcNow;
                     m_liRefFilePosition = bytePos;
@@ -726,13 +727,11 @@ namespace RoMuxXpert
                                                 " does not exist in Item: " + itemNr1.ToString());
                             return false;
                         }
-                        if (playList[i].gFilename.Length < 2 ||
-                            Char.IsLetter(playList[i].gFilename[0]) == false ||
-                            playList[i].gFilename[1] != ':')
+                        if (!Path.IsPathRooted(playList[i].gFilename))
                         {
                             int itemNr1 = i + 1;
                             m_gLogging.EventLog("File :" + playList[i].gFilename +
-                                " does not start with drive letter in Item: " + itemNr1.ToString());
+                                " is not a full path in Item: " + itemNr1.ToString());
                             return false;
                         }
                         // Check for double FileIid's
@@ -1124,23 +1123,23 @@ namespace RoMuxXpert
                     switch (playerMode.LoopMode)
                     {
                         case RemoteControl.LoopMode.LoopModeNone:
-                            loopMode = ITsFileIn00.LoopModeType.PLOOP_NO_LOOP;
+                            loopMode = ITsFileIn00.LoopModeType.None;
                             m_SingleFile = true;
                             break;
                         case RemoteControl.LoopMode.LoopModeFileLoop:
-                            loopMode = ITsFileIn00.LoopModeType.PLOOP_LOOP_FILE;
+                            loopMode = ITsFileIn00.LoopModeType.File;
                             m_SingleFile = true;
                             break;
                         case RemoteControl.LoopMode.LoopModeNoLoop:
-                            loopMode = ITsFileIn00.LoopModeType.PLOOP_NO_LOOP;
+                            loopMode = ITsFileIn00.LoopModeType.None;
                             m_SingleFile = false;
                             break;
                         case RemoteControl.LoopMode.LoopModeFileLoopProgramLoop:
-                            loopMode = ITsFileIn00.LoopModeType.PLOOP_LOOP_FILE;
+                            loopMode = ITsFileIn00.LoopModeType.File;
                             m_SingleFile = false;
                             break;
                         case RemoteControl.LoopMode.LoopModeLoopProgram:
-                            loopMode = ITsFileIn00.LoopModeType.PLOOP_LOOP_PROGRAM_FILE;
+                            loopMode = ITsFileIn00.LoopModeType.List;
                             m_SingleFile = false;
                             break;
                         default:
@@ -1159,9 +1158,9 @@ namespace RoMuxXpert
                     {
                         byte bLoopProgram = 0;
                         byte bLoopFile;
-                        if (loopMode == ITsFileIn00.LoopModeType.PLOOP_LOOP_PROGRAM_FILE)
+                        if (loopMode == ITsFileIn00.LoopModeType.List)
                             bLoopProgram = 1;
-                        if (loopMode == ITsFileIn00.LoopModeType.PLOOP_LOOP_FILE)
+                        if (loopMode == ITsFileIn00.LoopModeType.File)
                             bLoopFile = 1;
                         else
                             bLoopFile = 0;
@@ -1262,10 +1261,10 @@ namespace RoMuxXpert
 
         private class FpiGetPlayListMsgArgs
         {
-            private GarleRio.Mux.TsFilePlayerItf.PlayListItemType[] m_PlayList;
+            private GarleRio.Mux.MuxConfigItf.In.PlayListItemType[] m_PlayList;
             private string m_ExceptionMsg;
 
-            public GarleRio.Mux.TsFilePlayerItf.PlayListItemType[] PlayList
+            public GarleRio.Mux.MuxConfigItf.In.PlayListItemType[] PlayList
             {
                 get { return m_PlayList; }
                 set { m_PlayList = value; }
@@ -1277,7 +1276,7 @@ namespace RoMuxXpert
             }
         }
 
-        public virtual GarleRio.Mux.TsFilePlayerItf.PlayListItemType[] FpiGetPlayList()
+        public virtual GarleRio.Mux.MuxConfigItf.In.PlayListItemType[] FpiGetPlayList()
         {
             // Need to do it in UI-thread
             FpiGetPlayListMsgArgs arg = new FpiGetPlayListMsgArgs();
@@ -1393,17 +1392,17 @@ namespace RoMuxXpert
             ITsFileIn00.LoopModeType loopModeX;
             switch (loopMode)
             {
-                case GarleRio.Mux.TsFilePlayerItf.PlayerLoopMode.LoopModeNone:
-                    loopModeX = ITsFileIn00.LoopModeType.PLOOP_NO_LOOP;
+                case GarleRio.Mux.TsFilePlayerItf.PlayerLoopMode.None:
+                    loopModeX = ITsFileIn00.LoopModeType.None;
                     break;
-                case GarleRio.Mux.TsFilePlayerItf.PlayerLoopMode.LoopModeFileLoop:
-                    loopModeX = ITsFileIn00.LoopModeType.PLOOP_LOOP_FILE;
+                case GarleRio.Mux.TsFilePlayerItf.PlayerLoopMode.File:
+                    loopModeX = ITsFileIn00.LoopModeType.File;
                     break;
-                case GarleRio.Mux.TsFilePlayerItf.PlayerLoopMode.LoopModeLoopProgram:
-                    loopModeX = ITsFileIn00.LoopModeType.PLOOP_LOOP_PROGRAM_FILE;
+                case GarleRio.Mux.TsFilePlayerItf.PlayerLoopMode.List:
+                    loopModeX = ITsFileIn00.LoopModeType.List;
                     break;
                 default:
-                    loopModeX = ITsFileIn00.LoopModeType.PLOOP_NO_LOOP;
+                    loopModeX = ITsFileIn00.LoopModeType.None;
                     break;
             }
             lock (m_Lock)
@@ -1421,9 +1420,9 @@ namespace RoMuxXpert
                 {
                     byte bLoopProgram = 0;
                     byte bLoopFile;
-                    if (loopModeX == ITsFileIn00.LoopModeType.PLOOP_LOOP_PROGRAM_FILE)
+                    if (loopModeX == ITsFileIn00.LoopModeType.List)
                         bLoopProgram = 1;
-                    if (loopModeX == ITsFileIn00.LoopModeType.PLOOP_LOOP_FILE)
+                    if (loopModeX == ITsFileIn00.LoopModeType.File)
                         bLoopFile = 1;
                     else
                         bLoopFile = 0;
@@ -1440,10 +1439,10 @@ namespace RoMuxXpert
 
         private class FpiSetPlayListMsgArgs
         {
-            private GarleRio.Mux.TsFilePlayerItf.PlayListItemType[] m_PlayList;
+            private GarleRio.Mux.MuxConfigItf.In.PlayListItemType[] m_PlayList;
             private string m_ExceptionMsg;
 
-            public GarleRio.Mux.TsFilePlayerItf.PlayListItemType[] PlayList
+            public GarleRio.Mux.MuxConfigItf.In.PlayListItemType[] PlayList
             {
                 get { return m_PlayList; }
                 set { m_PlayList = value; }
@@ -1455,7 +1454,7 @@ namespace RoMuxXpert
             }
         }
 
-        public virtual void FpiSetPlayList(GarleRio.Mux.TsFilePlayerItf.PlayListItemType[] playList)
+        public virtual void FpiSetPlayList(GarleRio.Mux.MuxConfigItf.In.PlayListItemType[] playList)
         {
             // Need to do it in UI-thread
             FpiSetPlayListMsgArgs arg = new FpiSetPlayListMsgArgs();
@@ -1480,7 +1479,7 @@ namespace RoMuxXpert
             }
         }
 
-        private void IntFpiSetPlayList(GarleRio.Mux.TsFilePlayerItf.PlayListItemType[] playList)
+        private void IntFpiSetPlayList(GarleRio.Mux.MuxConfigItf.In.PlayListItemType[] playList)
         {
             lock (m_Lock)
             {
