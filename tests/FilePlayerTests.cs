@@ -137,6 +137,8 @@ public class FilePlayerTests
             Assert.InRange(info.ByteOffset, 1000 * 188, 1100 * 188);
             Field<Rate>(p.Ui, "rate1").Controls.OfType<TextBox>().Single().Text = "1,504,000";
             Assert.Equal(1504000, p.Wait(() => RoTsFilePlayer.GetRoTsFilePlayer().GetPlayerInfo(p.LogTsId)).TsPlayRate.m_Bitrate);
+            Field<Button>(p.Ui, "btnDefaultRate").PerformClick();
+            Assert.Equal(200000, p.Wait(() => RoTsFilePlayer.GetRoTsFilePlayer().GetPlayerInfo(p.LogTsId)).TsPlayRate.m_Bitrate);
 
             // Pause holds the position
             p.Click("PauseStripButton2");

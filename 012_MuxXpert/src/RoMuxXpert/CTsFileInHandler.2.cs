@@ -14,6 +14,7 @@ namespace RoMuxXpert
         private delegate void FihMsgHandler(object inArgs);
 
         ITsFileIn00.FilePlayInfoType[]                  m_CurFilePlayInfo;          // Last play info seen per play-list item, for the UI
+        ITsFileIn00.PlayListItemType[]                  m_CurFilePlayInfoList;      // The play-list that m_CurFilePlayInfo is for
 
         //
         // Set the file input parameters of the configuration (worker-thread): a play-list
@@ -146,8 +147,9 @@ namespace RoMuxXpert
 
                     // Keep the play info of the current item, the item before it has finished
                     int nrItems = (m_CurPlayList == null) ? 0 : m_CurPlayList.Length;
-                    if (m_CurFilePlayInfo == null || m_CurFilePlayInfo.Length != nrItems || m_bUpdateUI)
+                    if (m_CurFilePlayInfo == null || m_CurFilePlayInfoList != m_CurPlayList)
                     {
+                        m_CurFilePlayInfoList = m_CurPlayList;
                         m_CurFilePlayInfo = new ITsFileIn00.FilePlayInfoType[nrItems];
                         for (int i = 0; i < nrItems; i++)
                         {
@@ -175,6 +177,7 @@ namespace RoMuxXpert
                         }
                     }
 
+                    bChanged = bChanged || m_bUpdateUI;
                     if (bChanged)
                     {
                         LogTsIdType logTsId = m_gLogTsIdMapper.TopoInIdx2LogTsId(m_TsFileInIdx);
