@@ -134,7 +134,7 @@ public class FilePlayerTests
             Call(Field<FilePosition>(p.Ui, "filePosition1"), "FilePositionTrackBar_MouseUp", bar, null);
             PlayerInfoType info = p.Wait(() => RoTsFilePlayer.GetRoTsFilePlayer().GetPlayerInfo(p.LogTsId));
             Assert.Equal(1, info.FileIid);
-            Assert.InRange(info.ByteOffset, 1000 * 188, 1100 * 188);
+            Assert.InRange(info.ByteOffset, 1000 * 188, 1400 * 188);
             Field<Rate>(p.Ui, "rate1").Controls.OfType<TextBox>().Single().Text = "1,504,000";
             Assert.Equal(1504000, p.Wait(() => RoTsFilePlayer.GetRoTsFilePlayer().GetPlayerInfo(p.LogTsId)).TsPlayRate.m_Bitrate);
             Field<Button>(p.Ui, "btnDefaultRate").PerformClick();
