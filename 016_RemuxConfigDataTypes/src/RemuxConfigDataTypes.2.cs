@@ -88,7 +88,7 @@ public partial struct Dvbs2OutParsType : TsOutParsType
 }    
 
 [StructLayout(LayoutKind.Sequential)]
-public struct DvbtOutParsType : TsOutParsType
+public partial struct DvbtOutParsType : TsOutParsType
 {
     private ModType m_modulationType;
     private ModCodeRate m_codeRate;
@@ -355,7 +355,7 @@ public struct Dvbt2RfType
 }
 
 [StructLayout(LayoutKind.Sequential)]
-public struct Dvbt2OutParsType : TsOutParsType
+public partial struct Dvbt2OutParsType : TsOutParsType
 {
     private Dvbt2T2GeneralType m_general;
     private Dvbt2T2FrameType m_t2Frame;
@@ -390,7 +390,7 @@ public struct Dvbt2OutParsType : TsOutParsType
 }
 
 [StructLayout(LayoutKind.Sequential)]
-public struct IpOutParsType : TsOutParsType
+public partial struct IpOutParsType : TsOutParsType
 {
     private BitrateType m_bitrate;
     private IpAddressType m_ipAddress;
@@ -455,7 +455,7 @@ public struct IsdbsLayerParsType
     public int NumSlots { get { return m_numSlots; } set { m_numSlots = value; } }
 
     /// <summary>See property</summary>
-    public IsdbsModCod ModCod { get { return m_modCod; } }
+    public IsdbsModCod ModCod { get { return m_modCod; } set { m_modCod = value; } }
 
     /// <summary>Constructor for output parameters associated with a layer of <see cref="OutputStandard.Isdbs"/>.</summary>
     public IsdbsLayerParsType(int numSlots, IsdbsModCod modCod)
@@ -466,7 +466,7 @@ public struct IsdbsLayerParsType
 }
 
 [StructLayout(LayoutKind.Sequential)]
-public struct IsdbsOutParsType : TsOutParsType
+public partial struct IsdbsOutParsType : TsOutParsType
 {
     public static int cNumSlots     = 48;
     public static int cNumLayers    = 4;
@@ -524,7 +524,7 @@ public struct IsdbsOutParsType : TsOutParsType
         for (; i < cNumLayers; i++)
         {
             m_layerPars[i].NumSlots = 0;
-            m_layerPars[i].ModCod = IsdbsModCod.Undefined;
+            m_layerPars[i].ModCod = IsdbsModCod.MC_NOT_ALLOC;
         }
     }
 
@@ -547,11 +547,11 @@ public struct IsdbsOutParsType : TsOutParsType
 
         m_layerPars = new IsdbsLayerParsType[IsdbsOutParsType.cNumLayers];
         m_layerPars[0].NumSlots = 0;
-        m_layerPars[0].ModCod = IsdbsModCod.Qpsk23;
+        m_layerPars[0].ModCod = IsdbsModCod.MC_QPSK_2_3;
         for (int i = 1; i < IsdbsOutParsType.cNumLayers; i++)
         {
              m_layerPars[i].NumSlots = 0;
-             m_layerPars[i].ModCod = IsdbsModCod.Undefined;
+             m_layerPars[i].ModCod = IsdbsModCod.MC_NOT_ALLOC;
         }
     }
 }

@@ -169,7 +169,7 @@ namespace RemuxConfigReader
             //Invalid type
             else
             {
-                throw new ConfigReaderException(string.Format("GetTsOutPars() Invalid type"));
+                throw new ConfigReaderException(string.Format("GetTsOutPars() Invalid type XML: {0}", TsOutParsNode.OuterXml));
             }
 
             //Check if valid
@@ -316,7 +316,7 @@ namespace RemuxConfigReader
             for(Int32 i=0; i<tablePids.Length; i++)
             {
                 //Create a node for the table Pid
-                XmlNode pidNode = ConfigUtils.CreateXmlChildElem(xmlDoc, tablesNode,
+                XmlElement pidNode = ConfigUtils.CreateXmlChildElem(xmlDoc, tablesNode,
                                     "TablePid", "");
 
                 //Set the PID
@@ -470,7 +470,7 @@ namespace RemuxConfigReader
             }
 
             //Invalid type
-            throw new ConfigReaderException(string.Format("GetTsInPars() Invalid type"));
+            throw new ConfigReaderException(string.Format("GetTsInPars() Invalid type XML: {0}", TsInParsNode.OuterXml));
         }
 
         //Get the play list
@@ -547,7 +547,7 @@ namespace RemuxConfigReader
     /// <summary>
     /// static class for reading and writing the TS time offset in an XML configuration file.
     /// </summary>
-    internal class CXmlTsTimeOffset
+    internal partial class CXmlTsTimeOffset
     {
         //==================  static gLogging  ==================
 

@@ -1,0 +1,158 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Collections.Generic;
+using GarleRio.Mux.CommonTypes;
+using RemuxConfigData;
+using RemuxConfigDataTypes;
+using TsComposer;
+using Xunit;
+
+public class ConfigTests
+{
+    static string SamplePath()
+    {
+        var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+        while (!File.Exists(Path.Combine(dir.FullName, "config", "RemuxConfig.xml")))
+            dir = dir.Parent;
+        return Path.Combine(dir.FullName, "config", "RemuxConfig.xml");
+    }
+
+    static CRemuxConfigData Load(string xml)
+    {
+        var config = CRemuxConfigData.CreateNewRemuxConfigData();
+        config.Init(new MemoryStream(Encoding.UTF8.GetBytes(xml)));
+        return config;
+    }
+
+    static CRemuxConfigData SaveAndLoad(CRemuxConfigData config)
+    {
+        string path = Path.GetTempFileName();
+        config.Save(path);
+        var again = CRemuxConfigData.CreateNewRemuxConfigData();
+        again.Load(path);
+        File.Delete(path);
+        return again;
+    }
+
+    static void AssertSample(CRemuxConfigData config)
+    {
+        var ports = config.GetLogTsIdIoPortMappings();
+        Assert.Equal(2, ports.Length);
+        var filePort = (TsFilePortType)ports.Single(p => p.IoPort.IsInput).IoPort;
+        Assert.Equal(IoItfType.TsFileIn, filePort.IoItf);
+        var outDescr = ports.Single(p => p.IoPort.IsOutput);
+        var nic = (TsNicPortType)outDescr.IoPort;
+        Assert.Equal(IoItfType.TsIpOut, nic.IoItf);
+        Assert.Equal("127.0.0.1", nic.IpAddress.ToString());
+        Assert.Equal("IP output", outDescr.DescrName);
+
+        var file = (FileInParsType)config.GetTsInPars(new LogTsIdType(1));
+        var playList = (PlayListType)file.PlayList;
+        Assert.True(playList.Play);
+        Assert.Equal("config/sample.ts", playList.PlayListItems.Single().Filename);
+
+        var outId = new LogTsIdType(101);
+        NwIdType nwId = NwIdType.Undefined, onwId = NwIdType.Undefined;
+        TsIdType tsId = TsIdType.Undefined;
+        config.GetDvbAttrByLogTsId(outId, ref nwId, ref onwId, ref tsId);
+        Assert.Equal(1, nwId.m_NwId);
+        Assert.Equal(1, tsId.m_TsId);
+        var ip = (IpOutParsType)config.GetTsOutPars(outId);
+        Assert.Equal(5000, ip.IpPortNr);
+        Assert.Equal("127.0.0.1", ip.IpAddress.ToString());
+        var composition = (TsCompositionType)config.GetTsComposition(outId);
+        var tsWide = composition.m_gTsWideComposition;
+        Assert.Equal(1, ((LogTsSelType)tsWide.m_gTsSels.Single()).LogTsId.m_LogTsId);
+        Assert.Equal(SelectionMethod.Negative, tsWide.m_TsSvcsSubsetSel.SelMethod);
+    }
+
+    [Fact]
+    public void SampleLoadsAndSurvivesSaveAndLoad()
+    {
+        var config = CRemuxConfigData.CreateNewRemuxConfigData();
+        config.Load(SamplePath());
+        AssertSample(config);
+        AssertSample(SaveAndLoad(config));
+    }
+
+    [Theory]
+    [InlineData("<TsOuts><TsOut LogTsId=\"101\" TsId=\"1\" /></TsOuts>", "<TsOut")]
+    [InlineData("<TsIns><TsIn LogTsId=\"1\"><TsInPars><Tape /></TsInPars></TsIn></TsIns>", "<Tape")]
+    [InlineData("<TsOuts><TsOut LogTsId=\"101\" NwId=\"1\" TsId=\"1\"><TsOutPars><IP Bitrate=\"x\" /></TsOutPars></TsOut></TsOuts>", "Bitrate")]
+    public void ErrorsEndInConfigDataExceptionNamingTheNode(string part, string named)
+    {
+        string xml = File.ReadAllText(SamplePath());
+        xml = xml.Substring(0, xml.IndexOf("<TsIns>")) + part + "</RemuxConfig>";
+        var e = Assert.Throws<ConfigDataException>(() => Load(xml));
+        Assert.Contains(named, e.Message);
+    }
+
+    [Fact]
+    public void PortKindsAreReadAndWrittenBack()
+    {
+        string xml = "<RemuxConfig><LogTsIdIoPortMappings>"
+            + "<LogTsIdIoPortMapping LogTsId=\"1\"><InPort><IP><DTE3100 IpAddress=\"127.0.0.1\" PortNr=\"2\" /></IP></InPort></LogTsIdIoPortMapping>"
+            + "<LogTsIdIoPortMapping LogTsId=\"2\"><InPort><AVENC><DTA2180 RelDvcNr=\"0\" PortNr=\"1\" /></AVENC></InPort></LogTsIdIoPortMapping>"
+            + "<LogTsIdIoPortMapping LogTsId=\"3\"><OutPort><DVBS2><DTA107S2 RelDvcNr=\"1\" PortNr=\"1\" /></DVBS2></OutPort></LogTsIdIoPortMapping>"
+            + "<LogTsIdIoPortMapping LogTsId=\"4\"><OutPort><DVBH><DTA110 RelDvcNr=\"0\" PortNr=\"1\" /></DVBH></OutPort></LogTsIdIoPortMapping>"
+            + "</LogTsIdIoPortMappings></RemuxConfig>";
+        var config = Load(xml);
+        foreach (var loaded in new[] { config, SaveAndLoad(config) })
+        {
+            var ports = loaded.GetLogTsIdIoPortMappings().Select(p => p.IoPort).ToArray();
+            var nw = (TsNwPortType)ports[0];
+            Assert.Equal(new object[] { 3100, "127.0.0.1", 2, IoItfType.TsIpIn, true },
+                         new object[] { nw.AdapterType, nw.IpAddress.ToString(), nw.PortNr, nw.IoItf, nw.IsInput });
+            Assert.Equal(IoItfType.AvEncIn, ports[1].IoItf);
+            Assert.True(ports[1].IsInput);
+            var s2 = (TsHwPortType)ports[2];
+            Assert.Equal(new object[] { 107, 1, IoItfType.Dvbs2Out, true },
+                         new object[] { s2.AdapterType, s2.RelDvcNr, s2.IoItf, s2.IsOutput });
+            Assert.Equal(IoItfType.DvbhOut, ports[3].IoItf);
+            Assert.True(ports[3].IsOutput);
+            // Outputs without a TsOut entry have undefined DVB ids, which the saved file keeps.
+            NwIdType nwId = new NwIdType(7), onwId = new NwIdType(7);
+            TsIdType tsId = new TsIdType(7);
+            loaded.GetDvbAttrByLogTsId(new LogTsIdType(3), ref nwId, ref onwId, ref tsId);
+            Assert.True(nwId.IsUndefined && tsId.IsUndefined);
+        }
+    }
+
+    [Fact]
+    public void OutputParameterSetsAreWrittenAsTheyAreRead()
+    {
+        var pars = new TsOutParsType[] {
+            new AsiOutParsType(new BitrateType(1000000), TxMode.TmAdd16),
+            new Dvbs2OutParsType(true, new SymbolRateType(27500000), ModType.Dvbs2X_64APSK, ModCodeRate.CR_11_15, DvbS2ModPars.PilotsOn,
+                                 DvbS2ModPars.LongFrame, DvbS2Rolloff.Rolloff_5pct, new RfFrequencyType(1200000000), RfLevelType.Undefined),
+            new Dvbt2OutParsType(new Dvbt2T2GeneralType(Dvbt2Bandwidth.BW_8MHZ, false, Dvbt2FftMode.FFT_32K, Dvbt2GuardInterval.G_1_128,
+                                     Dvbt2L1Modulation.QAM16, 7, Dvbt2Papr.None, Dvbt2Miso.Off, 1, 1, 1, 474000000),
+                                 new Dvbt2T2FrameType(2, 59), new Dvbt2FefType(),
+                                 new Dvbt2PlpType(Dvbt2PlpModulation.QAM256, Dvbt2PlpCodeRate.CR_3_5, Dvbt2PlpFec.LDPC_64K, 0, 3, false, false, true, 100),
+                                 new Dvbt2RfType(new RfFrequencyType(474000000), RfLevelType.Undefined)),
+        };
+        var ports = new LogTsIdDescrType[pars.Length];
+        var outs = new Dictionary<LogTsIdType, TsOutConfigType>();
+        for (int i = 0; i < pars.Length; i++)
+        {
+            var id = new LogTsIdType(100 + i);
+            ports[i] = new LogTsIdDescrType(id, new TsHwPortType(2137, 0, 1, IoItfType.AsiOut), "");
+            outs[id] = new TsOutConfigType { m_NwId = new NwIdType(1), m_OnwId = NwIdType.Undefined, m_TsId = new TsIdType(1),
+                m_TsOutParams = pars[i], m_CustomTable = new bool[256], m_TableAsmAndGenInstr = new TableAssembler.TableAsmAndGenType[256],
+                m_TableCycleProps = new ValueType[256], m_TableDescrSorting = new DescriptorUtils.DescrSortOrderType[256][] };
+        }
+        var config = CRemuxConfigData.CreateNewRemuxConfigData();
+        config.SetConfig(ports, outs, new Dictionary<LogTsIdType, TsInConfigType>());
+        config = SaveAndLoad(config);
+
+        Assert.Equal(TxMode.TmAdd16, ((AsiOutParsType)config.GetTsOutPars(new LogTsIdType(100))).TransmitMode);
+        var s2x = (Dvbs2OutParsType)config.GetTsOutPars(new LogTsIdType(101));
+        Assert.Equal(new object[] { true, ModType.Dvbs2X_64APSK, ModCodeRate.CR_11_15, DvbS2Rolloff.Rolloff_5pct },
+                     new object[] { s2x.IsDvbS2X, s2x.ModulationType, s2x.CodeRate, s2x.Rolloff });
+        var t2 = (Dvbt2OutParsType)config.GetTsOutPars(new LogTsIdType(102));
+        Assert.Equal(new object[] { Dvbt2FftMode.FFT_32K, 59, Dvbt2PlpCodeRate.CR_3_5, true },
+                     new object[] { t2.General.FftMode, t2.T2Frame.NumDataSymbols, t2.Plp0.CodeRate, t2.Plp0.Rotation });
+    }
+}
