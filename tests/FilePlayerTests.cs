@@ -42,14 +42,14 @@ public class FilePlayerTests
         public readonly LogTsIdType LogTsId;
         public readonly int Idx;
 
-        public Player(int idx)
+        public Player(int idx, RemuxConfigData.CRemuxConfigData config = null)
         {
             Idx = idx;
             Form.Controls.Add(Ui);
             Form.Show();
             var iunk = new IUnknownWrapper.CIUnknownRcw(new Guid(0xfa0d8fe0, 0x92d4, 0x11d4, 0xae, 0xb2, 0x00, 0x08, 0xc7, 0x72, 0xb7, 0xc4), 21);
             var mapper = new CLogTsIdMapper();
-            Handler.Init(iunk, Ui, Form, m => Log.Add(m), null, 0, mapper, null, idx);
+            Handler.Init(iunk, Ui, Form, m => Log.Add(m), null, 0, mapper, config, idx);
             Handler.InitWorker(iunk);
             LogTsId = mapper.TopoInIdx2LogTsId(idx);
         }
@@ -239,6 +239,37 @@ public class FilePlayerTests
             File.Delete(file);
         }
         File.Delete(a); File.Delete("relative.ts");
+    }
+
+    [Fact]
+    public void ConfigurationGivesThePlayListOrThePlayListFile()
+    {
+        string a = TsFile(100), file = Path.GetTempFileName();
+        var config = RemuxConfigData.CRemuxConfigData.CreateNewRemuxConfigData();
+        using (var p = new Player(36, config))
+        {
+            Action<RemuxConfigDataTypes.FileInParsType> configure = pars =>
+            {
+                var tsIns = new Dictionary<LogTsIdType, RemuxConfigData.TsInConfigType>();
+                tsIns[p.LogTsId] = new RemuxConfigData.TsInConfigType { m_TsInParams = pars };
+                config.SetConfig(new RemuxConfigDataTypes.LogTsIdDescrType[0], new Dictionary<LogTsIdType, RemuxConfigData.TsOutConfigType>(), tsIns);
+                RemuxChangeType change = RemuxChangeType.ConfigChanged;
+                p.Handler.DoSomethingWork(ref change);
+            };
+
+            // A play list in the configuration, with its play settings
+            var items = new[] { new RemuxConfigDataTypes.PlayListItemType(a, 4, new BitrateType(300000), false, 0, 0, 0, null) };
+            configure(new RemuxConfigDataTypes.FileInParsType(null, new RemuxConfigDataTypes.PlayListType(true, true, false, items)));
+            PlayerInfoType info = p.Wait(() => RoTsFilePlayer.GetRoTsFilePlayer().GetPlayerInfo(p.LogTsId));
+            Assert.Equal((GarleRio.Mux.TsFilePlayerItf.PlayerState.Playing, PlayerLoopMode.File, 4, 300000), (info.State, info.LoopMode, info.FileIid, info.TsPlayRate.m_Bitrate));
+
+            // A play-list file named in the configuration
+            File.WriteAllText(file, "<PlayList><PlayListItem Filename='" + a + "' FileIid='6' Bitrate='400000'/><PlaySettings Play='false'/></PlayList>");
+            configure(new RemuxConfigDataTypes.FileInParsType(file, null));
+            info = p.Wait(() => RoTsFilePlayer.GetRoTsFilePlayer().GetPlayerInfo(p.LogTsId));
+            Assert.Equal((GarleRio.Mux.TsFilePlayerItf.PlayerState.Paused, PlayerLoopMode.None, 6, 400000), (info.State, info.LoopMode, info.FileIid, info.TsPlayRate.m_Bitrate));
+        }
+        File.Delete(a); File.Delete(file);
     }
 
     [Fact]
