@@ -668,7 +668,7 @@ namespace MuxXpert
 						m_gWorkerStoppedEvent.Set ();
 						return;
 					}
-					m_RemuxChange = RemuxChangeType.None;
+					m_RemuxChange = RemuxChangeType.NoChange;
 				}
             
 			m_gWorkerStoppedEvent.Set ();

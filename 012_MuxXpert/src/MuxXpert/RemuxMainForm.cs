@@ -41,7 +41,7 @@ namespace MuxXpert
 		private const int cDefaultRmcPort = 6789;
 
 
-		private DvbCharTable m_CurCharCodeTable = DvbCharTable.en50221;
+		private DvbCharTable m_CurCharCodeTable = DvbCharTable.char_table_auto_detect;
 		private int m_CurDebugLogLevel = cDefaultDebugLogLevel;
 		private bool m_CurShowMessages = false;
 
@@ -72,7 +72,7 @@ namespace MuxXpert
 		public String m_CurConfigFilename;
 		public DateTime m_CurConfigFileLastWriteTime;
 
-		public CRemuxConfigData m_gWorkingConfigData = new CRemuxConfigData();
+		public CRemuxConfigData m_gWorkingConfigData = CRemuxConfigData.CreateNewRemuxConfigData(null, null, 0);
 		public CLogTsIdMapper m_gLogTsIdMapper = new CLogTsIdMapper();
 
 		public RemuxMainForm()
@@ -218,6 +218,84 @@ namespace MuxXpert
             this.PerformLayout();
         }
         #endregion
+
+        private void InitializeRemuxControl()
+		{
+			// Settings kept in the registry
+			Module1.InitAppConfigRegistry();
+			Module1.GetShowMessages(ref m_CurShowMessages);
+			String charCodeTable = null;
+			Module1.GetCharCodeTable(ref charCodeTable);
+			if (charCodeTable != null)
+				Enum.TryParse(charCodeTable, out m_CurCharCodeTable);
+			if (StartUpParams.RmcEnable)
+				m_RmcIpPortNr = StartUpParams.RmcIpPortNr;
+			else
+				Module1.GetRmcIpPort(ref m_RmcIpPortNr);
+			int apiPortNr = -1;
+			if (StartUpParams.RmxApiEnable)
+				apiPortNr = StartUpParams.RmxApiTcpPortNr;
+			else
+				Module1.GetRemuxApiPort(ref apiPortNr);
+			if (StartUpParams.Gui10)
+				m_GuiEndTime = DateTime.Now.AddMinutes(10);
+
+			// Remote interface singletons
+			m_TsInfo = RmxRemotingTsInfo.RoTsInfo.GetRoTsInfo();
+			m_RoRmxConfigs = RmxRemotingMuxConfig.RoMuxConfigs.GetRoMuxConfigs();
+			m_RoTsFilePlayer = RmxRemotingTsFilePlayer.RoTsFilePlayer.GetRoTsFilePlayer();
+			m_RoMuxApp = RmxRemotingMuxApp.RoMuxApp.GetRoMuxApp();
+			m_RoMuxApp.SetState(MuxState.Stopped);
+			m_RoMuxApp.RegisterService();
+
+			// Configuration: the -cf file, else the last one loaded
+			String configFilename = StartUpParams.ConfigFilename;
+			if (configFilename == null)
+				Module1.GetConfigFileName(ref configFilename);
+			InitConfigFile(configFilename);
+			SetRemuxMainFormHeader(Path.GetFileNameWithoutExtension(m_CurConfigFilename));
+
+			// One control group per input, file input and output, and the log pane
+			int numTsIn = 0, numTsFileIn = 0, numTsOut = 0, maxX = 0, maxY = 0;
+			TsInControl[] tsInControls = null;
+			ITsFileInControl[] tsFileInControls = null;
+			TsOutControl[] tsOutControls = null;
+			LogDisplay logDisplay = null;
+			m_gLogTsIdMapper.GetConfig(ref numTsIn, ref numTsFileIn, ref numTsOut);
+			m_WindowMgr = new RemuxWindowMgr();
+			m_WindowMgr.CreateHandlerControls(this, numTsIn, numTsFileIn, numTsOut, ref maxX, ref maxY,
+				ref tsInControls, ref tsFileInControls, ref tsOutControls);
+			m_WindowMgr.CreateLogControls(this, maxX, maxY, ref logDisplay);
+			m_WindowMgr.EnableMessages(this, m_CurShowMessages);
+
+			m_gLogHandler = new CLogHandler(logDisplay);
+			m_gLogHandler.EnableDebugLog(m_CurDebugLogLevel > 0);
+			m_gLogging = new Logger.CLogging(m_gLogHandler.SendEventLog, m_gLogHandler.SendDebugLog, m_CurDebugLogLevel);
+
+			// Setup bar
+			setupBar1.SetLogSetting(m_CurShowMessages, m_CurDebugLogLevel);
+			setupBar1.SetRmcSettings(m_RmcIpPortNr != -1, m_RmcIpPortNr);
+			setupBar1.EnableRemuxApiSettings(Filter.CheckMuxApiLicense());
+			setupBar1.SetRemuxApiSettings(apiPortNr != -1, apiPortNr);
+			setupBar1.SetCodeTableSelection(m_CurCharCodeTable);
+			setupBar1.RemuxConfigFileOpened += new SetupBar.RemuxConfigFileOpenEventHandler(RemuxConfigFileChanged);
+			setupBar1.RemuxSettingsChanged += new SetupBar.RemuxSettingsEventHandler(RemuxSettingsChanged);
+			setupBar1.ShowAboutInfo += new SetupBar.ShowInfoEventHandler(ShowAboutInfo);
+			setupBar1.OnRmcSettingsChanged += new SetupBar.RmcSettingsEventHandler(OnRmcSettingsChanged);
+			setupBar1.OnRemuxApiSettingsChanged += new SetupBar.RmcSettingsEventHandler(OnRemuxApiSettingsChanged);
+			setupBar1.OnNewCharCodeTable += new SetupBar.NewCharCodeTableEventHandler(OnCharCodeTableChanged);
+			OnRemuxApiSettingsChanged(this, new SetupBar.RmcSettingsEventArgs { Enabled = (apiPortNr != -1), PortNr = apiPortNr });
+
+			// The remux itself, and the remote control once its handlers run
+			m_RemuxMain = new RemuxMain(m_gLogHandler.SendEventLog, m_gLogHandler.SendDebugLog, m_CurDebugLogLevel,
+				m_gWorkingConfigData, this, systemStatus1, tsInControls, tsFileInControls, tsOutControls, m_CurCharCodeTable);
+			m_RemuxMain.CreateHandlers();
+			m_RemuxMain.CreateInitAndStartSystem();
+			m_RemuxRmc = new RemuxRemoteControl(m_gLogHandler.SendEventLog, m_gLogHandler.SendDebugLog, m_CurDebugLogLevel, m_RemuxMain);
+			m_RmcEnableReq = (m_RmcIpPortNr != -1);
+
+			pollTimer.Enabled = true;
+		}
 
         private void SetRemuxMainFormHeader(String configName)
 		{
@@ -480,7 +558,7 @@ namespace MuxXpert
 				}
 
 				// Save last used config filename
-				StartUpParams.SetStringRegValue("ConfigFileName", configFilename);
+				Module1.WriteAppConfigValue("ConfigFileName", configFilename);
 				StartUpParams.ConfigFilename = null;
 
 				m_CurConfigFileLastWriteTime = lastConfigWrite;
@@ -590,7 +668,7 @@ namespace MuxXpert
 			}
 
 			// savings show messages settings
-			StartUpParams.SetStringRegValue("ShowMessages", e.ShowMessages.ToString());
+			Module1.WriteAppConfigValue("ShowMessages", e.ShowMessages.ToString());
 
 			GC.KeepAlive(this);
 		}
@@ -652,14 +730,14 @@ namespace MuxXpert
 					m_RmcEnabled = false;
 				}
 				// savings remote control port settings
-				StartUpParams.SetStringRegValue("RmcIpPort", m_RmcIpPortNr.ToString());
+				Module1.WriteAppConfigValue("RmcIpPort", m_RmcIpPortNr.ToString());
 			} // if (e.Enable)
 			else
 			{
 				m_RmcEnableReq = false;
 				m_RmcEnabled = false;
 				// savings remote control port settings
-				StartUpParams.SetStringRegValue("RmcIpPort", (-1).ToString());
+				Module1.WriteAppConfigValue("RmcIpPort", (-1).ToString());
 			} // else
 
 			GC.KeepAlive(this);
@@ -699,7 +777,7 @@ namespace MuxXpert
 			}
 
 			m_RemuxApiPortNr = portNr;
-			StartUpParams.SetStringRegValue("RemuxApiPort", m_RemuxApiPortNr.ToString());
+			Module1.WriteAppConfigValue("RemuxApiPort", m_RemuxApiPortNr.ToString());
 
 			GC.KeepAlive(this);
 		}
@@ -711,7 +789,7 @@ namespace MuxXpert
 				e.Accepted = true;
 				m_RemuxMain.SetCharCodeTable(e.NewCharCodeTable);
 				String charTableName = ((DvbCharTable)e.NewCharCodeTable).ToString();
-				StartUpParams.SetStringRegValue("CharCodeTable", charTableName);
+				Module1.WriteAppConfigValue("CharCodeTable", charTableName);
 			}
 			GC.KeepAlive(this);
 		}

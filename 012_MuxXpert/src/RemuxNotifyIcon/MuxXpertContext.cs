@@ -104,7 +104,7 @@ namespace RemuxNotifyIcon
 
             m_ShutdownRequest = false;
             m_CurDebugLogLevel = 0;
-            Module1.ReadShowMessages(ref m_CurShowMessages);
+            Module1.GetShowMessages(ref m_CurShowMessages);
             menu.SetLogSetting(m_CurShowMessages, m_CurDebugLogLevel);
 
             m_gLogDisplay = new RemuxControls.LogDisplay();
@@ -132,7 +132,7 @@ namespace RemuxNotifyIcon
          
             configfile = MuxXpert.StartUpParams.ConfigFilename;
             if (configfile == null)
-                Module1.ReadSetting("ConfigFileName", ref configfile);
+                Module1.ReadAppConfigValue("ConfigFileName", ref configfile);
 
             checkMuxApiLicense = Module1.CheckMuxApiLicense();
             menu.EnableRemuxApiSettings(checkMuxApiLicense);
@@ -155,10 +155,10 @@ namespace RemuxNotifyIcon
             if (MuxXpert.StartUpParams.RmxApiEnable)
             {
                 m_RemuxApiPortNr = MuxXpert.StartUpParams.RmxApiTcpPortNr;
-                Module1.WriteSetting("RemuxApiPort", m_RemuxApiPortNr.ToString());
+                Module1.WriteAppConfigValue("RemuxApiPort", m_RemuxApiPortNr.ToString());
             }
             else
-                Module1.ReadRmxApiPort(ref m_RemuxApiPortNr);
+                Module1.GetRemuxApiPort(ref m_RemuxApiPortNr);
 
             int apiPort = m_RemuxApiPortNr;
             if (apiPort != -1 && checkMuxApiLicense)
@@ -398,7 +398,7 @@ namespace RemuxNotifyIcon
                 }
                 throw new RemuxException("Set LogLevel failed \n" + exc.Message.ToString());
             }
-            Module1.WriteSetting("ShowMessages", e.ShowMessages.ToString());
+            Module1.WriteAppConfigValue("ShowMessages", e.ShowMessages.ToString());
             // Keep this alive.
             GC.KeepAlive(this);
         }
@@ -492,7 +492,7 @@ namespace RemuxNotifyIcon
                         remuxConfigData.Init(configFile);
                         configFile.Close();
                     }
-                    Module1.WriteSetting("ConfigFileName", configFilename);
+                    Module1.WriteAppConfigValue("ConfigFileName", configFilename);
                     MuxXpert.StartUpParams.ConfigFilename = null;
                     m_gLogTsIdMapper.SetLogTsIdPortMapping(remuxConfigData.GetLogTsIdIoPortMappings());
                     MuxXpert.RemuxMain RemuxMain = m_RemuxMain;
@@ -566,7 +566,7 @@ namespace RemuxNotifyIcon
                                              null,
                                              null,
                                              null,
-                                             RemuxControls.DvbCharTable.UseDefaultCharTable);
+                                             RemuxControls.DvbCharTable.char_table_default);
             m_RemuxMain = RemuxMain;
 
             // Create and initialize Softwaremux handlers
@@ -665,7 +665,7 @@ namespace RemuxNotifyIcon
             }
 
             m_RemuxApiPortNr = newApiPort;
-            Module1.WriteSetting("RemuxApiPort", newApiPort.ToString());
+            Module1.WriteAppConfigValue("RemuxApiPort", newApiPort.ToString());
             // Keep this alive.
             GC.KeepAlive(this);
         }
@@ -675,7 +675,7 @@ namespace RemuxNotifyIcon
             string configfile = null;
             configfile = MuxXpert.StartUpParams.ConfigFilename;
             if (configfile == null)
-                Module1.ReadSetting("ConfigFileName", ref configfile);
+                Module1.ReadAppConfigValue("ConfigFileName", ref configfile);
             // Keep this alive.
             GC.KeepAlive(this);
             return configfile;
@@ -683,7 +683,7 @@ namespace RemuxNotifyIcon
 
         public virtual void MaiSetStartupConfig(String filename)
         {
-            Module1.WriteSetting("ConfigFileName", filename);
+            Module1.WriteAppConfigValue("ConfigFileName", filename);
             MuxXpert.StartUpParams.ConfigFilename = null;
             // Keep this alive.
             GC.KeepAlive(this);
