@@ -19,6 +19,37 @@ namespace RmxRemotingMuxConfig {
             return newDescrs;
         }
 
+        public static MultiplexConfig.AttrResolutionType[] ConvertAttribResolutions(AttrResolutionType[] attrResolutions) {
+            if (attrResolutions == null)
+                return null;
+            MultiplexConfig.AttrResolutionType[] gAttrResolutions =
+                new MultiplexConfig.AttrResolutionType[attrResolutions.Length];
+            for (int i = 0; i < gAttrResolutions.Length; ++i) {
+                AttrResolutionType res = attrResolutions[i];
+                if (res is SvcAttrResolutionType) {
+                    SvcAttrResolutionType svc = (SvcAttrResolutionType) res;
+                    gAttrResolutions[i] = new MultiplexConfig.SvcAttrResolutionType(svc.SvcSel, svc.OnwIdBitOffset,
+                        svc.OnwIdLength, svc.TsIdBitOffset, svc.TsIdLength, svc.SvcIdBitOffset, svc.SvcIdLength);
+                } else if (res is TsAttrResolutionType) {
+                    TsAttrResolutionType ts = (TsAttrResolutionType) res;
+                    gAttrResolutions[i] = new MultiplexConfig.TsAttrResolutionType(ts.TsSel, ts.OnwIdBitOffset,
+                        ts.OnwIdLength, ts.TsIdBitOffset, ts.TsIdLength);
+                } else if (res is NwAttrResolutionType) {
+                    NwAttrResolutionType nw = (NwAttrResolutionType) res;
+                    gAttrResolutions[i] = new MultiplexConfig.NwAttrResolutionType(nw.NwSel, nw.NwIdBitOffset, nw.NwIdLength);
+                } else if (res is CompAttrResolutionType) {
+                    CompAttrResolutionType comp = (CompAttrResolutionType) res;
+                    gAttrResolutions[i] = new MultiplexConfig.ComponentAttrResolutionType(comp.SvcSel, comp.CompSel,
+                        comp.ComponentTagBitOffset, comp.ComponentTagLength, comp.PidBitOffset, comp.PidLength);
+                } else if (res is EsAttrResolutionType) {
+                    EsAttrResolutionType es = (EsAttrResolutionType) res;
+                    gAttrResolutions[i] = new MultiplexConfig.ElemAttrResolutionType(es.EsSel, es.PidBitOffset, es.PidLength);
+                } else
+                    throw new MuxGeneralException("Invalid attribute resolution type");
+            }
+            return gAttrResolutions;
+        }
+
         public static void GetDescrComposition(DescrComposition descrCompos, ref DescrSubsetSelType descrSubset,
             ref ValueType[] newDescrs) {
             DescrFilter descrFilter = descrCompos.LoopDescrFilter;

@@ -1,5 +1,48 @@
+using System;
+using System.Collections.Generic;
+using GarleRio.Mux.CommonTypes;
 using GarleRio.Mux.MuxConfigItf.Out;
+using TsAdapter;
 
 namespace RmxRemotingMuxConfig {
-    public class SvcAdaptationUtils {}
+    public class SvcAdaptationUtils {
+        public static SvcAdaptationType[] ConvertSvcAdaptations(SvcAdapCollection svcAdaps) {
+            List<SvcAdaptationType> list = new List<SvcAdaptationType>();
+            for (int index = 0; index < svcAdaps.Count; ++index) {
+                SvcAdap svcAdap = svcAdaps[index];
+                SvcSelType svcSel = svcAdap.SvcSel;
+                if (!(svcAdap.NewSvcId).IsUndefined)
+                    list.Add(new NewSvcIdType(svcSel, svcAdap.NewSvcId, svcAdap.NewSvcIdAssignment));
+                if (!(svcAdap.NewSvcType).IsUndefined)
+                    list.Add(new NewSvcTypeType(svcSel, svcAdap.NewSvcType));
+                if (!(svcAdap.NewPmtPid).IsUndefined)
+                    list.Add(new NewPmtPidType(svcSel, svcAdap.NewPmtPid, svcAdap.NewPmtPidAssignment));
+                if (!(svcAdap.NewEitSchedFlag).IsUndefined)
+                    list.Add(new NewEitSchedFlagType(svcSel, svcAdap.NewEitSchedFlag));
+                if (!(svcAdap.NewEitPfFlag).IsUndefined)
+                    list.Add(new NewEitPfFlagType(svcSel, svcAdap.NewEitPfFlag));
+                if (!(svcAdap.NewRunningStatus).IsUndefined)
+                    list.Add(new NewRunningStatusType(svcSel, svcAdap.NewRunningStatus));
+                if (!(svcAdap.NewFreeCaMode).IsUndefined)
+                    list.Add(new NewFreeCaModeType(svcSel, svcAdap.NewFreeCaMode));
+                DescrSubsetSelType descrFilter = new DescrSubsetSelType();
+                ValueType[] newDescrs = null;
+                if (svcAdap.Pmt1stLoop.LoopDescrFilter.Count > 0 || svcAdap.Pmt1stLoop.NewDescrs.Count > 0) {
+                    DescrUtils.GetDescrComposition(svcAdap.Pmt1stLoop, ref descrFilter, ref newDescrs);
+                    list.Add(new NewPmt1LoopDescrsType(svcSel, descrFilter, newDescrs));
+                }
+                if (svcAdap.SdtLoop.LoopDescrFilter.Count > 0 || svcAdap.SdtLoop.NewDescrs.Count > 0) {
+                    DescrUtils.GetDescrComposition(svcAdap.SdtLoop, ref descrFilter, ref newDescrs);
+                    list.Add(new NewSdtSvcDescrsType(svcSel, descrFilter, newDescrs));
+                }
+                PcrStreamSelType pcrSel = svcAdap.NewPcrStream.PcrStreamSel;
+                if (pcrSel is GarleRio.Mux.MuxConfigItf.Out.NewPcrByCompSelType) {
+                    GarleRio.Mux.MuxConfigItf.Out.NewPcrByCompSelType byComp = (GarleRio.Mux.MuxConfigItf.Out.NewPcrByCompSelType)pcrSel;
+                    list.Add(new TsAdapter.NewPcrByCompSelType(svcSel, byComp.SvcSel, byComp.CompSel));
+                } else if (pcrSel is NewPcrByPidSelType)
+                    list.Add(new NewPcrByElemSelType(svcSel, ((NewPcrByPidSelType)pcrSel).PidSel));
+            }
+            return list.ToArray();
+        }
+    }
 }

@@ -75,8 +75,8 @@ namespace RmxRemotingMuxConfig
                         new NewDescriptorType(
                             new CommonTypes.DescrTagType(defNetworkName),
                             CommonTypes.PrivDataSpecifierType.Undefined,
-                            CommonTypes.DescrTagScope.StreamOfAllTs,
-                            CommonTypes.DescrInsertMode.ReplaceExisting,
+                            CommonTypes.DescrTagScope.Public,
+                            CommonTypes.DescrInsertMode.Replace,
                             networkName, null)
                 };
 
@@ -115,10 +115,10 @@ namespace RmxRemotingMuxConfig
                 return new  TableNotGeneratedType();
 
             if (tableId == MuxConfigItf.Tables.Table.TdtTableId)
-                return new  TdtFromScratchType();
+                return new  TableAssembler.TdtFromScratchType();
 
             if (tableId == MuxConfigItf.Tables.Table.TotTableId)
-                return new  TotFromScratchType(null);
+                return new  TableAssembler.TotFromScratchType(null);
 
             return new  TableNotGeneratedType();
         }
@@ -177,7 +177,7 @@ namespace RmxRemotingMuxConfig
             TableAssembler.DefaultEitSubtable defaultSubtable;
 
             if (eitAsm.DefaultSubtable ==
-                        MuxConfigItf.Tables.DefaultEitSubtable.Yes)
+                        MuxConfigItf.Tables.DefaultEitSubtable.FromComposition)
                 defaultSubtable = TableAssembler.DefaultEitSubtable.Yes;
             else
                 defaultSubtable = TableAssembler.DefaultEitSubtable.No;
@@ -201,7 +201,7 @@ namespace RmxRemotingMuxConfig
             TableAssembler.DefaultEitSubtable defaultSubtable;
 
             if (eitAsm.DefaultSubtable ==
-                        MuxConfigItf.Tables.DefaultEitSubtable.Yes)
+                        MuxConfigItf.Tables.DefaultEitSubtable.FromComposition)
                 defaultSubtable = TableAssembler.DefaultEitSubtable.Yes;
             else
                 defaultSubtable = TableAssembler.DefaultEitSubtable.No;
@@ -624,6 +624,79 @@ namespace RmxRemotingMuxConfig
                 return null;
         }
 
+        private static System.ValueType ConvertBatAsmInstrs(
+                                        BatAsmCollection batAsm,
+                                        TableIdType tableId)
+        {
+            TableAssembler.BatSubTableAsmInstrType[] batSubtable
+                                = new TableAssembler.BatSubTableAsmInstrType[batAsm.Count];
+            for (int i = 0; i < batAsm.Count; ++i)
+            {
+                BatFromScratch fromScratch = (BatFromScratch)batAsm[i];
+
+                System.ValueType[] nativeTss =
+                            new System.ValueType[fromScratch.Bat2ndLoopNativeTss.Count];
+                for (int j = 0; j < nativeTss.Length; ++j)
+                {
+                    Bat2ndLoopNativeTs nativeTs = fromScratch.Bat2ndLoopNativeTss[j];
+                    nativeTss[j] = new TableAssembler.NativeBatTsDescriptionType(
+                                        nativeTs.TsSel,
+                                        CollectionUtils.ConvertSvcs(nativeTs.Svcs),
+                                        DescrUtils.ConvertDescrs(nativeTs.Descrs));
+                }
+
+                System.ValueType[] foreignTss =
+                            new System.ValueType[fromScratch.Bat2ndLoopForeignTss.Count];
+                for (int j = 0; j < foreignTss.Length; ++j)
+                {
+                    Bat2ndLoopForeignTs foreignTs = fromScratch.Bat2ndLoopForeignTss[j];
+                    TableAssembler.SvcParType[] svcPars = null;
+                    if (foreignTs.Svcs != null)
+                    {
+                        svcPars = new TableAssembler.SvcParType[foreignTs.Svcs.Length];
+                        for (int k = 0; k < svcPars.Length; ++k)
+                            svcPars[k] = new TableAssembler.SvcParType(
+                                        foreignTs.Svcs[k].SvcId, foreignTs.Svcs[k].SvcType);
+                    }
+                    foreignTss[j] = new TableAssembler.ForeignBatTsDescriptionType(
+                                        foreignTs.DvbTsId.OnwId, foreignTs.DvbTsId.TsId, svcPars,
+                                        DescrUtils.ConvertDescrs(foreignTs.Descrs));
+                }
+
+                batSubtable[i] = new TableAssembler.BatSubTableFromScratchType(
+                                        fromScratch.BouquetId,
+                                        DescrUtils.ConvertDescrs(fromScratch.Bat1stLoop),
+                                        nativeTss, foreignTss);
+            }
+
+            return    new TableAssembler.BatTableAsmInstrType(batSubtable);
+        }
+
+        // Convert the external table data (sections with their attribute
+        // resolutions) to an externally supplied table
+        private static TableAssembler.TableAsmAndGenType ConvertExtTableData(
+                                        ExtTableDataHolder extData,
+                                        CommonTypes.TableIdType tableId)
+        {
+            ExtTableData data = extData[0];
+            System.Collections.Generic.List<System.ValueType> sections =
+                            new System.Collections.Generic.List<System.ValueType>();
+            for (int i = 0; i < data.Subtables.Count; ++i)
+                for (int j = 0; j < data.Subtables[i].Sections.Count; ++j)
+                {
+                    SectionDataType section = data.Subtables[i].Sections[j];
+                    sections.Add(new TableAssembler.RawSectionDataType(
+                                        section.SectionData,
+                                        DescrUtils.ConvertAttribResolutions(section.AttrResolutions)));
+                }
+
+            return new TableAssembler.TableExternallySuppliedType(
+                            new TableAssembler.ExternalTablePropertiesType(
+                                        tableId, data.Pid, data.ManageVersion, data.AddCrc,
+                                        data.SyntaxIndicator, data.PrivateIndicator),
+                            sections.ToArray());
+        }
+
         public static TableAssembler.TableAsmAndGenType ConvertAsmInstrs(
                                         SubtableAsmCollection subtableAsm,
                                         TableIdType tableId)
@@ -690,23 +763,23 @@ namespace RmxRemotingMuxConfig
                                                         CommonTypes.LogTsIdType logTsId)
         {
             if (table.GenerationMode ==
-                                MuxConfigItf.Tables.TableGenerationMode.NoTable)
+                                MuxConfigItf.Tables.TableGenerationMode.NotGenerated)
                 // Convert to NullAsmInstr() and etc.
                 return new TableAssembler.TableNotGeneratedType();
             else if (table.GenerationMode ==
-                            MuxConfigItf.Tables.TableGenerationMode.CompositionTable)
+                            MuxConfigItf.Tables.TableGenerationMode.FromComposition)
             {
                 return new TableAssembler.TableFromTsCompositionType();
             }
             else if (table.GenerationMode ==
-                            MuxConfigItf.Tables.TableGenerationMode.ExternalTable)
+                            MuxConfigItf.Tables.TableGenerationMode.ExternalData)
                 return ConvertExtTableData(
                                 table.Data,
                                 (CommonTypes.TableIdType)table.TableId);
             else
             {
                 if (table.GenerationMode !=
-                                MuxConfigItf.Tables.TableGenerationMode.SubtableAsm)
+                                MuxConfigItf.Tables.TableGenerationMode.Assembled)
                     throw new CommonTypes.MuxGeneralException("Invalid TableGenerationMode");
 
                 // Convert Table assembly instructions
