@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.Remoting;
@@ -7,12 +8,17 @@ using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Tcp;
 using System.Threading;
 using GarleRio.Mux.CommonTypes;
+using GarleRio.Mux.MuxAppItf;
+using GarleRio.Mux.MuxConfigItf;
+using GarleRio.Mux.MuxConfigItf.Out;
 using GarleRio.Mux.MuxConfigItf.In;
 using GarleRio.Mux.MuxConfigItf.Ports;
 using GarleRio.Mux.MuxConfigItf.Tables;
 using GarleRio.Mux.TsFilePlayerItf;
 using GarleRio.Mux.TsInfoItf;
 using MultiplexConfig;
+using RmxRemotingMuxApp;
+using RmxRemotingMuxConfig;
 using RmxRemotingTsFilePlayer;
 using RmxRemotingTsInfo;
 using Xunit;
@@ -20,12 +26,18 @@ using Xunit;
 public class RemoteApiTests
 {
     // What MuxXpertContext.InitializeRemux does after the API licence check: the singletons,
-    // their services and a TcpChannel with a full-filter binary server formatter (here on a free
-    // loopback port). RoMuxApp (019) is not built yet, so the interfaces are published directly.
-    static readonly Lazy<string> Server = new Lazy<string>(() =>
+    // SetMuxApp, RoMuxApp as the well-known service and a TcpChannel with a full-filter binary
+    // server formatter (here on a free loopback port).
+    static readonly Lazy<IMuxApp> App = new Lazy<IMuxApp>(() =>
     {
-        RoTsInfo.GetRoTsInfo().RegisterService();
-        RoTsFilePlayer.GetRoTsFilePlayer().RegisterService();
+        RoTsInfo.GetRoTsInfo();
+        RoMuxConfigs.GetRoMuxConfigs();
+        RoMuxConfigs.ApiMode = true;
+        RoTsFilePlayer.GetRoTsFilePlayer();
+        RoMuxApp app = RoMuxApp.GetRoMuxApp();
+        app.SetMuxApp(new MuxAppCb());
+        app.SetState(MuxState.Stopped);
+        app.RegisterService();
 
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
@@ -40,10 +52,98 @@ public class RemoteApiTests
         serverProvider.TypeFilterLevel = System.Runtime.Serialization.Formatters.TypeFilterLevel.Full;
         var chan = new TcpChannel(channelProperties, new BinaryClientFormatterSinkProvider(), serverProvider);
         ChannelServices.RegisterChannel(chan, false);
-        return "tcp://127.0.0.1:" + port + "/";
+        return (IMuxApp)Activator.GetObject(typeof(IMuxApp), "tcp://127.0.0.1:" + port + "/RoMuxApp");
     });
 
-    static T Client<T>(string name) => (T)Activator.GetObject(typeof(T), Server.Value + name);
+    class MuxAppCb : IRoCbMuxApp
+    {
+        public string MaiGetStartupConfig() => SampleConfig();
+        public void MaiSetStartupConfig(string filename) { }
+        public bool MaiShutdown() => false;
+    }
+
+    static string SampleConfig()
+    {
+        var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+        while (!File.Exists(Path.Combine(dir.FullName, "config", "RemuxConfig.xml")))
+            dir = dir.Parent;
+        return Path.Combine(dir.FullName, "config", "RemuxConfig.xml");
+    }
+
+    // A copy: the configuration is opened unshared and other test classes read the sample
+    static string SampleCopy()
+    {
+        string file = Path.GetTempFileName();
+        File.Copy(SampleConfig(), file, true);
+        return file;
+    }
+
+    static T Client<T>() => (T)App.Value.GetMuxItf(typeof(T));
+
+    [Fact]
+    public void ClientReachesRoMuxAppByUrlAndLoadsValidatesAndReadsAConfiguration()
+    {
+        IMuxApp app = App.Value;
+        Assert.Equal(MuxState.Stopped, app.GetState());
+        Assert.Equal(SampleConfig(), app.GetStartupConfig());
+
+        IMuxConfigs configs = Client<IMuxConfigs>();
+        MuxConfig config = configs.Add("sample");
+        config.LoadFromFile(SampleCopy());
+        string info = null;
+        Assert.True(config.Validate(ref info));
+        Assert.Equal("sample", configs.Get("sample").ConfigName);
+
+        TsOut tsOut = config.TsOuts.Get(new LogTsIdType(101));
+        Assert.Equal(new TsIdType(1), tsOut.Attributes.TsId);
+        Assert.Equal(5000, ((IpOutParsType)tsOut.OutPars.OutPars).IpPortNr);
+        Assert.Equal(new LogTsIdType(1), ((LogTsSelType)tsOut.Composition.TsWide.TsInsToIncludeInTsOut[0]).LogTsId);
+        Assert.Equal("config/sample.ts", ((FileInParsType)config.TsIns.Get(new LogTsIdType(1)).InPars.InPars).PlayList.PlayListItems[0].Filename);
+
+        Assert.NotNull(Client<ITsInfo>().GetTss());
+        Assert.NotNull(Client<ITsFilePlayer>().GetPlayers());
+    }
+
+    [Fact]
+    public void ConvertersKeepAConfigurationThroughSaveAndLoad()
+    {
+        var config = new RoMuxConfig("a", true);
+        config.LoadFromFile(SampleCopy());
+        var inId = new LogTsIdType(2);
+        config.IoPorts.Add(new TsNicPortType(inId, "ip in", IoItfType.TsIpIn, new IpAddressType(127, 0, 0, 1)));
+        TsIn tsIn = config.TsIns.Add(inId);
+        tsIn.InPars.InPars = new IpInParsType(new IpAddressType(127, 0, 0, 1), 5002, new IpAddressType(), 0, IpProtocol.Rtp, IpFecMode.Disable, true);
+        tsIn.TableProperties.Add(TableProperties.SdtOtherTableId).SkipExtraction = true;
+        TsOut tsOut = config.TsOuts.Get(new LogTsIdType(101));
+        SvcWideComposition svc = tsOut.Composition.Svcs.Add(new LogSvcSelType(inId, new SvcIdType(5)));
+        svc.SvcCompFilter.FilterType = SelectionMethod.Positive;
+        Table tdt = tsOut.Tables.Set(Table.TdtTableId);
+        tdt.CycleProperties.Priority = TablePriority.High;
+        tdt.CycleProperties.MinimumCycleRate = tdt.CycleProperties.TargetCycleRate = new CycleRateType(2.0);
+        tdt.CycleProperties.MinimumSectionDistance = new SectionDistanceType(25);
+        tdt.CycleProperties.VersionNr = new VersionNrType(3);
+        tdt.CycleProperties.MinimumVersionTime = new VersionTimeType(1);
+        ((TdtAsmCollection)tdt.Assembly).Set(new TdtFromScratchType());
+        tdt.GenerationMode = TableGenerationMode.Assembled;
+        string file = Path.GetTempFileName();
+        config.SaveToFile(file);
+
+        var loaded = new RoMuxConfig("b", true);
+        loaded.LoadFromFile(file);
+        Assert.Equal("ip in", loaded.IoPorts.Get(inId).DescrName);
+        var inPars = (IpInParsType)loaded.TsIns.Get(inId).InPars.InPars;
+        Assert.Equal(5002, inPars.IpPortNr);
+        Assert.Equal(IpProtocol.Rtp, inPars.Protocol);
+        Assert.True(inPars.VarRateSptsSupport);
+        Assert.True(loaded.TsIns.Get(inId).TableProperties.Get(TableProperties.SdtOtherTableId).SkipExtraction);
+        TsOut outBack = loaded.TsOuts.Get(new LogTsIdType(101));
+        Assert.Equal(2000000, ((IpOutParsType)outBack.OutPars.OutPars).Bitrate.m_Bitrate);
+        Assert.Equal(SelectionMethod.Positive, outBack.Composition.Svcs.Get(new LogSvcSelType(inId, new SvcIdType(5))).SvcCompFilter.FilterType);
+        Table tdtBack = outBack.Tables.Get(Table.TdtTableId);
+        Assert.Equal(TableGenerationMode.Assembled, tdtBack.GenerationMode);
+        Assert.Equal(TablePriority.High, tdtBack.CycleProperties.Priority);
+        File.Delete(file);
+    }
 
     static CTs OutTs(int logTsId, int svcId)
     {
@@ -60,7 +160,7 @@ public class RemoteApiTests
     public void TsInfoGivesTheTsRatesStatusAndContentsTheHandlersSet()
     {
         var server = RoTsInfo.GetRoTsInfo();
-        ITsInfo tsInfo = Client<ITsInfo>("RoTsInfo");
+        ITsInfo tsInfo = Client<ITsInfo>();
         var logTsId = new LogTsIdType(901);
         server.AddTs(logTsId);
         var pidRates = new int[8192];
@@ -93,7 +193,7 @@ public class RemoteApiTests
     public void TsInfoEventsFireOnlyOnChange()
     {
         var server = RoTsInfo.GetRoTsInfo();
-        ITsInfo tsInfo = Client<ITsInfo>("RoTsInfo");
+        ITsInfo tsInfo = Client<ITsInfo>();
         var logTsId = new LogTsIdType(902);
         server.AddTs(logTsId);
         var contentsChanged = new Semaphore(0, 10);
@@ -136,7 +236,7 @@ public class RemoteApiTests
     public void FilePlayerCommandsReachTheRegisteredPlayer()
     {
         var server = RoTsFilePlayer.GetRoTsFilePlayer();
-        ITsFilePlayer players = Client<ITsFilePlayer>("RoTsFilePlayer");
+        ITsFilePlayer players = Client<ITsFilePlayer>();
         var logTsId = new LogTsIdType(903);
         var player = new Player();
         server.SetTsFilePlayer(logTsId, player);
