@@ -570,8 +570,8 @@ namespace MuxXpert
 				catch (Exception e)
 				{
 					if (m_gLogging != null)
-						if (m_gLogging.IsInLevel(Log.Levels.Error))
-							m_gLogging.DebugLog (Log.Levels.Error, e.Message.ToString () + "\n" + e.StackTrace.ToString ());
+						if (m_gLogging.IsInLevel(CLogging.LOG_LEVEL_ERRORS))
+							m_gLogging.DebugLog (CLogging.LOG_LEVEL_ERRORS, e.Message.ToString () + "\n" + e.StackTrace.ToString ());
 					m_gWorkerStoppedEvent.Set ();
 					return;
 				}
@@ -663,8 +663,8 @@ namespace MuxXpert
 					catch (Exception e)
 					{
 						if (m_gLogging != null)
-							if (m_gLogging.IsInLevel(Log.Levels.Error))
-								m_gLogging.DebugLog (Log.Levels.Error, e.Message.ToString () + "\n" + e.StackTrace.ToString ());
+							if (m_gLogging.IsInLevel(CLogging.LOG_LEVEL_ERRORS))
+								m_gLogging.DebugLog (CLogging.LOG_LEVEL_ERRORS, e.Message.ToString () + "\n" + e.StackTrace.ToString ());
 						m_gWorkerStoppedEvent.Set ();
 						return;
 					}
