@@ -1,5 +1,5 @@
 using System;
-using MuxCommonTypes;
+using GarleRio.RemuxCommon;
 using ITblEx00Wrapper;
 using Logger;
 using IUnknownWrapper;

@@ -1,11 +1,11 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
-using MuxXpert.Properties;
 using Logger;
 using TableDefinitions;
 using Allocator;
 using TableAssembler;
-using TableProcessors;
+using TableProcessor00;
+using GarleRio.RemuxCommon;
 using PidLayerMapper;
 using RemuxControls;
 using GarleRio.Mux.CommonTypes;

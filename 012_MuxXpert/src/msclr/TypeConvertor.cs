@@ -82,6 +82,21 @@ public class CTypeConvertor
          rgPidBitrates[gAllBitrateInfo[gi].iPid] = gAllBitrateInfo[gi].iBitrate;
       }
    }
+
+   //===================================================
+   // used by the table inserter: a subtable key as the inserter takes it
+   internal static ITblIns00.SubTableKeyType Convert2TblInsKey(TableDefinitions.SubTableKeyType gSubTableKey)
+   {
+      ITblIns00.SubTableKeyType tblInsKey;
+
+      tblInsKey.iTableId              = gSubTableKey.m_TableId;
+      tblInsKey.iTableIdExtension     = gSubTableKey.m_TableIdExtension;
+      tblInsKey.iSubTableId1          = gSubTableKey.m_SubTableId1;
+      tblInsKey.iSubTableId2          = gSubTableKey.m_SubTableId2;
+      tblInsKey.iCurrentNextIndicator = gSubTableKey.m_CurrentNextIndicator;
+      tblInsKey.iPid                  = gSubTableKey.m_Pid;
+      return tblInsKey;
+   }
 }
 
 //_____________________________________________________________________________
