@@ -173,10 +173,11 @@ namespace MuxXpert
       else if ((RemuxChange & (RemuxChangeType.CompositionChanged | RemuxChangeType.AllocationChange | RemuxChangeType.TsInfoChange
                                | RemuxChangeType.NitActualOutChanged)) != 0)
       {
+        // Tables made from the composition are only made anew when forced; unchanged ones give no sections
         foreach (int iTableId in m_gActualTableIds)
-          m_gTableUpdatesAdm.SetPendingTableUpdate(iTableId, ForceNewAsmGenType.None);
+          m_gTableUpdatesAdm.SetPendingTableUpdate(iTableId, ForceNewAsmGenType.Assembly);
         foreach (int iTableId in m_gOtherTableIds)
-          m_gTableUpdatesAdm.SetPendingTableUpdate(iTableId, ForceNewAsmGenType.None);
+          m_gTableUpdatesAdm.SetPendingTableUpdate(iTableId, ForceNewAsmGenType.Assembly);
       }
     }
 

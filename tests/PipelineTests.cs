@@ -1,0 +1,222 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+using GarleRio.Mux.CommonTypes;
+using GarleRio.Mux.IHandlers;
+using GarleRio.RemuxCommon;
+using Microsoft.Win32;
+using MultiplexConfig;
+using MuxXpert;
+using RemuxConfigData;
+using RemuxConfigDataTypes;
+using RemuxControls;
+using TableAssembler;
+using TableDefinitions;
+using TableProcessor00;
+using Xunit;
+
+public class PipelineTests
+{
+    const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+    static object Engine() => typeof(CLogTsIdMapper).Assembly.GetType("CSwMuxEngine").GetMethod("GetEngine", Any).Invoke(null, null);
+    static object Call(object o, string m, params object[] a) => o.GetType().GetMethod(m, Any).Invoke(o, a);
+    static object Field(object o, string name) => o.GetType().GetField(name, Any).GetValue(o);
+    static readonly LogTsIdType Out = new LogTsIdType(101);
+
+    static string SamplePath()
+    {
+        var dir = new System.IO.DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+        while (!System.IO.File.Exists(System.IO.Path.Combine(dir.FullName, "config", "RemuxConfig.xml")))
+            dir = dir.Parent;
+        return System.IO.Path.Combine(dir.FullName, "config", "RemuxConfig.xml");
+    }
+
+    // One TS packet holding one long-form section (version 0, current, CRC left 0)
+    static IEnumerable<byte> Packet(int pid, int tid, int ext, params byte[] body)
+    {
+        int len = 5 + body.Length + 4;
+        var p = new byte[188];
+        for (int i = 0; i < 188; i++) p[i] = 0xFF;
+        new byte[] { 0x47, (byte)(0x40 | pid >> 8), (byte)pid, 0x10, 0, (byte)tid, (byte)(0xB0 | len >> 8), (byte)len,
+                     (byte)(ext >> 8), (byte)ext, 0xC1, 0, 0 }.CopyTo(p, 0);
+        body.CopyTo(p, 13);
+        Array.Clear(p, 13 + body.Length, 4);
+        return p;
+    }
+
+    // TS 1 of network 1: services 1 ("One") and 2 ("Two"), each with PMT, video, SDT entry and EIT present event
+    static byte[] TwoServiceTs()
+    {
+        var ts = Packet(0, 0x00, 1, 0, 0, 0xE0, 0x10, 0, 1, 0xE1, 0x00, 0, 2, 0xE2, 0x00);
+        var sdt = new List<byte> { 0, 1, 0xFF };
+        foreach (int s in new[] { 1, 2 })
+        {
+            ts = ts.Concat(Packet(0x100 * s, 0x02, s, (byte)(0xE0 | s), 0x01, 0xF0, 0, 0x02, (byte)(0xE0 | s), 0x01, 0xF0, 0))
+                   .Concat(Packet(0x12, 0x4E, s, 0, 1, 0, 1, 0, 0x4E, 0, (byte)s, 0xC0, 0x79, 0x12, 0x45, 0, 1, 0x30, 0, 0x80, 0));
+            var name = Encoding.ASCII.GetBytes(s == 1 ? "One" : "Two");
+            sdt.AddRange(new byte[] { 0, (byte)s, 0xFD, 0x80, (byte)(5 + name.Length), 0x48, (byte)(3 + name.Length), 0x01, 0, (byte)name.Length });
+            sdt.AddRange(name);
+        }
+        return ts.Concat(Packet(0x11, 0x42, 1, sdt.ToArray())).ToArray();
+    }
+
+    // The handlers of one file input and one output, worked as RemuxMain's worker does
+    class Pipeline
+    {
+        public CRemuxConfigData Config = CRemuxConfigData.CreateNewRemuxConfigData();
+        public CLogTsIdMapper Mapper = new CLogTsIdMapper();
+        public CTsCollection TssIn = new CTsCollection(), TssOut = new CTsCollection();
+        public ServiceList InList = new ServiceList();
+        public TsOutControl OutControl = new TsOutControl();
+        public CTblExHandler TblEx = new CTblExHandler();
+        public CTsComposer Composer = new CTsComposer();
+        public CPidMapHandler PidMap = new CPidMapHandler();
+        public CMuxHandler Mux = new CMuxHandler();
+        public CTblInsHandler TblIns = new CTblInsHandler();
+        public int InIdx, OutIdx;
+
+        public Pipeline(Action<TableAsmAndGenType[]> instructions)
+        {
+            Registry.CurrentUser.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\IoLocations").Close();
+            Config.Load(SamplePath());
+            LogTsIdDescrType[] ports = null;
+            Dictionary<LogTsIdType, TsOutConfigType> outs = null;
+            Dictionary<LogTsIdType, TsInConfigType> ins = null;
+            Config.GetConfig(ref ports, ref outs, ref ins);
+            instructions(outs[Out].m_TableAsmAndGenInstr);
+            for (int t = 0; t < 0x70; t++)
+                outs[Out].m_TableCycleProps[t] = new TableCyclePropertiesType(new TableIdType(t), CycleRateType.Undefined, CycleRateType.Undefined,
+                    SectionDistanceType.Undefined, TablePriority.Normal, VersionNrType.Undefined, new VersionTimeType(0));
+            Config.SetConfig(ports, outs, ins);
+            Mapper.SetLogTsIdPortMapping(Config.GetLogTsIdIoPortMappings());
+            InIdx = Mapper.FileInIdx2TopoInIdx(0);
+            OutIdx = Mapper.OutIdx2TopoOutIdx(0);
+
+            var iunk = new IUnknownWrapper.CIUnknownRcw(Guid.Empty, 21);
+            var actuals = new CTsCollection();
+            TblEx.Init(iunk, InList, TssIn, null, null, 0, Mapper, Config, InIdx);
+            Composer.Init(iunk, OutControl, TssIn, TssOut, actuals, null, null, 0, Mapper, Config, OutIdx);
+            PidMap.Init(iunk, TssOut, null, null, 0, Mapper, Config, OutIdx);
+            TblIns.Init(iunk, OutControl, TssIn, TssOut, actuals, null, null, 0, Mapper, Config, OutIdx);
+            Mux.Init(iunk, OutControl, TssOut, null, null, 0, Mapper, OutIdx);
+            TblEx.InitWorker(iunk);
+            PidMap.InitWorker(iunk);
+            Mux.InitWorker(iunk);
+            TblIns.InitWorker(iunk);
+            Call(Engine(), "Player", InIdx);
+        }
+
+        public void Step(RemuxChangeType change)
+        {
+            TblEx.DoSomethingWork(ref change);
+            Composer.DoSomethingWork(ref change);
+            PidMap.DoSomethingWork(ref change);
+            Mux.DoSomethingWork(ref change);
+            TblIns.DoSomethingWork1(ref change);
+            TblIns.DoSomethingWork2(ref change);
+            TblIns.DoSomethingWork3(ref change);
+            TblIns.DoSomethingWork4(ref change);
+            TblEx.DoSomethingUI();
+            Composer.DoSomethingUI();
+        }
+
+        // The input plays the TS until both services are in the output with their component and event
+        public void Play()
+        {
+            Step(RemuxChangeType.ConfigChanged);
+            var ts = TwoServiceTs();
+            Func<bool> composed = () => TssOut.GetTs(new LogTsSelType(Out))?.TsSvcs.Cast<CSvc>()
+                .Count(s => s.SvcComps.Cast<CComp>().Any() && s.EitPfEvents.Cast<object>().Any()) == 2;
+            for (int i = 0; i < 40 && !composed(); i++)
+            {
+                lock (Field(Engine(), "m_Lock"))
+                    Call(Call(Engine(), "Extractor", InIdx), "Feed", ts, ts.Length, 188);
+                System.Threading.Thread.Sleep(100);
+                Step(RemuxChangeType.NoChange);
+            }
+        }
+
+        public ITblIns00.SubTableKeyType[] Cycled() => (ITblIns00.SubTableKeyType[])Field(Call(Engine(), "Inserter", OutIdx), "m_gCycleKeys");
+
+        // The sections the inserter cycles for a table id, with their keys
+        public IEnumerable<(SubTableKeyType, SectionHolderType[])> Inserted(int tid)
+        {
+            var subTables = (IDictionary)Field(Call(Engine(), "Inserter", OutIdx), "m_gSubTables");
+            foreach (var k in Cycled().Where(k => k.iTableId == tid))
+                yield return (new SubTableKeyType(k.iTableId, k.iTableIdExtension, k.iSubTableId1, k.iSubTableId2, k.iCurrentNextIndicator, k.iPid),
+                              ((ITblIns00.SectionHolderType[])subTables[k]).Select(s => new SectionHolderType { m_gSectionData = s.gSectionData }).ToArray());
+        }
+
+        public TreeView Tree(Control c) => (TreeView)c.Controls.Find("SvcsTreeView", true)[0];
+    }
+
+    static void FromComposition(TableAsmAndGenType[] asm)
+    {
+        asm[0x00] = asm[0x02] = asm[0x42] = new TableFromTsCompositionType();
+        asm[0x40] = new NitActualTableFromScratchType(null, null, new ValueType[] { new NativeNitTsDescriptionType(new LogTsSelType(Out), null) }, true);
+        asm[0x4E] = new EitActualTableAsmInstrType(null, DefaultEitSubtable.Yes, -1, false);
+        asm[0x70] = new TdtFromScratchType();
+        asm[0x73] = new TotFromScratchType(new ValueType[0]);
+    }
+
+    [Fact]
+    public void InputServicesAreComposedAllocatedAndInsertedAsTheOutputsTables()
+    {
+        var p = new Pipeline(FromComposition);
+        p.Play();
+
+        // The input's service list shows the two services with their names and components
+        var inTs = p.TssIn.GetTs(new LogTsSelType(new LogTsIdType(1)));
+        Assert.Equal(new[] { 1, 2 }, inTs.TsSvcs.Cast<CSvc>().Select(s => s.SvcId.m_SvcId).OrderBy(i => i));
+        var inNodes = p.Tree(p.InList).Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text).ToList();
+        Assert.Contains(inNodes, t => t.StartsWith("One"));
+        Assert.Contains(inNodes, t => t.StartsWith("Two"));
+
+        // The output TS holds both, allocated, and its service list shows them
+        var outTs = p.TssOut.GetTs(new LogTsSelType(Out));
+        var outSvcs = outTs.TsSvcs.Cast<CSvc>().ToList();
+        Assert.Equal(2, outSvcs.Count);
+        Assert.Equal(2, p.Tree(p.OutControl).Nodes[0].Nodes.Cast<TreeNode>().Count(n => n.Text.StartsWith("One") || n.Text.StartsWith("Two")));
+
+        // The inserter's tables read back to the allocated services
+        var back = new CTsCollection();
+        var lt = new LogTsIdType(200);
+        foreach (var (k, s) in p.Inserted(0x00)) Assert.True(new CPatProcessor().ProcessPat(back, lt, k, s));
+        foreach (var (k, s) in p.Inserted(0x02)) Assert.True(new CPmtProcessor().ProcessPmt(back, lt, k, s));
+        bool onw = false, tsid = false, descr = false;
+        var utc = DateTime.MinValue;
+        foreach (var (k, s) in p.Inserted(0x42)) Assert.True(new CSdtProcessor().ProcessSdtActual(back, lt, k, s, ref onw, ref tsid));
+        foreach (var (k, s) in p.Inserted(0x4E)) Assert.True(new CEitProcessor().ProcessEitActual(back, lt, k, s, TimeSpan.Zero, ref onw, ref tsid));
+        Assert.True(new CNitProcessor().ProcessNit(back, lt, p.Inserted(0x40).Single().Item1, p.Inserted(0x40).Single().Item2));
+        Assert.True(new CTdtProcessor().ProcessTdt(back, lt, p.Inserted(0x70).Single().Item1, p.Inserted(0x70).Single().Item2, ref utc));
+        Assert.True(new CTotProcessor().ProcessTot(back, lt, p.Inserted(0x73).Single().Item1, p.Inserted(0x73).Single().Item2, ref descr));
+        Assert.InRange(utc, DateTime.UtcNow.AddMinutes(-1), DateTime.UtcNow.AddMinutes(1));
+        var backTs = back.GetTs(new LogTsSelType(lt));
+        foreach (CSvc svc in outSvcs)
+        {
+            var read = backTs.TsSvcs.Cast<CSvc>().Single(s => s.SvcId == svc.AssignedSvcId);
+            Assert.Equal(svc.AssignedPmtPid, read.PmtPid);
+            Assert.Equal(svc.SvcComps.Cast<CComp>().Select(c => c.ElemStream.AssignedPid.m_Pid), read.SvcComps.Cast<CComp>().Select(c => c.ElemStream.Pid.m_Pid));
+            Assert.Equal(1, read.SdtLoopDescrs.Cast<object>().Count());
+            Assert.Equal(1, read.EitPfEvents.Cast<object>().Count());
+        }
+
+        // Removing service 2 in the output's service list removes it from the output and its tables
+        var svc2 = outSvcs.Single(s => s.SvcId.m_SvcId == 2);
+        var list = (ServiceList)Field(p.OutControl, "serviceList1");
+        list.AllowSvcRemove = true;
+        var tree = p.Tree(p.OutControl);
+        tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text.StartsWith("Two"));
+        list.GetType().GetMethod("SvcsTreeView_KeyDown", Any).Invoke(list, new object[] { tree, new KeyEventArgs(Keys.Delete) });
+        p.Step(RemuxChangeType.NoChange);
+        Assert.Equal(new[] { 1 }, p.TssOut.GetTs(new LogTsSelType(Out)).TsSvcs.Cast<CSvc>().Select(s => s.SvcId.m_SvcId));
+        Assert.DoesNotContain(p.Cycled(), k => k.iTableId == 2 && k.iTableIdExtension == svc2.AssignedSvcId.m_SvcId);
+        back = new CTsCollection();
+        foreach (var (k, s) in p.Inserted(0x00)) new CPatProcessor().ProcessPat(back, lt, k, s);
+        Assert.Single(back.GetTs(new LogTsSelType(lt)).TsSvcs.Cast<CSvc>());
+    }
+}
