@@ -219,4 +219,69 @@ public class PipelineTests
         foreach (var (k, s) in p.Inserted(0x00)) new CPatProcessor().ProcessPat(back, lt, k, s);
         Assert.Single(back.GetTs(new LogTsSelType(lt)).TsSvcs.Cast<CSvc>());
     }
+
+    // The GUI's selections come on top of the composition: a service of an input the composition leaves
+    // out comes in (its PIDs, the same as a composed service's, allocated apart); a removed one stays out
+    // until added again
+    [Fact]
+    public void ServicesAddedAndRemovedInTheGuiChangeTheComposedOutput()
+    {
+        var p = new Pipeline(FromComposition);
+        p.Step(RemuxChangeType.ConfigChanged);
+        Func<int, LogTsIdType, CSvc> svc = (id, lt) =>
+        {
+            var s = new CSvc(NwIdType.Undefined, TsIdType.Undefined, lt, new SvcIdType(id));
+            s.SvcComps.AddComp(new CComp(new CElem(NwIdType.Undefined, TsIdType.Undefined, lt, new PidType(0x101))));
+            return s;
+        };
+        var in1 = p.TssIn.GetTs(new LogTsSelType(new LogTsIdType(1)));
+        in1.TsSvcs.AddSvc(svc(1, in1.LogTsId));
+        in1.TsSvcs.AddSvc(svc(2, in1.LogTsId));
+        var in2 = new CTs(NwIdType.Undefined, TsIdType.Undefined, new LogTsIdType(2));
+        in2.TsSvcs.AddSvc(svc(7, in2.LogTsId));
+        p.TssIn.AddTs(in2);
+        Func<string> outSvcs = () => string.Join(",", p.TssOut.GetTs(new LogTsSelType(Out)).TsSvcs.Cast<CSvc>()
+            .Select(s => s.LogTsId.m_LogTsId + ":" + s.SvcId.m_SvcId).OrderBy(t => t));
+        p.Step(RemuxChangeType.TsInfoChange);
+        Assert.Equal("1:1,1:2", outSvcs());
+
+        p.Composer.OnSvcAdd(null, new ServiceList.SvcSelEventArgs { Svc = (CSvc)in2.TsSvcs[0] });
+        p.Composer.OnSvcRemove(null, new ServiceList.SvcSelEventArgs { Svc = (CSvc)in1.TsSvcs[0] });
+        p.Step(RemuxChangeType.NoChange);
+        Assert.Equal("1:2,2:7", outSvcs());
+        var pids = p.TssOut.GetTs(new LogTsSelType(Out)).TsSvcs.Cast<CSvc>().Select(s => ((CComp)s.SvcComps[0]).ElemStream.AssignedPid.m_Pid);
+        Assert.Equal(2, pids.Distinct().Count());
+
+        p.Composer.OnSvcAdd(null, new ServiceList.SvcSelEventArgs { Svc = (CSvc)in1.TsSvcs[0] });
+        p.Step(RemuxChangeType.NoChange);
+        Assert.Equal("1:1,1:2,2:7", outSvcs());
+    }
+
+    // Each table as its instructions say: not generated, from the composition, from scratch; a new
+    // configuration takes a table out of the inserter's cycle and brings another in
+    [Fact]
+    public void TablesAreInsertedAsTheAssemblyInstructionsSay()
+    {
+        var p = new Pipeline(asm =>
+        {
+            asm[0x00] = new TableNotGeneratedType();
+            asm[0x42] = new TableFromTsCompositionType();
+            asm[0x40] = new NitActualTableFromScratchType(null, null, new ValueType[] { new NativeNitTsDescriptionType(new LogTsSelType(Out), null) }, true);
+        });
+        p.Play();
+        Assert.Equal(new[] { 0x40, 0x42 }, p.Cycled().Select(k => k.iTableId).Distinct().OrderBy(t => t));
+        var back = new CTsCollection();
+        var nit = p.Inserted(0x40).Single();
+        Assert.True(new CNitProcessor().ProcessNit(back, new LogTsIdType(200), nit.Item1, nit.Item2));
+
+        LogTsIdDescrType[] ports = null;
+        Dictionary<LogTsIdType, TsOutConfigType> outs = null;
+        Dictionary<LogTsIdType, TsInConfigType> ins = null;
+        p.Config.GetConfig(ref ports, ref outs, ref ins);
+        outs[Out].m_TableAsmAndGenInstr[0x00] = new TableFromTsCompositionType();
+        outs[Out].m_TableAsmAndGenInstr[0x42] = new TableNotGeneratedType();
+        p.Config.SetConfig(ports, outs, ins);
+        p.Step(RemuxChangeType.ConfigChanged);
+        Assert.Equal(new[] { 0x00, 0x40 }, p.Cycled().Select(k => k.iTableId).Distinct().OrderBy(t => t));
+    }
 }
