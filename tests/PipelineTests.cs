@@ -19,6 +19,10 @@ using TableDefinitions;
 using TableProcessor00;
 using Xunit;
 
+// The engine stand-in is one object whose components (player, extractor, inserter of an index) the
+// handler tests share: they run one at a time
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 public class PipelineTests
 {
     const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;

@@ -121,13 +121,17 @@ public partial class CTblExHandler
                     if (gSubTable.SubTableKey.iTableId == TableIdConst.Pat)
                         bPatChanged |= ProcessSubTable(logTsId, gSubTable);
                 foreach (ITblEx00.SubTableChangedType gSubTable in gChanged)
+                {
                     if (gSubTable.SubTableKey.iTableId != TableIdConst.Pat)
                         ProcessSubTable(logTsId, gSubTable);
+                    // The time tables change each second; the output makes its own
+                    if (gSubTable.SubTableKey.iTableId != TableIdConst.Tdt && gSubTable.SubTableKey.iTableId != TableIdConst.Tot)
+                        RemuxChange |= RemuxChangeType.TsInfoChange;
+                }
                 if (bPatChanged)
                     SetPmtKeys();
                 m_bUpdateSvcList = true;
             }
-            RemuxChange |= RemuxChangeType.TsInfoChange;
         }
         catch (Exception ex)
         {

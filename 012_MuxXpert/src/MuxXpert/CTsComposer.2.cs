@@ -65,7 +65,6 @@ namespace MuxXpert
           LogTsIdType logTsId = m_gLogTsIdMapper.TopoOutIdx2LogTsId(m_TsOutIdx);
           if ((RemuxChange & RemuxChangeType.ConfigChanged) != 0)
           {
-            m_bNewConfig = true;
             m_gTsComposition = m_gConfigData.GetTsComposition(logTsId);
             m_gTsAdaptation = m_gConfigData.GetTsAdaptation(logTsId);
             TsOutParsType tsOutPars = m_gConfigData.GetTsOutPars(logTsId);
@@ -106,7 +105,6 @@ namespace MuxXpert
           m_gTssOut.AddTs(gTsCompose);
           m_gTssActualsOut.AddTs(gTsCompose);
           m_gTsOut = gTsCompose;
-          m_bNewConfig = false;
           m_bUpdateSvcList = true;
         }
         RemuxChange |= RemuxChangeType.CompositionChanged | RemuxChangeType.AllocationChange;
