@@ -14,6 +14,7 @@ using MuxXpert;
 using RemuxConfigData;
 using RemuxConfigDataTypes;
 using RemuxControls;
+using RoMuxXpert;
 using TableAssembler;
 using TableDefinitions;
 using TableProcessor00;
@@ -74,8 +75,11 @@ public class PipelineTests
         public CRemuxConfigData Config = CRemuxConfigData.CreateNewRemuxConfigData();
         public CLogTsIdMapper Mapper = new CLogTsIdMapper();
         public CTsCollection TssIn = new CTsCollection(), TssOut = new CTsCollection();
-        public ServiceList InList = new ServiceList();
+        public Form Form = new Form();
+        public TsFileInControl InList = new TsFileInControl();
         public TsOutControl OutControl = new TsOutControl();
+        public CTsFileInHandler FileIn = new CTsFileInHandler();
+        public CTsOutHandler TsOut = new CTsOutHandler();
         public CTblExHandler TblEx = new CTblExHandler();
         public CTsComposer Composer = new CTsComposer();
         public CPidMapHandler PidMap = new CPidMapHandler();
@@ -86,7 +90,11 @@ public class PipelineTests
         public Pipeline(Action<TableAsmAndGenType[]> instructions)
         {
             Registry.CurrentUser.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\IoLocations").Close();
-            Config.Load(SamplePath());
+            // The sample configuration, its file input playing the two-service TS
+            string ts = System.IO.Path.GetTempFileName(), xml = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllBytes(ts, TwoServiceTs());
+            System.IO.File.WriteAllText(xml, System.IO.File.ReadAllText(SamplePath()).Replace("config/sample.ts", ts));
+            Config.Load(xml);
             LogTsIdDescrType[] ports = null;
             Dictionary<LogTsIdType, TsOutConfigType> outs = null;
             Dictionary<LogTsIdType, TsInConfigType> ins = null;
@@ -102,20 +110,26 @@ public class PipelineTests
 
             var iunk = new IUnknownWrapper.CIUnknownRcw(Guid.Empty, 21);
             var actuals = new CTsCollection();
+            Form.Controls.Add(InList);
+            Form.Show();
+            FileIn.Init(iunk, InList, Form, null, null, 0, Mapper, Config, InIdx);
             TblEx.Init(iunk, InList, TssIn, null, null, 0, Mapper, Config, InIdx);
             Composer.Init(iunk, OutControl, TssIn, TssOut, actuals, null, null, 0, Mapper, Config, OutIdx);
             PidMap.Init(iunk, TssOut, null, null, 0, Mapper, Config, OutIdx);
             TblIns.Init(iunk, OutControl, TssIn, TssOut, actuals, null, null, 0, Mapper, Config, OutIdx);
             Mux.Init(iunk, OutControl, TssOut, null, null, 0, Mapper, OutIdx);
+            TsOut.Init(iunk, OutControl, TssIn, TssOut, actuals, null, null, 0, Mapper, Config, OutIdx);
+            FileIn.InitWorker(iunk);
             TblEx.InitWorker(iunk);
             PidMap.InitWorker(iunk);
             Mux.InitWorker(iunk);
             TblIns.InitWorker(iunk);
-            Call(Engine(), "Player", InIdx);
+            TsOut.InitWorker(iunk);
         }
 
         public void Step(RemuxChangeType change)
         {
+            FileIn.DoSomethingWork(ref change);
             TblEx.DoSomethingWork(ref change);
             Composer.DoSomethingWork(ref change);
             PidMap.DoSomethingWork(ref change);
@@ -124,6 +138,8 @@ public class PipelineTests
             TblIns.DoSomethingWork2(ref change);
             TblIns.DoSomethingWork3(ref change);
             TblIns.DoSomethingWork4(ref change);
+            TsOut.DoSomethingWork(ref change);
+            Application.DoEvents();
             TblEx.DoSomethingUI();
             Composer.DoSomethingUI();
         }
@@ -132,13 +148,10 @@ public class PipelineTests
         public void Play()
         {
             Step(RemuxChangeType.ConfigChanged);
-            var ts = TwoServiceTs();
             Func<bool> composed = () => TssOut.GetTs(new LogTsSelType(Out))?.TsSvcs.Cast<CSvc>()
                 .Count(s => s.SvcComps.Cast<CComp>().Any() && s.EitPfEvents.Cast<object>().Any()) == 2;
             for (int i = 0; i < 40 && !composed(); i++)
             {
-                lock (Field(Engine(), "m_Lock"))
-                    Call(Call(Engine(), "Extractor", InIdx), "Feed", ts, ts.Length, 188);
                 System.Threading.Thread.Sleep(100);
                 Step(RemuxChangeType.NoChange);
             }
@@ -208,6 +221,18 @@ public class PipelineTests
             Assert.Equal(1, read.SdtLoopDescrs.Cast<object>().Count());
             Assert.Equal(1, read.EitPfEvents.Cast<object>().Count());
         }
+
+        // Recording the output writes those sections
+        string rec = System.IO.Path.GetTempFileName();
+        Action<bool> record = on => p.TsOut.GetType().GetMethod("OnTsRecordChanged", Any).Invoke(p.TsOut,
+            new object[] { null, new TsRecorder.NewTsRecordEventArgs { TsRecordFile = rec, TsRecordOnOff = on } });
+        record(true);
+        System.Threading.Thread.Sleep(200);
+        record(false);
+        string recorded = BitConverter.ToString(System.IO.File.ReadAllBytes(rec));
+        foreach (int t in new[] { 0x00, 0x02, 0x40, 0x42, 0x4E })
+            foreach (var (k, s) in p.Inserted(t))
+                Assert.Contains(BitConverter.ToString(s[0].m_gSectionData), recorded);
 
         // Removing service 2 in the output's service list removes it from the output and its tables
         var svc2 = outSvcs.Single(s => s.SvcId.m_SvcId == 2);
