@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Windows.Forms;
+using MuxXpert;
+using RemuxControls;
+using Xunit;
+
+public class StartTests
+{
+    // Closes every message box the program opens while 'action' runs; returns their captions.
+    static List<string> AnswerMessageBoxes(Action action)
+    {
+        var captions = new List<string>();
+        var timer = new Timer { Interval = 50 };
+        timer.Tick += (s, e) =>
+        {
+            foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+                if (f.GetType().Name == "MessageBoxForm") { captions.Add(f.Text); f.Close(); }
+        };
+        timer.Start();
+        try { action(); } finally { timer.Stop(); }
+        return captions;
+    }
+
+    // The shipped sample with its play list naming the shipped TS file by its full path.
+    static string SampleConfig()
+    {
+        var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+        while (!File.Exists(Path.Combine(dir.FullName, "config", "RemuxConfig.xml")))
+            dir = dir.Parent;
+        string config = Path.Combine(Path.GetTempPath(), "StartSample.xml");
+        File.WriteAllText(config, File.ReadAllText(Path.Combine(dir.FullName, "config", "RemuxConfig.xml"))
+            .Replace("config/sample.ts", Path.Combine(dir.FullName, "config", "sample.ts")));
+        return config;
+    }
+
+    [Fact]
+    public void ProgramStartsOnTheSampleConfiguration()
+    {
+        int rmcPort = new TcpListener(System.Net.IPAddress.Loopback, 0).Let(l => { l.Start(); int p = ((System.Net.IPEndPoint)l.LocalEndpoint).Port; l.Stop(); return p; });
+        Assert.True(new StartUpParams().ParseStartUpParams(new[] { "-cf", SampleConfig(), "-rmc", rmcPort.ToString() }));
+
+        RemuxMainForm form = null;
+        var captions = AnswerMessageBoxes(() =>
+        {
+            form = new RemuxMainForm();
+            form.Show();
+            DateTime end = DateTime.Now.AddSeconds(30);
+            while (DateTime.Now < end && !(form.m_RemuxMain.HandlersRunning
+                       && form.Controls.OfType<TsFileInControl>().Single().Controls.Count > 0))
+                Application.DoEvents();
+            for (int i = 0; i < 100; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }
+        });
+        try
+        {
+            Assert.Empty(captions);
+            Assert.Equal("MuxXpert  --  StartSample", form.Text);
+            Assert.Single(form.Controls.OfType<TsFileInControl>());
+            Assert.Single(form.Controls.OfType<TsOutControl>());
+            Assert.True(form.m_RemuxMain.HandlersRunning);
+            Assert.Equal(ISwe00.AvailabilityStatus.ASI_OK, form.m_RemuxMain.GetCurrentStatus());
+            // The remote control listens on the -rmc port once the handlers run.
+            using (var client = new TcpClient())
+                client.Connect("127.0.0.1", rmcPort);
+        }
+        finally
+        {
+            form.StopRemux();
+            form.Dispose();
+        }
+    }
+
+    [Fact]
+    public void SwitchesAreParsedAndBadOnesShowTheUsage()
+    {
+        var parser = new StartUpParams();
+        Assert.True(parser.ParseStartUpParams(new[] { "-sc", "-am", "-g10", "-ap", "5000", "-rmc", "6000", "-cf", "x.xml" }));
+        Assert.True(StartUpParams.StoreConfig && StartUpParams.NoGui && StartUpParams.Gui10);
+        Assert.Equal(5000, StartUpParams.RmxApiTcpPortNr);
+        Assert.Equal(6000, StartUpParams.RmcIpPortNr);
+        Assert.Equal("x.xml", StartUpParams.ConfigFilename);
+
+        bool result = true;
+        Assert.Equal(new[] { "Error" }, AnswerMessageBoxes(() => result = new StartUpParams().ParseStartUpParams(new[] { "-ap", "70000" })));
+        Assert.False(result);
+        Assert.Equal(new[] { "Error" }, AnswerMessageBoxes(() => result = new StartUpParams().ParseStartUpParams(new[] { "-x" })));
+        Assert.Equal(new[] { "Usage" }, AnswerMessageBoxes(() => result = new StartUpParams().ParseStartUpParams(new[] { "-h" })));
+        Assert.False(result);
+        new StartUpParams();
+    }
+}
+
+static class LetExtension
+{
+    public static R Let<T, R>(this T value, Func<T, R> f) => f(value);
+}
