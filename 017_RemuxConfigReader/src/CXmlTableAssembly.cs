@@ -72,9 +72,62 @@ namespace RemuxConfigReader
             if ((node = tableNode.SelectSingleNode("NitActualFromNitOther")) != null)
                 return new NitActualTableFromNitOtherType(CXmlSelectors.GetTsSelector(node.SelectSingleNode("TsInSelector")),
                                                           CXmlSelectors.GetNwSelector(node.SelectSingleNode("NwSelector")));
+            if ((node = tableNode.SelectSingleNode("SdtOther")) != null)
+            {
+                XmlNodeList subNodes = node.ChildNodes;
+                System.Collections.Generic.List<SdtOtherSubTableAsmInstrType> subs = new System.Collections.Generic.List<SdtOtherSubTableAsmInstrType>();
+                foreach (XmlNode sub in subNodes)
+                {
+                    if (sub.Name == "FromSdtActual")
+                        subs.Add(new SdtOtherSubTableFromSdtActualType(CXmlSelectors.GetTsSelector(sub.SelectSingleNode("TsSelector"))));
+                    else if (sub.Name == "FromSdtOther")
+                        subs.Add(new SdtOtherSubTableFromSdtOtherType(CXmlSelectors.GetTsSelector(sub.SelectSingleNode("TsSelector")),
+                                                                      CXmlSelectors.GetTsSubsetSelector(sub.SelectSingleNode("TsSubsetSelector"))));
+                    else if (sub.Name == "FromScratch")
+                    {
+                        XmlNodeList svcNodes = sub.SelectNodes("Svc");
+                        ValueType[] svcs = new ValueType[svcNodes.Count];
+                        for (int i = 0; i < svcNodes.Count; i++)
+                            svcs[i] = new SvcDescriptionType(CXmlAttributes.GetSvcIdAttr(svcNodes[i]),
+                                CXmlAttributes.GetEitSchedFlagAttr(svcNodes[i]), CXmlAttributes.GetEitPfFlagAttr(svcNodes[i]),
+                                CXmlAttributes.GetRunningStatusAttr(svcNodes[i]), CXmlAttributes.GetFreeCaModeAttr(svcNodes[i]),
+                                GetDescriptors(svcNodes[i]));
+                        subs.Add(new SdtOtherSubTableFromScratchType(CXmlAttributes.GetOnwIdAttr(sub), CXmlAttributes.GetTsIdAttr(sub), svcs));
+                    }
+                }
+                return new SdtOtherTableAsmInstrType(subs.ToArray());
+            }
+            if ((node = tableNode.SelectSingleNode("NitOther")) != null)
+            {
+                System.Collections.Generic.List<NitOtherSubTableAsmInstrType> subs = new System.Collections.Generic.List<NitOtherSubTableAsmInstrType>();
+                foreach (XmlNode sub in node.ChildNodes)
+                {
+                    if (sub.Name == "FromNitActual")
+                        subs.Add(new NitOtherSubTableFromNitActualType(CXmlSelectors.GetTsSelector(sub.SelectSingleNode("TsSelector"))));
+                    else if (sub.Name == "FromNitOther")
+                        subs.Add(new NitOtherSubTableFromNitOtherType(CXmlSelectors.GetTsSelector(sub.SelectSingleNode("TsSelector")),
+                                                                      CXmlSelectors.GetNwSubsetSelector(sub.SelectSingleNode("NwSubsetSelector"))));
+                    else if (sub.Name == "FromScratch")
+                        throw new ConfigReaderException("GetTsTableAsmAndGeneration() NIT other from scratch not supported");
+                }
+                return new NitOtherTableAsmInstrType(subs.ToArray());
+            }
+            if ((node = tableNode.SelectSingleNode("TotFromScratch")) != null)
+                return new TotFromScratchType(GetDescriptors(node));
+            if ((node = tableNode.SelectSingleNode("TotFromTot")) != null)
+                return new TotFromTotType(CXmlSelectors.GetTsSelector(node.SelectSingleNode("TsSelector")),
+                                          CXmlSelectors.GetDescrSubsetSelector(node.SelectSingleNode("DescrSubsetSelector")),
+                                          GetDescriptors(node));
             if (tableNode.SelectSingleNode("CycleProperties") != null || tableNode.SelectSingleNode("TableDescriptorSorting") != null)
                 return null;
             throw new ConfigReaderException("GetTsTableAsmAndGeneration() Invalid type XML: " + tableNode.OuterXml);
+        }
+
+        //Get the new descriptors of a node
+        private static ValueType[] GetDescriptors(XmlNode gNode)
+        {
+            XmlNode node = gNode.SelectSingleNode("NewDescriptors");
+            return node == null ? new ValueType[0] : CXmlDescriptors.GetNewDescriptors(node);
         }
 
         //Get the cycle properties of a table
@@ -184,6 +237,69 @@ namespace RemuxConfigReader
                 XmlElement node = ConfigUtils.CreateXmlChildElem(xmlDoc, tableNode, "NitActualFromNitOther", "");
                 CXmlSelectors.SetTsSelector(xmlDoc, node, ((NitActualTableFromNitOtherType)tableAsm).m_gTsInSel, "TsInSelector");
                 CXmlSelectors.SetNwSelector(xmlDoc, node, ((NitActualTableFromNitOtherType)tableAsm).m_gNwSel);
+            }
+            else if (tableAsm is SdtOtherTableAsmInstrType)
+            {
+                XmlElement node = ConfigUtils.CreateXmlChildElem(xmlDoc, tableNode, "SdtOther", "");
+                foreach (SdtOtherSubTableAsmInstrType sub in ((SdtOtherTableAsmInstrType)tableAsm).m_gSdtOtherSubTableAsmInstrs)
+                {
+                    if (sub is SdtOtherSubTableFromSdtActualType)
+                        CXmlSelectors.SetTsSelector(xmlDoc, ConfigUtils.CreateXmlChildElem(xmlDoc, node, "FromSdtActual", ""),
+                                                    ((SdtOtherSubTableFromSdtActualType)sub).m_gTsInOutSel);
+                    else if (sub is SdtOtherSubTableFromSdtOtherType)
+                    {
+                        XmlElement subNode = ConfigUtils.CreateXmlChildElem(xmlDoc, node, "FromSdtOther", "");
+                        CXmlSelectors.SetTsSelector(xmlDoc, subNode, ((SdtOtherSubTableFromSdtOtherType)sub).m_gTsInSel);
+                        CXmlSelectors.SetTsSubsetSelector(xmlDoc, subNode, ((SdtOtherSubTableFromSdtOtherType)sub).m_TsSdtSubset);
+                    }
+                    else
+                    {
+                        SdtOtherSubTableFromScratchType scratch = (SdtOtherSubTableFromScratchType)sub;
+                        XmlElement subNode = ConfigUtils.CreateXmlChildElem(xmlDoc, node, "FromScratch", "");
+                        CXmlAttributes.SetOnwIdAttr(subNode, scratch.m_OnwId);
+                        CXmlAttributes.SetTsIdAttr(subNode, scratch.m_TsId);
+                        for (int i = 0; scratch.m_gSvcDescriptions != null && i < scratch.m_gSvcDescriptions.Length; i++)
+                        {
+                            SvcDescriptionType svc = (SvcDescriptionType)scratch.m_gSvcDescriptions[i];
+                            XmlElement svcNode = ConfigUtils.CreateXmlChildElem(xmlDoc, subNode, "Svc", "");
+                            CXmlAttributes.SetSvcIdAttr(svcNode, svc.m_SvcId);
+                            CXmlAttributes.SetEitSchedFlagAttr(svcNode, svc.m_EitSchedFlag);
+                            CXmlAttributes.SetEitPfFlagAttr(svcNode, svc.m_EitPfFlag);
+                            CXmlAttributes.SetRunningStatusAttr(svcNode, svc.m_RunningStatus);
+                            CXmlAttributes.SetFreeCaModeAttr(svcNode, svc.m_FreeCaMode);
+                            CXmlDescriptors.SetNewDescriptors(xmlDoc, svcNode, svc.m_gSvcDescrs);
+                        }
+                    }
+                }
+            }
+            else if (tableAsm is NitOtherTableAsmInstrType)
+            {
+                XmlElement node = ConfigUtils.CreateXmlChildElem(xmlDoc, tableNode, "NitOther", "");
+                foreach (NitOtherSubTableAsmInstrType sub in ((NitOtherTableAsmInstrType)tableAsm).m_gNitOtherSubTableAsmInstrs)
+                {
+                    if (sub is NitOtherSubTableFromNitActualType)
+                        CXmlSelectors.SetTsSelector(xmlDoc, ConfigUtils.CreateXmlChildElem(xmlDoc, node, "FromNitActual", ""),
+                                                    ((NitOtherSubTableFromNitActualType)sub).m_gTsInOutSel);
+                    else if (sub is NitOtherSubTableFromNitOtherType)
+                    {
+                        XmlElement subNode = ConfigUtils.CreateXmlChildElem(xmlDoc, node, "FromNitOther", "");
+                        CXmlSelectors.SetTsSelector(xmlDoc, subNode, ((NitOtherSubTableFromNitOtherType)sub).m_gTsInSel);
+                        CXmlSelectors.SetNwSubsetSelector(xmlDoc, subNode, ((NitOtherSubTableFromNitOtherType)sub).m_NwSubset);
+                    }
+                    else
+                        throw new ConfigReaderException("SetTsTableAsmAndGeneration() NIT other from scratch not supported");
+                }
+            }
+            else if (tableAsm is TotFromScratchType)
+                CXmlDescriptors.SetNewDescriptors(xmlDoc, ConfigUtils.CreateXmlChildElem(xmlDoc, tableNode, "TotFromScratch", ""),
+                               ((TotFromScratchType)tableAsm).m_gNewTotLoopDescrs);
+            else if (tableAsm is TotFromTotType)
+            {
+                TotFromTotType tot = (TotFromTotType)tableAsm;
+                XmlElement node = ConfigUtils.CreateXmlChildElem(xmlDoc, tableNode, "TotFromTot", "");
+                CXmlSelectors.SetTsSelector(xmlDoc, node, tot.m_gTsSel);
+                CXmlSelectors.SetDescrSubsetSelector(xmlDoc, node, tot.m_DescrSubsetSel);
+                CXmlDescriptors.SetNewDescriptors(xmlDoc, node, tot.m_gNewTotLoopDescrs);
             }
             else
                 throw new ConfigReaderException("SetTsTableAsmAndGeneration() " + tableAsm.GetType().Name + " not supported");
