@@ -88,7 +88,8 @@ namespace RemuxConfigReader
         }
 
         /// <summary>
-        /// ! brief Get a component selector: by component tag or by PID
+        /// ! brief Get a component selector: by PID, or by stream type, component tag, data broadcast id
+        /// and languages (Language, SubtLanguage or TxtLanguage children), alone or combined with the stream type
         /// </summary>
         public static CompSelType GetCompSelector(XmlNode gNode)
         {
@@ -96,11 +97,45 @@ namespace RemuxConfigReader
                 throw new ConfigReaderException("GetCompSelector() Null Node");
 
             CompSelMode singleGroup = CXmlAttributes.GetSingleGroupFlagAttr(gNode);
-            if (gNode.Attributes["ComponentTag"] != null)
-                return new TagCompSelType(CXmlAttributes.GetComponentTagAttr(gNode), singleGroup);
             if (gNode.Attributes["Pid"] != null)
                 return new PidCompSelType(CXmlAttributes.GetPidAttr(gNode),
                                           GetTsSelector(gNode.SelectSingleNode("TsSelector")), singleGroup);
+
+            bool strType = gNode.Attributes["StreamType"] != null;
+            StreamTypeType streamType = strType ? CXmlAttributes.GetStreamTypeAttr(gNode) : new StreamTypeType();
+            if (gNode.Attributes["ComponentTag"] != null)
+            {
+                ComponentTagType tag = CXmlAttributes.GetComponentTagAttr(gNode);
+                if (strType)
+                    return new StrTypeTagCompSelType(streamType, tag, singleGroup);
+                return new TagCompSelType(tag, singleGroup);
+            }
+            if (gNode.Attributes["DataBroadCastId"] != null)
+            {
+                DataBroadCastIdType dbcId = CXmlAttributes.GetDataBroadCastIdAttr(gNode);
+                if (strType)
+                    return new StrTypeDbcIdCompSelType(streamType, dbcId, singleGroup);
+                return new DbcIdCompSelType(dbcId, singleGroup);
+            }
+            foreach (string langName in new string[] { "Language", "SubtLanguage", "TxtLanguage" })
+            {
+                XmlNodeList langNodes = gNode.SelectNodes(langName);
+                if (langNodes.Count == 0)
+                    continue;
+                LanguageCodeType[] langCodes = new LanguageCodeType[langNodes.Count];
+                for (int i = 0; i < langNodes.Count; i++)
+                    langCodes[i] = new LanguageCodeType(langNodes[i].Attributes["LanguageCode"].Value);
+                if (langName == "Language")
+                    return strType ? (CompSelType)new StrTypeLangCompSelType(streamType, langCodes, singleGroup)
+                                   : new LangCompSelType(langCodes, singleGroup);
+                if (langName == "SubtLanguage")
+                    return strType ? (CompSelType)new StrTypeSubtLangCompSelType(streamType, langCodes, singleGroup)
+                                   : new SubtLangCompSelType(langCodes, singleGroup);
+                return strType ? (CompSelType)new StrTypeTxtLangCompSelType(streamType, langCodes, singleGroup)
+                               : new TxtLangCompSelType(langCodes, singleGroup);
+            }
+            if (strType)
+                return new StrTypeCompSelType(streamType, singleGroup);
             throw new ConfigReaderException("GetCompSelector() Invalid selector XML: " + gNode.OuterXml);
         }
 
@@ -108,15 +143,57 @@ namespace RemuxConfigReader
         {
             XmlElement elem = ConfigUtils.CreateXmlChildElem(xmlDoc, parentNode, "CompSelector", "");
             CXmlAttributes.SetSingleGroupFlagAttr(elem, compSel.SingleGroup);
-            if (compSel is TagCompSelType)
-                CXmlAttributes.SetComponentTagAttr(elem, ((TagCompSelType)compSel).ComponentTag);
-            else if (compSel is PidCompSelType)
+            if (compSel is PidCompSelType)
             {
                 CXmlAttributes.SetPidAttr(elem, ((PidCompSelType)compSel).Pid);
                 SetTsSelector(xmlDoc, elem, ((PidCompSelType)compSel).TsSel);
             }
+            else if (compSel is TagCompSelType)
+                CXmlAttributes.SetComponentTagAttr(elem, ((TagCompSelType)compSel).ComponentTag);
+            else if (compSel is DbcIdCompSelType)
+                CXmlAttributes.SetDataBroadCastIdAttr(elem, ((DbcIdCompSelType)compSel).DataBroadCastId);
+            else if (compSel is LangCompSelType)
+                SetLanguages(xmlDoc, elem, "Language", ((LangCompSelType)compSel).LanguageCodes);
+            else if (compSel is SubtLangCompSelType)
+                SetLanguages(xmlDoc, elem, "SubtLanguage", ((SubtLangCompSelType)compSel).LanguageCodes);
+            else if (compSel is TxtLangCompSelType)
+                SetLanguages(xmlDoc, elem, "TxtLanguage", ((TxtLangCompSelType)compSel).LanguageCodes);
+            else if (compSel is StrTypeCompSelType)
+                CXmlAttributes.SetStreamTypeAttr(elem, ((StrTypeCompSelType)compSel).StreamType);
+            else if (compSel is StrTypeTagCompSelType)
+            {
+                CXmlAttributes.SetStreamTypeAttr(elem, ((StrTypeTagCompSelType)compSel).StreamType);
+                CXmlAttributes.SetComponentTagAttr(elem, ((StrTypeTagCompSelType)compSel).ComponentTag);
+            }
+            else if (compSel is StrTypeDbcIdCompSelType)
+            {
+                CXmlAttributes.SetStreamTypeAttr(elem, ((StrTypeDbcIdCompSelType)compSel).StreamType);
+                CXmlAttributes.SetDataBroadCastIdAttr(elem, ((StrTypeDbcIdCompSelType)compSel).DataBroadCastId);
+            }
+            else if (compSel is StrTypeLangCompSelType)
+            {
+                CXmlAttributes.SetStreamTypeAttr(elem, ((StrTypeLangCompSelType)compSel).StreamType);
+                SetLanguages(xmlDoc, elem, "Language", ((StrTypeLangCompSelType)compSel).LanguageCodes);
+            }
+            else if (compSel is StrTypeSubtLangCompSelType)
+            {
+                CXmlAttributes.SetStreamTypeAttr(elem, ((StrTypeSubtLangCompSelType)compSel).StreamType);
+                SetLanguages(xmlDoc, elem, "SubtLanguage", ((StrTypeSubtLangCompSelType)compSel).LanguageCodes);
+            }
+            else if (compSel is StrTypeTxtLangCompSelType)
+            {
+                CXmlAttributes.SetStreamTypeAttr(elem, ((StrTypeTxtLangCompSelType)compSel).StreamType);
+                SetLanguages(xmlDoc, elem, "TxtLanguage", ((StrTypeTxtLangCompSelType)compSel).LanguageCodes);
+            }
             else
                 throw new ConfigReaderException("SetCompSelector() Invalid selector " + compSel.GetType().Name);
+        }
+
+        //Write the languages of a component selector
+        private static void SetLanguages(XmlDocument xmlDoc, XmlElement elem, string name, LanguageCodeType[] langCodes)
+        {
+            for (int i = 0; langCodes != null && i < langCodes.Length; i++)
+                CXmlAttributes.SetLanguageCodeAttr(ConfigUtils.CreateXmlChildElem(xmlDoc, elem, name, ""), langCodes[i]);
         }
 
         public static CaCompSelType GetCaCompSelector(XmlNode gNode)
