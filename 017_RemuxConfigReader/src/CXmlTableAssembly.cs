@@ -72,6 +72,43 @@ namespace RemuxConfigReader
             if ((node = tableNode.SelectSingleNode("NitActualFromNitOther")) != null)
                 return new NitActualTableFromNitOtherType(CXmlSelectors.GetTsSelector(node.SelectSingleNode("TsInSelector")),
                                                           CXmlSelectors.GetNwSelector(node.SelectSingleNode("NwSelector")));
+            if ((node = tableNode.SelectSingleNode("EitActual")) != null)
+            {
+                System.Collections.Generic.List<EitActualSubTableAsmInstrType> subs = new System.Collections.Generic.List<EitActualSubTableAsmInstrType>();
+                foreach (XmlNode sub in node.ChildNodes)
+                {
+                    if (sub.Name == "FromEitOther")
+                        subs.Add(new EitActualSubTableFromEitOtherType(CXmlSelectors.GetTsSelector(sub.SelectSingleNode("TsInSelector")),
+                                                                       CXmlSelectors.GetTsSelector(sub.SelectSingleNode("TsEitSelector"))));
+                    else if (sub.Name == "FromComposition")
+                        subs.Add(new EitActualSubTableFromCompositionType(CXmlSelectors.GetSvcSelector(sub.SelectSingleNode("SvcSelector"))));
+                    else if (sub.Name == "FromScratch")
+                        subs.Add(new EitActualSubTableFromScratchType(CXmlSelectors.GetSvcSelector(sub.SelectSingleNode("SvcSelector")),
+                                                                      GetEvents(sub)));
+                }
+                return new EitActualTableAsmInstrType(subs.ToArray(),
+                    CXmlAttributes.GetBooleanAttrValue(node, "DefaultSubtable", false, false) ? DefaultEitSubtable.Yes : DefaultEitSubtable.No,
+                    CXmlAttributes.GetNum3HourSegmentsAttr(node), CXmlAttributes.GetFilterPfEventsAttr(node));
+            }
+            if ((node = tableNode.SelectSingleNode("EitOther")) != null)
+            {
+                System.Collections.Generic.List<EitOtherSubTableAsmInstrType> subs = new System.Collections.Generic.List<EitOtherSubTableAsmInstrType>();
+                foreach (XmlNode sub in node.ChildNodes)
+                {
+                    if (sub.Name == "FromEitActual")
+                        subs.Add(new EitOtherSubTableFromEitActualType(CXmlSelectors.GetTsSelector(sub.SelectSingleNode("TsSelector")),
+                                                                       CXmlAttributes.GetNum3HourSegmentsAttr(sub)));
+                    else if (sub.Name == "FromEitOther")
+                        subs.Add(new EitOtherSubTableFromEitOtherType(CXmlSelectors.GetTsSelector(sub.SelectSingleNode("TsSelector")),
+                                                                      CXmlSelectors.GetTsSubsetSelector(sub.SelectSingleNode("TsSubsetSelector")),
+                                                                      CXmlAttributes.GetNum3HourSegmentsAttr(sub)));
+                    else if (sub.Name == "FromScratch")
+                        subs.Add(new EitOtherSubTableFromScratchType(CXmlAttributes.GetOnwIdAttr(sub), CXmlAttributes.GetTsIdAttr(sub),
+                                                                     CXmlAttributes.GetSvcIdAttr(sub), GetEvents(sub)));
+                }
+                return new EitOtherTableAsmInstrType(subs.ToArray(), CXmlAttributes.GetNum3HourSegmentsAttr(node),
+                                                     CXmlAttributes.GetFilterPfEventsAttr(node));
+            }
             if ((node = tableNode.SelectSingleNode("SdtOther")) != null)
             {
                 XmlNodeList subNodes = node.ChildNodes;
@@ -121,6 +158,19 @@ namespace RemuxConfigReader
             if (tableNode.SelectSingleNode("CycleProperties") != null || tableNode.SelectSingleNode("TableDescriptorSorting") != null)
                 return null;
             throw new ConfigReaderException("GetTsTableAsmAndGeneration() Invalid type XML: " + tableNode.OuterXml);
+        }
+
+        //Get the event descriptions of an EIT subtable made from scratch
+        private static ValueType[] GetEvents(XmlNode gNode)
+        {
+            XmlNodeList eventNodes = gNode.SelectNodes("Event");
+            ValueType[] events = new ValueType[eventNodes.Count];
+            for (int i = 0; i < eventNodes.Count; i++)
+                events[i] = new EventDescriptionType(CXmlAttributes.GetEventIdAttr(eventNodes[i]),
+                    CXmlAttributes.GetEventTypeAttr(eventNodes[i]), CXmlAttributes.GetStartTimeAttr(eventNodes[i]),
+                    CXmlAttributes.GetDurationAttr(eventNodes[i]), CXmlAttributes.GetRunningStatusAttr(eventNodes[i]),
+                    CXmlAttributes.GetFreeCaModeAttr(eventNodes[i]), GetDescriptors(eventNodes[i]));
+            return events;
         }
 
         //Get the new descriptors of a node
@@ -238,6 +288,64 @@ namespace RemuxConfigReader
                 CXmlSelectors.SetTsSelector(xmlDoc, node, ((NitActualTableFromNitOtherType)tableAsm).m_gTsInSel, "TsInSelector");
                 CXmlSelectors.SetNwSelector(xmlDoc, node, ((NitActualTableFromNitOtherType)tableAsm).m_gNwSel);
             }
+            else if (tableAsm is EitActualTableAsmInstrType)
+            {
+                EitActualTableAsmInstrType eit = (EitActualTableAsmInstrType)tableAsm;
+                XmlElement node = ConfigUtils.CreateXmlChildElem(xmlDoc, tableNode, "EitActual", "");
+                CXmlAttributes.SetBooleanAttrValue(node, "DefaultSubtable", eit.m_eDefaultSubtable == DefaultEitSubtable.Yes);
+                CXmlAttributes.SetNum3HourSegmentsAttr(node, eit.m_iMaxNrSegments);
+                CXmlAttributes.SetFilterPfEventsAttr(node, eit.m_bFilterPfEvents);
+                foreach (EitActualSubTableAsmInstrType sub in eit.m_gEitActualSubTableAsmInstrs)
+                {
+                    if (sub is EitActualSubTableFromEitOtherType)
+                    {
+                        XmlElement subNode = ConfigUtils.CreateXmlChildElem(xmlDoc, node, "FromEitOther", "");
+                        CXmlSelectors.SetTsSelector(xmlDoc, subNode, ((EitActualSubTableFromEitOtherType)sub).m_gTsInSel, "TsInSelector");
+                        CXmlSelectors.SetTsSelector(xmlDoc, subNode, ((EitActualSubTableFromEitOtherType)sub).m_gTsEitSel, "TsEitSelector");
+                    }
+                    else if (sub is EitActualSubTableFromCompositionType)
+                        CXmlSelectors.SetSvcSelector(xmlDoc, ConfigUtils.CreateXmlChildElem(xmlDoc, node, "FromComposition", ""),
+                                                     ((EitActualSubTableFromCompositionType)sub).m_gSvcSel);
+                    else
+                    {
+                        XmlElement subNode = ConfigUtils.CreateXmlChildElem(xmlDoc, node, "FromScratch", "");
+                        CXmlSelectors.SetSvcSelector(xmlDoc, subNode, ((EitActualSubTableFromScratchType)sub).m_gSvcSel);
+                        SetEvents(xmlDoc, subNode, ((EitActualSubTableFromScratchType)sub).m_gEventDescriptions);
+                    }
+                }
+            }
+            else if (tableAsm is EitOtherTableAsmInstrType)
+            {
+                EitOtherTableAsmInstrType eit = (EitOtherTableAsmInstrType)tableAsm;
+                XmlElement node = ConfigUtils.CreateXmlChildElem(xmlDoc, tableNode, "EitOther", "");
+                CXmlAttributes.SetNum3HourSegmentsAttr(node, eit.m_iMaxNrSegments);
+                CXmlAttributes.SetFilterPfEventsAttr(node, eit.m_bFilterPfEvents);
+                foreach (EitOtherSubTableAsmInstrType sub in eit.m_gEitOtherSubTableAsmInstrs)
+                {
+                    if (sub is EitOtherSubTableFromEitActualType)
+                    {
+                        XmlElement subNode = ConfigUtils.CreateXmlChildElem(xmlDoc, node, "FromEitActual", "");
+                        CXmlSelectors.SetTsSelector(xmlDoc, subNode, ((EitOtherSubTableFromEitActualType)sub).m_gTsInOutSel);
+                        CXmlAttributes.SetNum3HourSegmentsAttr(subNode, ((EitOtherSubTableFromEitActualType)sub).m_iMaxNrSegments);
+                    }
+                    else if (sub is EitOtherSubTableFromEitOtherType)
+                    {
+                        XmlElement subNode = ConfigUtils.CreateXmlChildElem(xmlDoc, node, "FromEitOther", "");
+                        CXmlSelectors.SetTsSelector(xmlDoc, subNode, ((EitOtherSubTableFromEitOtherType)sub).m_gTsInSel);
+                        CXmlSelectors.SetTsSubsetSelector(xmlDoc, subNode, ((EitOtherSubTableFromEitOtherType)sub).m_TsEitSubset);
+                        CXmlAttributes.SetNum3HourSegmentsAttr(subNode, ((EitOtherSubTableFromEitOtherType)sub).m_iMaxNrSegments);
+                    }
+                    else
+                    {
+                        EitOtherSubTableFromScratchType scratch = (EitOtherSubTableFromScratchType)sub;
+                        XmlElement subNode = ConfigUtils.CreateXmlChildElem(xmlDoc, node, "FromScratch", "");
+                        CXmlAttributes.SetOnwIdAttr(subNode, scratch.m_OnwId);
+                        CXmlAttributes.SetTsIdAttr(subNode, scratch.m_TsId);
+                        CXmlAttributes.SetSvcIdAttr(subNode, scratch.m_SvcId);
+                        SetEvents(xmlDoc, subNode, scratch.m_gEventDescriptions);
+                    }
+                }
+            }
             else if (tableAsm is SdtOtherTableAsmInstrType)
             {
                 XmlElement node = ConfigUtils.CreateXmlChildElem(xmlDoc, tableNode, "SdtOther", "");
@@ -303,6 +411,23 @@ namespace RemuxConfigReader
             }
             else
                 throw new ConfigReaderException("SetTsTableAsmAndGeneration() " + tableAsm.GetType().Name + " not supported");
+        }
+
+        //Set the event descriptions of an EIT subtable made from scratch
+        private static void SetEvents(XmlDocument xmlDoc, XmlElement parentNode, ValueType[] events)
+        {
+            for (int i = 0; events != null && i < events.Length; i++)
+            {
+                EventDescriptionType ev = (EventDescriptionType)events[i];
+                XmlElement node = ConfigUtils.CreateXmlChildElem(xmlDoc, parentNode, "Event", "");
+                CXmlAttributes.SetEventIdAttr(node, ev.m_EventId);
+                CXmlAttributes.SetEventTypeAttr(node, ev.m_EventType);
+                CXmlAttributes.SetStartTimeAttr(node, ev.m_StartTime);
+                CXmlAttributes.SetDurationAttr(node, ev.m_Duration);
+                CXmlAttributes.SetRunningStatusAttr(node, ev.m_RunningStatus);
+                CXmlAttributes.SetFreeCaModeAttr(node, ev.m_FreeCaMode);
+                CXmlDescriptors.SetNewDescriptors(xmlDoc, node, ev.m_gEventDescrs);
+            }
         }
 
         //Set the cycle properties of a table
