@@ -72,6 +72,21 @@ namespace RemuxConfigReader
             if ((node = tableNode.SelectSingleNode("NitActualFromNitOther")) != null)
                 return new NitActualTableFromNitOtherType(CXmlSelectors.GetTsSelector(node.SelectSingleNode("TsInSelector")),
                                                           CXmlSelectors.GetNwSelector(node.SelectSingleNode("NwSelector")));
+            if ((node = tableNode.SelectSingleNode("NitActualFromScratch")) != null)
+                return new NitActualTableFromScratchType(GetDescriptors(node), GetForeignTsDescriptions(node),
+                                                         GetNativeTsDescriptions(node), CXmlAttributes.GetAutoGenSvcListDescrFlag(node));
+            if ((node = tableNode.SelectSingleNode("NitActualFromNitActual")) != null)
+            {
+                XmlNodeList adapNodes = node.SelectNodes("TsAdaptation");
+                ValueType[] adaps = new ValueType[adapNodes.Count];
+                for (int i = 0; i < adapNodes.Count; i++)
+                    adaps[i] = new Nit2LoopAdaptationsType(CXmlSelectors.GetTsSelector(adapNodes[i].SelectSingleNode("TsSelector")),
+                        CXmlAttributes.GetNewOnwIdAttr(adapNodes[i], false), CXmlAttributes.GetNewTsIdAttr(adapNodes[i], false),
+                        GetDescrComposition(adapNodes[i]));
+                return new NitActualTableFromNitActual(CXmlSelectors.GetTsSelector(node.SelectSingleNode("TsInSelector")),
+                    GetDescrComposition(node), CXmlSelectors.GetTsSubsetSelector(node.SelectSingleNode("TsSubsetSelector")), adaps,
+                    GetForeignTsDescriptions(node), GetNativeTsDescriptions(node), CXmlAttributes.GetAutoGenSvcListDescrFlag(node));
+            }
             if ((node = tableNode.SelectSingleNode("EitActual")) != null)
             {
                 System.Collections.Generic.List<EitActualSubTableAsmInstrType> subs = new System.Collections.Generic.List<EitActualSubTableAsmInstrType>();
@@ -145,7 +160,8 @@ namespace RemuxConfigReader
                         subs.Add(new NitOtherSubTableFromNitOtherType(CXmlSelectors.GetTsSelector(sub.SelectSingleNode("TsSelector")),
                                                                       CXmlSelectors.GetNwSubsetSelector(sub.SelectSingleNode("NwSubsetSelector"))));
                     else if (sub.Name == "FromScratch")
-                        throw new ConfigReaderException("GetTsTableAsmAndGeneration() NIT other from scratch not supported");
+                        subs.Add(new NitOtherSubTableFromScratchType(CXmlAttributes.GetNwIdAttr(sub), GetDescriptors(sub),
+                                                                     GetForeignTsDescriptions(sub)));
                 }
                 return new NitOtherTableAsmInstrType(subs.ToArray());
             }
@@ -171,6 +187,35 @@ namespace RemuxConfigReader
                     CXmlAttributes.GetDurationAttr(eventNodes[i]), CXmlAttributes.GetRunningStatusAttr(eventNodes[i]),
                     CXmlAttributes.GetFreeCaModeAttr(eventNodes[i]), GetDescriptors(eventNodes[i]));
             return events;
+        }
+
+        //Get the descriptions of TSs of other networks in a NIT
+        private static ValueType[] GetForeignTsDescriptions(XmlNode gNode)
+        {
+            XmlNodeList tsNodes = gNode.SelectNodes("ForeignTs");
+            ValueType[] tss = new ValueType[tsNodes.Count];
+            for (int i = 0; i < tsNodes.Count; i++)
+                tss[i] = new ForeignNitTsDescriptionType(CXmlAttributes.GetOnwIdAttr(tsNodes[i]), CXmlAttributes.GetTsIdAttr(tsNodes[i]),
+                                                         GetDescriptors(tsNodes[i]));
+            return tss;
+        }
+
+        //Get the descriptions of TSs of the own network in a NIT
+        private static ValueType[] GetNativeTsDescriptions(XmlNode gNode)
+        {
+            XmlNodeList tsNodes = gNode.SelectNodes("NativeTs");
+            ValueType[] tss = new ValueType[tsNodes.Count];
+            for (int i = 0; i < tsNodes.Count; i++)
+                tss[i] = new NativeNitTsDescriptionType(CXmlSelectors.GetTsSelector(tsNodes[i].SelectSingleNode("TsSelector")),
+                                                        GetDescriptors(tsNodes[i]));
+            return tss;
+        }
+
+        //Get a descriptor composition: the descriptors kept and the new ones
+        private static ValueType GetDescrComposition(XmlNode gNode)
+        {
+            return new DescrCompositionType(CXmlSelectors.GetDescrSubsetSelector(gNode.SelectSingleNode("DescrSubsetSelector")),
+                                            GetDescriptors(gNode));
         }
 
         //Get the new descriptors of a node
@@ -288,6 +333,35 @@ namespace RemuxConfigReader
                 CXmlSelectors.SetTsSelector(xmlDoc, node, ((NitActualTableFromNitOtherType)tableAsm).m_gTsInSel, "TsInSelector");
                 CXmlSelectors.SetNwSelector(xmlDoc, node, ((NitActualTableFromNitOtherType)tableAsm).m_gNwSel);
             }
+            else if (tableAsm is NitActualTableFromScratchType)
+            {
+                NitActualTableFromScratchType nit = (NitActualTableFromScratchType)tableAsm;
+                XmlElement node = ConfigUtils.CreateXmlChildElem(xmlDoc, tableNode, "NitActualFromScratch", "");
+                CXmlAttributes.SetAutoGenSvcListDescrFlag(node, nit.m_bAutoGenerateSvcList);
+                CXmlDescriptors.SetNewDescriptors(xmlDoc, node, nit.m_gNit1LoopDescrs);
+                SetTsDescriptions(xmlDoc, node, nit.m_gNitForeignTsDescriptions);
+                SetTsDescriptions(xmlDoc, node, nit.m_gNitNativeTsDescriptions);
+            }
+            else if (tableAsm is NitActualTableFromNitActual)
+            {
+                NitActualTableFromNitActual nit = (NitActualTableFromNitActual)tableAsm;
+                XmlElement node = ConfigUtils.CreateXmlChildElem(xmlDoc, tableNode, "NitActualFromNitActual", "");
+                CXmlAttributes.SetAutoGenSvcListDescrFlag(node, nit.m_bAutoGenerateSvcList);
+                CXmlSelectors.SetTsSelector(xmlDoc, node, nit.m_gTsInSel, "TsInSelector");
+                SetDescrComposition(xmlDoc, node, nit.m_gNit1LoopDescrComp);
+                CXmlSelectors.SetTsSubsetSelector(xmlDoc, node, nit.m_TsSubsetSelection);
+                for (int i = 0; nit.m_gNit2LoopAdaptations != null && i < nit.m_gNit2LoopAdaptations.Length; i++)
+                {
+                    Nit2LoopAdaptationsType adap = (Nit2LoopAdaptationsType)nit.m_gNit2LoopAdaptations[i];
+                    XmlElement adapNode = ConfigUtils.CreateXmlChildElem(xmlDoc, node, "TsAdaptation", "");
+                    CXmlSelectors.SetTsSelector(xmlDoc, adapNode, adap.m_gTsSel);
+                    CXmlAttributes.SetNewOnwIdAttr(adapNode, adap.m_NewOnwId);
+                    CXmlAttributes.SetNewTsIdAttr(adapNode, adap.m_NewTsId);
+                    SetDescrComposition(xmlDoc, adapNode, adap.m_gNit2LoopComposition);
+                }
+                SetTsDescriptions(xmlDoc, node, nit.m_gNitForeignTsDescriptions);
+                SetTsDescriptions(xmlDoc, node, nit.m_gNitNativeTsDescriptions);
+            }
             else if (tableAsm is EitActualTableAsmInstrType)
             {
                 EitActualTableAsmInstrType eit = (EitActualTableAsmInstrType)tableAsm;
@@ -395,7 +469,13 @@ namespace RemuxConfigReader
                         CXmlSelectors.SetNwSubsetSelector(xmlDoc, subNode, ((NitOtherSubTableFromNitOtherType)sub).m_NwSubset);
                     }
                     else
-                        throw new ConfigReaderException("SetTsTableAsmAndGeneration() NIT other from scratch not supported");
+                    {
+                        NitOtherSubTableFromScratchType scratch = (NitOtherSubTableFromScratchType)sub;
+                        XmlElement subNode = ConfigUtils.CreateXmlChildElem(xmlDoc, node, "FromScratch", "");
+                        CXmlAttributes.SetNwIdAttr(subNode, scratch.m_NwId);
+                        CXmlDescriptors.SetNewDescriptors(xmlDoc, subNode, scratch.m_gNit1LoopDescrs);
+                        SetTsDescriptions(xmlDoc, subNode, scratch.m_gNitForeignTsDescriptions);
+                    }
                 }
             }
             else if (tableAsm is TotFromScratchType)
@@ -411,6 +491,40 @@ namespace RemuxConfigReader
             }
             else
                 throw new ConfigReaderException("SetTsTableAsmAndGeneration() " + tableAsm.GetType().Name + " not supported");
+        }
+
+        //Set the descriptions of TSs in a NIT: of other networks (ForeignTs) or of the own network (NativeTs)
+        private static void SetTsDescriptions(XmlDocument xmlDoc, XmlElement parentNode, ValueType[] tss)
+        {
+            for (int i = 0; tss != null && i < tss.Length; i++)
+            {
+                if (tss[i] is ForeignNitTsDescriptionType)
+                {
+                    ForeignNitTsDescriptionType ts = (ForeignNitTsDescriptionType)tss[i];
+                    XmlElement node = ConfigUtils.CreateXmlChildElem(xmlDoc, parentNode, "ForeignTs", "");
+                    CXmlAttributes.SetOnwIdAttr(node, ts.m_OnwId);
+                    CXmlAttributes.SetTsIdAttr(node, ts.m_TsId);
+                    CXmlDescriptors.SetNewDescriptors(xmlDoc, node, ts.m_gNewTsDescrs);
+                }
+                else
+                {
+                    NativeNitTsDescriptionType ts = (NativeNitTsDescriptionType)tss[i];
+                    XmlElement node = ConfigUtils.CreateXmlChildElem(xmlDoc, parentNode, "NativeTs", "");
+                    CXmlSelectors.SetTsSelector(xmlDoc, node, ts.m_gTsSel);
+                    CXmlDescriptors.SetNewDescriptors(xmlDoc, node, ts.m_gNewTsDescrs);
+                }
+            }
+        }
+
+        //Set a descriptor composition: the descriptors kept and the new ones
+        private static void SetDescrComposition(XmlDocument xmlDoc, XmlElement node, ValueType descrComp)
+        {
+            if (descrComp == null)
+                return;
+
+            DescrCompositionType comp = (DescrCompositionType)descrComp;
+            CXmlSelectors.SetDescrSubsetSelector(xmlDoc, node, comp.m_DescrSubsetSel);
+            CXmlDescriptors.SetNewDescriptors(xmlDoc, node, comp.m_gNewDescrs);
         }
 
         //Set the event descriptions of an EIT subtable made from scratch
