@@ -87,6 +87,40 @@ namespace RemuxConfigReader
                     GetDescrComposition(node), CXmlSelectors.GetTsSubsetSelector(node.SelectSingleNode("TsSubsetSelector")), adaps,
                     GetForeignTsDescriptions(node), GetNativeTsDescriptions(node), CXmlAttributes.GetAutoGenSvcListDescrFlag(node));
             }
+            if ((node = tableNode.SelectSingleNode("Bat")) != null)
+            {
+                XmlNodeList subNodes = node.SelectNodes("Bouquet");
+                BatSubTableAsmInstrType[] subs = new BatSubTableAsmInstrType[subNodes.Count];
+                for (int i = 0; i < subNodes.Count; i++)
+                {
+                    XmlNodeList nativeNodes = subNodes[i].SelectNodes("NativeTs");
+                    ValueType[] natives = new ValueType[nativeNodes.Count];
+                    for (int j = 0; j < nativeNodes.Count; j++)
+                    {
+                        XmlNodeList svcNodes = nativeNodes[j].SelectNodes("SvcSelector");
+                        SvcSelType[] svcSels = new SvcSelType[svcNodes.Count];
+                        for (int k = 0; k < svcNodes.Count; k++)
+                            svcSels[k] = CXmlSelectors.GetSvcSelector(svcNodes[k]);
+                        natives[j] = new NativeBatTsDescriptionType(CXmlSelectors.GetTsSelector(nativeNodes[j].SelectSingleNode("TsSelector")),
+                                                                    svcSels, GetDescriptors(nativeNodes[j]));
+                    }
+                    XmlNodeList foreignNodes = subNodes[i].SelectNodes("ForeignTs");
+                    ValueType[] foreigns = new ValueType[foreignNodes.Count];
+                    for (int j = 0; j < foreignNodes.Count; j++)
+                    {
+                        XmlNodeList svcNodes = foreignNodes[j].SelectNodes("Svc");
+                        SvcParType[] svcPars = new SvcParType[svcNodes.Count];
+                        for (int k = 0; k < svcNodes.Count; k++)
+                            svcPars[k] = new SvcParType(CXmlAttributes.GetSvcIdAttr(svcNodes[k]), CXmlAttributes.GetSvcTypeAttr(svcNodes[k]));
+                        foreigns[j] = new ForeignBatTsDescriptionType(CXmlAttributes.GetOnwIdAttr(foreignNodes[j]),
+                                                                      CXmlAttributes.GetTsIdAttr(foreignNodes[j]), svcPars,
+                                                                      GetDescriptors(foreignNodes[j]));
+                    }
+                    subs[i] = new BatSubTableFromScratchType(CXmlAttributes.GetBouquetIdAttr(subNodes[i]), GetDescriptors(subNodes[i]),
+                                                             natives, foreigns);
+                }
+                return new BatTableAsmInstrType(subs);
+            }
             if ((node = tableNode.SelectSingleNode("EitActual")) != null)
             {
                 System.Collections.Generic.List<EitActualSubTableAsmInstrType> subs = new System.Collections.Generic.List<EitActualSubTableAsmInstrType>();
@@ -361,6 +395,40 @@ namespace RemuxConfigReader
                 }
                 SetTsDescriptions(xmlDoc, node, nit.m_gNitForeignTsDescriptions);
                 SetTsDescriptions(xmlDoc, node, nit.m_gNitNativeTsDescriptions);
+            }
+            else if (tableAsm is BatTableAsmInstrType)
+            {
+                XmlElement node = ConfigUtils.CreateXmlChildElem(xmlDoc, tableNode, "Bat", "");
+                foreach (BatSubTableAsmInstrType sub in ((BatTableAsmInstrType)tableAsm).m_gBatSubTableAsmInstrs)
+                {
+                    BatSubTableFromScratchType bouquet = (BatSubTableFromScratchType)sub;
+                    XmlElement subNode = ConfigUtils.CreateXmlChildElem(xmlDoc, node, "Bouquet", "");
+                    CXmlAttributes.SetBouquetIdAttr(subNode, bouquet.m_BouquetId);
+                    CXmlDescriptors.SetNewDescriptors(xmlDoc, subNode, bouquet.m_gBat1LoopDescrs);
+                    for (int i = 0; bouquet.m_gNativeBatTsDescriptions != null && i < bouquet.m_gNativeBatTsDescriptions.Length; i++)
+                    {
+                        NativeBatTsDescriptionType ts = (NativeBatTsDescriptionType)bouquet.m_gNativeBatTsDescriptions[i];
+                        XmlElement tsNode = ConfigUtils.CreateXmlChildElem(xmlDoc, subNode, "NativeTs", "");
+                        CXmlSelectors.SetTsSelector(xmlDoc, tsNode, ts.m_gTsSel);
+                        for (int j = 0; ts.m_gSvcSels != null && j < ts.m_gSvcSels.Length; j++)
+                            CXmlSelectors.SetSvcSelector(xmlDoc, tsNode, ts.m_gSvcSels[j]);
+                        CXmlDescriptors.SetNewDescriptors(xmlDoc, tsNode, ts.m_gNewTsDescrs);
+                    }
+                    for (int i = 0; bouquet.m_gForeignBatTsDescriptions != null && i < bouquet.m_gForeignBatTsDescriptions.Length; i++)
+                    {
+                        ForeignBatTsDescriptionType ts = (ForeignBatTsDescriptionType)bouquet.m_gForeignBatTsDescriptions[i];
+                        XmlElement tsNode = ConfigUtils.CreateXmlChildElem(xmlDoc, subNode, "ForeignTs", "");
+                        CXmlAttributes.SetOnwIdAttr(tsNode, ts.m_OnwId);
+                        CXmlAttributes.SetTsIdAttr(tsNode, ts.m_TsId);
+                        for (int j = 0; ts.m_gSvcPars != null && j < ts.m_gSvcPars.Length; j++)
+                        {
+                            XmlElement svcNode = ConfigUtils.CreateXmlChildElem(xmlDoc, tsNode, "Svc", "");
+                            CXmlAttributes.SetSvcIdAttr(svcNode, ts.m_gSvcPars[j].SvcId);
+                            CXmlAttributes.SetSvcTypeAttr(svcNode, ts.m_gSvcPars[j].SvcType);
+                        }
+                        CXmlDescriptors.SetNewDescriptors(xmlDoc, tsNode, ts.m_gNewTsDescrs);
+                    }
+                }
             }
             else if (tableAsm is EitActualTableAsmInstrType)
             {
