@@ -87,6 +87,22 @@ namespace RemuxConfigReader
                     GetDescrComposition(node), CXmlSelectors.GetTsSubsetSelector(node.SelectSingleNode("TsSubsetSelector")), adaps,
                     GetForeignTsDescriptions(node), GetNativeTsDescriptions(node), CXmlAttributes.GetAutoGenSvcListDescrFlag(node));
             }
+            if ((node = tableNode.SelectSingleNode("ExternallySupplied")) != null)
+            {
+                XmlNodeList subNodes = node.SelectNodes("SubTable");
+                ValueType[] subTables = new ValueType[subNodes.Count];
+                for (int i = 0; i < subNodes.Count; i++)
+                {
+                    XmlNodeList sectionNodes = subNodes[i].SelectNodes("Section");
+                    RawSectionDataType[] sections = new RawSectionDataType[sectionNodes.Count];
+                    for (int j = 0; j < sectionNodes.Count; j++)
+                        sections[j] = new RawSectionDataType(CXmlAttributes.GetSectionDataAttr(sectionNodes[j]), null);
+                    subTables[i] = new RawSubTableDataType(sections);
+                }
+                return new TableExternallySuppliedType(new ExternalTablePropertiesType(tableId, CXmlAttributes.GetPidAttr(node),
+                    CXmlAttributes.GetVersionMgmtFlagAttr(node), CXmlAttributes.GetAddCrcFlagAttr(node),
+                    CXmlAttributes.GetSyntaxIndicatorAttr(node), CXmlAttributes.GetPrivateIndicatorAttr(node)), subTables);
+            }
             if ((node = tableNode.SelectSingleNode("Bat")) != null)
             {
                 XmlNodeList subNodes = node.SelectNodes("Bouquet");
@@ -395,6 +411,24 @@ namespace RemuxConfigReader
                 }
                 SetTsDescriptions(xmlDoc, node, nit.m_gNitForeignTsDescriptions);
                 SetTsDescriptions(xmlDoc, node, nit.m_gNitNativeTsDescriptions);
+            }
+            else if (tableAsm is TableExternallySuppliedType)
+            {
+                TableExternallySuppliedType supplied = (TableExternallySuppliedType)tableAsm;
+                ExternalTablePropertiesType props = supplied.m_ExternalTableProperties;
+                XmlElement node = ConfigUtils.CreateXmlChildElem(xmlDoc, tableNode, "ExternallySupplied", "");
+                CXmlAttributes.SetPidAttr(node, props.m_Pid);
+                CXmlAttributes.SetVersionMgmtFlagAttr(node, props.m_bVersionMgmt);
+                CXmlAttributes.SetAddCrcFlagAttr(node, props.m_bAddCrc);
+                CXmlAttributes.SetSyntaxIndicatorAttr(node, props.m_SyntaxIndicator);
+                CXmlAttributes.SetPrivateIndicatorAttr(node, props.m_PrivateIndicator);
+                for (int i = 0; supplied.m_gRawTableData != null && i < supplied.m_gRawTableData.Length; i++)
+                {
+                    XmlElement subNode = ConfigUtils.CreateXmlChildElem(xmlDoc, node, "SubTable", "");
+                    foreach (RawSectionDataType section in ((RawSubTableDataType)supplied.m_gRawTableData[i]).m_gRawSubTableData)
+                        CXmlAttributes.SetSectionDataAttr(ConfigUtils.CreateXmlChildElem(xmlDoc, subNode, "Section", ""),
+                                                          section.m_gRawSectionData);
+                }
             }
             else if (tableAsm is BatTableAsmInstrType)
             {
