@@ -7,6 +7,7 @@ using GarleRio.Mux.CommonTypes;
 using RemuxConfigData;
 using RemuxConfigDataTypes;
 using TsComposer;
+using TableAssembler;
 using Xunit;
 
 public class ConfigTests
@@ -154,5 +155,41 @@ public class ConfigTests
         var t2 = (Dvbt2OutParsType)config.GetTsOutPars(new LogTsIdType(102));
         Assert.Equal(new object[] { Dvbt2FftMode.FFT_32K, 59, Dvbt2PlpCodeRate.CR_3_5, true },
                      new object[] { t2.General.FftMode, t2.T2Frame.NumDataSymbols, t2.Plp0.CodeRate, t2.Plp0.Rotation });
+    }
+
+    [Fact]
+    public void TableAssemblyInstructionsAreWrittenAsTheyAreRead()
+    {
+        var id = new LogTsIdType(100);
+        var outConfig = new TsOutConfigType { m_NwId = new NwIdType(1), m_OnwId = NwIdType.Undefined, m_TsId = new TsIdType(1),
+            m_CustomTable = new bool[256], m_TableAsmAndGenInstr = new TableAsmAndGenType[256],
+            m_TableCycleProps = new ValueType[256], m_TableDescrSorting = new DescriptorUtils.DescrSortOrderType[256][] };
+        var ev = new EventDescriptionType(new EventIdType(5), EitEventType.Present, new TimeType(0xEA1E120000L), new DurationType(0x013000),
+                                          new RunningStatusType(4), new FlagType(0), new ValueType[] {
+            new NewDescriptorType(new DescrTagType(0x4D), PrivDataSpecifierType.Undefined, DescrTagScope.Public, DescrInsertMode.Add, new byte[] { 1, 2 }, null) });
+        outConfig.m_TableAsmAndGenInstr[0x4E] = new EitActualTableAsmInstrType(new EitActualSubTableAsmInstrType[] {
+            new EitActualSubTableFromScratchType(new NewSvcSelType(new SvcIdType(9)), new ValueType[] { ev }) }, DefaultEitSubtable.Yes, 8, true);
+        outConfig.m_TableAsmAndGenInstr[0x70] = new TdtFromScratchType();
+        outConfig.m_CustomTable[0x70] = true;
+        outConfig.m_TableCycleProps[0x70] = new TableCyclePropertiesType(new TableIdType(0x70), new CycleRateType(1.0), new CycleRateType(2.0),
+            new SectionDistanceType(25), TablePriority.High, new VersionNrType(3), new VersionTimeType(10));
+        var config = CRemuxConfigData.CreateNewRemuxConfigData();
+        config.SetConfig(new[] { new LogTsIdDescrType(id, new TsHwPortType(2137, 0, 1, IoItfType.AsiOut), "") },
+                         new Dictionary<LogTsIdType, TsOutConfigType> { { id, outConfig } }, new Dictionary<LogTsIdType, TsInConfigType>());
+        config = SaveAndLoad(config);
+
+        var eit = (EitActualTableAsmInstrType)config.GetTsTableAsmAndGeneration(id, new TableIdType(0x4E));
+        var read = (EventDescriptionType)((EitActualSubTableFromScratchType)eit.m_gEitActualSubTableAsmInstrs.Single()).m_gEventDescriptions.Single();
+        Assert.Equal(new object[] { DefaultEitSubtable.Yes, 8, 5, EitEventType.Present, 0xEA1E120000L, 4 },
+                     new object[] { eit.m_eDefaultSubtable, eit.m_iMaxNrSegments, read.m_EventId.m_EventId, read.m_EventType,
+                                    read.m_StartTime.m_Time, read.m_RunningStatus.m_RunningStatus });
+        Assert.Equal(new byte[] { 1, 2 }, ((NewDescriptorType)read.m_gEventDescrs.Single()).m_gDescrData);
+        Assert.False(config.IsCustomTable(id, new TableIdType(0x4E)));
+        Assert.True(config.IsCustomTable(id, new TableIdType(0x70)));
+        Assert.IsType<TdtFromScratchType>(config.GetTsTableAsmAndGeneration(id, new TableIdType(0x70)));
+        var cycle = (TableCyclePropertiesType)config.GetTsTableCycleProperties(id, new TableIdType(0x70));
+        Assert.Equal(new object[] { TablePriority.High, 3, 10 },
+                     new object[] { cycle.m_Priority, cycle.m_VersionNr.m_VersionNr, cycle.m_MinimumVersionTime.m_NumSeconds });
+        Assert.Null(config.GetTsTableAsmAndGeneration(id, new TableIdType(0x42)));
     }
 }
