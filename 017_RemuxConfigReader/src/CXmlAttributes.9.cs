@@ -59,6 +59,14 @@ namespace RemuxConfigReader
             return v;
         }
 
+        public static void SetLocalStartTimeAttr(XmlElement elem, DateTime localStartTime)
+        {
+            if (elem == null)
+                throw new ConfigReaderException("SetLocalStartTimeAttr() Null element");
+
+            elem.SetAttribute("LocalStartTime", localStartTime.ToString("s"));
+        }
+
         /// <summary>Read attribute 'Play' from the gNode. Return false if attribute
         /// is not found.</summary>
         public static bool GetPlayAttr(XmlNode node)

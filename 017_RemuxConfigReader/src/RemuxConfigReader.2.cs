@@ -626,6 +626,8 @@ namespace RemuxConfigReader
                         CXmlAttributes.SetStartPositionAttr(itemNode, item.StartPosition);
                         CXmlAttributes.SetEndPositionAttr(itemNode, item.EndPosition);
                         CXmlAttributes.SetNrLoopsAttr(itemNode, item.NrLoops);
+                        if (item.LocalStartTime != null)
+                            CXmlAttributes.SetLocalStartTimeAttr(itemNode, (DateTime)item.LocalStartTime);
                     }
                 }
             }
