@@ -75,7 +75,14 @@ public class ConfigTests
         var config = CRemuxConfigData.CreateNewRemuxConfigData();
         config.Load(SamplePath());
         AssertSample(config);
-        AssertSample(SaveAndLoad(config));
+        config = SaveAndLoad(config);
+        AssertSample(config);
+        // A loaded file can be saved over.
+        string path = Path.GetTempFileName();
+        File.Copy(SamplePath(), path, true);
+        config.Load(path);
+        config.Save(path);
+        File.Delete(path);
     }
 
     [Theory]

@@ -273,10 +273,12 @@ namespace RemuxConfigData
         {
             if (filename != null && !filename.Equals("") && File.Exists(filename))
             {
-                // Open a filestream instance for the configfile              
-                FileStream fileStream = File.Open(filename, FileMode.Open, FileAccess.Read, FileShare.None);
-                //Call the Init function
-                Init(fileStream);
+                // Open a filestream instance for the configfile, closed again once it is read
+                using (FileStream fileStream = File.Open(filename, FileMode.Open, FileAccess.Read, FileShare.None))
+                {
+                    //Call the Init function
+                    Init(fileStream);
+                }
             }
             else
             {
