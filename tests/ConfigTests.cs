@@ -199,4 +199,35 @@ public class ConfigTests
                      new object[] { cycle.m_Priority, cycle.m_VersionNr.m_VersionNr, cycle.m_MinimumVersionTime.m_NumSeconds });
         Assert.Null(config.GetTsTableAsmAndGeneration(id, new TableIdType(0x42)));
     }
+
+    [Fact]
+    public void AdaptationsAreWrittenAsTheyAreRead()
+    {
+        var id = new LogTsIdType(100);
+        var svcSel = new LogSvcSelType(new LogTsIdType(1), new SvcIdType(1));
+        var compSel = new TagCompSelType(new ComponentTagType(2));
+        var adaptation = new TsAdapter.TsAdaptationType(
+            new TsAdapter.ComponentAdaptationType[] { new TsAdapter.NewCompPidType(compSel, new PidType(0x200), AssignmentType.Mandatory) },
+            null,
+            new TsAdapter.SvcAdaptationType[] { new TsAdapter.NewSvcIdType(svcSel, new SvcIdType(7), AssignmentType.Preferred),
+                                                new TsAdapter.NewSvcTypeType(svcSel, new SvcTypeType(2)) },
+            new TsAdapter.PcrAdaptationType[] { new TsAdapter.NewPcrPidType(svcSel, new PidType(0x300), AssignmentType.Mandatory) },
+            null, null, null);
+        var outConfig = new TsOutConfigType { m_NwId = new NwIdType(1), m_OnwId = NwIdType.Undefined, m_TsId = new TsIdType(1),
+            m_TsAdaptation = adaptation, m_KeepOrigPid = true, m_CustomTable = new bool[256], m_TableAsmAndGenInstr = new TableAsmAndGenType[256],
+            m_TableCycleProps = new ValueType[256], m_TableDescrSorting = new DescriptorUtils.DescrSortOrderType[256][] };
+        var config = CRemuxConfigData.CreateNewRemuxConfigData();
+        config.SetConfig(new[] { new LogTsIdDescrType(id, new TsHwPortType(2137, 0, 1, IoItfType.AsiOut), "") },
+                         new Dictionary<LogTsIdType, TsOutConfigType> { { id, outConfig } }, new Dictionary<LogTsIdType, TsInConfigType>());
+        config = SaveAndLoad(config);
+
+        var read = (TsAdapter.TsAdaptationType)config.GetTsAdaptation(id);
+        Assert.True(config.GetKeepOrigPid(id));
+        var compPid = (TsAdapter.NewCompPidType)read.m_gTsWideCompAdaptations.Single();
+        Assert.Equal(new object[] { 2, 0x200, AssignmentType.Mandatory },
+                     new object[] { ((TagCompSelType)compPid.m_gCompSel).ComponentTag.m_ComponentTag, compPid.m_Pid.m_Pid, compPid.m_eAssignment });
+        Assert.Equal(7, ((TsAdapter.NewSvcIdType)read.m_gSvcAdaptations[0]).m_SvcId.m_SvcId);
+        Assert.Equal(2, ((TsAdapter.NewSvcTypeType)read.m_gSvcAdaptations[1]).m_SvcType.m_SvcType);
+        Assert.Equal(0x300, ((TsAdapter.NewPcrPidType)read.m_gPcrAdaptations.Single()).m_Pid.m_Pid);
+    }
 }

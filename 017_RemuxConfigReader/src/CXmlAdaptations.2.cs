@@ -98,7 +98,8 @@ namespace RemuxConfigReader
             CXmlSelectors.SetSvcSelector(xmlDoc, svcNode, svcAdaps[0].SvcSel);
             for (int i = 0; i < svcAdaps.Length; i++)
             {
-                XmlElement node = ConfigUtils.CreateXmlChildElem(xmlDoc, svcNode, svcAdaps[i].GetType().Name.Replace("Type", ""), "");
+                string name = svcAdaps[i].GetType().Name;
+                XmlElement node = ConfigUtils.CreateXmlChildElem(xmlDoc, svcNode, name.Substring(0, name.Length - "Type".Length), "");
                 if (svcAdaps[i] is NewSvcIdType)
                 {
                     CXmlAttributes.SetSvcIdAttr(node, ((NewSvcIdType)svcAdaps[i]).m_SvcId);
