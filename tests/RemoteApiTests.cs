@@ -21,6 +21,7 @@ using RmxRemotingMuxApp;
 using RmxRemotingMuxConfig;
 using RmxRemotingTsFilePlayer;
 using RmxRemotingTsInfo;
+using System.Linq;
 using Xunit;
 
 public class RemoteApiTests
@@ -37,7 +38,9 @@ public class RemoteApiTests
         RoMuxApp app = RoMuxApp.GetRoMuxApp();
         app.SetMuxApp(new MuxAppCb());
         app.SetState(MuxState.Stopped);
-        app.RegisterService();
+        // The program registers it once per process (StartTests may have started it already).
+        if (!RemotingConfiguration.GetRegisteredWellKnownServiceTypes().Any(e => e.ObjectUri == "RoMuxApp"))
+            app.RegisterService();
 
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
