@@ -99,6 +99,8 @@ public class PipelineTests
             Dictionary<LogTsIdType, TsOutConfigType> outs = null;
             Dictionary<LogTsIdType, TsInConfigType> ins = null;
             Config.GetConfig(ref ports, ref outs, ref ins);
+            // Each test gives the output's table instructions itself, in place of the sample's
+            Array.Clear(outs[Out].m_TableAsmAndGenInstr, 0, outs[Out].m_TableAsmAndGenInstr.Length);
             instructions(outs[Out].m_TableAsmAndGenInstr);
             for (int t = 0; t < 0x70; t++)
                 outs[Out].m_TableCycleProps[t] = new TableCyclePropertiesType(new TableIdType(t), CycleRateType.Undefined, CycleRateType.Undefined,
