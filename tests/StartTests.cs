@@ -40,8 +40,14 @@ public class StartTests
     [Fact]
     public void ProgramStartsOnTheSampleConfiguration()
     {
-        int rmcPort = new TcpListener(System.Net.IPAddress.Loopback, 0).Let(l => { l.Start(); int p = ((System.Net.IPEndPoint)l.LocalEndpoint).Port; l.Stop(); return p; });
-        Assert.True(new StartUpParams().ParseStartUpParams(new[] { "-cf", SampleConfig(), "-rmc", rmcPort.ToString() }));
+        var listener = new TcpListener(System.Net.IPAddress.Loopback, 0);
+        listener.Start();
+        int rmcPort = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        // The remote-control port as the settings in the registry give it
+        using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\Remux"))
+            key.SetValue("RmcIpPort", rmcPort.ToString());
+        Assert.True(new StartUpParams().ParseStartUpParams(new[] { "-cf", SampleConfig() }));
 
         RemuxMainForm form = null;
         var captions = AnswerMessageBoxes(() =>
@@ -62,7 +68,7 @@ public class StartTests
             Assert.Single(form.Controls.OfType<TsOutControl>());
             Assert.True(form.m_RemuxMain.HandlersRunning);
             Assert.Equal(ISwe00.AvailabilityStatus.ASI_OK, form.m_RemuxMain.GetCurrentStatus());
-            // The remote control listens on the -rmc port once the handlers run.
+            // The remote control listens on that port once the handlers run.
             using (var client = new TcpClient())
                 client.Connect("127.0.0.1", rmcPort);
         }
@@ -91,9 +97,4 @@ public class StartTests
         Assert.False(result);
         new StartUpParams();
     }
-}
-
-static class LetExtension
-{
-    public static R Let<T, R>(this T value, Func<T, R> f) => f(value);
 }
