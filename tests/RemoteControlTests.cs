@@ -9,21 +9,6 @@ using Xunit;
 
 public class RemoteControlTests
 {
-    // Answers GetRemoteAppInfoReq as the program's RemuxRemoteControl does.
-    class AppInfoHandler : IHandleRmcMsg
-    {
-        public bool HandleRmcMsg(string reqMsgName, string xmlText, ref RcRespMsg respMsg)
-        {
-            RcAppCommonMsg msg = RcAppCommonMsg.GetRemoteAppInfoReq;
-            RcReqMsg reqMsg = null;
-            if (!RcAppCommonMsgConversion.ToEnum(reqMsgName, ref msg))
-                return false;
-            ResultCode code = RcAppCommonMsgConversion.ToReqMsg(msg, xmlText, ref reqMsg);
-            respMsg = new GetRemoteAppInfoResp(reqMsg, code, new RemoteAppInfo(RemoteAppName.eMuxXpert, 1, 2, 3, 4));
-            return true;
-        }
-    }
-
     static void Send(NetworkStream stream, string xml)
     {
         byte[] data = Encoding.UTF8.GetBytes(xml);
@@ -64,10 +49,9 @@ public class RemoteControlTests
         int port = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
 
-        MsgHandler msgHandler = new MsgHandler();
-        msgHandler.AddMsgHandler(new AppInfoHandler());
-        TcpServerConnection server = new TcpServerConnection(msgHandler);
-        Assert.Equal(ResultCode.Success, server.StartServer(IPAddress.Loopback, port));
+        // The program's remote control, as RemuxMainForm starts it once the handlers run
+        var rmc = new MuxXpert.RemuxRemoteControl(null, null, 0, null);
+        rmc.StartRemoteControl(port);
         TcpClient client = new TcpClient();
         for (int i = 0; !client.Connected; i++)
         {
@@ -84,7 +68,7 @@ public class RemoteControlTests
         GetRemoteAppInfoResp info = Exchange<GetRemoteAppInfoResp>(stream, new GetRemoteAppInfoReq(8, sessionId).ToXml());
         Assert.Equal(ResultCode.Success, info.Result);
         Assert.Equal(RemoteAppName.eMuxXpert, info.RemoteAppInfo.RemoteAppName);
-        Assert.Equal(2, info.RemoteAppInfo.MinorVersion);
+        Assert.Equal(typeof(MuxXpert.RemuxMain).Assembly.GetName().Version.Major, info.RemoteAppInfo.MajorVersion);
 
         RcRespMsg wrongId = Exchange<RcRespMsg>(stream, new GetRemoteAppInfoReq(9, sessionId + 1).ToXml());
         Assert.Equal(ResultCode.SessionIdInvalid, wrongId.Result);
@@ -99,7 +83,7 @@ public class RemoteControlTests
             Exchange<RcRespMsg>(stream, new GetRemoteAppInfoReq(12, sessionId).ToXml()).Result);
 
         // Stopping the server ends the client's connection.
-        server.StopServer();
+        rmc.StopRemoteControl();
         Assert.Equal(0, stream.Read(new byte[1], 0, 1));
         client.Close();
     }
