@@ -7,6 +7,11 @@ using System.Windows.Forms;
 using MuxXpert;
 using RemuxControls;
 using Xunit;
+using Xunit.Abstractions;
+
+// The program registers its remote API service once per process: its start runs first, and
+// RemoteApiTests then reach what it registered.
+[assembly: TestCollectionOrderer("StartTestsFirst", "Remux.Tests")]
 
 public class StartTests
 {
@@ -97,4 +102,10 @@ public class StartTests
         Assert.False(result);
         new StartUpParams();
     }
+}
+
+public class StartTestsFirst : ITestCollectionOrderer
+{
+    public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> collections)
+        => collections.OrderBy(c => c.DisplayName.Contains(nameof(StartTests)) ? 0 : 1);
 }
