@@ -658,10 +658,14 @@ namespace RemuxConfigReader
                                                              "CycleProperties", "");
             CXmlAttributes.SetMinimumCycleRateAttr(node, props.m_MinimumCycleRate);
             CXmlAttributes.SetTargetCycleRateAttr(node, props.m_TargetCycleRate);
-            CXmlAttributes.SetMinimumSectionDistanceAttr(node, props.m_MinimumSectionDistance);
+            // An undefined value is left out: the reader takes a missing attribute as undefined
+            if (!props.m_MinimumSectionDistance.IsUndefined)
+                CXmlAttributes.SetMinimumSectionDistanceAttr(node, props.m_MinimumSectionDistance);
             CXmlAttributes.SetPriorityAttr(node, props.m_Priority);
-            CXmlAttributes.SetVersionNrAttr(node, props.m_VersionNr);
-            CXmlAttributes.SetMinimumVersionTimeAttr(node, props.m_MinimumVersionTime);
+            if (!props.m_VersionNr.IsUndefined)
+                CXmlAttributes.SetVersionNrAttr(node, props.m_VersionNr);
+            if (!props.m_MinimumVersionTime.IsUndefined)
+                CXmlAttributes.SetMinimumVersionTimeAttr(node, props.m_MinimumVersionTime);
         }
 
         //Set the descriptor sorting of a table

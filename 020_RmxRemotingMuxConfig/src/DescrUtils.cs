@@ -19,6 +19,44 @@ namespace RmxRemotingMuxConfig {
             return newDescrs;
         }
 
+        public static void ConvertDescrs(ValueType[] inDescrs, DescrCollection descrs) {
+            if (inDescrs == null)
+                return;
+            foreach (NewDescriptorType descr in inDescrs)
+                descrs.Add(new DescrType(descr.m_DescrTag, descr.m_TagScope, descr.m_PrivDataSpecifier, descr.m_InsertMode,
+                    (byte[]) descr.m_gDescrData.Clone(), ConvertAttribResolutions(descr.m_gAttrResolutions)));
+        }
+
+        public static AttrResolutionType[] ConvertAttribResolutions(MultiplexConfig.AttrResolutionType[] gAttrResolutions) {
+            if (gAttrResolutions == null)
+                return null;
+            AttrResolutionType[] attrResolutions = new AttrResolutionType[gAttrResolutions.Length];
+            for (int i = 0; i < attrResolutions.Length; ++i) {
+                MultiplexConfig.AttrResolutionType res = gAttrResolutions[i];
+                if (res is MultiplexConfig.SvcAttrResolutionType) {
+                    MultiplexConfig.SvcAttrResolutionType svc = (MultiplexConfig.SvcAttrResolutionType) res;
+                    attrResolutions[i] = new SvcAttrResolutionType(svc.m_gSvcSel, svc.m_OnwIdBitOffset, svc.m_OnwIdLength,
+                        svc.m_TsIdBitOffset, svc.m_TsIdLength, svc.m_SvcIdBitOffset, svc.m_SvcIdLength);
+                } else if (res is MultiplexConfig.TsAttrResolutionType) {
+                    MultiplexConfig.TsAttrResolutionType ts = (MultiplexConfig.TsAttrResolutionType) res;
+                    attrResolutions[i] = new TsAttrResolutionType(ts.m_gTsSel, ts.m_OnwIdBitOffset, ts.m_OnwIdLength,
+                        ts.m_TsIdBitOffset, ts.m_TsIdLength);
+                } else if (res is MultiplexConfig.NwAttrResolutionType) {
+                    MultiplexConfig.NwAttrResolutionType nw = (MultiplexConfig.NwAttrResolutionType) res;
+                    attrResolutions[i] = new NwAttrResolutionType(nw.m_gNwSel, nw.m_NwIdBitOffset, nw.m_NwIdLength);
+                } else if (res is MultiplexConfig.ComponentAttrResolutionType) {
+                    MultiplexConfig.ComponentAttrResolutionType comp = (MultiplexConfig.ComponentAttrResolutionType) res;
+                    attrResolutions[i] = new CompAttrResolutionType(comp.m_gSvcSel, comp.m_gCompSel,
+                        comp.m_ComponentTagBitOffset, comp.m_ComponentTagLength, comp.m_PidBitOffset, comp.m_PidLength);
+                } else if (res is MultiplexConfig.ElemAttrResolutionType) {
+                    MultiplexConfig.ElemAttrResolutionType es = (MultiplexConfig.ElemAttrResolutionType) res;
+                    attrResolutions[i] = new EsAttrResolutionType(es.m_gElemSel, es.m_PidBitOffset, es.m_PidLength);
+                } else
+                    throw new MuxGeneralException("Invalid attribute resolution type");
+            }
+            return attrResolutions;
+        }
+
         public static MultiplexConfig.AttrResolutionType[] ConvertAttribResolutions(AttrResolutionType[] attrResolutions) {
             if (attrResolutions == null)
                 return null;

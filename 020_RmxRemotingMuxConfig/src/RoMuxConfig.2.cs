@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using GarleRio.Mux.CommonTypes;
+using GarleRio.Mux.MuxConfigItf.Common;
 using GarleRio.Mux.MuxConfigItf.In;
 using GarleRio.Mux.MuxConfigItf.Out;
 using GarleRio.Mux.MuxConfigItf.Tables;
@@ -170,10 +171,82 @@ namespace RmxRemotingMuxConfig
 				NitActualTableFromNitOtherType fromNitOther = (NitActualTableFromNitOtherType)inTable;
 				((NitActualAsmCollection)table.Assembly).Set(new NitActualFromNitOtherType(fromNitOther.m_gTsInSel, fromNitOther.m_gNwSel));
 			}
+			else if (inTable is NitActualTableFromScratchType)
+			{
+				NitActualTableFromScratchType fromScratch = (NitActualTableFromScratchType)inTable;
+				NitActualFromScratch nitAsm = ((NitActualAsmCollection)table.Assembly).Set(new NitActualFromScratchType());
+				DescrUtils.ConvertDescrs(fromScratch.m_gNit1LoopDescrs, nitAsm.Nit1stLoop);
+				for (int i = 0; fromScratch.m_gNitForeignTsDescriptions != null && i < fromScratch.m_gNitForeignTsDescriptions.Length; i++)
+				{
+					ForeignNitTsDescriptionType foreignTs = (ForeignNitTsDescriptionType)fromScratch.m_gNitForeignTsDescriptions[i];
+					DescrUtils.ConvertDescrs(foreignTs.m_gNewTsDescrs, nitAsm.Nit2ndLoopForeignTss.Set(new DvbTsSelType(foreignTs.m_OnwId, foreignTs.m_TsId)).Descrs);
+				}
+				for (int i = 0; fromScratch.m_gNitNativeTsDescriptions != null && i < fromScratch.m_gNitNativeTsDescriptions.Length; i++)
+				{
+					NativeNitTsDescriptionType nativeTs = (NativeNitTsDescriptionType)fromScratch.m_gNitNativeTsDescriptions[i];
+					DescrUtils.ConvertDescrs(nativeTs.m_gNewTsDescrs, nitAsm.Nit2ndLoopNativeTss.Set(nativeTs.m_gTsSel).Descrs);
+				}
+				nitAsm.Nit2ndLoopNativeTss.AutoGenSvcList = fromScratch.m_bAutoGenerateSvcList;
+			}
+			else if (inTable is EitActualTableAsmInstrType)
+				ConvertEitActualGeneration((EitActualTableAsmInstrType)inTable, table.Assembly);
+			else if (inTable is TableAssembler.TotFromScratchType)
+				DescrUtils.ConvertDescrs(((TableAssembler.TotFromScratchType)inTable).m_gNewTotLoopDescrs,
+					((TotAsmCollection)table.Assembly).Set(new GarleRio.Mux.MuxConfigItf.Tables.TotFromScratchType()).Descrs);
 			else
 				throw new MuxGeneralException("Invalid table assembly instruction type");
 			if (table.GenerationMode != TableGenerationMode.FromComposition)
 				table.GenerationMode = TableGenerationMode.Assembled;
+		}
+
+		/// <summary>
+		/// Convert the stored generation of an EIT actual table (present/following or schedule).
+		/// </summary>
+		private static void ConvertEitActualGeneration(EitActualTableAsmInstrType inEit, SubtableAsmCollection eitAsm)
+		{
+			EitPfActualAsmCollection pfAsm = eitAsm as EitPfActualAsmCollection;
+			EitSchedActualAsmCollection schedAsm = eitAsm as EitSchedActualAsmCollection;
+			GarleRio.Mux.MuxConfigItf.Tables.DefaultEitSubtable defaultSubtable = inEit.m_eDefaultSubtable == TableAssembler.DefaultEitSubtable.Yes ?
+				GarleRio.Mux.MuxConfigItf.Tables.DefaultEitSubtable.FromComposition : GarleRio.Mux.MuxConfigItf.Tables.DefaultEitSubtable.Empty;
+			if (pfAsm != null)
+			{
+				pfAsm.DefaultSubtable = defaultSubtable;
+				pfAsm.FilterPfEvents = inEit.m_bFilterPfEvents;
+			}
+			else
+			{
+				schedAsm.DefaultSubtable = defaultSubtable;
+				schedAsm.PassNumSegments = inEit.m_iMaxNrSegments;
+			}
+			for (int i = 0; inEit.m_gEitActualSubTableAsmInstrs != null && i < inEit.m_gEitActualSubTableAsmInstrs.Length; i++)
+			{
+				EitActualSubTableAsmInstrType inSub = inEit.m_gEitActualSubTableAsmInstrs[i];
+				if (inSub is EitActualSubTableFromEitOtherType)
+				{
+					EitActualSubTableFromEitOtherType fromEitOther = (EitActualSubTableFromEitOtherType)inSub;
+					EitActualFromEitOtherType sub = new EitActualFromEitOtherType(fromEitOther.m_gTsInSel, (DvbTsSelType)fromEitOther.m_gTsEitSel);
+					if (pfAsm != null) pfAsm.Set(sub); else schedAsm.Set(sub);
+				}
+				else if (inSub is EitActualSubTableFromCompositionType)
+				{
+					EitActualFromCompositionType sub = new EitActualFromCompositionType(((EitActualSubTableFromCompositionType)inSub).m_gSvcSel);
+					if (pfAsm != null) pfAsm.Set(sub); else schedAsm.Set(sub);
+				}
+				else if (inSub is EitActualSubTableFromScratchType)
+				{
+					EitActualSubTableFromScratchType fromScratch = (EitActualSubTableFromScratchType)inSub;
+					EitActualFromScratchType sub = new EitActualFromScratchType(fromScratch.m_gSvcSel);
+					EitEventCollection events = (pfAsm != null ? pfAsm.Set(sub) : schedAsm.Set(sub)).Events;
+					for (int j = 0; fromScratch.m_gEventDescriptions != null && j < fromScratch.m_gEventDescriptions.Length; j++)
+					{
+						EventDescriptionType ev = (EventDescriptionType)fromScratch.m_gEventDescriptions[j];
+						DescrUtils.ConvertDescrs(ev.m_gEventDescrs, events.Set(ev.m_EventId, ev.m_EventType, ev.m_StartTime.ToDateTime(),
+							TimeSpan.FromSeconds(ev.m_Duration.ToNumSeconds()), ev.m_RunningStatus, ev.m_FreeCaMode).Descrs);
+					}
+				}
+				else
+					throw new MuxGeneralException("Invalid EIT subtable assembly instruction type");
+			}
 		}
 	}
 }
