@@ -148,6 +148,63 @@ public class RemoteApiTests
         File.Delete(file);
     }
 
+    [Fact]
+    public void ConvertersKeepOtherTableAssembliesExternalTablesAndTsAdaptationsThroughSaveAndLoad()
+    {
+        var config = new RoMuxConfig("c", true);
+        config.LoadFromFile(SampleCopy());
+        TsOut tsOut = config.TsOuts.Get(new LogTsIdType(101));
+        var inTs = new LogTsSelType(new LogTsIdType(1));
+        var svcSel = new LogSvcSelType(new LogTsIdType(1), new SvcIdType(5));
+        var comp = new PidCompSelType(new PidType(0x101), inTs);
+        Func<TableIdType, SubtableAsmCollection> asm = id => { Table t = tsOut.Tables.Set(id); t.GenerationMode = TableGenerationMode.Assembled; return t.Assembly; };
+        ((NitActualAsmCollection)asm(Table.NitActualTableId)).Set(new NitActualFromNitActualType(inTs)).Nit2ndLoops.Set(inTs).NewTsId = new TsIdType(9);
+        ((NitOtherAsmCollection)asm(Table.NitOtherTableId)).Set(new NitOtherFromScratchType(new NwIdType(7)));
+        ((SdtOtherAsmCollection)asm(Table.SdtOtherTableId)).Set(new SdtOtherFromSdtOtherType(inTs)).SdtOtherSubtableFilter.FilterType = SelectionMethod.Negative;
+        ((EitPfOtherAsmCollection)asm(Table.EitPfOtherTableId)).Set(new EitOtherFromEitActualType(inTs));
+        ((BatAsmCollection)asm(Table.BatTableId)).Set(new BatFromScratchType(new BouquetIdType(3))).Bat2ndLoopNativeTss.Set(inTs).Svcs.Add(svcSel);
+        ((TotAsmCollection)asm(Table.TotTableId)).Set(new TotFromTotType(inTs)).Descrs.LoopDescrFilter.FilterType = SelectionMethod.Negative;
+        Table ext = tsOut.Tables.Set(new TableIdType(0x80), true);
+        ExtTableData data = ext.Data.Set();
+        data.Pid = new PidType(0x200);
+        data.Subtables.Add().Sections.Add(new SectionDataType(new byte[] { 0x80, 0x70, 0x01, 0xAA }));
+        ext.GenerationMode = TableGenerationMode.ExternalData;
+        tsOut.Adaptation.TsWideComps.Add(comp).NewPid = new PidType(0x301);
+        SvcAdap svc = tsOut.Adaptation.Svcs.Add(svcSel);
+        svc.NewSvcId = new SvcIdType(6);
+        svc.NewPcrPid = new PidType(0x302);
+        svc.SvcComps.Add(comp).NewStreamType = new StreamTypeType(0x1B);
+        svc.Ecms.Add(new DvbCaCompSelType(new CasIdType(0x100))).NewPid = new PidType(0x303);
+        tsOut.Adaptation.Emms.Add(new DvbCaCompSelType(new CasIdType(0x200))).NewPid = new PidType(0x304);
+        tsOut.Adaptation.UnrefPids.Add(new DvbPidSelType(new NwIdType(1), new TsIdType(1), new PidType(0x400))).NewPid = new PidType(0x305);
+        string file = Path.GetTempFileName();
+        config.SaveToFile(file);
+
+        var loaded = new RoMuxConfig("d", true);
+        loaded.LoadFromFile(file);
+        File.Delete(file);
+        TableCollection tables = loaded.TsOuts.Get(new LogTsIdType(101)).Tables;
+        Assert.Equal(new TsIdType(9), ((NitActualFromNitActual)((NitActualAsmCollection)tables.Get(Table.NitActualTableId).Assembly)[0]).Nit2ndLoops[0].NewTsId);
+        Assert.Equal(new NwIdType(7), ((NitOtherFromScratch)((NitOtherAsmCollection)tables.Get(Table.NitOtherTableId).Assembly)[0]).NwId);
+        Assert.Equal(SelectionMethod.Negative, ((SdtOtherFromSdtOther)((SdtOtherAsmCollection)tables.Get(Table.SdtOtherTableId).Assembly)[0]).SdtOtherSubtableFilter.FilterType);
+        Assert.IsType<EitOtherFromEitActual>(((EitPfOtherAsmCollection)tables.Get(Table.EitPfOtherTableId).Assembly)[0]);
+        Assert.Equal(svcSel, ((BatFromScratch)((BatAsmCollection)tables.Get(Table.BatTableId).Assembly)[0]).Bat2ndLoopNativeTss[0].Svcs[0]);
+        Assert.Equal(SelectionMethod.Negative, ((TotFromTot)((TotAsmCollection)tables.Get(Table.TotTableId).Assembly)[0]).Descrs.LoopDescrFilter.FilterType);
+        Table extBack = tables.Get(new TableIdType(0x80));
+        Assert.Equal(TableGenerationMode.ExternalData, extBack.GenerationMode);
+        Assert.Equal(new PidType(0x200), extBack.Data[0].Pid);
+        Assert.Equal(new byte[] { 0x80, 0x70, 0x01, 0xAA }, extBack.Data[0].Subtables[0].Sections[0].SectionData);
+        TsAdaptation adap = loaded.TsOuts.Get(new LogTsIdType(101)).Adaptation;
+        Assert.Equal(new PidType(0x301), adap.TsWideComps.Get(comp).NewPid);
+        SvcAdap svcBack = adap.Svcs.Get(svcSel);
+        Assert.Equal(new SvcIdType(6), svcBack.NewSvcId);
+        Assert.Equal(new PidType(0x302), svcBack.NewPcrPid);
+        Assert.Equal(new StreamTypeType(0x1B), svcBack.SvcComps.Get(comp).NewStreamType);
+        Assert.Equal(new PidType(0x303), svcBack.Ecms[0].NewPid);
+        Assert.Equal(new PidType(0x304), adap.Emms[0].NewPid);
+        Assert.Equal(new PidType(0x305), adap.UnrefPids[0].NewPid);
+    }
+
     static CTs OutTs(int logTsId, int svcId)
     {
         var ts = new CTs(new NwIdType(1), new TsIdType(7), new LogTsIdType(logTsId));

@@ -42,6 +42,17 @@ namespace RmxRemotingMuxConfig {
             return inTss;
         }
 
+        public static void ConvertTsFilter(TsSubsetSelType inTss, TsFilter tss) {
+            tss.FilterType = inTss.SelMethod;
+            ConvertTss(inTss.TsSels, tss);
+        }
+
+        public static void ConvertNwFilter(NwSubsetSelType inNws, NwFilter nws) {
+            nws.FilterType = inNws.SelMethod;
+            for (int i = 0; inNws.NwSels != null && i < inNws.NwSels.Length; ++i)
+                nws.Add(inNws.NwSels[i]);
+        }
+
         public static TsSubsetSelType ConvertTsFilter(TsFilter tss) {
             if (tss == null)
                 return new TsSubsetSelType(SelectionMethod.Negative, null);

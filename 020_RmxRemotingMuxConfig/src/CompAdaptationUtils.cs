@@ -44,5 +44,21 @@ namespace RmxRemotingMuxConfig {
             System.Array.Resize(ref list, index);
             return list;
         }
+
+        public static void ConvertCompAdaps(ComponentAdaptationType[] inCompAdaps, CompAdapCollection compAdaps) {
+            for (int index = 0; inCompAdaps != null && index < inCompAdaps.Length; ++index) {
+                ComponentAdaptationType inAdap = inCompAdaps[index];
+                CompAdap compAdap = compAdaps.Get(inAdap.m_gCompSel) ?? compAdaps.Add(inAdap.m_gCompSel);
+                if (inAdap is NewCompPidType)
+                    compAdap.NewPid = ((NewCompPidType)inAdap).m_Pid;
+                else if (inAdap is NewCompStreamTypeType)
+                    compAdap.NewStreamType = ((NewCompStreamTypeType)inAdap).m_StreamType;
+                else if (inAdap is NewCompComponentTagType)
+                    compAdap.NewCompTag = ((NewCompComponentTagType)inAdap).m_ComponentTag;
+                else if (inAdap is NewPmtEsInfoDescrsType)
+                    DescrUtils.ConvertDescrComposition(((NewPmtEsInfoDescrsType)inAdap).m_DescrSubsetSel,
+                        ((NewPmtEsInfoDescrsType)inAdap).m_gNewDescrs, compAdap.PmtEsInfo);
+            }
+        }
     }
 }

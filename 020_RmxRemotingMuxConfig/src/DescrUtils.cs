@@ -108,6 +108,13 @@ namespace RmxRemotingMuxConfig {
             return new TableAssembler.DescrCompositionType(filter, newDescrs);
         }
 
+        public static void ConvertDescrComposition(DescrSubsetSelType inFilter, ValueType[] inDescrs, DescrComposition descrCompos) {
+            descrCompos.LoopDescrFilter.FilterType = inFilter.SelMethod;
+            for (int i = 0; inFilter.DescrSels != null && i < inFilter.DescrSels.Length; ++i)
+                descrCompos.LoopDescrFilter.Add(inFilter.DescrSels[i]);
+            ConvertDescrs(inDescrs, descrCompos.NewDescrs);
+        }
+
         public static void ConvertDescrSortings(DescriptorUtils.DescrSortOrderType[] inSorting,
             GarleRio.Mux.MuxConfigItf.Tables.TableDescrSorting sorting) {
             sorting.SortOrder = null;

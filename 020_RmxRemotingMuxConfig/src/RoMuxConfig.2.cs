@@ -127,6 +127,8 @@ namespace RmxRemotingMuxConfig
 				tsOut.OutPars.OutPars = (GarleRio.Mux.MuxConfigItf.Out.TsOutParsType)TsInUtils.ConvertPars(tsOutCfg.m_TsOutParams, typeof(GarleRio.Mux.MuxConfigItf.Out.TsOutParsType));
 				TsCompositionUtils.ConvertTsComposition(tsOutCfg.m_TsComposition, tsOut.Composition);
 				tsOut.Adaptation.KeepOrigPid = tsOutCfg.m_KeepOrigPid;
+				if (tsOutCfg.m_TsAdaptation != null)
+					TsAdaptationUtils.ConvertTsAdaptation((TsAdapter.TsAdaptationType)tsOutCfg.m_TsAdaptation, tsOut.Adaptation);
 				if (tsOutCfg.m_TsTableParams != null)
 					tsOut.Tables.MaxTableBitrate = ((TableParamsType)tsOutCfg.m_TsTableParams).m_MaxTableBitrate;
 				for (int j = 0; j < 256; j++)
@@ -176,27 +178,205 @@ namespace RmxRemotingMuxConfig
 				NitActualTableFromScratchType fromScratch = (NitActualTableFromScratchType)inTable;
 				NitActualFromScratch nitAsm = ((NitActualAsmCollection)table.Assembly).Set(new NitActualFromScratchType());
 				DescrUtils.ConvertDescrs(fromScratch.m_gNit1LoopDescrs, nitAsm.Nit1stLoop);
-				for (int i = 0; fromScratch.m_gNitForeignTsDescriptions != null && i < fromScratch.m_gNitForeignTsDescriptions.Length; i++)
-				{
-					ForeignNitTsDescriptionType foreignTs = (ForeignNitTsDescriptionType)fromScratch.m_gNitForeignTsDescriptions[i];
-					DescrUtils.ConvertDescrs(foreignTs.m_gNewTsDescrs, nitAsm.Nit2ndLoopForeignTss.Set(new DvbTsSelType(foreignTs.m_OnwId, foreignTs.m_TsId)).Descrs);
-				}
-				for (int i = 0; fromScratch.m_gNitNativeTsDescriptions != null && i < fromScratch.m_gNitNativeTsDescriptions.Length; i++)
-				{
-					NativeNitTsDescriptionType nativeTs = (NativeNitTsDescriptionType)fromScratch.m_gNitNativeTsDescriptions[i];
-					DescrUtils.ConvertDescrs(nativeTs.m_gNewTsDescrs, nitAsm.Nit2ndLoopNativeTss.Set(nativeTs.m_gTsSel).Descrs);
-				}
+				ConvertForeignNit2ndLoops(fromScratch.m_gNitForeignTsDescriptions, nitAsm.Nit2ndLoopForeignTss);
+				ConvertNativeNit2ndLoops(fromScratch.m_gNitNativeTsDescriptions, nitAsm.Nit2ndLoopNativeTss);
 				nitAsm.Nit2ndLoopNativeTss.AutoGenSvcList = fromScratch.m_bAutoGenerateSvcList;
 			}
+			else if (inTable is NitActualTableFromNitActual)
+			{
+				NitActualTableFromNitActual fromNitActual = (NitActualTableFromNitActual)inTable;
+				NitActualFromNitActual nitAsm = ((NitActualAsmCollection)table.Assembly).Set(new NitActualFromNitActualType(fromNitActual.m_gTsInSel));
+				DescrCompositionType nit1stLoop = (DescrCompositionType)fromNitActual.m_gNit1LoopDescrComp;
+				DescrUtils.ConvertDescrComposition(nit1stLoop.m_DescrSubsetSel, nit1stLoop.m_gNewDescrs, nitAsm.Nit1stLoop);
+				CollectionUtils.ConvertTsFilter(fromNitActual.m_TsSubsetSelection, nitAsm.Nit2ndLoopFilter);
+				for (int i = 0; fromNitActual.m_gNit2LoopAdaptations != null && i < fromNitActual.m_gNit2LoopAdaptations.Length; i++)
+				{
+					Nit2LoopAdaptationsType inAdap = (Nit2LoopAdaptationsType)fromNitActual.m_gNit2LoopAdaptations[i];
+					DescrCompositionType descrs = (DescrCompositionType)inAdap.m_gNit2LoopComposition;
+					Nit2ndLoopAdap adap = nitAsm.Nit2ndLoops.Set(inAdap.m_gTsSel);
+					adap.NewOnwId = inAdap.m_NewOnwId;
+					adap.NewTsId = inAdap.m_NewTsId;
+					DescrUtils.ConvertDescrComposition(descrs.m_DescrSubsetSel, descrs.m_gNewDescrs, adap.Descrs);
+				}
+				ConvertForeignNit2ndLoops(fromNitActual.m_gNitForeignTsDescriptions, nitAsm.NewNit2ndLoopForeignTss);
+				ConvertNativeNit2ndLoops(fromNitActual.m_gNitNativeTsDescriptions, nitAsm.NewNit2ndLoopNativeTss);
+				nitAsm.NewNit2ndLoopNativeTss.AutoGenSvcList = fromNitActual.m_bAutoGenerateSvcList;
+			}
+			else if (inTable is NitOtherTableAsmInstrType)
+				foreach (NitOtherSubTableAsmInstrType inSub in ((NitOtherTableAsmInstrType)inTable).m_gNitOtherSubTableAsmInstrs)
+				{
+					NitOtherAsmCollection nitAsm = (NitOtherAsmCollection)table.Assembly;
+					if (inSub is NitOtherSubTableFromNitActualType)
+						nitAsm.Set(new NitOtherFromNitActualType(((NitOtherSubTableFromNitActualType)inSub).m_gTsInOutSel));
+					else if (inSub is NitOtherSubTableFromNitOtherType)
+					{
+						NitOtherSubTableFromNitOtherType fromNitOther = (NitOtherSubTableFromNitOtherType)inSub;
+						CollectionUtils.ConvertNwFilter(fromNitOther.m_NwSubset, nitAsm.Set(new NitOtherFromNitOtherType(fromNitOther.m_gTsInSel)).NitOtherSubtableFilter);
+					}
+					else if (inSub is NitOtherSubTableFromScratchType)
+					{
+						NitOtherSubTableFromScratchType fromScratch = (NitOtherSubTableFromScratchType)inSub;
+						NitOtherFromScratch sub = nitAsm.Set(new NitOtherFromScratchType(fromScratch.m_NwId));
+						DescrUtils.ConvertDescrs(fromScratch.m_gNit1LoopDescrs, sub.Nit1stLoop);
+						ConvertForeignNit2ndLoops(fromScratch.m_gNitForeignTsDescriptions, sub.Nit2ndLoopForeignTss);
+					}
+					else
+						throw new MuxGeneralException("Invalid NIT subtable assembly instruction type");
+				}
+			else if (inTable is SdtOtherTableAsmInstrType)
+				foreach (SdtOtherSubTableAsmInstrType inSub in ((SdtOtherTableAsmInstrType)inTable).m_gSdtOtherSubTableAsmInstrs)
+				{
+					SdtOtherAsmCollection sdtAsm = (SdtOtherAsmCollection)table.Assembly;
+					if (inSub is SdtOtherSubTableFromSdtActualType)
+						sdtAsm.Set(new SdtOtherFromSdtActualType(((SdtOtherSubTableFromSdtActualType)inSub).m_gTsInOutSel));
+					else if (inSub is SdtOtherSubTableFromSdtOtherType)
+					{
+						SdtOtherSubTableFromSdtOtherType fromSdtOther = (SdtOtherSubTableFromSdtOtherType)inSub;
+						CollectionUtils.ConvertTsFilter(fromSdtOther.m_TsSdtSubset, sdtAsm.Set(new SdtOtherFromSdtOtherType(fromSdtOther.m_gTsInSel)).SdtOtherSubtableFilter);
+					}
+					else if (inSub is SdtOtherSubTableFromScratchType)
+					{
+						SdtOtherSubTableFromScratchType fromScratch = (SdtOtherSubTableFromScratchType)inSub;
+						SdtOtherFromScratch sub = sdtAsm.Set(new SdtOtherFromScratchType(new DvbTsSelType(fromScratch.m_OnwId, fromScratch.m_TsId)));
+						for (int i = 0; fromScratch.m_gSvcDescriptions != null && i < fromScratch.m_gSvcDescriptions.Length; i++)
+						{
+							TableAssembler.SvcDescriptionType svc = (TableAssembler.SvcDescriptionType)fromScratch.m_gSvcDescriptions[i];
+							DescrUtils.ConvertDescrs(svc.m_gSvcDescrs, sub.SvcLoops.Set(svc.m_SvcId, svc.m_EitSchedFlag, svc.m_EitPfFlag,
+								svc.m_RunningStatus, svc.m_FreeCaMode).Descrs);
+						}
+					}
+					else
+						throw new MuxGeneralException("Invalid SDT subtable assembly instruction type");
+				}
+			else if (inTable is BatTableAsmInstrType)
+				foreach (BatSubTableFromScratchType inSub in ((BatTableAsmInstrType)inTable).m_gBatSubTableAsmInstrs)
+				{
+					BatFromScratch batAsm = ((BatAsmCollection)table.Assembly).Set(new BatFromScratchType(inSub.m_BouquetId));
+					DescrUtils.ConvertDescrs(inSub.m_gBat1LoopDescrs, batAsm.Bat1stLoop);
+					for (int i = 0; inSub.m_gNativeBatTsDescriptions != null && i < inSub.m_gNativeBatTsDescriptions.Length; i++)
+					{
+						NativeBatTsDescriptionType nativeTs = (NativeBatTsDescriptionType)inSub.m_gNativeBatTsDescriptions[i];
+						Bat2ndLoopNativeTs ts = batAsm.Bat2ndLoopNativeTss.Set(nativeTs.m_gTsSel);
+						CollectionUtils.ConvertSvcs(nativeTs.m_gSvcSels, ts.Svcs);
+						DescrUtils.ConvertDescrs(nativeTs.m_gNewTsDescrs, ts.Descrs);
+					}
+					for (int i = 0; inSub.m_gForeignBatTsDescriptions != null && i < inSub.m_gForeignBatTsDescriptions.Length; i++)
+					{
+						ForeignBatTsDescriptionType foreignTs = (ForeignBatTsDescriptionType)inSub.m_gForeignBatTsDescriptions[i];
+						SvcIdSvcTypePairType[] svcs = null;
+						if (foreignTs.m_gSvcPars != null)
+						{
+							svcs = new SvcIdSvcTypePairType[foreignTs.m_gSvcPars.Length];
+							for (int k = 0; k < svcs.Length; k++)
+								svcs[k] = new SvcIdSvcTypePairType(foreignTs.m_gSvcPars[k].SvcId, foreignTs.m_gSvcPars[k].SvcType);
+						}
+						DescrUtils.ConvertDescrs(foreignTs.m_gNewTsDescrs,
+							batAsm.Bat2ndLoopForeignTss.Set(new DvbTsSelType(foreignTs.m_OnwId, foreignTs.m_TsId), svcs).Descrs);
+					}
+				}
 			else if (inTable is EitActualTableAsmInstrType)
 				ConvertEitActualGeneration((EitActualTableAsmInstrType)inTable, table.Assembly);
+			else if (inTable is EitOtherTableAsmInstrType)
+				ConvertEitOtherGeneration((EitOtherTableAsmInstrType)inTable, table.Assembly);
 			else if (inTable is TableAssembler.TotFromScratchType)
 				DescrUtils.ConvertDescrs(((TableAssembler.TotFromScratchType)inTable).m_gNewTotLoopDescrs,
 					((TotAsmCollection)table.Assembly).Set(new GarleRio.Mux.MuxConfigItf.Tables.TotFromScratchType()).Descrs);
+			else if (inTable is TableAssembler.TotFromTotType)
+			{
+				TableAssembler.TotFromTotType fromTot = (TableAssembler.TotFromTotType)inTable;
+				DescrUtils.ConvertDescrComposition(fromTot.m_DescrSubsetSel, fromTot.m_gNewTotLoopDescrs,
+					((TotAsmCollection)table.Assembly).Set(new GarleRio.Mux.MuxConfigItf.Tables.TotFromTotType(fromTot.m_gTsSel)).Descrs);
+			}
+			else if (inTable is TableExternallySuppliedType)
+			{
+				TableExternallySuppliedType supplied = (TableExternallySuppliedType)inTable;
+				ExtTableData data = table.Data.Set();
+				data.Pid = supplied.m_ExternalTableProperties.m_Pid;
+				data.ManageVersion = supplied.m_ExternalTableProperties.m_bVersionMgmt;
+				data.AddCrc = supplied.m_ExternalTableProperties.m_bAddCrc;
+				data.SyntaxIndicator = supplied.m_ExternalTableProperties.m_SyntaxIndicator;
+				data.PrivateIndicator = supplied.m_ExternalTableProperties.m_PrivateIndicator;
+				foreach (RawSubTableDataType subtable in supplied.m_gRawTableData)
+				{
+					SectionCollection sections = data.Subtables.Add().Sections;
+					foreach (RawSectionDataType section in subtable.m_gRawSubTableData)
+						sections.Add(new SectionDataType(section.m_gRawSectionData, DescrUtils.ConvertAttribResolutions(section.m_gAttribResolutions)));
+				}
+				table.GenerationMode = TableGenerationMode.ExternalData;
+			}
 			else
 				throw new MuxGeneralException("Invalid table assembly instruction type");
-			if (table.GenerationMode != TableGenerationMode.FromComposition)
+			if (table.GenerationMode == TableGenerationMode.NotGenerated)
 				table.GenerationMode = TableGenerationMode.Assembled;
+		}
+
+		/// <summary>
+		/// Convert stored TS descriptions of a NIT 2nd loop (other networks / own network).
+		/// </summary>
+		private static void ConvertForeignNit2ndLoops(ValueType[] inTss, Nit2ndLoopForeignTsCollection tss)
+		{
+			for (int i = 0; inTss != null && i < inTss.Length; i++)
+			{
+				ForeignNitTsDescriptionType foreignTs = (ForeignNitTsDescriptionType)inTss[i];
+				DescrUtils.ConvertDescrs(foreignTs.m_gNewTsDescrs, tss.Set(new DvbTsSelType(foreignTs.m_OnwId, foreignTs.m_TsId)).Descrs);
+			}
+		}
+
+		private static void ConvertNativeNit2ndLoops(ValueType[] inTss, Nit2ndLoopNativeTsCollection tss)
+		{
+			for (int i = 0; inTss != null && i < inTss.Length; i++)
+			{
+				NativeNitTsDescriptionType nativeTs = (NativeNitTsDescriptionType)inTss[i];
+				DescrUtils.ConvertDescrs(nativeTs.m_gNewTsDescrs, tss.Set(nativeTs.m_gTsSel).Descrs);
+			}
+		}
+
+		/// <summary>
+		/// Convert stored event descriptions of an EIT subtable.
+		/// </summary>
+		private static void ConvertEvents(ValueType[] inEvents, EitEventCollection events)
+		{
+			for (int j = 0; inEvents != null && j < inEvents.Length; j++)
+			{
+				EventDescriptionType ev = (EventDescriptionType)inEvents[j];
+				DescrUtils.ConvertDescrs(ev.m_gEventDescrs, events.Set(ev.m_EventId, ev.m_EventType, ev.m_StartTime.ToDateTime(),
+					TimeSpan.FromSeconds(ev.m_Duration.ToNumSeconds()), ev.m_RunningStatus, ev.m_FreeCaMode).Descrs);
+			}
+		}
+
+		/// <summary>
+		/// Convert the stored generation of an EIT other table (present/following or schedule).
+		/// </summary>
+		private static void ConvertEitOtherGeneration(EitOtherTableAsmInstrType inEit, SubtableAsmCollection eitAsm)
+		{
+			EitPfOtherAsmCollection pfAsm = eitAsm as EitPfOtherAsmCollection;
+			EitSchedOtherAsmCollection schedAsm = eitAsm as EitSchedOtherAsmCollection;
+			if (pfAsm != null)
+				pfAsm.FilterPfEvents = inEit.m_bFilterPfEvents;
+			else
+				schedAsm.PassNumSegments = inEit.m_iMaxNrSegments;
+			foreach (EitOtherSubTableAsmInstrType inSub in inEit.m_gEitOtherSubTableAsmInstrs)
+			{
+				if (inSub is EitOtherSubTableFromEitActualType)
+				{
+					EitOtherFromEitActualType sub = new EitOtherFromEitActualType(((EitOtherSubTableFromEitActualType)inSub).m_gTsInOutSel);
+					if (pfAsm != null) pfAsm.Set(sub); else schedAsm.Set(sub);
+				}
+				else if (inSub is EitOtherSubTableFromEitOtherType)
+				{
+					EitOtherSubTableFromEitOtherType fromEitOther = (EitOtherSubTableFromEitOtherType)inSub;
+					EitOtherFromEitOtherType sub = new EitOtherFromEitOtherType(fromEitOther.m_gTsInSel);
+					CollectionUtils.ConvertTsFilter(fromEitOther.m_TsEitSubset, (pfAsm != null ? pfAsm.Set(sub) : schedAsm.Set(sub)).EitOtherSubtableFilter);
+				}
+				else if (inSub is EitOtherSubTableFromScratchType)
+				{
+					EitOtherSubTableFromScratchType fromScratch = (EitOtherSubTableFromScratchType)inSub;
+					EitOtherFromScratchType sub = new EitOtherFromScratchType(new DvbSvcSelType(fromScratch.m_OnwId, fromScratch.m_TsId, fromScratch.m_SvcId));
+					ConvertEvents(fromScratch.m_gEventDescriptions, (pfAsm != null ? pfAsm.Set(sub) : schedAsm.Set(sub)).Events);
+				}
+				else
+					throw new MuxGeneralException("Invalid EIT subtable assembly instruction type");
+			}
 		}
 
 		/// <summary>
@@ -236,13 +416,7 @@ namespace RmxRemotingMuxConfig
 				{
 					EitActualSubTableFromScratchType fromScratch = (EitActualSubTableFromScratchType)inSub;
 					EitActualFromScratchType sub = new EitActualFromScratchType(fromScratch.m_gSvcSel);
-					EitEventCollection events = (pfAsm != null ? pfAsm.Set(sub) : schedAsm.Set(sub)).Events;
-					for (int j = 0; fromScratch.m_gEventDescriptions != null && j < fromScratch.m_gEventDescriptions.Length; j++)
-					{
-						EventDescriptionType ev = (EventDescriptionType)fromScratch.m_gEventDescriptions[j];
-						DescrUtils.ConvertDescrs(ev.m_gEventDescrs, events.Set(ev.m_EventId, ev.m_EventType, ev.m_StartTime.ToDateTime(),
-							TimeSpan.FromSeconds(ev.m_Duration.ToNumSeconds()), ev.m_RunningStatus, ev.m_FreeCaMode).Descrs);
-					}
+					ConvertEvents(fromScratch.m_gEventDescriptions, (pfAsm != null ? pfAsm.Set(sub) : schedAsm.Set(sub)).Events);
 				}
 				else
 					throw new MuxGeneralException("Invalid EIT subtable assembly instruction type");

@@ -44,5 +44,37 @@ namespace RmxRemotingMuxConfig {
             }
             return list.ToArray();
         }
+
+        public static void ConvertSvcAdaptations(SvcAdaptationType[] inSvcAdaps, SvcAdapCollection svcAdaps) {
+            for (int index = 0; inSvcAdaps != null && index < inSvcAdaps.Length; ++index) {
+                SvcAdaptationType inAdap = inSvcAdaps[index];
+                SvcAdap svcAdap = svcAdaps.Get(inAdap.SvcSel) ?? svcAdaps.Add(inAdap.SvcSel);
+                if (inAdap is NewSvcIdType)
+                    svcAdap.NewSvcId = ((NewSvcIdType)inAdap).m_SvcId;
+                else if (inAdap is NewSvcTypeType)
+                    svcAdap.NewSvcType = ((NewSvcTypeType)inAdap).m_SvcType;
+                else if (inAdap is NewPmtPidType)
+                    svcAdap.NewPmtPid = ((NewPmtPidType)inAdap).m_PmtPid;
+                else if (inAdap is NewEitSchedFlagType)
+                    svcAdap.NewEitSchedFlag = ((NewEitSchedFlagType)inAdap).m_EitSchedFlag;
+                else if (inAdap is NewEitPfFlagType)
+                    svcAdap.NewEitPfFlag = ((NewEitPfFlagType)inAdap).m_EitPfFlag;
+                else if (inAdap is NewRunningStatusType)
+                    svcAdap.NewRunningStatus = ((NewRunningStatusType)inAdap).m_RunningStatus;
+                else if (inAdap is NewFreeCaModeType)
+                    svcAdap.NewFreeCaMode = ((NewFreeCaModeType)inAdap).m_FreeCaMode;
+                else if (inAdap is NewPmt1LoopDescrsType)
+                    DescrUtils.ConvertDescrComposition(((NewPmt1LoopDescrsType)inAdap).m_DescrSubsetSel,
+                        ((NewPmt1LoopDescrsType)inAdap).m_gNewDescrs, svcAdap.Pmt1stLoop);
+                else if (inAdap is NewSdtSvcDescrsType)
+                    DescrUtils.ConvertDescrComposition(((NewSdtSvcDescrsType)inAdap).m_DescrSubsetSel,
+                        ((NewSdtSvcDescrsType)inAdap).m_gNewDescrs, svcAdap.SdtLoop);
+                else if (inAdap is TsAdapter.NewPcrByCompSelType) {
+                    TsAdapter.NewPcrByCompSelType byComp = (TsAdapter.NewPcrByCompSelType)inAdap;
+                    svcAdap.NewPcrStream.PcrStreamSel = new GarleRio.Mux.MuxConfigItf.Out.NewPcrByCompSelType(byComp.m_gPcrSvcSel, byComp.m_gPcrCompSel);
+                } else if (inAdap is NewPcrByElemSelType)
+                    svcAdap.NewPcrStream.PcrStreamSel = new NewPcrByPidSelType(((NewPcrByElemSelType)inAdap).m_gPcrElemSel);
+            }
+        }
     }
 }

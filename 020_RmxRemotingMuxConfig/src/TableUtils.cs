@@ -679,22 +679,26 @@ namespace RmxRemotingMuxConfig
                                         CommonTypes.TableIdType tableId)
         {
             ExtTableData data = extData[0];
-            System.Collections.Generic.List<System.ValueType> sections =
-                            new System.Collections.Generic.List<System.ValueType>();
-            for (int i = 0; i < data.Subtables.Count; ++i)
-                for (int j = 0; j < data.Subtables[i].Sections.Count; ++j)
+            System.ValueType[] subtables = new System.ValueType[data.Subtables.Count];
+            for (int i = 0; i < subtables.Length; ++i)
+            {
+                TableAssembler.RawSectionDataType[] sections =
+                            new TableAssembler.RawSectionDataType[data.Subtables[i].Sections.Count];
+                for (int j = 0; j < sections.Length; ++j)
                 {
                     SectionDataType section = data.Subtables[i].Sections[j];
-                    sections.Add(new TableAssembler.RawSectionDataType(
+                    sections[j] = new TableAssembler.RawSectionDataType(
                                         section.SectionData,
-                                        DescrUtils.ConvertAttribResolutions(section.AttrResolutions)));
+                                        DescrUtils.ConvertAttribResolutions(section.AttrResolutions));
                 }
+                subtables[i] = new TableAssembler.RawSubTableDataType(sections);
+            }
 
             return new TableAssembler.TableExternallySuppliedType(
                             new TableAssembler.ExternalTablePropertiesType(
                                         tableId, data.Pid, data.ManageVersion, data.AddCrc,
                                         data.SyntaxIndicator, data.PrivateIndicator),
-                            sections.ToArray());
+                            subtables);
         }
 
         public static TableAssembler.TableAsmAndGenType ConvertAsmInstrs(

@@ -69,5 +69,41 @@ namespace RmxRemotingMuxConfig {
                 newPcrPidAdaptations, newEsPidAdaptations, newEmmPidAdaptations, ecmAdapstationsTemp);
             return adaptType;
         }
+
+        public static void ConvertTsAdaptation(TsAdaptationType inTsAdap, TsAdaptation tsAdap) {
+            CompAdaptationUtils.ConvertCompAdaps(inTsAdap.m_gTsWideCompAdaptations, tsAdap.TsWideComps);
+            for (int index = 0; inTsAdap.m_gSvcWideCompAdaptations != null && index < inTsAdap.m_gSvcWideCompAdaptations.Length; ++index) {
+                SvcComponentAdaptationType svcComps = (SvcComponentAdaptationType)inTsAdap.m_gSvcWideCompAdaptations[index];
+                CompAdaptationUtils.ConvertCompAdaps(svcComps.m_gCompAdaptation,
+                    (tsAdap.Svcs.Get(svcComps.m_gSvcSel) ?? tsAdap.Svcs.Add(svcComps.m_gSvcSel)).SvcComps);
+            }
+            SvcAdaptationUtils.ConvertSvcAdaptations(inTsAdap.m_gSvcAdaptations, tsAdap.Svcs);
+            for (int index = 0; inTsAdap.m_gPcrAdaptations != null && index < inTsAdap.m_gPcrAdaptations.Length; ++index) {
+                if (inTsAdap.m_gPcrAdaptations[index] is NewPcrPidType) {
+                    NewPcrPidType newPcrPid = (NewPcrPidType)inTsAdap.m_gPcrAdaptations[index];
+                    (tsAdap.Svcs.Get(newPcrPid.m_gSvcSel) ?? tsAdap.Svcs.Add(newPcrPid.m_gSvcSel)).NewPcrPid = newPcrPid.m_Pid;
+                }
+            }
+            for (int index = 0; inTsAdap.m_gElemAdaptations != null && index < inTsAdap.m_gElemAdaptations.Length; ++index) {
+                if (inTsAdap.m_gElemAdaptations[index] is NewElemPidType) {
+                    NewElemPidType newEsPid = (NewElemPidType)inTsAdap.m_gElemAdaptations[index];
+                    tsAdap.UnrefPids.Set(newEsPid.m_gElemSel).NewPid = newEsPid.m_Pid;
+                }
+            }
+            ConvertCaCompAdaps(inTsAdap.m_gEmmAdaptations, tsAdap.Emms);
+            for (int index = 0; inTsAdap.m_gEcmAdaptations != null && index < inTsAdap.m_gEcmAdaptations.Length; ++index) {
+                EcmAdaptationType ecms = (EcmAdaptationType)inTsAdap.m_gEcmAdaptations[index];
+                ConvertCaCompAdaps(ecms.m_gCaCompAdaptation, (tsAdap.Svcs.Get(ecms.m_gSvcSel) ?? tsAdap.Svcs.Add(ecms.m_gSvcSel)).Ecms);
+            }
+        }
+
+        private static void ConvertCaCompAdaps(CaCompAdaptationType[] inCaCompAdaps, CaCompAdapCollection caCompAdaps) {
+            for (int index = 0; inCaCompAdaps != null && index < inCaCompAdaps.Length; ++index) {
+                if (inCaCompAdaps[index] is NewCaCompPidType) {
+                    NewCaCompPidType newCaCompPid = (NewCaCompPidType)inCaCompAdaps[index];
+                    caCompAdaps.Set(newCaCompPid.m_gCaCompSel).NewPid = newCaCompPid.m_Pid;
+                }
+            }
+        }
     }
 }
