@@ -210,7 +210,8 @@ public class ConfigTests
             new TsAdapter.ComponentAdaptationType[] { new TsAdapter.NewCompPidType(compSel, new PidType(0x200), AssignmentType.Mandatory) },
             null,
             new TsAdapter.SvcAdaptationType[] { new TsAdapter.NewSvcIdType(svcSel, new SvcIdType(7), AssignmentType.Preferred),
-                                                new TsAdapter.NewSvcTypeType(svcSel, new SvcTypeType(2)) },
+                                                new TsAdapter.NewSvcTypeType(svcSel, new SvcTypeType(2)),
+                                                new TsAdapter.NewPcrByCompSelType(svcSel, svcSel, compSel) },
             new TsAdapter.PcrAdaptationType[] { new TsAdapter.NewPcrPidType(svcSel, new PidType(0x300), AssignmentType.Mandatory) },
             null, null, null);
         var outConfig = new TsOutConfigType { m_NwId = new NwIdType(1), m_OnwId = NwIdType.Undefined, m_TsId = new TsIdType(1),
@@ -229,5 +230,7 @@ public class ConfigTests
         Assert.Equal(7, ((TsAdapter.NewSvcIdType)read.m_gSvcAdaptations[0]).m_SvcId.m_SvcId);
         Assert.Equal(2, ((TsAdapter.NewSvcTypeType)read.m_gSvcAdaptations[1]).m_SvcType.m_SvcType);
         Assert.Equal(0x300, ((TsAdapter.NewPcrPidType)read.m_gPcrAdaptations.Single()).m_Pid.m_Pid);
+        var pcrByComp = (TsAdapter.NewPcrByCompSelType)read.m_gSvcAdaptations[2];
+        Assert.Equal(2, ((TagCompSelType)pcrByComp.m_gPcrCompSel).ComponentTag.m_ComponentTag);
     }
 }

@@ -87,6 +87,16 @@ namespace RemuxConfigReader
                         adaps.Add(new NewSdtSvcDescrsType(svcSel, CXmlSelectors.GetDescrSubsetSelector(node.SelectSingleNode("DescrSubsetSelector")),
                                                           GetNewDescrs(node)));
                         break;
+                    case "NewPcrNone":
+                        adaps.Add(new NewPcrNoneType(svcSel));
+                        break;
+                    case "NewPcrByCompSel":
+                        adaps.Add(new NewPcrByCompSelType(svcSel, CXmlSelectors.GetSvcSelector(node.SelectSingleNode("SvcSelector")),
+                                                          CXmlSelectors.GetCompSelector(node.SelectSingleNode("CompSelector"))));
+                        break;
+                    case "NewPcrByElemSel":
+                        adaps.Add(new NewPcrByElemSelType(svcSel, CXmlSelectors.GetPidSelector(node.SelectSingleNode("PidSelector"))));
+                        break;
                 }
             }
             return adaps.ToArray();
@@ -130,6 +140,13 @@ namespace RemuxConfigReader
                     CXmlSelectors.SetDescrSubsetSelector(xmlDoc, node, ((NewSdtSvcDescrsType)svcAdaps[i]).m_DescrSubsetSel);
                     CXmlDescriptors.SetNewDescriptors(xmlDoc, node, ((NewSdtSvcDescrsType)svcAdaps[i]).m_gNewDescrs);
                 }
+                else if (svcAdaps[i] is NewPcrByCompSelType)
+                {
+                    CXmlSelectors.SetSvcSelector(xmlDoc, node, ((NewPcrByCompSelType)svcAdaps[i]).m_gPcrSvcSel);
+                    CXmlSelectors.SetCompSelector(xmlDoc, node, ((NewPcrByCompSelType)svcAdaps[i]).m_gPcrCompSel);
+                }
+                else if (svcAdaps[i] is NewPcrByElemSelType)
+                    CXmlSelectors.SetPidSelector(xmlDoc, node, ((NewPcrByElemSelType)svcAdaps[i]).m_gPcrElemSel);
             }
         }
 
