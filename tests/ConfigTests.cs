@@ -12,14 +12,6 @@ using Xunit;
 
 public class ConfigTests
 {
-    static string SamplePath()
-    {
-        var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-        while (!File.Exists(Path.Combine(dir.FullName, "config", "RemuxConfig.xml")))
-            dir = dir.Parent;
-        return Path.Combine(dir.FullName, "config", "RemuxConfig.xml");
-    }
-
     static CRemuxConfigData Load(string xml)
     {
         var config = CRemuxConfigData.CreateNewRemuxConfigData();
@@ -73,13 +65,13 @@ public class ConfigTests
     public void SampleLoadsAndSurvivesSaveAndLoad()
     {
         var config = CRemuxConfigData.CreateNewRemuxConfigData();
-        config.Load(SamplePath());
+        config.Load(Sample.ConfigPath());
         AssertSample(config);
         config = SaveAndLoad(config);
         AssertSample(config);
         // A loaded file can be saved over.
         string path = Path.GetTempFileName();
-        File.Copy(SamplePath(), path, true);
+        File.Copy(Sample.ConfigPath(), path, true);
         config.Load(path);
         config.Save(path);
         File.Delete(path);
@@ -91,7 +83,7 @@ public class ConfigTests
     [InlineData("<TsOuts><TsOut LogTsId=\"101\" NwId=\"1\" TsId=\"1\"><TsOutPars><IP Bitrate=\"x\" /></TsOutPars></TsOut></TsOuts>", "Bitrate")]
     public void ErrorsEndInConfigDataExceptionNamingTheNode(string part, string named)
     {
-        string xml = File.ReadAllText(SamplePath());
+        string xml = File.ReadAllText(Sample.ConfigPath());
         xml = xml.Substring(0, xml.IndexOf("<TsIns>")) + part + "</RemuxConfig>";
         var e = Assert.Throws<ConfigDataException>(() => Load(xml));
         Assert.Contains(named, e.Message);

@@ -18,14 +18,6 @@ public class HandlersTests
     static object Field(object o, string name) => o.GetType().GetField(name, Any).GetValue(o);
     static object Engine() => typeof(CLogTsIdMapper).Assembly.GetType("CSwMuxEngine").GetMethod("GetEngine", Any).Invoke(null, null);
 
-    static string SamplePath()
-    {
-        var dir = new System.IO.DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-        while (!System.IO.File.Exists(System.IO.Path.Combine(dir.FullName, "config", "RemuxConfig.xml")))
-            dir = dir.Parent;
-        return System.IO.Path.Combine(dir.FullName, "config", "RemuxConfig.xml");
-    }
-
     static LogTsIdDescrType FileIn(int logTsId) =>
         new LogTsIdDescrType(new LogTsIdType(logTsId), new TsFilePortType(0, IoItfType.TsFileIn), "file");
     static LogTsIdDescrType NicOut(int logTsId) =>
@@ -56,7 +48,7 @@ public class HandlersTests
     public void FileInputAndNetworkOutputGiveTopologyAndRegistryIoLocations()
     {
         var config = RemuxConfigData.CRemuxConfigData.CreateNewRemuxConfigData();
-        config.Load(SamplePath());
+        config.Load(Sample.ConfigPath());
         var mapper = new CLogTsIdMapper();
         mapper.SetLogTsIdPortMapping(config.GetLogTsIdIoPortMappings());
 

@@ -25,14 +25,6 @@ public class IoHandlersTests
         return (IDictionary<string, string>)Field(engine.GetType().GetMethod(component, Any).Invoke(engine, new object[] { idx }), "m_gParams");
     }
 
-    static string SamplePath()
-    {
-        var dir = new System.IO.DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-        while (!System.IO.File.Exists(System.IO.Path.Combine(dir.FullName, "config", "RemuxConfig.xml")))
-            dir = dir.Parent;
-        return System.IO.Path.Combine(dir.FullName, "config", "RemuxConfig.xml");
-    }
-
     public IoHandlersTests()
     {
         Registry.CurrentUser.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\IoLocations").Close();
@@ -42,7 +34,7 @@ public class IoHandlersTests
     public void TsOutputAppliesTheConfiguredAndEditedParameters()
     {
         var config = CRemuxConfigData.CreateNewRemuxConfigData();
-        config.Load(SamplePath());
+        config.Load(Sample.ConfigPath());
         var mapper = new CLogTsIdMapper();
         mapper.SetLogTsIdPortMapping(config.GetLogTsIdIoPortMappings());
         var ts = new CTs(new NwIdType(1), new TsIdType(1), new LogTsIdType(101));

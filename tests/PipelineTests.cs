@@ -32,14 +32,6 @@ public class PipelineTests
     static object Field(object o, string name) => o.GetType().GetField(name, Any).GetValue(o);
     static readonly LogTsIdType Out = new LogTsIdType(101);
 
-    static string SamplePath()
-    {
-        var dir = new System.IO.DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-        while (!System.IO.File.Exists(System.IO.Path.Combine(dir.FullName, "config", "RemuxConfig.xml")))
-            dir = dir.Parent;
-        return System.IO.Path.Combine(dir.FullName, "config", "RemuxConfig.xml");
-    }
-
     // One TS packet holding one long-form section (version 0, current, CRC left 0)
     static IEnumerable<byte> Packet(int pid, int tid, int ext, params byte[] body)
     {
@@ -93,7 +85,7 @@ public class PipelineTests
             // The sample configuration, its file input playing the two-service TS
             string ts = System.IO.Path.GetTempFileName(), xml = System.IO.Path.GetTempFileName();
             System.IO.File.WriteAllBytes(ts, TwoServiceTs());
-            System.IO.File.WriteAllText(xml, System.IO.File.ReadAllText(SamplePath()).Replace("config/sample.ts", ts));
+            System.IO.File.WriteAllText(xml, System.IO.File.ReadAllText(Sample.ConfigPath()).Replace("config/sample.ts", ts));
             Config.Load(xml);
             LogTsIdDescrType[] ports = null;
             Dictionary<LogTsIdType, TsOutConfigType> outs = null;

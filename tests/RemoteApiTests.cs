@@ -60,24 +60,16 @@ public class RemoteApiTests
 
     class MuxAppCb : IRoCbMuxApp
     {
-        public string MaiGetStartupConfig() => SampleConfig();
+        public string MaiGetStartupConfig() => Sample.ConfigPath();
         public void MaiSetStartupConfig(string filename) { }
         public bool MaiShutdown() => false;
-    }
-
-    static string SampleConfig()
-    {
-        var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-        while (!File.Exists(Path.Combine(dir.FullName, "config", "RemuxConfig.xml")))
-            dir = dir.Parent;
-        return Path.Combine(dir.FullName, "config", "RemuxConfig.xml");
     }
 
     // A copy: the configuration is opened unshared and other test classes read the sample
     static string SampleCopy()
     {
         string file = Path.GetTempFileName();
-        File.Copy(SampleConfig(), file, true);
+        File.Copy(Sample.ConfigPath(), file, true);
         return file;
     }
 
@@ -88,7 +80,7 @@ public class RemoteApiTests
     {
         IMuxApp app = App.Value;
         Assert.Equal(MuxState.Stopped, app.GetState());
-        Assert.Equal(SampleConfig(), app.GetStartupConfig());
+        Assert.Equal(Sample.ConfigPath(), app.GetStartupConfig());
 
         IMuxConfigs configs = Client<IMuxConfigs>();
         MuxConfig config = configs.Add("sample");

@@ -33,12 +33,9 @@ public class StartTests
     // The shipped sample with its play list naming the shipped TS file by its full path.
     static string SampleConfig()
     {
-        var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-        while (!File.Exists(Path.Combine(dir.FullName, "config", "RemuxConfig.xml")))
-            dir = dir.Parent;
-        string config = Path.Combine(Path.GetTempPath(), "StartSample.xml");
-        File.WriteAllText(config, File.ReadAllText(Path.Combine(dir.FullName, "config", "RemuxConfig.xml"))
-            .Replace("config/sample.ts", Path.Combine(dir.FullName, "config", "sample.ts")));
+        string sample = Sample.ConfigPath(), config = Path.Combine(Path.GetTempPath(), "StartSample.xml");
+        File.WriteAllText(config, File.ReadAllText(sample)
+            .Replace("config/sample.ts", Path.Combine(Path.GetDirectoryName(sample), "sample.ts")));
         return config;
     }
 
