@@ -53,8 +53,8 @@ namespace RemuxConfigReader
                 GetSvcSelectors((gNode == null) ? null : gNode.SelectSingleNode(elDirectSelectedSvcs)),
                 CXmlSelectors.GetCompSubsetSelector((svcCompsNode == null) ? null : svcCompsNode.SelectSingleNode("CompSubsetSelector")),
                 CXmlSelectors.GetCaCompSubsetSelector((svcCompsNode == null) ? null : svcCompsNode.SelectSingleNode("CaCompSubsetSelector")),
-                GetEmmStreams((gNode == null) ? null : gNode.SelectSingleNode(elEmmStreams)),
-                GetElemStreams((gNode == null) ? null : gNode.SelectSingleNode(elElemStreams)));
+                CXmlTsOutPars.GetEmmStreams((gNode == null) ? null : gNode.SelectSingleNode(elEmmStreams)),
+                CXmlTsOutPars.GetElemStreams((gNode == null) ? null : gNode.SelectSingleNode(elElemStreams)));
         }
 
         public static void SetTsWideComposition(XmlDocument xmlDoc, XmlNode parentNode,
@@ -85,8 +85,8 @@ namespace RemuxConfigReader
             CXmlSelectors.SetCompSubsetSelector(xmlDoc, svcCompsNode, tsWideCompos.m_CompSubsetSel);
             CXmlSelectors.SetCaCompSubsetSelector(xmlDoc, svcCompsNode, tsWideCompos.m_EcmSubsetSel);
 
-            SetEmmStreams(xmlDoc, node, tsWideCompos.m_gEmmStreams);
-            SetElemStreams(xmlDoc, node, tsWideCompos.m_gElemStreams);
+            CXmlTsOutPars.SetEmmStreams(xmlDoc, node, tsWideCompos.m_gEmmStreams);
+            CXmlTsOutPars.SetElemStreams(xmlDoc, node, tsWideCompos.m_gElemStreams);
         }
 
         public static ValueType GetSvcWideComposition(XmlNode gNode)
@@ -168,55 +168,6 @@ namespace RemuxConfigReader
             for (int i = 0; i < svcNodes.Count; i++)
                 svcSels[i] = CXmlSelectors.GetSvcSelector(svcNodes[i]);
             return svcSels;
-        }
-
-        private static TsEmmSubsetType[] GetEmmStreams(XmlNode gNode)
-        {
-            if (gNode == null)
-                return null;
-
-            XmlNodeList emmSubsetNodes = gNode.SelectNodes(elEmmsSubset);
-            TsEmmSubsetType[] emms = new TsEmmSubsetType[emmSubsetNodes.Count];
-            for (int i = 0; i < emmSubsetNodes.Count; i++)
-                emms[i] = new TsEmmSubsetType(CXmlSelectors.GetTsSelector(emmSubsetNodes[i].SelectSingleNode("TsSelector")),
-                                              CXmlSelectors.GetCaCompSubsetSelector(emmSubsetNodes[i].SelectSingleNode("CaCompSubsetSelector")));
-            return emms;
-        }
-
-        private static void SetEmmStreams(XmlDocument xmlDoc, XmlNode parentNode, TsEmmSubsetType[] emms)
-        {
-            if (emms == null || emms.Length == 0)
-                return;
-
-            XmlNode node = ConfigUtils.CreateXmlChildElem(xmlDoc, parentNode, elEmmStreams, "EMM stream selection");
-            for (int i = 0; i < emms.Length; i++)
-            {
-                XmlNode emmSubsetNode = ConfigUtils.CreateXmlChildElem(xmlDoc, node, elEmmsSubset, "");
-                CXmlSelectors.SetTsSelector(xmlDoc, emmSubsetNode, emms[i].TsSel);
-                CXmlSelectors.SetCaCompSubsetSelector(xmlDoc, emmSubsetNode, emms[i].EmmSubset);
-            }
-        }
-
-        private static PidSelType[] GetElemStreams(XmlNode gNode)
-        {
-            if (gNode == null)
-                return null;
-
-            XmlNodeList pidNodes = gNode.SelectNodes("PidSelector");
-            PidSelType[] pidSels = new PidSelType[pidNodes.Count];
-            for (int i = 0; i < pidNodes.Count; i++)
-                pidSels[i] = CXmlSelectors.GetPidSelector(pidNodes[i]);
-            return pidSels;
-        }
-
-        private static void SetElemStreams(XmlDocument xmlDoc, XmlNode parentNode, PidSelType[] pidSels)
-        {
-            if (pidSels == null || pidSels.Length == 0)
-                return;
-
-            XmlNode node = ConfigUtils.CreateXmlChildElem(xmlDoc, parentNode, elElemStreams, "Elementary stream selection");
-            for (int i = 0; i < pidSels.Length; i++)
-                CXmlSelectors.SetPidSelector(xmlDoc, node, pidSels[i]);
         }
     }
 }

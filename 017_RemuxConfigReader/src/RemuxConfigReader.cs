@@ -182,7 +182,7 @@ namespace RemuxConfigReader
         
         //Get EMM streams
         //================
-        private static TsEmmSubsetType[] GetEmmStreams(XmlNode gNode)
+        internal static TsEmmSubsetType[] GetEmmStreams(XmlNode gNode)
         {
             //The inNode should be valid but check just in case
             if ( gNode == null)
@@ -210,7 +210,7 @@ namespace RemuxConfigReader
         }
 
         //Set the Emm subsets
-        private static void SetEmmStreams(XmlDocument xmlDoc, XmlNode parentNode, TsEmmSubsetType[] emms)
+        internal static void SetEmmStreams(XmlDocument xmlDoc, XmlNode parentNode, TsEmmSubsetType[] emms)
         {
             if (parentNode == null)
                 return;
@@ -240,7 +240,7 @@ namespace RemuxConfigReader
 
         //Get elementary streams
         //======================
-        private static PidSelType[] GetElemStreams(XmlNode gNode)
+        internal static PidSelType[] GetElemStreams(XmlNode gNode)
         {
             //The inNode should be valid but check just in case
             if (gNode == null)
@@ -261,7 +261,7 @@ namespace RemuxConfigReader
         }
 
         //Set the elementary stream selectors
-        private static void SetElemStreams(XmlDocument xmlDoc, XmlNode parentNode, PidSelType[] pidSels)
+        internal static void SetElemStreams(XmlDocument xmlDoc, XmlNode parentNode, PidSelType[] pidSels)
         {
             if (parentNode == null)
                 return;
