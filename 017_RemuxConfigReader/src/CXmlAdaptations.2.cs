@@ -69,7 +69,7 @@ namespace RemuxConfigReader
                         break;
                     case "NewPmt1LoopDescrs":
                         adaps.Add(new NewPmt1LoopDescrsType(svcSel, CXmlSelectors.GetDescrSubsetSelector(node.SelectSingleNode("DescrSubsetSelector")),
-                                                            GetNewDescrs(node)));
+                                                            CXmlDescriptors.GetChildNewDescriptors(node)));
                         break;
                     case "NewEitSchedFlag":
                         adaps.Add(new NewEitSchedFlagType(svcSel, CXmlAttributes.GetEitSchedFlagAttr(node)));
@@ -85,7 +85,7 @@ namespace RemuxConfigReader
                         break;
                     case "NewSdtSvcDescrs":
                         adaps.Add(new NewSdtSvcDescrsType(svcSel, CXmlSelectors.GetDescrSubsetSelector(node.SelectSingleNode("DescrSubsetSelector")),
-                                                          GetNewDescrs(node)));
+                                                          CXmlDescriptors.GetChildNewDescriptors(node)));
                         break;
                     case "NewPcrNone":
                         adaps.Add(new NewPcrNoneType(svcSel));
@@ -150,13 +150,6 @@ namespace RemuxConfigReader
             }
         }
 
-        //The new descriptors of a descriptor adaptation
-        private static ValueType[] GetNewDescrs(XmlNode gNode)
-        {
-            XmlNode node = gNode.SelectSingleNode("NewDescriptors");
-            return node == null ? new ValueType[0] : CXmlDescriptors.GetNewDescriptors(node);
-        }
-
         //Component adaptations of one component
         private static ComponentAdaptationType[] GetComponentAdaptation(XmlNode gNode)
         {
@@ -180,7 +173,7 @@ namespace RemuxConfigReader
                         break;
                     case "NewPmtEsInfoDescrs":
                         adaps.Add(new NewPmtEsInfoDescrsType(compSel, CXmlSelectors.GetDescrSubsetSelector(node.SelectSingleNode("DescrSubsetSelector")),
-                                                             GetNewDescrs(node)));
+                                                             CXmlDescriptors.GetChildNewDescriptors(node)));
                         break;
                 }
             }

@@ -21,6 +21,15 @@ namespace RemuxConfigReader
         }
 
         /// <summary>
+        /// ! \brief Gets the new descriptors in the NewDescriptors child of a node; none when it has no such child
+        /// </summary>
+        public static ValueType[] GetChildNewDescriptors(XmlNode gNode)
+        {
+            XmlNode node = gNode.SelectSingleNode("NewDescriptors");
+            return node == null ? new ValueType[0] : GetNewDescriptors(node);
+        }
+
+        /// <summary>
         /// ! \brief Set the Node's new descriptor settings in a child node of the given name
         /// </summary>
         public static void SetNewDescriptors(XmlDocument xmlDoc, XmlNode parentNode, ValueType[] newDescrs, string nodeName)

@@ -73,7 +73,7 @@ namespace RemuxConfigReader
                 return new NitActualTableFromNitOtherType(CXmlSelectors.GetTsSelector(node.SelectSingleNode("TsInSelector")),
                                                           CXmlSelectors.GetNwSelector(node.SelectSingleNode("NwSelector")));
             if ((node = tableNode.SelectSingleNode("NitActualFromScratch")) != null)
-                return new NitActualTableFromScratchType(GetDescriptors(node), GetForeignTsDescriptions(node),
+                return new NitActualTableFromScratchType(CXmlDescriptors.GetChildNewDescriptors(node), GetForeignTsDescriptions(node),
                                                          GetNativeTsDescriptions(node), CXmlAttributes.GetAutoGenSvcListDescrFlag(node));
             if ((node = tableNode.SelectSingleNode("NitActualFromNitActual")) != null)
             {
@@ -118,7 +118,7 @@ namespace RemuxConfigReader
                         for (int k = 0; k < svcNodes.Count; k++)
                             svcSels[k] = CXmlSelectors.GetSvcSelector(svcNodes[k]);
                         natives[j] = new NativeBatTsDescriptionType(CXmlSelectors.GetTsSelector(nativeNodes[j].SelectSingleNode("TsSelector")),
-                                                                    svcSels, GetDescriptors(nativeNodes[j]));
+                                                                    svcSels, CXmlDescriptors.GetChildNewDescriptors(nativeNodes[j]));
                     }
                     XmlNodeList foreignNodes = subNodes[i].SelectNodes("ForeignTs");
                     ValueType[] foreigns = new ValueType[foreignNodes.Count];
@@ -130,9 +130,9 @@ namespace RemuxConfigReader
                             svcPars[k] = new SvcParType(CXmlAttributes.GetSvcIdAttr(svcNodes[k]), CXmlAttributes.GetSvcTypeAttr(svcNodes[k]));
                         foreigns[j] = new ForeignBatTsDescriptionType(CXmlAttributes.GetOnwIdAttr(foreignNodes[j]),
                                                                       CXmlAttributes.GetTsIdAttr(foreignNodes[j]), svcPars,
-                                                                      GetDescriptors(foreignNodes[j]));
+                                                                      CXmlDescriptors.GetChildNewDescriptors(foreignNodes[j]));
                     }
-                    subs[i] = new BatSubTableFromScratchType(CXmlAttributes.GetBouquetIdAttr(subNodes[i]), GetDescriptors(subNodes[i]),
+                    subs[i] = new BatSubTableFromScratchType(CXmlAttributes.GetBouquetIdAttr(subNodes[i]), CXmlDescriptors.GetChildNewDescriptors(subNodes[i]),
                                                              natives, foreigns);
                 }
                 return new BatTableAsmInstrType(subs);
@@ -193,7 +193,7 @@ namespace RemuxConfigReader
                             svcs[i] = new SvcDescriptionType(CXmlAttributes.GetSvcIdAttr(svcNodes[i]),
                                 CXmlAttributes.GetEitSchedFlagAttr(svcNodes[i]), CXmlAttributes.GetEitPfFlagAttr(svcNodes[i]),
                                 CXmlAttributes.GetRunningStatusAttr(svcNodes[i]), CXmlAttributes.GetFreeCaModeAttr(svcNodes[i]),
-                                GetDescriptors(svcNodes[i]));
+                                CXmlDescriptors.GetChildNewDescriptors(svcNodes[i]));
                         subs.Add(new SdtOtherSubTableFromScratchType(CXmlAttributes.GetOnwIdAttr(sub), CXmlAttributes.GetTsIdAttr(sub), svcs));
                     }
                 }
@@ -210,17 +210,17 @@ namespace RemuxConfigReader
                         subs.Add(new NitOtherSubTableFromNitOtherType(CXmlSelectors.GetTsSelector(sub.SelectSingleNode("TsSelector")),
                                                                       CXmlSelectors.GetNwSubsetSelector(sub.SelectSingleNode("NwSubsetSelector"))));
                     else if (sub.Name == "FromScratch")
-                        subs.Add(new NitOtherSubTableFromScratchType(CXmlAttributes.GetNwIdAttr(sub), GetDescriptors(sub),
+                        subs.Add(new NitOtherSubTableFromScratchType(CXmlAttributes.GetNwIdAttr(sub), CXmlDescriptors.GetChildNewDescriptors(sub),
                                                                      GetForeignTsDescriptions(sub)));
                 }
                 return new NitOtherTableAsmInstrType(subs.ToArray());
             }
             if ((node = tableNode.SelectSingleNode("TotFromScratch")) != null)
-                return new TotFromScratchType(GetDescriptors(node));
+                return new TotFromScratchType(CXmlDescriptors.GetChildNewDescriptors(node));
             if ((node = tableNode.SelectSingleNode("TotFromTot")) != null)
                 return new TotFromTotType(CXmlSelectors.GetTsSelector(node.SelectSingleNode("TsSelector")),
                                           CXmlSelectors.GetDescrSubsetSelector(node.SelectSingleNode("DescrSubsetSelector")),
-                                          GetDescriptors(node));
+                                          CXmlDescriptors.GetChildNewDescriptors(node));
             if (tableNode.SelectSingleNode("CycleProperties") != null || tableNode.SelectSingleNode("TableDescriptorSorting") != null)
                 return null;
             throw new ConfigReaderException("GetTsTableAsmAndGeneration() Invalid type XML: " + tableNode.OuterXml);
@@ -235,7 +235,7 @@ namespace RemuxConfigReader
                 events[i] = new EventDescriptionType(CXmlAttributes.GetEventIdAttr(eventNodes[i]),
                     CXmlAttributes.GetEventTypeAttr(eventNodes[i]), CXmlAttributes.GetStartTimeAttr(eventNodes[i]),
                     CXmlAttributes.GetDurationAttr(eventNodes[i]), CXmlAttributes.GetRunningStatusAttr(eventNodes[i]),
-                    CXmlAttributes.GetFreeCaModeAttr(eventNodes[i]), GetDescriptors(eventNodes[i]));
+                    CXmlAttributes.GetFreeCaModeAttr(eventNodes[i]), CXmlDescriptors.GetChildNewDescriptors(eventNodes[i]));
             return events;
         }
 
@@ -246,7 +246,7 @@ namespace RemuxConfigReader
             ValueType[] tss = new ValueType[tsNodes.Count];
             for (int i = 0; i < tsNodes.Count; i++)
                 tss[i] = new ForeignNitTsDescriptionType(CXmlAttributes.GetOnwIdAttr(tsNodes[i]), CXmlAttributes.GetTsIdAttr(tsNodes[i]),
-                                                         GetDescriptors(tsNodes[i]));
+                                                         CXmlDescriptors.GetChildNewDescriptors(tsNodes[i]));
             return tss;
         }
 
@@ -257,7 +257,7 @@ namespace RemuxConfigReader
             ValueType[] tss = new ValueType[tsNodes.Count];
             for (int i = 0; i < tsNodes.Count; i++)
                 tss[i] = new NativeNitTsDescriptionType(CXmlSelectors.GetTsSelector(tsNodes[i].SelectSingleNode("TsSelector")),
-                                                        GetDescriptors(tsNodes[i]));
+                                                        CXmlDescriptors.GetChildNewDescriptors(tsNodes[i]));
             return tss;
         }
 
@@ -265,14 +265,7 @@ namespace RemuxConfigReader
         private static ValueType GetDescrComposition(XmlNode gNode)
         {
             return new DescrCompositionType(CXmlSelectors.GetDescrSubsetSelector(gNode.SelectSingleNode("DescrSubsetSelector")),
-                                            GetDescriptors(gNode));
-        }
-
-        //Get the new descriptors of a node
-        private static ValueType[] GetDescriptors(XmlNode gNode)
-        {
-            XmlNode node = gNode.SelectSingleNode("NewDescriptors");
-            return node == null ? new ValueType[0] : CXmlDescriptors.GetNewDescriptors(node);
+                                            CXmlDescriptors.GetChildNewDescriptors(gNode));
         }
 
         //Get the cycle properties of a table
