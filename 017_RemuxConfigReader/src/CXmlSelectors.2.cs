@@ -73,6 +73,21 @@ namespace RemuxConfigReader
             CXmlAttributes.SetSvcIdAttr(elem, svcSel.SvcId);
         }
 
+        /// <summary>
+        /// ! brief Get the service selectors among the children of a node; null without a node
+        /// </summary>
+        public static SvcSelType[] GetSvcSelectors(XmlNode gNode)
+        {
+            if (gNode == null)
+                return null;
+
+            XmlNodeList svcNodes = gNode.SelectNodes("SvcSelector");
+            SvcSelType[] svcSels = new SvcSelType[svcNodes.Count];
+            for (int i = 0; i < svcNodes.Count; i++)
+                svcSels[i] = GetSvcSelector(svcNodes[i]);
+            return svcSels;
+        }
+
         public static NwSelType GetNwSelector(XmlNode gNode)
         {
             if (gNode == null)

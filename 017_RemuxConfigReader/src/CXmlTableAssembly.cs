@@ -113,12 +113,8 @@ namespace RemuxConfigReader
                     ValueType[] natives = new ValueType[nativeNodes.Count];
                     for (int j = 0; j < nativeNodes.Count; j++)
                     {
-                        XmlNodeList svcNodes = nativeNodes[j].SelectNodes("SvcSelector");
-                        SvcSelType[] svcSels = new SvcSelType[svcNodes.Count];
-                        for (int k = 0; k < svcNodes.Count; k++)
-                            svcSels[k] = CXmlSelectors.GetSvcSelector(svcNodes[k]);
                         natives[j] = new NativeBatTsDescriptionType(CXmlSelectors.GetTsSelector(nativeNodes[j].SelectSingleNode("TsSelector")),
-                                                                    svcSels, CXmlDescriptors.GetChildNewDescriptors(nativeNodes[j]));
+                                                                    CXmlSelectors.GetSvcSelectors(nativeNodes[j]), CXmlDescriptors.GetChildNewDescriptors(nativeNodes[j]));
                     }
                     XmlNodeList foreignNodes = subNodes[i].SelectNodes("ForeignTs");
                     ValueType[] foreigns = new ValueType[foreignNodes.Count];

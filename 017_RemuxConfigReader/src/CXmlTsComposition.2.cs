@@ -50,7 +50,7 @@ namespace RemuxConfigReader
                 (tsSvcsNode == null) ? null : tsSvcsNode.SelectSingleNode("SvcSubsetSelector"));
 
             return new TsWideCompositionType(tsSels, tsSvcsSubset,
-                GetSvcSelectors((gNode == null) ? null : gNode.SelectSingleNode(elDirectSelectedSvcs)),
+                CXmlSelectors.GetSvcSelectors((gNode == null) ? null : gNode.SelectSingleNode(elDirectSelectedSvcs)),
                 CXmlSelectors.GetCompSubsetSelector((svcCompsNode == null) ? null : svcCompsNode.SelectSingleNode("CompSubsetSelector")),
                 CXmlSelectors.GetCaCompSubsetSelector((svcCompsNode == null) ? null : svcCompsNode.SelectSingleNode("CaCompSubsetSelector")),
                 CXmlTsOutPars.GetEmmStreams((gNode == null) ? null : gNode.SelectSingleNode(elEmmStreams)),
@@ -156,18 +156,6 @@ namespace RemuxConfigReader
                 CXmlSelectors.SetSvcSelector(xmlDoc, compNode, svcComps[i].SvcSel);
                 CXmlSelectors.SetCompSelector(xmlDoc, compNode, svcComps[i].CompSel);
             }
-        }
-
-        private static SvcSelType[] GetSvcSelectors(XmlNode gNode)
-        {
-            if (gNode == null)
-                return null;
-
-            XmlNodeList svcNodes = gNode.SelectNodes("SvcSelector");
-            SvcSelType[] svcSels = new SvcSelType[svcNodes.Count];
-            for (int i = 0; i < svcNodes.Count; i++)
-                svcSels[i] = CXmlSelectors.GetSvcSelector(svcNodes[i]);
-            return svcSels;
         }
     }
 }
