@@ -113,8 +113,7 @@ namespace RemuxConfigReader
                                         CXmlAttributes.GetRfFrequency(node),
                                         CXmlAttributes.GetRfLevel(node));
         }
-    
-        //Output standards whose parameter sets this reader does not hold yet
+
         //DVB-C2: general and RF parameters on the node, the data slice and its PLP in child nodes
         private static TsOutParsType GetDvbc2OutPars(XmlNode node)
         {
