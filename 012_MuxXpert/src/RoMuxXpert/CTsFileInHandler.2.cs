@@ -262,11 +262,7 @@ namespace RoMuxXpert
                 {
                     if (item.iFileIid == fileIid)
                     {
-                        iErrorCode = m_gTsFileInSwMuxItf.SetFileBitrate(m_TsFileInIdx, item.iFileBitrate);
-                        if (iErrorCode != 0)
-                            throw new RemuxException("TsFileIn::SetFileBitrate() Failure, " +
-                                                     "ErrorCode : " + iErrorCode.ToString("X"));
-                        m_gTsFileInUiControl.SetBitrate(item.iFileBitrate);
+                        IntFpiSetTsPlayRate(new BitrateType(item.iFileBitrate));
                         if (!m_bVarTsRate)
                             m_gTsFileInUiControl.UpdateBitrate(item.iFileBitrate);
                         break;
