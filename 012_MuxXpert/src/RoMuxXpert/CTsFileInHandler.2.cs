@@ -515,7 +515,7 @@ namespace RoMuxXpert
         {
             // A play list of the one file, at the rate playing now
             int fileRate = 0;
-            m_gTsFileInSwMuxItf.GetFileBitrate(m_TsFileInIdx, ref fileRate);
+            RmcGetTsFileRate(ref fileRate);
             RemoteControl.PlayListItem[] playList = new RemoteControl.PlayListItem[1];
             playList[0].Filename = filename;
             playList[0].FileIid = m_iGenerateFileIid;
