@@ -246,18 +246,7 @@ namespace RoMuxXpert
 
             lock (m_Lock)
             {
-                ITsFileIn00.PlayerStatusType playerStatus = ITsFileIn00.PlayerStatusType.Idle;
-                bool bActivePosition = false;
-                int fileIid = 0, numLoops = 0, tsBitrate = 0;
-                long position = 0, fileSize = 0;
-                System.ValueType playInfo = null;
-                int iErrorCode = m_gTsFileInSwMuxItf.GetFilePlayStatusInfo(m_TsFileInIdx, ref playerStatus,
-                                                                           ref tsBitrate, ref bActivePosition,
-                                                                           ref fileIid, ref fileSize,
-                                                                           ref numLoops, ref position, ref playInfo);
-                if (iErrorCode != 0)
-                    throw new RemuxException("TsFileIn::GetFilePlayStatusInfo() Failure, " +
-                                             "ErrorCode : " + iErrorCode.ToString("X"));
+                int fileIid = ((PlayerInfoType)IntFpiGetPlayerInfo()).FileIid;
                 foreach (ITsFileIn00.PlayListItemType item in m_CurPlayList)
                 {
                     if (item.iFileIid == fileIid)
@@ -380,22 +369,10 @@ namespace RoMuxXpert
 
         private RemoteControl.PlayerState GetPlayerState()
         {
-            ITsFileIn00.PlayerStatusType playerStatus = ITsFileIn00.PlayerStatusType.Idle;
-            bool bActivePosition = false;
-            int fileIid = 0, numLoops = 0, tsBitrate = 0;
-            long position = 0, fileSize = 0;
-            System.ValueType playInfo = null;
-            int iErrorCode = m_gTsFileInSwMuxItf.GetFilePlayStatusInfo(m_TsFileInIdx, ref playerStatus,
-                                                                       ref tsBitrate, ref bActivePosition,
-                                                                       ref fileIid, ref fileSize,
-                                                                       ref numLoops, ref position, ref playInfo);
-            if (iErrorCode != 0)
-                throw new RemuxException("TsFileIn::GetFilePlayStatusInfo() Failure, " +
-                                         "ErrorCode : " + iErrorCode.ToString("X"));
-
+            PlayerInfoType playerInfo = (PlayerInfoType)IntFpiGetPlayerInfo();
             RemoteControl.PlayerState playerState = new RemoteControl.PlayerState();
-            playerState.MainState = (RemoteControl.PlayerMainState)playerStatus;
-            playerState.SubState = fileIid;
+            playerState.MainState = (RemoteControl.PlayerMainState)playerInfo.State;
+            playerState.SubState = playerInfo.FileIid;
             return playerState;
         }
 
