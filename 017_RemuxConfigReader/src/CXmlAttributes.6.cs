@@ -630,10 +630,10 @@ namespace RemuxConfigReader
                     Dvbt2GuardInterval.G_1_128,
                     Dvbt2GuardInterval.G_1_32,
                     Dvbt2GuardInterval.G_1_16,
-                    Dvbt2GuardInterval.G_1_4,
-                    Dvbt2GuardInterval.G_19_256,
-                    Dvbt2GuardInterval.G_19_128,
                     Dvbt2GuardInterval.G_1_8,
+                    Dvbt2GuardInterval.G_1_4,
+                    Dvbt2GuardInterval.G_19_128,
+                    Dvbt2GuardInterval.G_19_256,
             };
             return (Dvbt2GuardInterval)GetEnumAttrValue(
                 node, "GuardInterval", true,
@@ -653,10 +653,10 @@ namespace RemuxConfigReader
                     Dvbt2GuardInterval.G_1_128,
                     Dvbt2GuardInterval.G_1_32,
                     Dvbt2GuardInterval.G_1_16,
-                    Dvbt2GuardInterval.G_1_4,
-                    Dvbt2GuardInterval.G_19_256,
-                    Dvbt2GuardInterval.G_19_128,
                     Dvbt2GuardInterval.G_1_8,
+                    Dvbt2GuardInterval.G_1_4,
+                    Dvbt2GuardInterval.G_19_128,
+                    Dvbt2GuardInterval.G_19_256,
             };
             SetEnumAttrValue(elem, "GuardInterval", value, strDvbT2GuardInterval, objDvbT2GuardInterval);
         }
