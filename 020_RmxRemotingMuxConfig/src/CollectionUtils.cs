@@ -71,6 +71,20 @@ namespace RmxRemotingMuxConfig {
             return new NwSubsetSelType(nws.FilterType, filterTss);
         }
 
+        public static void ConvertCompFilter(CompSubsetSelType inComps, CompFilter comps) {
+            comps.FilterType = inComps.SelMethod;
+            if (inComps.CompSels != null)
+                for (int i = 0; i < inComps.CompSels.Length; ++i)
+                    comps.Add(inComps.CompSels[i]);
+        }
+
+        public static void ConvertCaCompFilter(CaCompSubsetSelType inCaComps, CaCompFilter caComps) {
+            caComps.FilterType = inCaComps.SelMethod;
+            if (inCaComps.CaCompSels != null)
+                for (int i = 0; i < inCaComps.CaCompSels.Length; ++i)
+                    caComps.Add(inCaComps.CaCompSels[i]);
+        }
+
         public static CompSubsetSelType ConvertCompFilter(CompFilter comps) {
             if (comps == null)
                 return new CompSubsetSelType(SelectionMethod.Negative, null);

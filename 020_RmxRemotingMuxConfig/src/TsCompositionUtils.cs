@@ -42,11 +42,11 @@ namespace RmxRemotingMuxConfig {
             tsWide.TsInsSvcFilter.FilterType = gTsWide.m_TsSvcsSubsetSel.SelMethod;
             CollectionUtils.ConvertSvcs(gTsWide.m_TsSvcsSubsetSel.SvcSels, tsWide.TsInsSvcFilter);
             CollectionUtils.ConvertSvcs(gTsWide.m_gSvcSels, tsWide.SvcsToIncludeInTsOut);
-            ConvertCompFilter(gTsWide.m_CompSubsetSel, tsWide.TsWideCompFilter);
-            ConvertCaCompFilter(gTsWide.m_EcmSubsetSel, tsWide.TsWideEcmFilter);
+            CollectionUtils.ConvertCompFilter(gTsWide.m_CompSubsetSel, tsWide.TsWideCompFilter);
+            CollectionUtils.ConvertCaCompFilter(gTsWide.m_EcmSubsetSel, tsWide.TsWideEcmFilter);
             if (gTsWide.m_gEmmStreams != null)
                 for (int i = 0; i < gTsWide.m_gEmmStreams.Length; ++i)
-                    ConvertCaCompFilter(gTsWide.m_gEmmStreams[i].EmmSubset,
+                    CollectionUtils.ConvertCaCompFilter(gTsWide.m_gEmmStreams[i].EmmSubset,
                         tsWide.EmmsToIncludeInTsOut.Add(gTsWide.m_gEmmStreams[i].TsSel).EmmFilter);
             CollectionUtils.ConvertPids(gTsWide.m_gElemStreams, tsWide.UnrefPidsToIncludeInTsOut);
             if (tsCompos.m_gSvcWideCompositions == null)
@@ -55,8 +55,8 @@ namespace RmxRemotingMuxConfig {
                 if (tsCompos.m_gSvcWideCompositions[i] is SvcFromTsCompositionType) {
                     SvcFromTsCompositionType fromTs = (SvcFromTsCompositionType)tsCompos.m_gSvcWideCompositions[i];
                     SvcWideComposition svc = compos.Svcs.Add(fromTs.m_gSvcSel);
-                    ConvertCompFilter(fromTs.m_CompSubsetSel, svc.SvcCompFilter);
-                    ConvertCaCompFilter(fromTs.m_EcmSubsetSel, svc.EcmFilter);
+                    CollectionUtils.ConvertCompFilter(fromTs.m_CompSubsetSel, svc.SvcCompFilter);
+                    CollectionUtils.ConvertCaCompFilter(fromTs.m_EcmSubsetSel, svc.EcmFilter);
                     CollectionUtils.ConvertSvcComps(fromTs.m_gSvcComps, svc.SvcCompsToIncludeInSvc);
                 } else {
                     // A new service keeps none of the selected service's components
@@ -66,20 +66,6 @@ namespace RmxRemotingMuxConfig {
                     CollectionUtils.ConvertSvcComps(fromScratch.m_gSvcComps, svc.SvcCompsToIncludeInSvc);
                 }
             }
-        }
-
-        private static void ConvertCompFilter(CompSubsetSelType inComps, CompFilter comps) {
-            comps.FilterType = inComps.SelMethod;
-            if (inComps.CompSels != null)
-                for (int i = 0; i < inComps.CompSels.Length; ++i)
-                    comps.Add(inComps.CompSels[i]);
-        }
-
-        private static void ConvertCaCompFilter(CaCompSubsetSelType inCaComps, CaCompFilter caComps) {
-            caComps.FilterType = inCaComps.SelMethod;
-            if (inCaComps.CaCompSels != null)
-                for (int i = 0; i < inCaComps.CaCompSels.Length; ++i)
-                    caComps.Add(inCaComps.CaCompSels[i]);
         }
     }
 }
