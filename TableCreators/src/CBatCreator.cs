@@ -72,35 +72,19 @@ namespace TableCreators
             // 2nd loop: the TS itself when it has a TS description, then its other TSs in this bouquet
             List<byte[]> gItems = new List<byte[]>();
             if ((gBouquet != null) && (gBouquet.Bat2LoopDescrs.NumDescrs > 0))
-                gItems.Add(CreateTsItem(gTssOut, gTsBat, gBouquet, gDescrSorting, bAttrRelocation));
+                gItems.Add(CSectionWriter.CreateTsLoopItem(m_gDescriptorUtils, gTssOut, gTsBat, gBouquet.Bat2LoopDescrs, gDescrSorting, bAttrRelocation));
             for (int i = 0; i < gTsBat.TsOtherTss.NumTss; i++)
             {
                 CTs gOtherTs = gTsBat.TsOtherTss[i];
                 CBouquet gOtherBouquet = gOtherTs.TsBouquets.GetBouquet(gBouquetSel);
                 if (gOtherBouquet != null)
-                    gItems.Add(CreateTsItem(gTssOut, gOtherTs, gOtherBouquet, gDescrSorting, bAttrRelocation));
+                    gItems.Add(CSectionWriter.CreateTsLoopItem(m_gDescriptorUtils, gTssOut, gOtherTs, gOtherBouquet.Bat2LoopDescrs, gDescrSorting, bAttrRelocation));
             }
 
             int iBouquetId = BouquetId.m_BouquetId;
             rgSections = CSectionWriter.CreateSections(TableIdConst.Bat, false, iBouquetId, iVersionNr, gFirstPart.ToArray(), gNextPart.ToArray(), true,
                                                        gItems, NitConst.MaxSectSize);
             rSubTableKey = new SubTableKeyType(TableIdConst.Bat, iBouquetId, 1, PidConst.Bat);
-        }
-
-        private byte[] CreateTsItem(CTsCollection gTssOut, CTs gTs, CBouquet gBouquet, DescrSortOrderType[] gDescrSorting, bool bAttrRelocation)
-        {
-            byte[] gLoop = CSectionWriter.CreateDescrLoop(m_gDescriptorUtils, gTssOut, gTs, null, null, gBouquet.Bat2LoopDescrs,
-                                                          gDescrSorting, bAttrRelocation);
-            int iTsId = gTs.AssignedTsId.m_TsId;
-            int iOnwId = gTs.AssignedOnwId.m_NwId;
-            List<byte> gItem = new List<byte>();
-            gItem.Add((byte)(iTsId >> 8));
-            gItem.Add((byte)iTsId);
-            gItem.Add((byte)(iOnwId >> 8));
-            gItem.Add((byte)iOnwId);
-            CSectionWriter.AddLoopLength(gItem, gLoop.Length);
-            gItem.AddRange(gLoop);
-            return gItem.ToArray();
         }
     }
 }

@@ -98,35 +98,19 @@ namespace TableCreators
             // 2nd loop: the TS itself when it has a TS description, then its other TSs in this network
             List<byte[]> gItems = new List<byte[]>();
             if ((gNw != null) && (gNw.Nit2LoopDescrs.NumDescrs > 0))
-                gItems.Add(CreateTsItem(gTssOut, gTsOut, gTsNit, gNw, gDescrSorting, bAttrRelocation));
+                gItems.Add(CSectionWriter.CreateTsLoopItem(m_gDescriptorUtils, gTssOut, gTsNit, gNw.Nit2LoopDescrs, gDescrSorting, bAttrRelocation));
             for (int i = 0; i < gTsNit.TsOtherTss.NumTss; i++)
             {
                 CTs gOtherTs = gTsNit.TsOtherTss[i];
                 CNw gOtherNw = gOtherTs.TsNws.GetNw(gNwSel);
                 if (gOtherNw != null)
-                    gItems.Add(CreateTsItem(gTssOut, gTsOut, gOtherTs, gOtherNw, gDescrSorting, bAttrRelocation));
+                    gItems.Add(CSectionWriter.CreateTsLoopItem(m_gDescriptorUtils, gTssOut, gOtherTs, gOtherNw.Nit2LoopDescrs, gDescrSorting, bAttrRelocation));
             }
 
             int iNwId = NwId.m_NwId;
             rgSections = CSectionWriter.CreateSections(iTableId, false, iNwId, iVersionNr, gFirstPart.ToArray(), gNextPart.ToArray(), true,
                                                        gItems, NitConst.MaxSectSize);
             rSubTableKey = new SubTableKeyType(iTableId, iNwId, 1, PidConst.Nit_Actual);
-        }
-
-        private byte[] CreateTsItem(CTsCollection gTssOut, CTs gTsOut, CTs gTs, CNw gNw, DescrSortOrderType[] gDescrSorting, bool bAttrRelocation)
-        {
-            byte[] gLoop = CSectionWriter.CreateDescrLoop(m_gDescriptorUtils, gTssOut, gTs, null, null, gNw.Nit2LoopDescrs,
-                                                          gDescrSorting, bAttrRelocation);
-            int iTsId = gTs.AssignedTsId.m_TsId;
-            int iOnwId = gTs.AssignedOnwId.m_NwId;
-            List<byte> gItem = new List<byte>();
-            gItem.Add((byte)(iTsId >> 8));
-            gItem.Add((byte)iTsId);
-            gItem.Add((byte)(iOnwId >> 8));
-            gItem.Add((byte)iOnwId);
-            CSectionWriter.AddLoopLength(gItem, gLoop.Length);
-            gItem.AddRange(gLoop);
-            return gItem.ToArray();
         }
     }
 }

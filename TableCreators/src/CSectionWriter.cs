@@ -53,6 +53,26 @@ namespace TableCreators
             }
         }
 
+        /// <summary>
+        /// Write one item of the TS loop of a NIT or BAT: transport_stream_id, original_network_id and the
+        /// TS descriptors with their loop length.
+        /// </summary>
+        public static byte[] CreateTsLoopItem(CDescriptorUtils gDescrUtils, CTsCollection gTss, CTs gTs, CDescrCollection gDescrs,
+                                              DescrSortOrderType[] gDescrSorting, bool bAttrRelocation)
+        {
+            byte[] gLoop = CreateDescrLoop(gDescrUtils, gTss, gTs, null, null, gDescrs, gDescrSorting, bAttrRelocation);
+            int iTsId = gTs.AssignedTsId.m_TsId;
+            int iOnwId = gTs.AssignedOnwId.m_NwId;
+            List<byte> gItem = new List<byte>();
+            gItem.Add((byte)(iTsId >> 8));
+            gItem.Add((byte)iTsId);
+            gItem.Add((byte)(iOnwId >> 8));
+            gItem.Add((byte)iOnwId);
+            AddLoopLength(gItem, gLoop.Length);
+            gItem.AddRange(gLoop);
+            return gItem.ToArray();
+        }
+
         /// <summary>Write a 12 bit loop length with its 4 reserved bits.</summary>
         public static void AddLoopLength(List<byte> gData, int iLength)
         {
