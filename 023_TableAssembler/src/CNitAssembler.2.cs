@@ -201,10 +201,8 @@ namespace TableAssembler
 			DvbNwSelType gOrgNwSel = new DvbNwSelType(gTsNit.NwId);
 			CNw gOrgNw = gTsNit.TsNws.GetNw(gOrgNwSel);
 			CNw gNw = new CNw(NwIdType.Undefined, TsIdType.Undefined, LogTsIdType.Undefined, NwId);
-			if (gOrgNw != null)
-				gNw.Nit1LoopDescrs.AddDescrs(m_gExtTableAssembler.ComposeDescrs(gOrgNw.Nit1LoopDescrs, gNit1LoopDescrComp));
-			else
-				gNw.Nit1LoopDescrs.AddDescrs(m_gExtTableAssembler.ComposeDescrs(new CDescrCollection(), gNit1LoopDescrComp));
+			CDescrCollection gOrgNit1LoopDescrs = (gOrgNw != null) ? gOrgNw.Nit1LoopDescrs : new CDescrCollection();
+			gNw.Nit1LoopDescrs.AddDescrs(m_gExtTableAssembler.ComposeDescrs(gOrgNit1LoopDescrs, gNit1LoopDescrComp));
 			rgTs.TsNws.AddNw(gNw);
 
 			// The TSs of the original 2nd loop: the input TS itself and its other TSs in the network
