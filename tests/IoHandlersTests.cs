@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Windows.Forms;
 using Allocator;
 using GarleRio.Mux.CommonTypes;
 using GarleRio.RemuxCommon;
@@ -30,20 +31,21 @@ public class IoHandlersTests
         Registry.CurrentUser.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\IoLocations").Close();
     }
 
-    [Fact]
-    public void TsOutputAppliesTheConfiguredAndEditedParameters()
+    // The handler of the configuration's output 101 with its control, worked once for the configuration;
+    // a modulator output port is given to the mapper after its port check (the device stand-in has none)
+    static CTsOutHandler StartOutput(CRemuxConfigData config, TsOutControl control, out int idx, IoItfType modulator = IoItfType.None)
     {
-        var config = CRemuxConfigData.CreateNewRemuxConfigData();
-        config.Load(Sample.ConfigPath());
         var mapper = new CLogTsIdMapper();
         mapper.SetLogTsIdPortMapping(config.GetLogTsIdIoPortMappings());
+        if (modulator != IoItfType.None)
+            ((Dictionary<int, LogTsIdDescrType>)Field(mapper, "m_gTopoOutIdx2LogTsIdDescrMapping"))[mapper.OutIdx2TopoOutIdx(0)] =
+                new LogTsIdDescrType(new LogTsIdType(101), new TsHwPortType(0, 0, 1, modulator), "Modulator output");
         var ts = new CTs(new NwIdType(1), new TsIdType(1), new LogTsIdType(101));
         ts.Allocator = new CAllocator();
         var tssOut = new CTsCollection();
         tssOut.AddTs(ts);
-        var control = new TsOutControl();
         var iunk = new IUnknownWrapper.CIUnknownRcw(Guid.Empty, 21);
-        int idx = mapper.OutIdx2TopoOutIdx(0);
+        idx = mapper.OutIdx2TopoOutIdx(0);
 
         var handler = new CTsOutHandler();
         handler.Init(iunk, control, new CTsCollection(), tssOut, new CTsCollection(), null, null, 0, mapper, config, idx);
@@ -51,6 +53,16 @@ public class IoHandlersTests
         var change = RemuxChangeType.ConfigChanged;
         handler.DoSomethingWork(ref change);
         handler.DoSomethingUI();
+        return handler;
+    }
+
+    [Fact]
+    public void TsOutputAppliesTheConfiguredAndEditedParameters()
+    {
+        var config = CRemuxConfigData.CreateNewRemuxConfigData();
+        config.Load(Sample.ConfigPath());
+        var control = new TsOutControl();
+        var handler = StartOutput(config, control, out int idx);
         var sent = EngineParams("TsOut", idx);
         // 127.0.0.1:5000, time to live 1, 7 TPs per IP packet, protocol automatic (2)
         Assert.Equal("{127,0,0,1,5000,1,7,2,0,0,0,0,0}", sent["IpPars"]);
@@ -67,6 +79,55 @@ public class IoHandlersTests
         var level = new GenUpDown.NewGenUpDownEventArgs { NewSelection = 50 };
         Raise(handler, "RfLevelChanged", control, level);
         Assert.False(level.Accepted);
+        // A bitrate typed in the IP settings form reaches the output and stays shown
+        var rate = (Rate)Field(Field(control, "m_gIpSettingsForm"), "rate1");
+        ((TextBox)Field(rate, "RateTextBox")).Text = "2500000";
+        Assert.Equal("{109,2500000}", sent["Bitrate"]);
+        int shown = 0;
+        rate.GetRate(ref shown);
+        Assert.Equal(2500000, shown);
+        handler.Dispose();
+    }
+
+    [Fact]
+    public void Dvbt2FormShowsTheConfiguredParametersAndRfLevel()
+    {
+        var config = CRemuxConfigData.CreateNewRemuxConfigData();
+        config.Load(Sample.ConfigPath());
+        LogTsIdDescrType[] ports = null;
+        Dictionary<LogTsIdType, TsOutConfigType> outs = null;
+        Dictionary<LogTsIdType, TsInConfigType> ins = null;
+        config.GetConfig(ref ports, ref outs, ref ins);
+        // Output 101 on a DVB-T2 modulator: 7 MHz, 8K, GI 1/8, 64-QAM 3/4, network 0x3001, RF 578 MHz at -10 dBm
+        var out101 = outs[new LogTsIdType(101)];
+        out101.m_TsOutParams = new Dvbt2OutParsType(
+            new Dvbt2T2GeneralType(Dvbt2Bandwidth.BW_7MHZ, false, Dvbt2FftMode.FFT_8K, Dvbt2GuardInterval.G_1_8,
+                Dvbt2L1Modulation.QAM16, 7, Dvbt2Papr.None, Dvbt2Miso.Off, 0x3001, 0x8001, 5, 0),
+            new Dvbt2T2FrameType(2, 59), new Dvbt2FefType(),
+            new Dvbt2PlpType(Dvbt2PlpModulation.QAM64, Dvbt2PlpCodeRate.CR_3_4, Dvbt2PlpFec.LDPC_64K, 0, 3, false, false, true, 202),
+            new Dvbt2RfType(new RfFrequencyType(578000000), new RfLevelType(-10.0)));
+        outs[new LogTsIdType(101)] = out101;
+        config.SetConfig(ports, outs, ins);
+        var control = new TsOutControl();
+        var handler = StartOutput(config, control, out int idx, IoItfType.Dvbt2Out);
+        var sent = EngineParams("TsOut", idx);
+        string configured = sent["ModControlDvbt2"];
+
+        var t2 = new Dvbt2Settings.Dvbt2ParsType();
+        control.GetDvbt2ModControl(ref t2);
+        Assert.Equal((Dvbt2Bandwidth.BW_7MHZ, Dvbt2FftMode.FFT_8K, Dvbt2GuardInterval.G_1_8, Dvbt2PlpModulation.QAM64, Dvbt2PlpCodeRate.CR_3_4),
+            (t2.General.Bandwidth, t2.General.FftMode, t2.General.GuardInterval, t2.Plp0.Modulation, t2.Plp0.CodeRate));
+        // OK without a change sends the configured parameters again
+        ((EventHandler)Field(control, "OnSettingsOkClicked"))(control, EventArgs.Empty);
+        Assert.Equal(configured, sent["ModControlDvbt2"]);
+
+        // The RF level box shows the configured level; a new level goes to the modulator (-12.0 dBm, in 0.1 dBm)
+        var level = (GenUpDown)Field(Field(control, "m_gDvbt2SettingsForm"), "rfLevel");
+        string text = null;
+        level.GetSelection(ref text);
+        Assert.Equal("-10.0", text);
+        ((DomainUpDown)Field(level, "GenDomainUpDown")).SelectedIndex = 24;
+        Assert.Equal("{-120}", sent["OutputLevel"]);
         handler.Dispose();
     }
 

@@ -76,6 +76,7 @@ public partial class CTsOutHandler
         m_gTsOutUiControl.EnableDvbsRolloff(m_SupportsRolloff);
         m_gTsOutUiControl.EnableTsRecorder(m_IoItf == IoItfType.AsiOut);
 
+        m_gTsOutUiControl.SetRateChangedEventHandler(RateChanged);
         m_gTsOutUiControl.SetRfRateChangedEventHandler(RfRateChanged);
         m_gTsOutUiControl.SetRfLevelChangedEventHandler(RfLevelChanged);
         m_gTsOutUiControl.SetTxModeChangedEventHandler(TxModeChanged);
@@ -281,6 +282,8 @@ public partial class CTsOutHandler
         isdbsPars.m_LayerPars[i].m_ModCod = (ITsOut00.IsdbsModCod)s.LayerPars[i].ModCod;
       }
       result = itf.SetModControl(m_TsOutIdx, isdbsPars);
+      if (result == 0)
+        m_CurIsdbsPars = s;
       rfFrequency = s.RfFrequency;
       rfLevel = s.RfLevel;
     }
@@ -431,6 +434,91 @@ public partial class CTsOutHandler
           ui.SetDtmbFrameNrs(m_CurDtmbFrameNrs);
           ui.SetDtmbPilots(m_CurDtmbPilots);
           break;
+
+        case IoItfType.DvbtOut:
+        case IoItfType.IsdbtOut:
+          ui.SetRate(m_CurBitrate);
+          break;
+
+        case IoItfType.IsdbsOut:
+          if (m_CurIsdbsPars is IsdbsOutParsType)
+            ui.SetIsdbsEmergency(((IsdbsOutParsType)m_CurIsdbsPars).Emergency);
+          break;
+
+        case IoItfType.Dvbc2Out:
+        {
+          // The form keeps what it does not show, so OK without a change sends these again
+          Dvbc2GeneralType g = m_CurDvbc2Pars.General;
+          Dvbc2DSliceParsType d = m_CurDvbc2Pars.DSlice0;
+          Dvbc2PlpParsType p = d.Plp0;
+          Dvbc2Settings.Dvbc2ParsType c2Pars = new Dvbc2Settings.Dvbc2ParsType();
+          c2Pars.General.Bandwidth = g.Bandwidth;
+          c2Pars.General.C2Bandwidth = g.C2Bandwidth;
+          c2Pars.General.StartFrequency = g.StartFrequency;
+          c2Pars.General.GuardInterval = g.GuardInterval;
+          c2Pars.General.ReservedTone = g.ReservedTone;
+          c2Pars.General.L1TiMode = g.L1TiMode;
+          c2Pars.General.NetworkId = g.NetworkId;
+          c2Pars.General.C2SystemId = g.C2SystemId;
+          c2Pars.DSlice0.Type = d.Type;
+          c2Pars.DSlice0.TunePosition = d.TunePosition;
+          c2Pars.DSlice0.OffsetLeft = d.OffsetLeft;
+          c2Pars.DSlice0.OffsetRight = d.OffsetRight;
+          c2Pars.DSlice0.FecHdr = d.FecHdr;
+          c2Pars.DSlice0.TiDepth = d.TiDepth;
+          c2Pars.DSlice0.Plp0.Modulation = p.Modulation;
+          c2Pars.DSlice0.Plp0.CodeRate = p.CodeRate;
+          c2Pars.DSlice0.Plp0.Fec = p.Fec;
+          c2Pars.DSlice0.Plp0.Issy = p.Issy;
+          c2Pars.DSlice0.Plp0.IssyBufs = p.IssyBufs;
+          c2Pars.DSlice0.Plp0.Hem = p.Hem;
+          c2Pars.DSlice0.Plp0.Npd = p.Npd;
+          c2Pars.DSlice0.Plp0.HeaderCounter = p.HeaderCounter;
+          c2Pars.DSlice0.Plp0.TsRate = p.TsRate;
+          ui.SetDvbc2ModControl(c2Pars);
+          break;
+        }
+
+        case IoItfType.Dvbt2Out:
+        {
+          // The form keeps what it does not show, so OK without a change sends these again
+          Dvbt2T2GeneralType g = m_CurDvbt2Pars.General;
+          Dvbt2FefType f = m_CurDvbt2Pars.Fef;
+          Dvbt2PlpType p = m_CurDvbt2Pars.Plp0;
+          Dvbt2Settings.Dvbt2ParsType t2Pars = new Dvbt2Settings.Dvbt2ParsType();
+          t2Pars.General.Bandwidth = g.Bandwidth;
+          t2Pars.General.ExtBandwidth = g.ExtBandwidth;
+          t2Pars.General.FftMode = g.FftMode;
+          t2Pars.General.GuardInterval = g.GuardInterval;
+          t2Pars.General.L1Modulation = g.L1Modulation;
+          t2Pars.General.PilotPattern = g.PilotPattern;
+          t2Pars.General.Papr = g.Papr;
+          t2Pars.General.Miso = g.Miso;
+          t2Pars.General.NetworkId = g.NetworkId;
+          t2Pars.General.T2SystemId = g.T2SystemId;
+          t2Pars.General.CellId = g.CellId;
+          t2Pars.General.Frequency = g.Frequency;
+          t2Pars.T2Frame.NumT2Frames = m_CurDvbt2Pars.T2Frame.NumT2Frames;
+          t2Pars.T2Frame.NumDataSymbols = m_CurDvbt2Pars.T2Frame.NumDataSymbols;
+          t2Pars.Fef.Enable = f.Enable;
+          t2Pars.Fef.FefType = f.FefType;
+          t2Pars.Fef.S1 = f.S1;
+          t2Pars.Fef.S2 = f.S2;
+          t2Pars.Fef.Signal = f.Signal;
+          t2Pars.Fef.Length = f.Length;
+          t2Pars.Fef.Interval = f.Interval;
+          t2Pars.Plp0.Modulation = p.Modulation;
+          t2Pars.Plp0.CodeRate = p.CodeRate;
+          t2Pars.Plp0.Fec = p.Fec;
+          t2Pars.Plp0.IlType = p.IlType;
+          t2Pars.Plp0.IlLength = p.IlLength;
+          t2Pars.Plp0.Issy = p.Issy;
+          t2Pars.Plp0.Hem = p.Hem;
+          t2Pars.Plp0.Rotation = p.Rotation;
+          t2Pars.Plp0.NumBlocks = p.NumBlocks;
+          ui.SetDvbt2ModControl(t2Pars);
+          break;
+        }
       }
       ui.UpdateBitrate(m_CurBitrate);
     }

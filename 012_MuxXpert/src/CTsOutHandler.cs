@@ -485,6 +485,52 @@ public partial class CTsOutHandler : IHandler, IDisposable
     GC.KeepAlive(this);
   }
 
+  private void RateChanged(
+    object sender,
+    RemuxControls.Rate.NewRateEventArgs e)
+  {
+    if (m_bStop == true)
+    {
+      e.Accepted = false;
+      GC.KeepAlive(this);
+      return;
+    }
+
+    // ASI, SPI and IP take the new rate as TS rate; DVB-S(2) and QAM as symbol rate,
+    // the TS rate following from it and the modulation parameters
+    lock (m_Lock)
+    {
+      int tsRate = e.NewRate;
+      bool isSymRate = true;
+      switch (m_IoItf)
+      {
+        case IoItfType.DvbsOut:
+        case IoItfType.Dvbs2Out:
+        case IoItfType.Dvbs2XOut:
+          tsRate = DvbsTsRateFromSymRate(e.NewRate, m_CurModType, m_CurCodeRate, m_CurDvbs2Pilots,
+            m_CurDvbs2FecFrameSize);
+          break;
+        case IoItfType.DvbcOut:
+        case IoItfType.QambOut:
+        case IoItfType.QamcOut:
+          tsRate = QamTsRateFromSymRate(e.NewRate, m_CurModType, m_CurJ83Annex);
+          break;
+        default:
+          isSymRate = false;
+          break;
+      }
+      e.Accepted = (tsRate > 0 && DoSetBitrate(m_gTsOutSwMuxlItf, m_TsOutIdx, m_CurClockGen, tsRate) == 0);
+      if (e.Accepted)
+      {
+        if (isSymRate)
+          m_CurSymRate = e.NewRate;
+        if (m_gTsOutUiControl != null)
+          m_gTsOutUiControl.UpdateBitrate(m_CurBitrate);
+      }
+    }
+    GC.KeepAlive(this);
+  }
+
   private void RfLevelChanged(
     object sender,
     RemuxControls.GenUpDown.NewGenUpDownEventArgs e)

@@ -233,7 +233,7 @@ namespace RemuxControls
 		//
 		public void SetRfLevel(int level)
 		{
-			rfLevel.SetSelection(level);
+			rfLevel.SetSelection((object)level);
 		}
 
 		//*****************************************************************************

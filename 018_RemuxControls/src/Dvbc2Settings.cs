@@ -326,7 +326,7 @@ namespace RemuxControls
 
 		public void SetRfLevel(int level)
 		{
-			rfLevel.SetSelection(level);
+			rfLevel.SetSelection((object)level);
 		}
 
 		public void EnableRfLevel(bool enable)

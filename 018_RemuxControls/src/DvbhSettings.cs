@@ -340,7 +340,7 @@ namespace RemuxControls
         /// <param name="level"> The selected rf level in tenth of dbm.</param>
         public void SetRfLevel(Int32 level)
         {
-            rfLevel.SetSelection(level);
+            rfLevel.SetSelection((object)level);
         }
 
         /// <summary>

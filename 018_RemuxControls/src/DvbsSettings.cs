@@ -338,7 +338,7 @@ namespace RemuxControls
         /// <param name="level">Level</param>
         public void SetRfLevel(Int32 level)
         {
-            rfLevel.SetSelection(level);
+            rfLevel.SetSelection((object)level);
         }
 
         /// <summary>

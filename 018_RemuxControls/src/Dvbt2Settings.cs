@@ -387,7 +387,7 @@ namespace RemuxControls
 
 		public void SetRfLevel(int level)
 		{
-			rfLevel.SetSelection(level);
+			rfLevel.SetSelection((object)level);
 		}
 
 		public void EnableRfLevel(bool enable)

@@ -173,7 +173,7 @@ namespace RemuxControls
 
         public void SetRfLevel(int level)
         {
-            this.rfLevel.SetSelection(level);
+            this.rfLevel.SetSelection((object)level);
         }
 
         public void SetRfRatekHz(int rfRatekHz)

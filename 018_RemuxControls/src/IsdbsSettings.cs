@@ -205,7 +205,7 @@ namespace RemuxControls
     /// <param name="level"></param>
     public void SetRfLevel(int level)
     {
-        rfLevel.SetSelection(level);
+        rfLevel.SetSelection((object)level);
         GC.KeepAlive(this);
     }
     /// <summary>

@@ -226,7 +226,7 @@ namespace RemuxControls
         /// <param name="level">(IN) RF level</param>
         public void SetRfLevel(int level)
         {
-            rfLevel.SetSelection(level);
+            rfLevel.SetSelection((object)level);
         }
         /// <summary>
         /// EnableRfLevel
