@@ -95,6 +95,71 @@ public class IoHandlersTests
         handler.Dispose();
     }
 
+    // An IP input on this machine's NIC; its multicast group is a setting the engine stand-in holds
+    static CRemuxConfigData IpInConfig(int portNr)
+    {
+        string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "IpInConfig.xml");
+        System.IO.File.WriteAllText(file, "<RemuxConfig><LogTsIdIoPortMappings><LogTsIdIoPortMapping LogTsId=\"2\" DescrName=\"IP input\">"
+            + "<InPort><IP><NIC IpAddress=\"127.0.0.1\" /></IP></InPort></LogTsIdIoPortMapping></LogTsIdIoPortMappings>"
+            + "<TsIns><TsIn LogTsId=\"2\"><TsInPars><IP IpAddress=\"239.1.2.3\" IpPortNr=\"" + portNr + "\" IpProtocol=\"udp\" /></TsInPars></TsIn></TsIns></RemuxConfig>");
+        var config = CRemuxConfigData.CreateNewRemuxConfigData();
+        config.Load(file);
+        return config;
+    }
+
+    [Fact]
+    public void TsInputGetsItsParametersOnAFirstAndANewConfiguration()
+    {
+        var config = IpInConfig(7221);
+        var mapper = new CLogTsIdMapper();
+        mapper.SetLogTsIdPortMapping(config.GetLogTsIdIoPortMappings());
+        var sent = EngineParams("TsIn", mapper.InIdx2TopoInIdx(0));
+        sent.Clear();
+        var control = new TsInControl();
+        var main = new MuxXpert.RemuxMain(null, null, 0, config, control, null, new[] { control }, new ITsFileInControl[0], new TsOutControl[0], DvbCharTable.char_table_auto_detect);
+        object form = Field(control, "m_gIpSettingsForm");   // the input's "TS over IP Settings"
+        var ip = (IpAddress)Field(form, "ipAddress1");
+        string shown = null;
+        // Polled as the main window's timer does, until the engine holds 'expected' and the form 'address'
+        Action<string, string> pollUntil = (expected, address) =>
+        {
+            for (DateTime end = DateTime.Now.AddSeconds(20); DateTime.Now < end && !(sent.TryGetValue("IpPars", out var v) && v == expected && shown == address); )
+            {
+                main.PollHandlers();
+                ip.GetIpAddress(ref shown);
+                System.Threading.Thread.Sleep(10);
+            }
+            Assert.Equal(expected, sent["IpPars"]);
+            Assert.Equal(address, shown);
+        };
+        try
+        {
+            main.CreateHandlers();
+            main.CreateInitAndStartSystem();
+            // 239.1.2.3:7221, no source filter, UDP (0)
+            pollUntil("{239,1,2,3,7221,0,0,0,0,0,0,0,0,0}", "239.1.2.3");
+            int port = 0;
+            ((GenericNum)Field(form, "ipPort1")).GetGenericNum(ref port);
+            Assert.Equal(7221, port);
+            string protocol = null;
+            ((Protocol)Field(form, "protocol1")).GetProtocol(ref protocol);
+            Assert.Equal(" UDP", protocol);
+
+            main.SetNewConfig(IpInConfig(7222));
+            pollUntil("{239,1,2,3,7222,0,0,0,0,0,0,0,0,0}", "239.1.2.3");
+
+            // Leaving the address box after an edit sends it with the configured port and protocol
+            ((System.Windows.Forms.TextBox)Field(ip, "ipTextBox4")).Text = "4";
+            Raise(ip, "ipTextBox_Validated", ip, EventArgs.Empty);
+            Assert.Equal("{239,1,2,4,7222,0,0,0,0,0,0,0,0,0}", sent["IpPars"]);
+        }
+        finally
+        {
+            main.StopHandlers();
+            main.StopSystem();
+        }
+    }
+
     [Fact]
     public void OutputRatesFollowTheModulationStandards()
     {

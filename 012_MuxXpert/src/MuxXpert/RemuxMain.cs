@@ -580,7 +580,7 @@ namespace MuxXpert
 				m_gSharedConfigData.ProcessedVersion = m_ConfigDataVersionNr;
 
 				// First run is like a new config	
-				m_RemuxChange = RemuxChangeType.ConfigChanged;
+				m_RemuxChange = RemuxChangeType.ConfigChanged | RemuxChangeType.TsInIfPars;
 				while (! m_gStopWorkerEvent.WaitOne (cUiFastPollTime, false))
 				{
 
@@ -600,7 +600,7 @@ namespace MuxXpert
 								m_gLogTsIdMapper.SetLogTsIdPortMapping (m_gWorkingConfigData.GetLogTsIdIoPortMappings ());
 								m_RoRmxConfigs.ClearCurrentConfigErrors ();
 								m_RoRmxConfigs.NewCurrentConfigSet (m_ConfigDataVersionNr);
-								m_RemuxChange |= RemuxChangeType.ConfigChanged;
+								m_RemuxChange |= RemuxChangeType.ConfigChanged | RemuxChangeType.TsInIfPars;
 								m_gSharedConfigData.ProcessedVersion = m_ConfigDataVersionNr;
 							}
 							else
