@@ -79,25 +79,24 @@ public class PipelineTests
         public CTblInsHandler TblIns = new CTblInsHandler();
         public int InIdx, OutIdx;
 
-        public Pipeline(Action<TableAsmAndGenType[]> instructions)
+        public Pipeline(Action<TableAsmAndGenType[]> instructions, byte[] tsIn = null)
         {
             Registry.CurrentUser.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\IoLocations").Close();
             // The sample configuration, its file input playing the two-service TS
             string ts = System.IO.Path.GetTempFileName(), xml = System.IO.Path.GetTempFileName();
-            System.IO.File.WriteAllBytes(ts, TwoServiceTs());
+            System.IO.File.WriteAllBytes(ts, tsIn ?? TwoServiceTs());
             System.IO.File.WriteAllText(xml, System.IO.File.ReadAllText(Sample.ConfigPath()).Replace("config/sample.ts", ts));
             Config.Load(xml);
-            LogTsIdDescrType[] ports = null;
-            Dictionary<LogTsIdType, TsOutConfigType> outs = null;
-            Dictionary<LogTsIdType, TsInConfigType> ins = null;
-            Config.GetConfig(ref ports, ref outs, ref ins);
             // Each test gives the output's table instructions itself, in place of the sample's
-            Array.Clear(outs[Out].m_TableAsmAndGenInstr, 0, outs[Out].m_TableAsmAndGenInstr.Length);
-            instructions(outs[Out].m_TableAsmAndGenInstr);
-            for (int t = 0; t < 0x70; t++)
-                outs[Out].m_TableCycleProps[t] = new TableCyclePropertiesType(new TableIdType(t), CycleRateType.Undefined, CycleRateType.Undefined,
-                    SectionDistanceType.Undefined, TablePriority.Normal, VersionNrType.Undefined, new VersionTimeType(0));
-            Config.SetConfig(ports, outs, ins);
+            Configure(o =>
+            {
+                Array.Clear(o.m_TableAsmAndGenInstr, 0, o.m_TableAsmAndGenInstr.Length);
+                instructions(o.m_TableAsmAndGenInstr);
+                for (int t = 0; t < 0x70; t++)
+                    o.m_TableCycleProps[t] = new TableCyclePropertiesType(new TableIdType(t), CycleRateType.Undefined, CycleRateType.Undefined,
+                        SectionDistanceType.Undefined, TablePriority.Normal, VersionNrType.Undefined, new VersionTimeType(0));
+                return o;
+            });
             Mapper.SetLogTsIdPortMapping(Config.GetLogTsIdIoPortMappings());
             InIdx = Mapper.FileInIdx2TopoInIdx(0);
             OutIdx = Mapper.OutIdx2TopoOutIdx(0);
@@ -119,6 +118,17 @@ public class PipelineTests
             Mux.InitWorker(iunk);
             TblIns.InitWorker(iunk);
             TsOut.InitWorker(iunk);
+        }
+
+        // A new configuration of the output
+        public void Configure(Func<TsOutConfigType, TsOutConfigType> change)
+        {
+            LogTsIdDescrType[] ports = null;
+            Dictionary<LogTsIdType, TsOutConfigType> outs = null;
+            Dictionary<LogTsIdType, TsInConfigType> ins = null;
+            Config.GetConfig(ref ports, ref outs, ref ins);
+            outs[Out] = change(outs[Out]);
+            Config.SetConfig(ports, outs, ins);
         }
 
         public void Step(RemuxChangeType change)
@@ -163,6 +173,47 @@ public class PipelineTests
         }
 
         public TreeView Tree(Control c) => (TreeView)c.Controls.Find("SvcsTreeView", true)[0];
+
+        // The sections that recording the output through the TS-out handler's record switch writes, with their PIDs
+        public List<(int Pid, byte[] Section)> Record()
+        {
+            string rec = System.IO.Path.GetTempFileName();
+            Action<bool> record = on => TsOut.GetType().GetMethod("OnTsRecordChanged", Any).Invoke(TsOut,
+                new object[] { null, new TsRecorder.NewTsRecordEventArgs { TsRecordFile = rec, TsRecordOnOff = on } });
+            record(true);
+            System.Threading.Thread.Sleep(200);
+            record(false);
+            byte[] ts = System.IO.File.ReadAllBytes(rec);
+            var sections = new List<(int, byte[])>();
+            var open = new Dictionary<int, List<byte>>();
+            for (int i = 0; i + 188 <= ts.Length; i += 188)
+            {
+                int pid = (ts[i + 1] & 0x1F) << 8 | ts[i + 2];
+                if ((ts[i + 1] & 0x40) != 0)
+                    open[pid] = ts.Skip(i + 5 + ts[i + 4]).Take(183 - ts[i + 4]).ToList();
+                else if (open.ContainsKey(pid))
+                    open[pid].AddRange(ts.Skip(i + 4).Take(184));
+                if (open.TryGetValue(pid, out var d) && d.Count >= 3 + ((d[1] & 0x0F) << 8 | d[2]))
+                {
+                    sections.Add((pid, d.Take(3 + ((d[1] & 0x0F) << 8 | d[2])).ToArray()));
+                    open.Remove(pid);
+                }
+            }
+            return sections;
+        }
+    }
+
+    // CRC_32 of MPEG-2 sections: 0 over a whole section that carries a valid one
+    static uint Crc(byte[] data)
+    {
+        uint crc = 0xFFFFFFFF;
+        foreach (byte b in data)
+        {
+            crc ^= (uint)b << 24;
+            for (int i = 0; i < 8; i++)
+                crc = (crc & 0x80000000) != 0 ? crc << 1 ^ 0x04C11DB7 : crc << 1;
+        }
+        return crc;
     }
 
     static void FromComposition(TableAsmAndGenType[] asm)
@@ -203,9 +254,7 @@ public class PipelineTests
         foreach (var (k, s) in p.Inserted(0x42)) Assert.True(new CSdtProcessor().ProcessSdtActual(back, lt, k, s, ref onw, ref tsid));
         foreach (var (k, s) in p.Inserted(0x4E)) Assert.True(new CEitProcessor().ProcessEitActual(back, lt, k, s, TimeSpan.Zero, ref onw, ref tsid));
         Assert.True(new CNitProcessor().ProcessNit(back, lt, p.Inserted(0x40).Single().Item1, p.Inserted(0x40).Single().Item2));
-        Assert.True(new CTdtProcessor().ProcessTdt(back, lt, p.Inserted(0x70).Single().Item1, p.Inserted(0x70).Single().Item2, ref utc));
         Assert.True(new CTotProcessor().ProcessTot(back, lt, p.Inserted(0x73).Single().Item1, p.Inserted(0x73).Single().Item2, ref descr));
-        Assert.InRange(utc, DateTime.UtcNow.AddMinutes(-1), DateTime.UtcNow.AddMinutes(1));
         var backTs = back.GetTs(new LogTsSelType(lt));
         foreach (CSvc svc in outSvcs)
         {
@@ -216,17 +265,17 @@ public class PipelineTests
             Assert.Equal(1, read.EitPfEvents.Cast<object>().Count());
         }
 
-        // Recording the output writes those sections
-        string rec = System.IO.Path.GetTempFileName();
-        Action<bool> record = on => p.TsOut.GetType().GetMethod("OnTsRecordChanged", Any).Invoke(p.TsOut,
-            new object[] { null, new TsRecorder.NewTsRecordEventArgs { TsRecordFile = rec, TsRecordOnOff = on } });
-        record(true);
-        System.Threading.Thread.Sleep(200);
-        record(false);
-        string recorded = BitConverter.ToString(System.IO.File.ReadAllBytes(rec));
+        // Recording the output writes those sections on their PIDs, each with a valid CRC_32 but the TDT's,
+        // which has none and tells the current UTC time
+        var recorded = p.Record();
+        Assert.Equal(new[] { 0x00, 0x02, 0x40, 0x42, 0x4E, 0x70, 0x73 }, recorded.Select(r => (int)r.Section[0]).Distinct().OrderBy(t => t));
         foreach (int t in new[] { 0x00, 0x02, 0x40, 0x42, 0x4E })
             foreach (var (k, s) in p.Inserted(t))
-                Assert.Contains(BitConverter.ToString(s[0].m_gSectionData), recorded);
+                Assert.Contains(recorded, r => r.Pid == k.m_Pid && r.Section.Take(r.Section.Length - 4).SequenceEqual(s[0].m_gSectionData.Take(s[0].m_gSectionData.Length - 4)));
+        Assert.All(recorded.Where(r => r.Section[0] != 0x70), r => Assert.Equal(0u, Crc(r.Section)));
+        var tdt = new[] { new SectionHolderType { m_gSectionData = recorded.Last(r => r.Section[0] == 0x70).Section } };
+        Assert.True(new CTdtProcessor().ProcessTdt(back, lt, p.Inserted(0x70).Single().Item1, tdt, ref utc));
+        Assert.InRange(utc, DateTime.UtcNow.AddSeconds(-5), DateTime.UtcNow.AddSeconds(1));
 
         // Removing service 2 in the output's service list removes it from the output and its tables
         var svc2 = outSvcs.Single(s => s.SvcId.m_SvcId == 2);
@@ -297,14 +346,66 @@ public class PipelineTests
         var nit = p.Inserted(0x40).Single();
         Assert.True(new CNitProcessor().ProcessNit(back, new LogTsIdType(200), nit.Item1, nit.Item2));
 
-        LogTsIdDescrType[] ports = null;
-        Dictionary<LogTsIdType, TsOutConfigType> outs = null;
-        Dictionary<LogTsIdType, TsInConfigType> ins = null;
-        p.Config.GetConfig(ref ports, ref outs, ref ins);
-        outs[Out].m_TableAsmAndGenInstr[0x00] = new TableFromTsCompositionType();
-        outs[Out].m_TableAsmAndGenInstr[0x42] = new TableNotGeneratedType();
-        p.Config.SetConfig(ports, outs, ins);
+        p.Configure(o =>
+        {
+            o.m_TableAsmAndGenInstr[0x00] = new TableFromTsCompositionType();
+            o.m_TableAsmAndGenInstr[0x42] = new TableNotGeneratedType();
+            return o;
+        });
         p.Step(RemuxChangeType.ConfigChanged);
         Assert.Equal(new[] { 0x00, 0x40 }, p.Cycled().Select(k => k.iTableId).Distinct().OrderBy(t => t));
+    }
+
+    // A custom table that the configuration supplies goes out on its PID with the other tables, its
+    // CRC_32 added
+    [Fact]
+    public void ACustomTableGoesOutOnItsPid()
+    {
+        var p = new Pipeline(FromComposition);
+        // table_id_extension 7, version 0, current, section 0 of 0, two bytes of private data
+        var data = new byte[] { 0x00, 0x07, 0xC1, 0x00, 0x00, 0xDE, 0xAD };
+        p.Configure(o =>
+        {
+            o.m_CustomTable[0x80] = true;
+            o.m_TableAsmAndGenInstr[0x80] = new TableExternallySuppliedType(new ExternalTablePropertiesType(new TableIdType(0x80), new PidType(8000),
+                false, true, new FlagType(1), new FlagType(0)), new ValueType[] { new RawSubTableDataType(new[] { new RawSectionDataType(data, null) }) });
+            return o;
+        });
+        p.Play();
+        var custom = p.Record().First(r => r.Pid == 8000).Section;
+        Assert.Equal(new byte[] { 0x80, 0xB0, (byte)(data.Length + 4) }.Concat(data), custom.Take(custom.Length - 4));
+        Assert.Equal(0u, Crc(custom));
+    }
+
+    // A service that the input's SDT does not describe gets an SDT entry with its undefined fields 0:
+    // EIT flags, running_status, free_CA_mode
+    [Fact]
+    public void AServiceWithoutSdtEntryGetsDefinedSdtFlags()
+    {
+        var p = new Pipeline(FromComposition, TwoServiceTs().Take(5 * 188).ToArray());
+        p.Play();
+        byte[] sdt = p.Inserted(0x42).Single().Item2[0].m_gSectionData;
+        Assert.Equal(new byte[] { 0, 1, 0xFC, 0x00, 0x00, 0, 2, 0xFC, 0x00, 0x00 }, sdt.Skip(11).Take(sdt.Length - 15));
+    }
+
+    // The output group shows the PSI/SI rate of the inserted tables; above the table assembly's maximum
+    // bitrate their cycling is bound
+    [Fact]
+    public void TheOutputShowsThePsiSiRateAndStatus()
+    {
+        var p = new Pipeline(FromComposition);
+        Func<int, string> show = maxBitrate =>
+        {
+            p.Configure(o => { o.m_TsTableParams = new TableParamsType(new BitrateType(maxBitrate)); return o; });
+            p.Play();
+            p.TblIns.DoSomethingUI();
+            return (string)Field(Field(p.OutControl, "streamStatus1"), "m_StreamInfo");
+        };
+        string info = show(100000);
+        Assert.Matches("PSI/SI rate\t\t: [1-9][0-9,]* bps", info);
+        Assert.Contains("PSI/SI Status\t\t: Cycle rate lower than target. Max PSI/SI rate is too low.", info);
+        info = show(10000000);
+        Assert.Matches("PSI/SI rate\t\t: [1-9][0-9,]* bps", info);
+        Assert.Contains("PSI/SI Status\t\t: OK", info);
     }
 }

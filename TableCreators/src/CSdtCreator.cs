@@ -93,8 +93,10 @@ namespace TableCreators
                 List<byte> gItem = new List<byte>();
                 gItem.Add((byte)(iSvcId >> 8));
                 gItem.Add((byte)iSvcId);
-                gItem.Add((byte)(0xFC | ((gSvc.AssignedEitSchedFlag.m_Flag & 1) << 1) | (gSvc.AssignedEitPfFlag.m_Flag & 1)));
-                gItem.Add((byte)(((gSvc.AssignedRunningStatus.m_RunningStatus & 7) << 5) | ((gSvc.AssignedFreeCaMode.m_Flag & 1) << 4) | (gLoop.Length >> 8)));
+                // A field the service does not define (-1) is written as 0
+                gItem.Add((byte)(0xFC | ((Math.Max(0, gSvc.AssignedEitSchedFlag.m_Flag) & 1) << 1) | (Math.Max(0, gSvc.AssignedEitPfFlag.m_Flag) & 1)));
+                gItem.Add((byte)(((Math.Max(0, gSvc.AssignedRunningStatus.m_RunningStatus) & 7) << 5) | ((Math.Max(0, gSvc.AssignedFreeCaMode.m_Flag) & 1) << 4)
+                                 | (gLoop.Length >> 8)));
                 gItem.Add((byte)gLoop.Length);
                 gItem.AddRange(gLoop);
                 gItems.Add(gItem.ToArray());

@@ -20,6 +20,8 @@ internal class CSwMuxEngine
 		public int iIdx;
 	}
 
+	internal const int TickMs = 50;
+
 	private static CSwMuxEngine m_gEngine;
 	private static readonly object m_gCreateLock = new object();
 
@@ -53,7 +55,7 @@ internal class CSwMuxEngine
 	private CSwMuxEngine()
 	{
 		m_LastTick = DateTime.UtcNow;
-		m_gTimer = new Timer(OnTick, null, 50, 50);
+		m_gTimer = new Timer(OnTick, null, TickMs, TickMs);
 	}
 
 	private static T Get<T>(Dictionary<int, T> gComponents, int iIdx) where T : new()

@@ -4,7 +4,9 @@
  * keeps the latest sections per subtable key and its cycle settings. A TS output keeps its
  * parameters, its link is up, and while recording is on it writes the subtables that its table
  * inserter cycles as TS packets to the record file, each once per target cycle time of its table,
- * with the CRC_32 recomputed where the cycle properties ask for it.
+ * with the CRC_32 recomputed where the cycle properties ask for it. The table inserter's PSI/SI rate
+ * is that of the packets of its cycled subtables at their cycle times; above its maximum bitrate its
+ * target cycling is bitrate bound.
  */
 using System;
 using System.Collections.Generic;
@@ -29,6 +31,8 @@ internal class CTableInserter
 	internal CyclePropertiesType[] m_gCycleProperties = new CyclePropertiesType[0];
 	internal int m_iTimeUpdateOffset;
 	internal int m_iMaxBitrate;
+	internal int m_iPsiSiBitrate;
+	internal CycleBoundType m_CyclingStatus;
 	private Dictionary<string, string> m_gParams = new Dictionary<string, string>();
 
 	internal int Cycle(SubTableKeyType[] gSubTableKey, CyclePropertiesType[] gCycleProperties, int iTimeUpdateOffset)
@@ -49,6 +53,35 @@ internal class CTableInserter
 	{
 		m_gParams[gParName] = gParValue;
 		return 0;
+	}
+
+	// Each cycled subtable counts once per target cycle time of its table, at most once per engine
+	// tick as the TS output writes it; a maximum bitrate of 0 sets no bound. True when the cycling
+	// status changed.
+	internal bool UpdatePsiSiBitrate()
+	{
+		long liBitrate = 0;
+		foreach (SubTableKeyType key in m_gCycleKeys)
+		{
+			SectionHolderType[] gSections;
+			if (!m_gSubTables.TryGetValue(key, out gSections) || gSections == null)
+				continue;
+			foreach (CyclePropertiesType properties in m_gCycleProperties)
+			{
+				if (properties.iTableId != key.iTableId)
+					continue;
+				long liBits = 0;
+				foreach (SectionHolderType section in gSections)
+					liBits += CTsOutput.NumPackets(section.gSectionData.Length) * 188 * 8;
+				liBitrate += liBits * 1000 / Math.Max(properties.iTargetCycleTime, CSwMuxEngine.TickMs);
+				break;
+			}
+		}
+		m_iPsiSiBitrate = (int)liBitrate;
+		CycleBoundType CyclingStatus = (m_iMaxBitrate > 0 && m_iPsiSiBitrate > m_iMaxBitrate) ? CycleBoundType.BitrateBound : CycleBoundType.None;
+		bool bChanged = (CyclingStatus != m_CyclingStatus);
+		m_CyclingStatus = CyclingStatus;
+		return bChanged;
 	}
 }
 
@@ -141,7 +174,7 @@ internal class CTsOutput
 			for (int i = 0; i < 4; i++)
 				gSection[gSection.Length - 4 + i] = (byte)(uiCrc >> (24 - 8 * i));
 		}
-		int iNumPackets = (gSection.Length + 1 + 183) / 184;
+		int iNumPackets = NumPackets(gSection.Length);
 		byte[] gPackets = new byte[iNumPackets * 188];
 		for (int i = 0; i < gPackets.Length; i++)
 			gPackets[i] = 0xFF;
@@ -174,6 +207,12 @@ internal class CTsOutput
 			m_RecordStatus = ITsOut00.RecordStatus.FileWriteError;
 			return false;
 		}
+	}
+
+	// TS packets that carry a section, with its pointer field
+	internal static int NumPackets(int iSectionLength)
+	{
+		return (iSectionLength + 1 + 183) / 184;
 	}
 
 	// CRC_32 of MPEG-2 sections: polynomial 0x04C11DB7, initial value 0xFFFFFFFF, no final XOR

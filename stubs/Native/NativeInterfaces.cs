@@ -235,21 +235,31 @@ public struct IControlTblIns00Native
 	{
 		CSwMuxEngine gEngine = CSwMuxEngine.GetEngine();
 		lock (gEngine.m_Lock)
-			return gEngine.Inserter(iTbInsIdx).Cycle(gSubTableKey, gCycleProperties, iTimeUpdateOffset);
+			return InserterChanged(gEngine, iTbInsIdx, gEngine.Inserter(iTbInsIdx).Cycle(gSubTableKey, gCycleProperties, iTimeUpdateOffset));
 	}
 
 	public int SetSubTable(int iTbInsIdx, ITblIns00.SubTableKeyType gSubTableKey, ITblIns00.SectionHolderType[] gSectionHolders)
 	{
 		CSwMuxEngine gEngine = CSwMuxEngine.GetEngine();
 		lock (gEngine.m_Lock)
-			return gEngine.Inserter(iTbInsIdx).SetSubTable(gSubTableKey, gSectionHolders);
+			return InserterChanged(gEngine, iTbInsIdx, gEngine.Inserter(iTbInsIdx).SetSubTable(gSubTableKey, gSectionHolders));
 	}
 
 	public int SetPsiSiMaxBitrate(int iTbInsIdx, int iMaxBitrate)
 	{
 		CSwMuxEngine gEngine = CSwMuxEngine.GetEngine();
 		lock (gEngine.m_Lock)
+		{
 			gEngine.Inserter(iTbInsIdx).m_iMaxBitrate = iMaxBitrate;
+			return InserterChanged(gEngine, iTbInsIdx, 0);
+		}
+	}
+
+	public int GetPsiSiBitrate(int iTbInsIdx, ref int iPsiSiBitrate)
+	{
+		CSwMuxEngine gEngine = CSwMuxEngine.GetEngine();
+		lock (gEngine.m_Lock)
+			iPsiSiBitrate = gEngine.Inserter(iTbInsIdx).m_iPsiSiBitrate;
 		return 0;
 	}
 
@@ -258,5 +268,28 @@ public struct IControlTblIns00Native
 		CSwMuxEngine gEngine = CSwMuxEngine.GetEngine();
 		lock (gEngine.m_Lock)
 			return gEngine.Inserter(iTblInsIdx).SetParam(gParName, gParValue);
+	}
+
+	public unsafe int Advice(CIEventTblIns00Ccw* pCcw, ref int iCookie)
+	{
+		CSwMuxEngine gEngine = CSwMuxEngine.GetEngine();
+		lock (gEngine.m_Lock)
+			return gEngine.Advice(NativeModule.CcwTarget(pCcw), ref iCookie);
+	}
+
+	public int Subscribe(int iTbInsIdx, int iCookie, string gEvent, ref uint uiSubscriptionID)
+	{
+		CSwMuxEngine gEngine = CSwMuxEngine.GetEngine();
+		lock (gEngine.m_Lock)
+			return gEngine.Subscribe(iCookie, gEvent, iTbInsIdx, ref uiSubscriptionID);
+	}
+
+	// The PSI/SI rate follows the inserter's subtables and settings; its sinks hear when the cycling status changes
+	private static int InserterChanged(CSwMuxEngine gEngine, int iTbInsIdx, int iResult)
+	{
+		CTableInserter gInserter = gEngine.Inserter(iTbInsIdx);
+		if (gInserter.UpdatePsiSiBitrate())
+			gEngine.Raise<ITblIns00Wrapper.CIEventTblIns00Net>("TargetCyclingStatus", iTbInsIdx, (s, id) => s.EventTargetCyclingStatus(id, gInserter.m_CyclingStatus));
+		return iResult;
 	}
 }

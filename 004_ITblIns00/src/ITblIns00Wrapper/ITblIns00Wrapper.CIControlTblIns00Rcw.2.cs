@@ -52,4 +52,33 @@ public partial class CIControlTblIns00Rcw
 		GC.KeepAlive(this);
 		return result;
 	}
+
+	// The PSI/SI rate of the subtables that the inserter cycles.
+	public unsafe int GetPsiSiBitrate(int iTbInsIdx, ref int iPsiSiBitrate)
+	{
+		int result = m_pItf->GetPsiSiBitrate(iTbInsIdx, ref iPsiSiBitrate);
+		GC.KeepAlive(this);
+		return result;
+	}
+
+	public unsafe int Advice(CIEventTblIns00Net gEventNet, ref int iCookie)
+	{
+		int result = m_pItf->Advice((CIEventTblIns00Ccw*)gEventNet.GetIEventTblIns00Ccw(), ref iCookie);
+		GC.KeepAlive(this);
+		return result;
+	}
+
+	public unsafe int SubscribeTargetCyclingStatus(int iTbInsIdx, int iCookie, ref uint uiSubscriptionID)
+	{
+		int result = m_pItf->Subscribe(iTbInsIdx, iCookie, "TargetCyclingStatus", ref uiSubscriptionID);
+		GC.KeepAlive(this);
+		return result;
+	}
+
+	public unsafe int SubscribeSubTableDroppingStatus(int iTbInsIdx, int iCookie, ref uint uiSubscriptionID)
+	{
+		int result = m_pItf->Subscribe(iTbInsIdx, iCookie, "SubTableDroppingStatus", ref uiSubscriptionID);
+		GC.KeepAlive(this);
+		return result;
+	}
 }

@@ -18,7 +18,12 @@ namespace MuxXpert
   public class CTblInsHandler : IHandler, IDisposable
   {
     // Data members
+    private ITblIns00Wrapper.CIControlTblIns00Rcw m_gTblInsSwMuxItf;
     private ITblIns00Wrapper.CIControlTblIns00Rcw m_gTblInsSwMuxItfWork;
+    private CMyEventTblIns00Net m_gITblInsEventHandler;
+    private int m_iTblInsEventCookie;
+    private uint m_uiCyclingSubscrId;
+    private uint m_uiDroppingSubscrId;
     private CTableUpdatesAdm m_gTableUpdatesAdm;
 
     private TsOutControl m_gTsOutUiControl;
@@ -41,6 +46,7 @@ namespace MuxXpert
     private CEitAssembler m_gEitAsmbler;
     private CTdtAssembler m_gTdtAsmbler;
     private CTotAssembler m_gTotAsmbler;
+    private CCustomAssembler m_gCustomAsmbler;
 
     private DateTime m_LastTimeTables;
 
@@ -87,9 +93,22 @@ namespace MuxXpert
         m_gEitAsmbler     = new CEitAssembler(gSendEventLog, gSendDebugLog, iLogLevel);
         m_gTdtAsmbler     = new CTdtAssembler(gSendEventLog, gSendDebugLog, iLogLevel);
         m_gTotAsmbler     = new CTotAssembler(gSendEventLog, gSendDebugLog, iLogLevel);
+        m_gCustomAsmbler  = new CCustomAssembler(gSendEventLog, gSendDebugLog, iLogLevel);
 
         m_gTableUpdatesAdm = new CTableUpdatesAdm();
         m_LastTimeTables  = DateTime.MinValue;
+
+        // The PSI/SI status events of the table inserter
+        m_gTblInsSwMuxItf = new ITblIns00Wrapper.CIControlTblIns00Rcw(gIunkRcw);
+        m_gITblInsEventHandler = new CMyEventTblIns00Net();
+        int iResult = m_gTblInsSwMuxItf.Advice(m_gITblInsEventHandler, ref m_iTblInsEventCookie);
+        if (iResult != 0)
+          throw new RemuxException("TblIns::Advice() Failure, ErrorCode : " + iResult.ToString("X"));
+        iResult = m_gTblInsSwMuxItf.SubscribeTargetCyclingStatus(m_TblInsIdx, m_iTblInsEventCookie, ref m_uiCyclingSubscrId);
+        if (iResult == 0)
+          iResult = m_gTblInsSwMuxItf.SubscribeSubTableDroppingStatus(m_TblInsIdx, m_iTblInsEventCookie, ref m_uiDroppingSubscrId);
+        if (iResult != 0)
+          throw new RemuxException("TblIns::Subscribe() Failure, ErrorCode : " + iResult.ToString("X"));
 
         m_bStop           = false;
       }
@@ -119,6 +138,7 @@ namespace MuxXpert
       if (m_gEitAsmbler != null) m_gEitAsmbler.SetLogLevel(iNewLogLevel);
       if (m_gTdtAsmbler != null) m_gTdtAsmbler.SetLogLevel(iNewLogLevel);
       if (m_gTotAsmbler != null) m_gTotAsmbler.SetLogLevel(iNewLogLevel);
+      if (m_gCustomAsmbler != null) m_gCustomAsmbler.SetLogLevel(iNewLogLevel);
     }
 
     public void InitWorker(IUnknownWrapper.CIUnknownRcw gIunkRcw)
@@ -139,6 +159,36 @@ namespace MuxXpert
         // Do debug logging
         if (m_gLogging != null && m_gLogging.IsInLevel(5))
           m_gLogging.DebugLog(5, "Table Inserter Init Worker failure\n"
+            + e.Message.ToString() + "\n" + e.StackTrace.ToString());
+
+        throw new RemuxException(e.Message.ToString());
+      }
+    }
+
+    // Shows the PSI/SI rate of the table inserter and its cycling and dropping status
+    public override void DoSomethingUI()
+    {
+      if (m_bStop)
+        return;
+      try
+      {
+        ITblIns00.CycleBoundType CycleStatus = ITblIns00.CycleBoundType.None;
+        ITblIns00.CycleBoundType DroppingStatus = ITblIns00.CycleBoundType.None;
+        m_gITblInsEventHandler.GetTblInsCyclingStatus(ref CycleStatus);
+        m_gITblInsEventHandler.GetTblInsDroppingStatus(ref DroppingStatus);
+        int iPsiSiBitrate = 0;
+        int iResult = m_gTblInsSwMuxItf.GetPsiSiBitrate(m_TblInsIdx, ref iPsiSiBitrate);
+        if (iResult != 0)
+          throw new RemuxException("TblIns::GetPsiSiBitrate() Failure, ErrorCode : " + iResult.ToString("X"));
+        m_gTsOutUiControl?.SetPsiSiOutStreamInfo(iPsiSiBitrate, CycleStatus, DroppingStatus);
+      }
+      catch (Exception e)
+      {
+        m_gLogging.EventLog("Table Inserter UI failure\n\t" + e.Message.ToString());
+
+        // Do debug logging
+        if (m_gLogging != null && m_gLogging.IsInLevel(5))
+          m_gLogging.DebugLog(5, "Table Inserter UI failure\n"
             + e.Message.ToString() + "\n" + e.StackTrace.ToString());
 
         throw new RemuxException(e.Message.ToString());
@@ -169,6 +219,13 @@ namespace MuxXpert
           m_gTableUpdatesAdm.SetPendingTableUpdate(iTableId, ForceNewAsmGenType.Assembly | ForceNewAsmGenType.Generation);
         }
         m_gTableUpdatesAdm.SetMinimumVersionTimes(gMinimumVersionTimes);
+
+        // The maximum PSI/SI bitrate of the table assembly (none when not set)
+        ValueType gTableParams = m_gConfigData.GetTsTableParams(logTsId);
+        int iResult = m_gTblInsSwMuxItfWork.SetPsiSiMaxBitrate(m_TblInsIdx,
+                        (gTableParams != null) ? ((TableParamsType)gTableParams).m_MaxTableBitrate.m_Bitrate : 0);
+        if (iResult != 0)
+          throw new RemuxException("TblIns::SetPsiSiMaxBitrate() Failure, ErrorCode : " + iResult.ToString("X"));
       }
       else if ((RemuxChange & (RemuxChangeType.CompositionChanged | RemuxChangeType.AllocationChange | RemuxChangeType.TsInfoChange
                                | RemuxChangeType.NitActualOutChanged)) != 0)
@@ -191,6 +248,9 @@ namespace MuxXpert
         foreach (int iTableId in m_gActualTableIds)
           if (AssembleTable(iTableId) && iTableId == TableIdConst.Nit_Actual)
             RemuxChange |= RemuxChangeType.NitActualOutChanged;
+        for (int iTableId = 0; iTableId < 256; iTableId++)
+          if (m_gConfigData.IsCustomTable(m_gTsOut.LogTsId, new TableIdType(iTableId)))
+            AssembleTable(iTableId);
       }
       catch (Exception e)
       {
@@ -244,7 +304,14 @@ namespace MuxXpert
             ITblIns00.CyclePropertiesType props = new ITblIns00.CyclePropertiesType();
             props.iTableId = iTableId;
             props.TimeUpdate = (iTableId == TableIdConst.Tdt || iTableId == TableIdConst.Tot) ? ITblIns00.TimeUpdateType.UTC : ITblIns00.TimeUpdateType.None;
-            props.bCrc32Update = (props.TimeUpdate != ITblIns00.TimeUpdateType.None);
+            // Every section but the TDT's carries a CRC_32; an externally supplied one only when asked for
+            props.bCrc32Update = (iTableId != TableIdConst.Tdt);
+            TableAsmAndGenType gInstr = m_gConfigData.GetTsTableAsmAndGeneration(logTsId, new TableIdType(iTableId));
+            if (gInstr is TableExternallySuppliedType)
+            {
+              ExternalTablePropertiesType extProps = ((TableExternallySuppliedType)gInstr).m_ExternalTableProperties;
+              props.bCrc32Update = extProps.m_bAddCrc && extProps.m_SyntaxIndicator == new FlagType(1);
+            }
             ValueType gProps = m_gConfigData.GetTsTableCycleProperties(logTsId, new TableIdType(iTableId));
             if (gProps != null)
             {
@@ -319,6 +386,13 @@ namespace MuxXpert
         m_gTdtAsmbler.AssembleTdtTable(ForceNewAsm, gInstr, DateTime.UtcNow, ref gSubTables, ref gSubTableKeys);
       else if (iTableId == TableIdConst.Tot)
         m_gTotAsmbler.AssembleTotTable(m_gTssIn, m_gTssOut, m_gTsOut, ForceNewAsm, gInstr, gSorting, DateTime.UtcNow, ref gSubTables, ref gSubTableKeys);
+      else if (gInstr is TableExternallySuppliedType)
+      {
+        // Custom table: long-form sections are told apart by their table_id_extension
+        ExternalTablePropertiesType extProps = ((TableExternallySuppliedType)gInstr).m_ExternalTableProperties;
+        SubTableFieldType ValidFields = (extProps.m_SyntaxIndicator == new FlagType(1)) ? SubTableFieldType.TableIdExt : SubTableFieldType.None;
+        m_gCustomAsmbler.AssembleCustomTable(m_gTssOut, m_gTsOut, ValidFields, extProps.m_Pid, ForceNewAsm, gInstr, ref gSubTables, ref gSubTableKeys);
+      }
 
       m_gTableUpdatesAdm.ClearPendingTableUpdate(iTableId);
 
@@ -361,6 +435,12 @@ namespace MuxXpert
       if (m_gTblInsSwMuxItfWork != null)
         m_gTblInsSwMuxItfWork.Dispose();
       m_gTblInsSwMuxItfWork = null;
+      if (m_gTblInsSwMuxItf != null)
+        m_gTblInsSwMuxItf.Dispose();
+      m_gTblInsSwMuxItf = null;
+      if (m_gITblInsEventHandler != null)
+        m_gITblInsEventHandler.Dispose();
+      m_gITblInsEventHandler = null;
     }
 
     public void Dispose()
