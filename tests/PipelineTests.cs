@@ -45,20 +45,20 @@ public class PipelineTests
         return p;
     }
 
-    // TS 1 of network 1: services 1 ("One") and 2 ("Two"), each with PMT, video, SDT entry and EIT present event
-    static byte[] TwoServiceTs()
+    // TS tsId of network 1: services 1 ("One") and 2 ("Two"), each with PMT, video, EIT present event and SDT entry (unless withSdt is false)
+    static byte[] TwoServiceTs(int tsId = 1, bool withSdt = true)
     {
-        var ts = Packet(0, 0x00, 1, 0, 0, 0xE0, 0x10, 0, 1, 0xE1, 0x00, 0, 2, 0xE2, 0x00);
+        var ts = Packet(0, 0x00, tsId, 0, 0, 0xE0, 0x10, 0, 1, 0xE1, 0x00, 0, 2, 0xE2, 0x00);
         var sdt = new List<byte> { 0, 1, 0xFF };
         foreach (int s in new[] { 1, 2 })
         {
             ts = ts.Concat(Packet(0x100 * s, 0x02, s, (byte)(0xE0 | s), 0x01, 0xF0, 0, 0x02, (byte)(0xE0 | s), 0x01, 0xF0, 0))
-                   .Concat(Packet(0x12, 0x4E, s, 0, 1, 0, 1, 0, 0x4E, 0, (byte)s, 0xC0, 0x79, 0x12, 0x45, 0, 1, 0x30, 0, 0x80, 0));
+                   .Concat(Packet(0x12, 0x4E, s, 0, (byte)tsId, 0, 1, 0, 0x4E, 0, (byte)s, 0xC0, 0x79, 0x12, 0x45, 0, 1, 0x30, 0, 0x80, 0));
             var name = Encoding.ASCII.GetBytes(s == 1 ? "One" : "Two");
             sdt.AddRange(new byte[] { 0, (byte)s, 0xFD, 0x80, (byte)(5 + name.Length), 0x48, (byte)(3 + name.Length), 0x01, 0, (byte)name.Length });
             sdt.AddRange(name);
         }
-        return ts.Concat(Packet(0x11, 0x42, 1, sdt.ToArray())).ToArray();
+        return ts.Concat(withSdt ? Packet(0x11, 0x42, tsId, sdt.ToArray()) : new byte[0]).ToArray();
     }
 
     // The handlers of one file input and one output, worked as RemuxMain's worker does
@@ -382,7 +382,7 @@ public class PipelineTests
     [Fact]
     public void AServiceWithoutSdtEntryGetsDefinedSdtFlags()
     {
-        var p = new Pipeline(FromComposition, TwoServiceTs().Take(5 * 188).ToArray());
+        var p = new Pipeline(FromComposition, TwoServiceTs(2, false));
         p.Play();
         byte[] sdt = p.Inserted(0x42).Single().Item2[0].m_gSectionData;
         Assert.Equal(new byte[] { 0, 1, 0xFC, 0x00, 0x00, 0, 2, 0xFC, 0x00, 0x00 }, sdt.Skip(11).Take(sdt.Length - 15));
