@@ -265,8 +265,10 @@ public class PipelineTests
             Assert.Equal(1, read.EitPfEvents.Cast<object>().Count());
         }
 
-        // Recording the output writes those sections on their PIDs, each with a valid CRC_32 but the TDT's,
-        // which has none and tells the current UTC time
+        // Recording the output a while after the tables were made writes those sections on their PIDs, each
+        // with a valid CRC_32 but the TDT's, which has none and tells the current UTC time
+        System.Threading.Thread.Sleep(2000);
+        var start = DateTime.UtcNow;
         var recorded = p.Record();
         Assert.Equal(new[] { 0x00, 0x02, 0x40, 0x42, 0x4E, 0x70, 0x73 }, recorded.Select(r => (int)r.Section[0]).Distinct().OrderBy(t => t));
         foreach (int t in new[] { 0x00, 0x02, 0x40, 0x42, 0x4E })
@@ -275,7 +277,7 @@ public class PipelineTests
         Assert.All(recorded.Where(r => r.Section[0] != 0x70), r => Assert.Equal(0u, Crc(r.Section)));
         var tdt = new[] { new SectionHolderType { m_gSectionData = recorded.Last(r => r.Section[0] == 0x70).Section } };
         Assert.True(new CTdtProcessor().ProcessTdt(back, lt, p.Inserted(0x70).Single().Item1, tdt, ref utc));
-        Assert.InRange(utc, DateTime.UtcNow.AddSeconds(-5), DateTime.UtcNow.AddSeconds(1));
+        Assert.InRange(utc, start.AddSeconds(-1), DateTime.UtcNow);
 
         // Removing service 2 in the output's service list removes it from the output and its tables
         var svc2 = outSvcs.Single(s => s.SvcId.m_SvcId == 2);

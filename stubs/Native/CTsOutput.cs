@@ -4,9 +4,10 @@
  * keeps the latest sections per subtable key and its cycle settings. A TS output keeps its
  * parameters, its link is up, and while recording is on it writes the subtables that its table
  * inserter cycles as TS packets to the record file, each once per target cycle time of its table,
- * with the CRC_32 recomputed where the cycle properties ask for it. The table inserter's PSI/SI rate
- * is that of the packets of its cycled subtables at their cycle times; above its maximum bitrate its
- * target cycling is bitrate bound.
+ * with the UTC time (plus the time update offset) written into the TDT/TOT and the CRC_32 recomputed
+ * where the cycle properties ask for it. The table inserter's PSI/SI rate is that of the packets of
+ * its cycled subtables at their cycle times; above its maximum bitrate its target cycling is bitrate
+ * bound.
  */
 using System;
 using System.Collections.Generic;
@@ -158,17 +159,27 @@ internal class CTsOutput
 					continue;
 				m_gLastWritten[key] = now;
 				foreach (SectionHolderType section in gSections)
-					if (!Write(key.iPid, section.gSectionData, properties.bCrc32Update))
+					if (!Write(key.iPid, section.gSectionData, properties, now.AddSeconds(gInserter.m_iTimeUpdateOffset)))
 						return;
 				break;
 			}
 		}
 	}
 
-	private bool Write(int iPid, byte[] gSectionData, bool bCrc32Update)
+	private bool Write(int iPid, byte[] gSectionData, CyclePropertiesType properties, DateTime utcTime)
 	{
 		byte[] gSection = (byte[])gSectionData.Clone();
-		if (bCrc32Update && gSection.Length > 4)
+		if (properties.TimeUpdate == TimeUpdateType.UTC && gSection.Length >= 8)
+		{
+			// UTC_time: modified Julian date, then hours, minutes and seconds in BCD
+			int iMjd = (int)(utcTime.Date - new DateTime(1858, 11, 17)).TotalDays;
+			int[] gHms = { utcTime.Hour, utcTime.Minute, utcTime.Second };
+			gSection[3] = (byte)(iMjd >> 8);
+			gSection[4] = (byte)iMjd;
+			for (int i = 0; i < 3; i++)
+				gSection[5 + i] = (byte)((gHms[i] / 10) << 4 | (gHms[i] % 10));
+		}
+		if (properties.bCrc32Update && gSection.Length > 4)
 		{
 			uint uiCrc = Crc32(gSection, gSection.Length - 4);
 			for (int i = 0; i < 4; i++)
