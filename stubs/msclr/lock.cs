@@ -1,6 +1,6 @@
 /*
- * Holds a Monitor on an object for the lifetime of a using block: the constructor enters it and
- * Dispose leaves it.
+ * Stand-in for the C++/CLI support library's msclr::lock (msclr/lock.h): holds a Monitor on an
+ * object for the lifetime of a using block: the constructor enters it and Dispose leaves it.
  */
 using System;
 using System.Threading;
