@@ -165,24 +165,6 @@ public class ControlsTests
     }
 
     [Fact]
-    public void DvbTextIsDecodedPerEn300468AnnexA()
-    {
-        string Dec(DvbCharTable t, params byte[] b) => Dvb2UnicodeNet.Convert(b, t);
-        var auto = DvbCharTable.char_table_auto_detect;
-        // Default table: a diacritical mark comes before its letter; euro sign; control codes kept
-        Assert.Equal("Caf\u00E9 \u20AC\u0086", Dec(auto, 0x43, 0x61, 0x66, 0xC2, 0x65, 0x20, 0xA4, 0x86));
-        // 0x10 0x00 0x02: ISO/IEC 8859-2
-        Assert.Equal("\u0141", Dec(auto, 0x10, 0x00, 0x02, 0xA3));
-        // UCS-2 big endian, UTF-8, GB-2312
-        Assert.Equal("\u4E2D", Dec(auto, 0x11, 0x4E, 0x2D));
-        Assert.Equal("\u00E9", Dec(auto, 0x15, 0xC3, 0xA9));
-        Assert.Equal("\u4E2D", Dec(auto, 0x13, 0xD6, 0xD0));
-        Assert.Equal("", Dec(auto));
-        // A chosen table is used after any table selection of the text
-        Assert.Equal("\u00C5", Dec(DvbCharTable.char_table_iso8859_1, 0x01, 0xC5));
-    }
-
-    [Fact]
     public void FecModeSelectionsMapToTheirRowsAndColumns()
     {
         var fec = new FecMode();

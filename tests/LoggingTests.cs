@@ -1,28 +1,37 @@
-using System.Collections.Generic;
-using Logger;
+using System;
+using System.Linq;
+using System.Reflection;
+using GarleRio.Mux.CommonTypes;
+using MultiplexConfig;
+using RemuxControls;
+using TableDefinitions;
+using TableProcessor00;
 using Xunit;
 
 public class LoggingTests
 {
+    // The window's log handler, its debug log on, hands its delegates and the chosen level to the table
+    // processors (as the table extractor handler does); a new level passes on the messages up to it
     [Fact]
-    public void MessagesReachTheHandlersByLevel()
+    public void DebugMessagesReachTheLogsUpToTheChosenLevel()
     {
-        var events = new List<string>();
-        var debug = new List<string>();
-        var logging = new CLogging(m => events.Add(m), m => debug.Add(m), 3);
+        var display = new LogDisplay();
+        var type = typeof(CTdtProcessor).Assembly.GetType("CLogHandler");
+        var handler = Activator.CreateInstance(type, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { display }, null);
+        type.GetMethod("EnableDebugLog").Invoke(handler, new object[] { true });
+        Func<string, Logger.LogHandlerType> log = name => (Logger.LogHandlerType)type.GetProperty(name).GetValue(handler);
+        var tdt = new CTdtProcessor(log("SendEventLog"), log("SendDebugLog"), 2);
+        Func<int> logged = () =>
+        {
+            var utc = DateTime.MinValue;
+            var section = new SectionHolderType { m_gSectionData = new byte[] { 0x70, 0x70, 0x05, 0xC0, 0x79, 0x12, 0x45, 0x00 } };
+            Assert.True(tdt.ProcessTdt(new CTsCollection(), new LogTsIdType(1), new SubTableKeyType(0x70, 0, 1, 0), new[] { section }, ref utc));
+            type.GetMethod("ShowMessages").Invoke(handler, null);
+            return display.Controls.Find("LogsRichTextBox", true)[0].Text.Split('\n').Count(l => l.Contains("Processing TDT"));
+        };
 
-        logging.EventLog("started");
-        logging.DebugLog(CLogging.LOG_LEVEL_ERRORS, "error");
-        logging.DebugLog((int)CLogging.DebugLoggingLevel.NORMAL, "normal");
-        logging.DebugLog((int)CLogging.DebugLoggingLevel.FULL, "full");
-        Assert.False(logging.IsInLevel((int)CLogging.DebugLoggingLevel.DETAIL));
-
-        logging.SetLogLevel(5);
-        logging.DebugLog((int)CLogging.DebugLoggingLevel.FULL, "full again");
-
-        Assert.Equal(new[] { "started" }, events);
-        Assert.Equal(new[] { "error", "normal", "full again" }, debug);
-        // A logger without handlers drops everything.
-        new CLogging().DebugLog(0, "dropped");
+        Assert.Equal(1, logged());
+        tdt.SetLogLevel(3);
+        Assert.Equal(3, logged());
     }
 }

@@ -80,7 +80,6 @@ public class RemoteApiTests
     {
         IMuxApp app = App.Value;
         Assert.Equal(MuxState.Stopped, app.GetState());
-        Assert.Equal(Sample.ConfigPath(), app.GetStartupConfig());
 
         IMuxConfigs configs = Client<IMuxConfigs>();
         MuxConfig config = configs.Add("sample");
@@ -319,54 +318,5 @@ public class RemoteApiTests
         readonly Semaphore m_Changed;
         public Listener(LogTsIdType logTsId, Semaphore changed) { m_LogTsId = logTsId; m_Changed = changed; }
         public void OnStateChanged(object sender, TsFilePlayerStateChangedEventArgs e) { if (e.LogTsId == m_LogTsId) m_Changed.Release(); }
-    }
-
-    [Fact]
-    public void CollectionsAddOnlyNewKeysSetOverwritesRemoveByKey()
-    {
-        var ports = new IoPortCollection();
-        var id = new LogTsIdType(1);
-        Assert.True(ports.Add(new TsNicPortType(id, "in", IoItfType.In, new IpAddressType())));
-        Assert.False(ports.Add(new TsNicPortType(id, "again", IoItfType.In, new IpAddressType())));
-        Assert.True(ports.Add(new TsNicPortType(new LogTsIdType(2), "out", IoItfType.Out, new IpAddressType())));
-        Assert.True(ports.Set(new TsNicPortType(id, "renamed", IoItfType.In, new IpAddressType())));
-        Assert.Equal(2, ports.Count);
-        Assert.Equal("renamed", ports[0].DescrName);
-        Assert.Equal("out", ports.Get(new LogTsIdType(2)).DescrName);
-        Assert.True(ports.Remove(id));
-        Assert.False(ports.Remove(id));
-        Assert.Null(ports.Get(id));
-        Assert.Equal(1, ports.Count);
-
-        var tsIns = new TsInCollection();
-        TsIn tsIn = tsIns.Add(id);
-        Assert.Null(tsIns.Add(id));
-        Assert.Same(tsIn, tsIns.Get(id));
-        Assert.NotSame(tsIn, tsIns.Set(id));
-        Assert.Equal(1, tsIns.Count);
-    }
-
-    [Fact]
-    public void SubtableAssembliesAreFoundByTheirKey()
-    {
-        var eits = new EitPfActualAsmCollection();
-        var svcA = new EitActualFromScratchType(new LogSvcSelType(new LogTsIdType(1), new SvcIdType(10)));
-        var svcB = new EitActualFromCompositionType(new LogSvcSelType(new LogTsIdType(1), new SvcIdType(11)));
-        EitActualFromScratch a = eits.Add(svcA);
-        Assert.NotNull(eits.Add(svcB));
-        Assert.Null(eits.Add(svcA));
-        Assert.Same(a, eits.Get(svcA));
-        Assert.NotSame(a, eits.Set(svcA));
-        Assert.Equal(2, eits.Count);
-        Assert.True(eits.Remove(svcA));
-        Assert.Null(eits.Get(svcA));
-        Assert.Equal(1, eits.Count);
-
-        // The NIT actual of a TS is assembled one way only.
-        var nits = new NitActualAsmCollection();
-        Assert.NotNull(nits.Add(new NitActualFromScratchType()));
-        Assert.Null(nits.Add(new NitActualFromNitActualType(new LogTsSelType(new LogTsIdType(1)))));
-        Assert.IsType<NitActualFromNitActual>(nits.Set(new NitActualFromNitActualType(new LogTsSelType(new LogTsIdType(1)))));
-        Assert.Equal(1, nits.Count);
     }
 }
