@@ -23,10 +23,10 @@ public class HandlersTests
     static LogTsIdDescrType NicOut(int logTsId) =>
         new LogTsIdDescrType(new LogTsIdType(logTsId), new TsNicPortType(new IpAddressType(127, 0, 0, 1), IoItfType.TsIpOut), "net");
 
-    // The program's start seeds the registry keys that the mapper clears (Module1.InitAppConfigRegistry)
+    // The program's start seeds the registry keys that the mapper clears
     public HandlersTests()
     {
-        Registry.CurrentUser.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\IoLocations").Close();
+        Sample.InitAppConfigRegistry();
     }
 
     // Output TS logTsId with one service of input 1 (PMT 0x100, component 0x101), allocated

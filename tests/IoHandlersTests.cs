@@ -27,7 +27,7 @@ public class IoHandlersTests
 
     public IoHandlersTests()
     {
-        Registry.CurrentUser.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\IoLocations").Close();
+        Sample.InitAppConfigRegistry();
     }
 
     [Fact]

@@ -81,7 +81,7 @@ public class PipelineTests
 
         public Pipeline(Action<TableAsmAndGenType[]> instructions)
         {
-            Registry.CurrentUser.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\IoLocations").Close();
+            Sample.InitAppConfigRegistry();
             // The sample configuration, its file input playing the two-service TS
             string ts = System.IO.Path.GetTempFileName(), xml = System.IO.Path.GetTempFileName();
             System.IO.File.WriteAllBytes(ts, TwoServiceTs());

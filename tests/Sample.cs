@@ -11,4 +11,9 @@ static class Sample
             dir = dir.Parent;
         return Path.Combine(dir.FullName, "config", "RemuxConfig.xml");
     }
+
+    // The registry defaults that the program's start seeds (Module1.InitAppConfigRegistry)
+    public static void InitAppConfigRegistry() =>
+        typeof(GarleRio.RemuxCommon.CLogTsIdMapper).Assembly.GetType("Module1")
+            .GetMethod("InitAppConfigRegistry", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, null);
 }

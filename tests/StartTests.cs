@@ -46,9 +46,13 @@ public class StartTests
         listener.Start();
         int rmcPort = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
         listener.Stop();
-        // The remote-control port as the settings in the registry give it
+        // The remote-control port as the settings in the registry give it, and no code table: read
+        // as "", as a fresh registry gives it
         using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\Remux"))
+        {
             key.SetValue("RmcIpPort", rmcPort.ToString());
+            key.SetValue("CharCodeTable", "");
+        }
         Assert.True(new StartUpParams().ParseStartUpParams(new[] { "-cf", SampleConfig() }));
 
         RemuxMainForm form = null;
@@ -68,6 +72,9 @@ public class StartTests
             Assert.Equal("MuxXpert  --  StartSample", form.Text);
             Assert.Single(form.Controls.OfType<TsFileInControl>());
             Assert.Single(form.Controls.OfType<TsOutControl>());
+            // With no table stored, service names are decoded by the table each name gives
+            var services = (ServiceList)form.Controls.OfType<TsFileInControl>().Single().Controls.Find("serviceList1", true).Single();
+            Assert.Equal(DvbCharTable.char_table_auto_detect, services.CharCodeTable);
             Assert.True(form.m_RemuxMain.HandlersRunning);
             Assert.Equal(ISwe00.AvailabilityStatus.ASI_OK, form.m_RemuxMain.GetCurrentStatus());
             // The remote control listens on that port once the handlers run.
@@ -79,6 +86,66 @@ public class StartTests
             form.StopRemux();
             form.Dispose();
         }
+    }
+
+    // Runs 'start' in a domain of its own (the program registers its remote API service once per
+    // domain) and gives back what it recorded as "result"
+    static object[] InOwnDomain(CrossAppDomainDelegate start)
+    {
+        var domain = AppDomain.CreateDomain(start.Method.Name, null, AppDomain.CurrentDomain.SetupInformation);
+        try
+        {
+            domain.DoCallBack(start);
+            return (object[])domain.GetData("result");
+        }
+        finally
+        {
+            AppDomain.Unload(domain);
+        }
+    }
+
+    [Fact]
+    public void ARefusedConfigurationOpensTheWindowWithoutIt()
+    {
+        Assert.Equal(new object[] { new[] { "Configuration file error" }, "MuxXpert  --  (No configuration file loaded)", 0 },
+            InOwnDomain(StartOnARefusedConfiguration));
+    }
+
+    static void StartOnARefusedConfiguration()
+    {
+        // An output on a NIC that is not on this machine: the port check refuses it, nothing is sent
+        string config = Path.Combine(Path.GetTempPath(), "StartRefused.xml");
+        File.WriteAllText(config, File.ReadAllText(SampleConfig()).Replace("<NIC IpAddress=\"127.0.0.1\" />", "<NIC IpAddress=\"10.99.99.99\" />"));
+        new StartUpParams().ParseStartUpParams(new[] { "-cf", config });
+        RemuxMainForm form = null;
+        var captions = AnswerMessageBoxes(() => form = new RemuxMainForm());
+        AppDomain.CurrentDomain.SetData("result", new object[] { captions.ToArray(), form.Text, form.Controls.OfType<TsOutControl>().Count() });
+        form.StopRemux();
+        form.Dispose();
+    }
+
+    [Fact]
+    public void TrayModeOnAFreshRegistrySeedsTheDefaultsAndEndsAfterTheLicenceRefusal()
+    {
+        const string ioLocations = "SOFTWARE\\GarleRio\\SwMux\\AppConfig\\IoLocations";
+        Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(ioLocations, false);
+        // Only the refusal is shown, and the tray mode ends by itself
+        Assert.Equal(new object[] { new[] { "Error" }, true }, InOwnDomain(StartTrayMode));
+        using (var key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(ioLocations))
+            Assert.NotNull(key);
+    }
+
+    static void StartTrayMode()
+    {
+        // A tray mode that goes on playing is ended by this guard after 20 s
+        bool ended = true;
+        var guard = new Timer { Interval = 20000 };
+        guard.Tick += (s, e) => { ended = false; guard.Stop(); Application.ExitThread(); };
+        guard.Start();
+        var main = typeof(RemuxMainForm).Assembly.GetType("Module1").GetMethod("Main", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+        var captions = AnswerMessageBoxes(() => main.Invoke(null, new object[] { new[] { "-am", "-cf", SampleConfig() } }));
+        guard.Stop();
+        AppDomain.CurrentDomain.SetData("result", new object[] { captions.ToArray(), ended });
     }
 
     [Fact]

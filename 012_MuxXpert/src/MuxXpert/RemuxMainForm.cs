@@ -226,7 +226,7 @@ namespace MuxXpert
 			Module1.GetShowMessages(ref m_CurShowMessages);
 			String charCodeTable = null;
 			Module1.GetCharCodeTable(ref charCodeTable);
-			if (charCodeTable != null)
+			if (!String.IsNullOrEmpty(charCodeTable))
 				Enum.TryParse(charCodeTable, out m_CurCharCodeTable);
 			if (StartUpParams.RmcEnable)
 				m_RmcIpPortNr = StartUpParams.RmcIpPortNr;
@@ -444,6 +444,7 @@ namespace MuxXpert
 					catch (Exception configError)
 					{
 						confError = configError;
+						m_gWorkingConfigData = CRemuxConfigData.CreateNewRemuxConfigData(null, null, 0);	// start without the refused configuration
 						System.Windows.Forms.MessageBox.Show("Configuration file error\n" + confError.Message.ToString(),
 							"Configuration file error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
 					}

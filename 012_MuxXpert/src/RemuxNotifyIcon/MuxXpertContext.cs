@@ -104,6 +104,7 @@ namespace RemuxNotifyIcon
 
             m_ShutdownRequest = false;
             m_CurDebugLogLevel = 0;
+            Module1.InitAppConfigRegistry();
             Module1.GetShowMessages(ref m_CurShowMessages);
             menu.SetLogSetting(m_CurShowMessages, m_CurDebugLogLevel);
 
@@ -142,7 +143,9 @@ namespace RemuxNotifyIcon
                 MessageBox.Show("No valid MuxXpert license installed."
                               , "Error"
                               , MessageBoxButtons.OK, MessageBoxIcon.Error);
-                this.ExitThread();
+                m_ShutdownRequest = true;                               // the poll timer ends the tray mode once it runs
+                pollTimer.Enabled = true;
+                return;
             }
         
             if (m_CurShowMessages)
