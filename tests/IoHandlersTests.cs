@@ -28,7 +28,7 @@ public class IoHandlersTests
 
     public IoHandlersTests()
     {
-        Registry.CurrentUser.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\IoLocations").Close();
+        Sample.InitAppConfigRegistry();
     }
 
     // The handler of the configuration's output 101 with its control, worked once for the configuration;
