@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Allocator;
 using GarleRio.Mux.CommonTypes;
 using GarleRio.RemuxCommon;
-using Microsoft.Win32;
 using MultiplexConfig;
 using RemuxConfigData;
 using RemuxConfigDataTypes;

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using GarleRio.Mux.CommonTypes;
 using GarleRio.Mux.IHandlers;
 using GarleRio.RemuxCommon;
-using Microsoft.Win32;
 using MultiplexConfig;
 using MuxXpert;
 using RemuxConfigData;
