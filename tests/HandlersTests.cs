@@ -29,14 +29,17 @@ public class HandlersTests
         Registry.CurrentUser.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\IoLocations").Close();
     }
 
-    // Output TS logTsId with one service of input 1 (PMT 0x100, component 0x101), allocated
+    // Output TS logTsId with service 5 of input 1 and of input 2 (each PMT 0x100, component 0x101), allocated
     static CTs AllocatedTs(int logTsId)
     {
-        var svc = new CSvc(new NwIdType(1), new TsIdType(1), new LogTsIdType(1), new SvcIdType(5));
-        svc.PmtPid = new PidType(0x100);
-        svc.SvcComps.AddComp(new CComp(new CElem(new NwIdType(1), new TsIdType(1), new LogTsIdType(1), new PidType(0x101))));
         var ts = new CTs(new NwIdType(1), new TsIdType(logTsId), new LogTsIdType(logTsId));
-        ts.TsSvcs.AddSvc(svc);
+        foreach (int input in new[] { 1, 2 })
+        {
+            var svc = new CSvc(new NwIdType(1), new TsIdType(input), new LogTsIdType(input), new SvcIdType(5));
+            svc.PmtPid = new PidType(0x100);
+            svc.SvcComps.AddComp(new CComp(new CElem(new NwIdType(1), new TsIdType(input), new LogTsIdType(input), new PidType(0x101))));
+            ts.TsSvcs.AddSvc(svc);
+        }
         var allocator = new CAllocator();
         allocator.SvcIdAllocation(ts);
         allocator.PidAllocation(ts);
@@ -137,11 +140,12 @@ public class HandlersTests
         handler.Dispose();
     }
 
+    // The two inputs' PID 0x101 go to two output PIDs: each mapping says which input it is of
     [Fact]
     public void PidMapHandlerSendsTheOutputAllocationsPidMappings()
     {
         var mapper = new CLogTsIdMapper();
-        mapper.SetLogTsIdPortMapping(new[] { FileIn(1), NicOut(8) });
+        mapper.SetLogTsIdPortMapping(new[] { FileIn(1), FileIn(2), NicOut(8) });
         var ts = AllocatedTs(8);
         var tssOut = new CTsCollection();
         tssOut.AddTs(ts);
@@ -155,8 +159,10 @@ public class HandlersTests
         handler.DoSomethingWork(ref change);
 
         var sent = (IPidMap00.PidMapType[])((IDictionary)Field(Engine(), "m_gPidMaps"))[idx];
-        var elem = ((CSvc)ts.TsSvcs[0]).SvcComps[0].ElemStream;
-        Assert.Contains(sent, m => m.iInPid == elem.Pid.m_Pid && m.iOutPid == elem.AssignedPid.m_Pid);
+        var elems = ts.TsSvcs.Cast<CSvc>().Select(s => s.SvcComps[0].ElemStream).ToList();
+        Assert.NotEqual(elems[0].AssignedPid, elems[1].AssignedPid);
+        foreach (var elem in elems)
+            Assert.Equal(elem.AssignedPid.m_Pid, sent.Single(m => m.iInTsIdx == mapper.LogTsId2TopoIdx(elem.LogTsId) && m.iInPid == 0x101).iOutPid);
         Assert.Equal(((CAllocator)ts.Allocator).GetPidMappings().Length, sent.Length);
         handler.Dispose();
     }

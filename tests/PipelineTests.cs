@@ -45,7 +45,8 @@ public class PipelineTests
         return p;
     }
 
-    // TS 1 of network 1: services 1 ("One") and 2 ("Two"), each with PMT, video, SDT entry and EIT present event
+    // TS 1 of network 1: services 1 ("One") and 2 ("Two"), each with PMT, video (s packets of 9 on PID
+    // 0x100 * s + 1), SDT entry and EIT present event
     static byte[] TwoServiceTs()
     {
         var ts = Packet(0, 0x00, 1, 0, 0, 0xE0, 0x10, 0, 1, 0xE1, 0x00, 0, 2, 0xE2, 0x00);
@@ -53,7 +54,8 @@ public class PipelineTests
         foreach (int s in new[] { 1, 2 })
         {
             ts = ts.Concat(Packet(0x100 * s, 0x02, s, (byte)(0xE0 | s), 0x01, 0xF0, 0, 0x02, (byte)(0xE0 | s), 0x01, 0xF0, 0))
-                   .Concat(Packet(0x12, 0x4E, s, 0, 1, 0, 1, 0, 0x4E, 0, (byte)s, 0xC0, 0x79, 0x12, 0x45, 0, 1, 0x30, 0, 0x80, 0));
+                   .Concat(Packet(0x12, 0x4E, s, 0, 1, 0, 1, 0, 0x4E, 0, (byte)s, 0xC0, 0x79, 0x12, 0x45, 0, 1, 0x30, 0, 0x80, 0))
+                   .Concat(Enumerable.Repeat(new byte[] { 0x47, (byte)s, 0x01, 0x10 }.Concat(Enumerable.Repeat((byte)0xFF, 184)), s).SelectMany(v => v));
             var name = Encoding.ASCII.GetBytes(s == 1 ? "One" : "Two");
             sdt.AddRange(new byte[] { 0, (byte)s, 0xFD, 0x80, (byte)(5 + name.Length), 0x48, (byte)(3 + name.Length), 0x01, 0, (byte)name.Length });
             sdt.AddRange(name);
@@ -263,6 +265,8 @@ public class PipelineTests
         var in2 = new CTs(NwIdType.Undefined, TsIdType.Undefined, new LogTsIdType(2));
         in2.TsSvcs.AddSvc(svc(7, in2.LogTsId));
         p.TssIn.AddTs(in2);
+        p.Mapper.SetLogTsIdPortMapping(p.Config.GetLogTsIdIoPortMappings()
+            .Append(new LogTsIdDescrType(in2.LogTsId, new TsFilePortType(1, IoItfType.TsFileIn), "file 2")).ToArray());
         Func<string> outSvcs = () => string.Join(",", p.TssOut.GetTs(new LogTsSelType(Out)).TsSvcs.Cast<CSvc>()
             .Select(s => s.LogTsId.m_LogTsId + ":" + s.SvcId.m_SvcId).OrderBy(t => t));
         p.Step(RemuxChangeType.TsInfoChange);
@@ -278,6 +282,30 @@ public class PipelineTests
         p.Composer.OnSvcAdd(null, new ServiceList.SvcSelEventArgs { Svc = (CSvc)in1.TsSvcs[0] });
         p.Step(RemuxChangeType.NoChange);
         Assert.Equal("1:1,1:2,2:7", outSvcs());
+    }
+
+    // The output's service list shows each service's rate: its video PID's share of what the input
+    // plays through the PID map, at the play rate set in the file input's group, and its PMT
+    [Fact]
+    public void OutputServiceRatesFollowThePlayRate()
+    {
+        var p = new Pipeline(FromComposition);
+        p.Play();
+        Func<string> shown = () =>
+        {
+            p.Mux.GetType().GetField("m_LastTsBitrateUpdate", Any).SetValue(p.Mux, DateTime.MinValue);
+            p.Mux.DoSomethingUI();
+            return string.Join(" | ", p.Tree(p.OutControl).Nodes[0].Nodes.Cast<TreeNode>().Where(n => n.Text.StartsWith("One") || n.Text.StartsWith("Two"))
+                .OrderBy(n => n.Text).Select(n => n.Text + ": " + n.Nodes.Cast<TreeNode>().Last().Text.Split('(')[1]));
+        };
+        string at1M = shown();
+        Assert.Matches(@"^One  \(\d.*\): 111 kbps\) \| Two  \(\d.*\): 222 kbps\)$", at1M);
+        Assert.DoesNotContain("(0.00 kbps)", at1M);
+
+        ((Control)Field(p.InList, "rate1")).Controls.OfType<TextBox>().Single().Text = "2,000,000";
+        string at2M = shown();
+        Assert.Matches(@"^One  \(\d.*\): 222 kbps\) \| Two  \(\d.*\): 444 kbps\)$", at2M);
+        Assert.NotEqual(at1M.Split(':')[0], at2M.Split(':')[0]);
     }
 
     // Each table as its instructions say: not generated, from the composition, from scratch; a new

@@ -1,7 +1,8 @@
 /*
  * Stand-in for the native engine's IMux00Wrapper (multiplexer): keeps the PID remove levels it is
- * given; its output bitrate is the bitrate set on the TS output of the same index; it discards
- * nothing, multiplexes no PID of its own and never overflows.
+ * given; its output bitrate is the bitrate set on the TS output of the same index; its PID bitrates
+ * are those of what its inputs play through the PID mapper of the same index and of its table
+ * inserter's PIDs; it discards nothing, multiplexes no PID of its own and never overflows.
  */
 using System;
 using IUnknownWrapper;
@@ -60,7 +61,8 @@ namespace IMux00Wrapper
 
 		public int GetAllPidBitrates(int iMuxIdx, ref IMux00.BitrateInfoType[] gBitrateInfo)
 		{
-			gBitrateInfo = new IMux00.BitrateInfoType[0];
+			lock (m_gEngine.m_Lock)
+				gBitrateInfo = m_gEngine.PidBitrates(iMuxIdx);
 			return 0;
 		}
 

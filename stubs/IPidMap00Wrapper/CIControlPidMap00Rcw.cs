@@ -1,6 +1,7 @@
 /*
  * Stand-in for the native engine's IPidMap00Wrapper (PID mapper): keeps the mapping each PID
- * mapper is given and counts the PID mappers that hold one.
+ * mapper is given, each entry with the input it comes from, and counts the PID mappers that hold
+ * one.
  */
 using System;
 using IUnknownWrapper;

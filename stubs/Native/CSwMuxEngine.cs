@@ -8,6 +8,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Threading;
 
 internal class CSwMuxEngine
@@ -20,6 +21,7 @@ internal class CSwMuxEngine
 		public int iIdx;
 	}
 
+	private const int cTickMs = 50;
 	private static CSwMuxEngine m_gEngine;
 	private static readonly object m_gCreateLock = new object();
 
@@ -39,6 +41,7 @@ internal class CSwMuxEngine
 	private Dictionary<int, CTsOutput> m_gTsOuts = new Dictionary<int, CTsOutput>();
 	private Dictionary<int, IMux00.RemoveLevelType[]> m_gRemoveLevels = new Dictionary<int, IMux00.RemoveLevelType[]>();
 	private Dictionary<int, IPidMap00.PidMapType[]> m_gPidMaps = new Dictionary<int, IPidMap00.PidMapType[]>();
+	private Dictionary<string, double[]> m_gPidShares = new Dictionary<string, double[]>();
 
 	internal static CSwMuxEngine GetEngine()
 	{
@@ -53,7 +56,7 @@ internal class CSwMuxEngine
 	private CSwMuxEngine()
 	{
 		m_LastTick = DateTime.UtcNow;
-		m_gTimer = new Timer(OnTick, null, 50, 50);
+		m_gTimer = new Timer(OnTick, null, cTickMs, cTickMs);
 	}
 
 	private static T Get<T>(Dictionary<int, T> gComponents, int iIdx) where T : new()
@@ -76,6 +79,112 @@ internal class CSwMuxEngine
 	internal void SetRemoveLevels(int iIdx, IMux00.RemoveLevelType[] gRemoveLevels) { m_gRemoveLevels[iIdx] = gRemoveLevels; }
 	internal void SetPidMapping(int iIdx, IPidMap00.PidMapType[] gPidMapping) { m_gPidMaps[iIdx] = gPidMapping; }
 	internal int NumPidMaps() { return m_gPidMaps.Count; }
+
+	//
+	// The multiplexer's bitrate of each output PID: an input PID that the PID mapper of the same
+	// index maps to it plays at its share of the packets its player plays, times the player's rate;
+	// the table inserter of the same index plays each cycled subtable's packets once per target
+	// cycle time (once per tick where it has none), as the TS output records them.
+	//
+	internal IMux00.BitrateInfoType[] PidBitrates(int iMuxIdx)
+	{
+		double[] gRates = new double[8192];
+		IPidMap00.PidMapType[] gPidMap;
+		m_gPidMaps.TryGetValue(iMuxIdx, out gPidMap);
+		foreach (IPidMap00.PidMapType map in gPidMap ?? new IPidMap00.PidMapType[0])
+		{
+			CTsFilePlayer gPlayer;
+			if (!m_gPlayers.TryGetValue(map.iInTsIdx, out gPlayer))
+				continue;
+			ITsFileIn00.PlayerStatusType Status = ITsFileIn00.PlayerStatusType.Idle;
+			int iBitrate = 0, iFileIid = 0, iNumLoops = 0;
+			bool bActivePosition = false;
+			long liFileSize = 0, liCurPosition = 0;
+			ValueType gPlayInfo = null;
+			gPlayer.GetStatus(ref Status, ref iBitrate, ref bActivePosition, ref iFileIid, ref liFileSize, ref iNumLoops, ref liCurPosition, ref gPlayInfo);
+			if (Status == ITsFileIn00.PlayerStatusType.Playing)
+				gRates[map.iOutPid] += PidShares((ITsFileIn00.FilePlayInfoType)gPlayInfo)[map.iInPid] * iBitrate;
+		}
+		CTableInserter gInserter;
+		if (m_gInserters.TryGetValue(iMuxIdx, out gInserter))
+		{
+			foreach (ITblIns00.SubTableKeyType key in gInserter.m_gCycleKeys)
+			{
+				ITblIns00.SectionHolderType[] gSections;
+				int iCycle = Array.FindIndex(gInserter.m_gCycleProperties, p => p.iTableId == key.iTableId);
+				if (!gInserter.m_gSubTables.TryGetValue(key, out gSections) || gSections == null || iCycle < 0)
+					continue;
+				foreach (ITblIns00.SectionHolderType section in gSections)
+					gRates[key.iPid] += (section.gSectionData.Length + 1 + 183) / 184 * 188 * 8 * 1000.0
+										/ Math.Max(gInserter.m_gCycleProperties[iCycle].iTargetCycleTime, cTickMs);
+			}
+		}
+		List<IMux00.BitrateInfoType> gBitrates = new List<IMux00.BitrateInfoType>();
+		for (int iPid = 0; iPid < gRates.Length; iPid++)
+		{
+			if (gRates[iPid] > 0)
+			{
+				IMux00.BitrateInfoType info = new IMux00.BitrateInfoType();
+				info.iPid = iPid;
+				info.iBitrate = (int)Math.Round(gRates[iPid]);
+				gBitrates.Add(info);
+			}
+		}
+		return gBitrates.ToArray();
+	}
+
+	//
+	// Each PID's share of the packets in the part of a file that a player plays, counted once per
+	// file and part.
+	//
+	private double[] PidShares(ITsFileIn00.FilePlayInfoType info)
+	{
+		long liEnd = info.liFileEndPosition;
+		if (liEnd <= 0 || liEnd > info.liFilePlaySize)
+			liEnd = info.liFilePlaySize;
+		string gKey = info.gFilename + "|" + info.liFileStartPosition + "|" + liEnd;
+		double[] gShares;
+		if (m_gPidShares.TryGetValue(gKey, out gShares))
+			return gShares;
+		gShares = new double[8192];
+		int iPacketSize = (info.FileStatus == ITsFileIn00.FileStatusType.TS204) ? 204 : (info.FileStatus == ITsFileIn00.FileStatusType.TS192) ? 192 : 188;
+		int iNumPackets = 0;
+		try
+		{
+			using (FileStream gFile = File.OpenRead(info.gFilename))
+			{
+				gFile.Seek(info.liFileStartPosition, SeekOrigin.Begin);
+				byte[] gData = new byte[1 << 20];
+				long liLeft = liEnd - info.liFileStartPosition;
+				int iHeld = 0, iRead;
+				while (liLeft > 0 && (iRead = gFile.Read(gData, iHeld, (int)Math.Min(gData.Length - iHeld, liLeft))) > 0)
+				{
+					liLeft -= iRead;
+					iHeld += iRead;
+					// A sync byte starts a packet; elsewhere the next byte is tried
+					int i = 0;
+					for (; iHeld - i >= iPacketSize; i += (gData[i] == 0x47) ? iPacketSize : 1)
+					{
+						if (gData[i] == 0x47)
+						{
+							gShares[((gData[i + 1] & 0x1F) << 8) | gData[i + 2]]++;
+							iNumPackets++;
+						}
+					}
+					Array.Copy(gData, i, gData, 0, iHeld - i);
+					iHeld -= i;
+				}
+			}
+		}
+		catch (IOException)
+		{
+			// The file went away: it plays no packets
+		}
+		for (int iPid = 0; iNumPackets > 0 && iPid < gShares.Length; iPid++)
+			gShares[iPid] /= iNumPackets;
+		m_gPidShares[gKey] = gShares;
+		return gShares;
+	}
 
 	//
 	// Event sinks and subscriptions

@@ -155,6 +155,7 @@ namespace MuxXpert
         IPidMap00.PidMapType[] gPidMap = new IPidMap00.PidMapType[(gPidMappings != null) ? gPidMappings.Length : 0];
         for (int i = 0; i < gPidMap.Length; i++)
         {
+          gPidMap[i].iInTsIdx = m_gLogTsIdMapper.LogTsId2TopoIdx(gPidMappings[i].m_SrcLogTsId);
           gPidMap[i].iInPid = gPidMappings[i].m_SrcPid.m_Pid;
           gPidMap[i].iOutPid = gPidMappings[i].m_DstPid.m_Pid;
         }
