@@ -46,7 +46,8 @@ public class PipelineTests
     }
 
     // TS 1 of network 1: services 1 ("One") and 2 ("Two"), each with PMT, video (s packets of 9 on PID
-    // 0x100 * s + 1), SDT entry and EIT present event
+    // 0x100 * s + 1), SDT entry and EIT present event; 1000 times, so that one pass of the file (13.5 s
+    // at 1 Mbps) outlasts a test
     static byte[] TwoServiceTs()
     {
         var ts = Packet(0, 0x00, 1, 0, 0, 0xE0, 0x10, 0, 1, 0xE1, 0x00, 0, 2, 0xE2, 0x00);
@@ -60,7 +61,7 @@ public class PipelineTests
             sdt.AddRange(new byte[] { 0, (byte)s, 0xFD, 0x80, (byte)(5 + name.Length), 0x48, (byte)(3 + name.Length), 0x01, 0, (byte)name.Length });
             sdt.AddRange(name);
         }
-        return ts.Concat(Packet(0x11, 0x42, 1, sdt.ToArray())).ToArray();
+        return Enumerable.Repeat(ts.Concat(Packet(0x11, 0x42, 1, sdt.ToArray())).ToArray(), 1000).SelectMany(b => b).ToArray();
     }
 
     // The handlers of one file input and one output, worked as RemuxMain's worker does
