@@ -56,29 +56,28 @@ internal class CTableInserter
 		return 0;
 	}
 
-	// Each cycled subtable counts once per target cycle time of its table, at most once per engine
-	// tick as the TS output writes it; a maximum bitrate of 0 sets no bound. True when the cycling
-	// status changed.
+	// The bitrate of a cycled subtable: its packets once per target cycle time of its table, at most
+	// once per engine tick as the TS output writes them
+	internal double SubTableBitrate(SubTableKeyType key)
+	{
+		SectionHolderType[] gSections;
+		int iCycle = Array.FindIndex(m_gCycleProperties, p => p.iTableId == key.iTableId);
+		if (!m_gSubTables.TryGetValue(key, out gSections) || gSections == null || iCycle < 0)
+			return 0;
+		long liBits = 0;
+		foreach (SectionHolderType section in gSections)
+			liBits += CTsOutput.NumPackets(section.gSectionData.Length) * 188 * 8;
+		return liBits * 1000.0 / Math.Max(m_gCycleProperties[iCycle].iTargetCycleTime, CSwMuxEngine.TickMs);
+	}
+
+	// The PSI/SI rate is that of all cycled subtables; a maximum bitrate of 0 sets no bound. True when
+	// the cycling status changed.
 	internal bool UpdatePsiSiBitrate()
 	{
-		long liBitrate = 0;
+		double dBitrate = 0;
 		foreach (SubTableKeyType key in m_gCycleKeys)
-		{
-			SectionHolderType[] gSections;
-			if (!m_gSubTables.TryGetValue(key, out gSections) || gSections == null)
-				continue;
-			foreach (CyclePropertiesType properties in m_gCycleProperties)
-			{
-				if (properties.iTableId != key.iTableId)
-					continue;
-				long liBits = 0;
-				foreach (SectionHolderType section in gSections)
-					liBits += CTsOutput.NumPackets(section.gSectionData.Length) * 188 * 8;
-				liBitrate += liBits * 1000 / Math.Max(properties.iTargetCycleTime, CSwMuxEngine.TickMs);
-				break;
-			}
-		}
-		m_iPsiSiBitrate = (int)liBitrate;
+			dBitrate += SubTableBitrate(key);
+		m_iPsiSiBitrate = (int)dBitrate;
 		CycleBoundType CyclingStatus = (m_iMaxBitrate > 0 && m_iPsiSiBitrate > m_iMaxBitrate) ? CycleBoundType.BitrateBound : CycleBoundType.None;
 		bool bChanged = (CyclingStatus != m_CyclingStatus);
 		m_CyclingStatus = CyclingStatus;
