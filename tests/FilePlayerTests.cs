@@ -81,14 +81,7 @@ public class FilePlayerTests
             return resp;
         }
 
-        public PlayList.NewPlayListEventArgs PlayListEdit(Action<PlayList.NewPlayListEventArgs> set)
-        {
-            var e = new PlayList.NewPlayListEventArgs();
-            set(e);
-            PlayList playList = Field<PlayList>(Ui, "playList1");
-            ((MulticastDelegate)typeof(PlayList).GetField("NewFilePlayListSet", Any).GetValue(playList)).DynamicInvoke(playList, e);
-            return e;
-        }
+        public PlayList.NewPlayListEventArgs PlayListEdit(Action<PlayList.NewPlayListEventArgs> set) => Sample.PlayListEdit(Ui, set);
 
         public void Click(string button) => Field<ToolStripButton>(Field<FilePlay>(Ui, "filePlay1"), button).PerformClick();
         public int Shown => Field<TrackBar>(Field<FilePosition>(Ui, "filePosition1"), "FilePositionTrackBar").Value;
@@ -189,6 +182,62 @@ public class FilePlayerTests
             Assert.Equal(a, p.Wait(() => api.GetPlayList(p.LogTsId)).Single().Filename);
         }
         File.Delete(a); File.Delete(b); File.Delete(stored);
+    }
+
+    static PlayerInfoType Info(Player p) => p.Wait(() => RoTsFilePlayer.GetRoTsFilePlayer().GetPlayerInfo(p.LogTsId));
+
+    // A Goto shows at the next poll; an edit of the list that keeps the item playing keeps it where it is
+    [Fact]
+    public void GotoShowsAtOnceAndAnEditKeepsTheItemPlayingWhereItIs()
+    {
+        string a = TsFile(2000), b = TsFile(2000);
+        using (var p = new Player(37))
+        {
+            p.PlayListEdit(e => e.PlayList = new[] { Item(a, 1, 500000), Item(b, 2, 500000) });
+            p.Click("PlayStripButton1");
+            p.Poll();
+            Assert.True(p.PlayListEdit(e => e.FileIid = 2).Accepted);
+            p.Poll();
+            Assert.Equal(new[] { Path.GetFileName(a) + ":Finished", Path.GetFileName(b) + ":Playing" }, p.ShownList);
+
+            System.Threading.Thread.Sleep(300);
+            long at = Info(p).ByteOffset;
+            Assert.True(p.PlayListEdit(e => e.PlayList = new[] { Item(a, 1, 500000), Item(b, 2, 500000), Item(a, 3, 500000) }).Accepted);
+            PlayerInfoType info = Info(p);
+            Assert.Equal(2, info.FileIid);
+            Assert.True(info.ByteOffset >= at && at > 0);
+        }
+        File.Delete(a); File.Delete(b);
+    }
+
+    // An item plays its number of loops before the next; one with a start time to come waits for it, then plays
+    [Fact]
+    public void ItemsPlayTheirNumberOfLoopsAndWaitForTheirStartTime()
+    {
+        string a = TsFile(100), b = TsFile(2000);
+        using (var p = new Player(38))
+        {
+            ITsFileIn00.PlayListItemType twice = Item(a, 1, 500000), later = Item(b, 2, 500000);
+            twice.iFileNrLoops = 2;
+            later.gUtcStartTime = DateTime.UtcNow.AddSeconds(2.5);
+            p.PlayListEdit(e => e.PlayList = new[] { twice, later });
+            p.Click("PlayStripButton1");
+            // Each start of the item sets its position back
+            int starts = 0;
+            long last = long.MaxValue;
+            for (PlayerInfoType info = Info(p); info.FileIid == 1 && starts < 5; last = info.ByteOffset, info = Info(p))
+                if (info.ByteOffset < last)
+                    starts++;
+            Assert.Equal(2, starts);
+
+            p.Poll();
+            Assert.Equal(new[] { Path.GetFileName(a) + ":Finished", Path.GetFileName(b) + ":Waiting" }, p.ShownList);
+            Assert.Equal(GarleRio.Mux.TsFilePlayerItf.PlayerState.Waiting, Info(p).State);
+            System.Threading.Thread.Sleep((DateTime)later.gUtcStartTime - DateTime.UtcNow + TimeSpan.FromMilliseconds(300));
+            p.Poll();
+            Assert.Equal(new[] { Path.GetFileName(a) + ":Finished", Path.GetFileName(b) + ":Playing" }, p.ShownList);
+        }
+        File.Delete(a); File.Delete(b);
     }
 
     static bool Load(Player p, string xml)

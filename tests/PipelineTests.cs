@@ -45,20 +45,22 @@ public class PipelineTests
         return p;
     }
 
-    // TS 1 of network 1: services 1 ("One") and 2 ("Two"), each with PMT, video, SDT entry and EIT present event
-    static byte[] TwoServiceTs()
+    // TS tsId of network 1: services 1 ("One"), 2 ("Two") ..., each with PMT, video, SDT entry and EIT present event
+    static byte[] ServiceTs(int tsId, int nrSvcs)
     {
-        var ts = Packet(0, 0x00, 1, 0, 0, 0xE0, 0x10, 0, 1, 0xE1, 0x00, 0, 2, 0xE2, 0x00);
+        var pat = new List<byte> { 0, 0, 0xE0, 0x10 };
         var sdt = new List<byte> { 0, 1, 0xFF };
-        foreach (int s in new[] { 1, 2 })
+        IEnumerable<byte> ts = new byte[0];
+        for (int s = 1; s <= nrSvcs; s++)
         {
+            pat.AddRange(new byte[] { 0, (byte)s, (byte)(0xE0 | s), 0x00 });
             ts = ts.Concat(Packet(0x100 * s, 0x02, s, (byte)(0xE0 | s), 0x01, 0xF0, 0, 0x02, (byte)(0xE0 | s), 0x01, 0xF0, 0))
-                   .Concat(Packet(0x12, 0x4E, s, 0, 1, 0, 1, 0, 0x4E, 0, (byte)s, 0xC0, 0x79, 0x12, 0x45, 0, 1, 0x30, 0, 0x80, 0));
-            var name = Encoding.ASCII.GetBytes(s == 1 ? "One" : "Two");
+                   .Concat(Packet(0x12, 0x4E, s, 0, (byte)tsId, 0, 1, 0, 0x4E, 0, (byte)s, 0xC0, 0x79, 0x12, 0x45, 0, 1, 0x30, 0, 0x80, 0));
+            var name = Encoding.ASCII.GetBytes(new[] { "One", "Two", "Three" }[s - 1]);
             sdt.AddRange(new byte[] { 0, (byte)s, 0xFD, 0x80, (byte)(5 + name.Length), 0x48, (byte)(3 + name.Length), 0x01, 0, (byte)name.Length });
             sdt.AddRange(name);
         }
-        return ts.Concat(Packet(0x11, 0x42, 1, sdt.ToArray())).ToArray();
+        return Packet(0, 0x00, tsId, pat.ToArray()).Concat(ts).Concat(Packet(0x11, 0x42, tsId, sdt.ToArray())).ToArray();
     }
 
     // The handlers of one file input and one output, worked as RemuxMain's worker does
@@ -84,7 +86,7 @@ public class PipelineTests
             Registry.CurrentUser.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\IoLocations").Close();
             // The sample configuration, its file input playing the two-service TS
             string ts = System.IO.Path.GetTempFileName(), xml = System.IO.Path.GetTempFileName();
-            System.IO.File.WriteAllBytes(ts, TwoServiceTs());
+            System.IO.File.WriteAllBytes(ts, ServiceTs(1, 2));
             System.IO.File.WriteAllText(xml, System.IO.File.ReadAllText(Sample.ConfigPath()).Replace("config/sample.ts", ts));
             Config.Load(xml);
             LogTsIdDescrType[] ports = null;
@@ -241,6 +243,34 @@ public class PipelineTests
         back = new CTsCollection();
         foreach (var (k, s) in p.Inserted(0x00)) new CPatProcessor().ProcessPat(back, lt, k, s);
         Assert.Single(back.GetTs(new LogTsSelType(lt)).TsSvcs.Cast<CSvc>());
+    }
+
+    // The input follows the file it plays: after a Goto to another file of the play list, the input's
+    // service list and the composed output hold that file's services and TS id only
+    [Fact]
+    public void InputServicesFollowTheFilePlayed()
+    {
+        var p = new Pipeline(FromComposition);
+        p.Play();
+        string a = System.IO.Path.GetTempFileName(), b = System.IO.Path.GetTempFileName();
+        System.IO.File.WriteAllBytes(a, ServiceTs(1, 2));
+        System.IO.File.WriteAllBytes(b, ServiceTs(2, 3));
+        Func<string, int, ITsFileIn00.PlayListItemType> item = (f, iid) => new ITsFileIn00.PlayListItemType { gFilename = f, iFileIid = iid, iFileBitrate = 1000000 };
+        Assert.True(Sample.PlayListEdit(p.InList, e => e.PlayList = new[] { item(a, 1), item(b, 2) }).Accepted);
+        Func<CTs, string> svcs = ts => string.Join(",", ts.TsSvcs.Cast<CSvc>().Select(s => s.SvcId.m_SvcId).OrderBy(i => i));
+        Func<string> shown = () => p.TssIn.GetTs(new LogTsSelType(new LogTsIdType(1))).TsId.m_TsId + ":" + svcs(p.TssIn.GetTs(new LogTsSelType(new LogTsIdType(1))))
+                                   + "/" + svcs(p.TssOut.GetTs(new LogTsSelType(Out)));
+        foreach (var (iid, expected) in new[] { (2, "2:1,2,3/1,2,3"), (1, "1:1,2/1,2") })
+        {
+            Assert.True(Sample.PlayListEdit(p.InList, e => e.FileIid = iid).Accepted);
+            for (int i = 0; i < 40 && shown() != expected; i++)
+            {
+                System.Threading.Thread.Sleep(100);
+                p.Step(RemuxChangeType.NoChange);
+            }
+            Assert.Equal(expected, shown());
+        }
+        System.IO.File.Delete(a); System.IO.File.Delete(b);
     }
 
     // The GUI's selections come on top of the composition: a service of an input the composition leaves

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using RemuxControls;
 
 static class Sample
 {
@@ -10,5 +12,16 @@ static class Sample
         while (!File.Exists(Path.Combine(dir.FullName, "config", "RemuxConfig.xml")))
             dir = dir.Parent;
         return Path.Combine(dir.FullName, "config", "RemuxConfig.xml");
+    }
+
+    // A play-list edit as the play list of a file input's control hands it on
+    public static PlayList.NewPlayListEventArgs PlayListEdit(TsFileInControl ui, Action<PlayList.NewPlayListEventArgs> set)
+    {
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+        var e = new PlayList.NewPlayListEventArgs();
+        set(e);
+        PlayList playList = (PlayList)ui.GetType().GetField("playList1", Any).GetValue(ui);
+        ((MulticastDelegate)typeof(PlayList).GetField("NewFilePlayListSet", Any).GetValue(playList)).DynamicInvoke(playList, e);
+        return e;
     }
 }

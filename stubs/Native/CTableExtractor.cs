@@ -2,7 +2,8 @@
  * Stand-in for the native engine's table extractor (one per input): reads the TS packets of what
  * its input plays, reassembles the PSI/SI sections on the PIDs and table ids of the keys it was
  * given and collects each subtable whose sections are all in; a subtable that is new or differs
- * from the last one handed on becomes a changed subtable.
+ * from the last one handed on becomes a changed subtable. When its input moves to another file,
+ * each subtable handed on becomes a changed subtable without sections (removed).
  */
 using System;
 using System.Collections.Generic;
@@ -31,10 +32,26 @@ internal class CTableExtractor
 		m_gAssembly.Clear();
 	}
 
-	internal void Restart()
+	internal void Restart(bool bOtherFile)
 	{
 		m_gRemainder = new byte[0];
 		m_gAssembly.Clear();
+		if (!bOtherFile)
+			return;
+		// The highest PID first: the PMTs and EITs are gone before the SDT and the PAT
+		List<SubTableKeyType> gRemoved = new List<SubTableKeyType>();
+		foreach (KeyValuePair<SubTableKeyType, CSubTable> subTable in m_gSubTables)
+			if (subTable.Value.m_gReported != null)
+				gRemoved.Add(subTable.Key);
+		gRemoved.Sort((key1, key2) => key2.iPid.CompareTo(key1.iPid));
+		foreach (SubTableKeyType key in gRemoved)
+		{
+			SubTableChangedType removed = new SubTableChangedType();
+			removed.SubTableKey = key;
+			removed.gSections = new SectionHolderType[0];
+			m_gChanged.Add(removed);
+		}
+		m_gSubTables.Clear();
 	}
 
 	internal SubTableChangedType[] TakeChanged()

@@ -2,7 +2,8 @@
  * Stand-in for the native engine's TS file player (one per file input): keeps the play list,
  * play/pause, loop mode and bitrate; while playing, the play position advances with time at the
  * bitrate through the real sizes of the listed files, and the bytes played go to the table
- * extractor of the same input.
+ * extractor of the same input. An item plays its number of loops and waits for its start time;
+ * an edit of the play list that keeps the current item keeps it playing where it is.
  */
 using System;
 using System.IO;
@@ -20,10 +21,14 @@ internal class CTsFilePlayer
 	private long m_liPosition;
 	private double m_dPartialBytes;
 	private int m_iNumLoops;
+	private int m_iItemLoops;
 	private PlayerStatusType m_Status = PlayerStatusType.Idle;
 
-	internal bool SetPlayList(PlayListItemType[] gPlayListItems)
+	internal bool SetPlayList(PlayListItemType[] gPlayListItems, CTableExtractor gExtractor)
 	{
+		int iCurFileIid = (m_iCurItem >= 0) ? m_gPlayList[m_iCurItem].iFileIid : 0;
+		FilePlayInfoType curPlayInfo = (m_iCurItem >= 0) ? m_gPlayInfo[m_iCurItem] : new FilePlayInfoType();
+		int iKeepItem = -1;
 		m_gPlayList = gPlayListItems ?? new PlayListItemType[0];
 		m_gPlayInfo = new FilePlayInfoType[m_gPlayList.Length];
 		m_gPacketSizes = new int[m_gPlayList.Length];
@@ -42,11 +47,23 @@ internal class CTsFilePlayer
 			m_gPlayInfo[i].FileStatus = ProbeFile(item.gFilename, out m_gPacketSizes[i]);
 			if (m_gPlayInfo[i].FileStatus != FileStatusType.NotFound)
 				m_gPlayInfo[i].liFilePlaySize = new FileInfo(item.gFilename).Length;
+			if (m_iCurItem >= 0 && item.iFileIid == iCurFileIid)
+				iKeepItem = i;
+		}
+		if (iKeepItem >= 0)
+		{
+			m_iCurItem = iKeepItem;
+			m_gPlayInfo[iKeepItem] = curPlayInfo;
+			return UpdateStatus();
 		}
 		m_iNumLoops = 0;
 		m_iCurItem = -1;
 		if (m_gPlayList.Length > 0)
+		{
 			StartItem(0);
+			if (gExtractor != null)
+				gExtractor.Restart(true);
+		}
 		return UpdateStatus();
 	}
 
@@ -66,12 +83,13 @@ internal class CTsFilePlayer
 		{
 			if (m_gPlayList[i].iFileIid == iFileIid)
 			{
+				bool bOtherItem = (i != m_iCurItem);
 				StartItem(i);
 				m_liPosition = liFileOffset;
 				m_gPlayInfo[i].liCurFileOffset = liFileOffset;
 				if (gExtractor != null)
-					gExtractor.Restart();
-				return UpdateStatus();
+					gExtractor.Restart(bOtherItem);
+				return UpdateStatus() | bOtherItem;
 			}
 		}
 		return false;
@@ -106,10 +124,15 @@ internal class CTsFilePlayer
 		bool bChanged = UpdateStatus();
 		if (m_Status != PlayerStatusType.Playing)
 			return bChanged;
+		if (m_gPlayInfo[m_iCurItem].FilePlayingStatus == FilePlayingStatusType.Waiting)
+		{
+			m_gPlayInfo[m_iCurItem].FilePlayingStatus = FilePlayingStatusType.Playing;
+			m_gPlayInfo[m_iCurItem].gActualUtcStartTime = now;
+		}
 		m_dPartialBytes += m_iBitrate / 8.0 * elapsed.TotalSeconds;
 		long liBytes = (long)m_dPartialBytes;
 		m_dPartialBytes -= liBytes;
-		while (liBytes > 0 && m_iCurItem >= 0)
+		while (liBytes > 0 && m_iCurItem >= 0 && m_gPlayInfo[m_iCurItem].FilePlayingStatus == FilePlayingStatusType.Playing)
 		{
 			long liEnd = m_gPlayInfo[m_iCurItem].liFileEndPosition;
 			if (liEnd <= 0 || liEnd > m_gPlayInfo[m_iCurItem].liFilePlaySize)
@@ -143,9 +166,10 @@ internal class CTsFilePlayer
 			{
 				m_gPlayInfo[m_iCurItem].FilePlayingStatus = FilePlayingStatusType.Finished;
 				m_gPlayInfo[m_iCurItem].gActualUtcEndTime = now;
+				int iItem = m_iCurItem;
 				NextItem();
 				if (gExtractor != null)
-					gExtractor.Restart();
+					gExtractor.Restart(m_iCurItem >= 0 && m_iCurItem != iItem);
 				bChanged = true;
 			}
 			if (liCount <= 0)
@@ -161,6 +185,8 @@ internal class CTsFilePlayer
 			m_iNumLoops++;
 			StartItem(m_iCurItem);
 		}
+		else if (m_gPlayList[m_iCurItem].iFileNrLoops < 0 || ++m_iItemLoops < m_gPlayList[m_iCurItem].iFileNrLoops)
+			StartItem(m_iCurItem);
 		else if (m_iCurItem + 1 < m_gPlayList.Length)
 			StartItem(m_iCurItem + 1);
 		else if (m_LoopMode == LoopModeType.List)
@@ -174,13 +200,18 @@ internal class CTsFilePlayer
 
 	private void StartItem(int iItem)
 	{
+		if (iItem != m_iCurItem)
+			m_iItemLoops = 0;
 		m_iCurItem = iItem;
 		m_liPosition = m_gPlayList[iItem].liFileStartPosition;
 		if (m_gPlayList[iItem].iFileBitrate > 0)
 			m_iBitrate = m_gPlayList[iItem].iFileBitrate;
-		m_gPlayInfo[iItem].FilePlayingStatus = FilePlayingStatusType.Playing;
+		// An item with a start time to come waits for it, without an actual start
+		bool bWaits = WaitsForStart(iItem);
+		m_gPlayInfo[iItem].FilePlayingStatus = bWaits ? FilePlayingStatusType.Waiting : FilePlayingStatusType.Playing;
 		m_gPlayInfo[iItem].liCurFileOffset = m_liPosition;
-		m_gPlayInfo[iItem].gActualUtcStartTime = DateTime.UtcNow;
+		m_gPlayInfo[iItem].gActualUtcStartTime = bWaits ? null : (ValueType)DateTime.UtcNow;
+		m_gPlayInfo[iItem].gActualUtcEndTime = null;
 		if (m_gPlayInfo[iItem].FileStatus == FileStatusType.NotFound)
 			m_liPosition = m_gPlayInfo[iItem].liFilePlaySize;
 	}
@@ -192,13 +223,18 @@ internal class CTsFilePlayer
 			Status = PlayerStatusType.Idle;
 		else if (!m_bPlay)
 			Status = PlayerStatusType.Paused;
-		else if (m_gPlayList[m_iCurItem].gUtcStartTime != null && (DateTime)m_gPlayList[m_iCurItem].gUtcStartTime > DateTime.UtcNow)
+		else if (WaitsForStart(m_iCurItem))
 			Status = PlayerStatusType.Waiting;
 		else
 			Status = PlayerStatusType.Playing;
 		bool bChanged = (Status != m_Status);
 		m_Status = Status;
 		return bChanged;
+	}
+
+	private bool WaitsForStart(int iItem)
+	{
+		return m_gPlayList[iItem].gUtcStartTime != null && (DateTime)m_gPlayList[iItem].gUtcStartTime > DateTime.UtcNow;
 	}
 
 	//

@@ -147,7 +147,7 @@ public struct CxIControlTsFileIn00
 	{
 		CSwMuxEngine gEngine = CSwMuxEngine.GetEngine();
 		lock (gEngine.m_Lock)
-			return PlayerChanged(gEngine, iInTsIdx, gEngine.Player(iInTsIdx).SetPlayList(gPlayListItems));
+			return PlayerChanged(gEngine, iInTsIdx, gEngine.Player(iInTsIdx).SetPlayList(gPlayListItems, gEngine.Extractor(iInTsIdx)));
 	}
 
 	public int SetFilePlayPosition(int iInTsIdx, int iFileIid, long liFileOffset)

@@ -35,7 +35,15 @@ internal class CMyEventTblEx00Net : ITblEx00Wrapper.CIEventTblEx00Net
         lock (m_Lock)
         {
             m_gEventTimeStamp = DateTime.UtcNow;
-            m_gChangedSubtables = gTable;
+            // Changes not taken yet stay, the new ones after them
+            if (m_gChangedSubtables != null)
+            {
+                int iNotTaken = m_gChangedSubtables.Length;
+                Array.Resize(ref m_gChangedSubtables, iNotTaken + gTable.Length);
+                Array.Copy(gTable, 0, m_gChangedSubtables, iNotTaken, gTable.Length);
+            }
+            else
+                m_gChangedSubtables = gTable;
         }
         return 0;
     }
