@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using RemuxControls;
 
 static class Sample
 {
@@ -16,4 +18,15 @@ static class Sample
     public static void InitAppConfigRegistry() =>
         typeof(GarleRio.RemuxCommon.CLogTsIdMapper).Assembly.GetType("Module1")
             .GetMethod("InitAppConfigRegistry", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, null);
+
+    // A play-list edit as the play list of a file input's control hands it on
+    public static PlayList.NewPlayListEventArgs PlayListEdit(TsFileInControl ui, Action<PlayList.NewPlayListEventArgs> set)
+    {
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+        var e = new PlayList.NewPlayListEventArgs();
+        set(e);
+        PlayList playList = (PlayList)ui.GetType().GetField("playList1", Any).GetValue(ui);
+        ((MulticastDelegate)typeof(PlayList).GetField("NewFilePlayListSet", Any).GetValue(playList)).DynamicInvoke(playList, e);
+        return e;
+    }
 }
