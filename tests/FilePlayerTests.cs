@@ -197,7 +197,8 @@ public class FilePlayerTests
             p.Click("PlayStripButton1");
             p.Poll();
             Assert.True(p.PlayListEdit(e => e.FileIid = 2).Accepted);
-            p.Poll();
+            // The fast poll (every 100 ms) shows the switch, before the next full UI poll
+            p.Handler.DoSomethingFastUI();
             Assert.Equal(new[] { Path.GetFileName(a) + ":Finished", Path.GetFileName(b) + ":Playing" }, p.ShownList);
 
             System.Threading.Thread.Sleep(300);
@@ -222,13 +223,18 @@ public class FilePlayerTests
             later.gUtcStartTime = DateTime.UtcNow.AddSeconds(2.5);
             p.PlayListEdit(e => e.PlayList = new[] { twice, later });
             p.Click("PlayStripButton1");
+            // A rate set while the item plays holds for its next loop
+            Field<Rate>(p.Ui, "rate1").Controls.OfType<TextBox>().Single().Text = "400,000";
             // Each start of the item sets its position back
-            int starts = 0;
+            int starts = 0, rate = 0;
             long last = long.MaxValue;
             for (PlayerInfoType info = Info(p); info.FileIid == 1 && starts < 5; last = info.ByteOffset, info = Info(p))
                 if (info.ByteOffset < last)
+                {
                     starts++;
-            Assert.Equal(2, starts);
+                    rate = info.TsPlayRate.m_Bitrate;
+                }
+            Assert.Equal((2, 400000), (starts, rate));
 
             p.Poll();
             Assert.Equal(new[] { Path.GetFileName(a) + ":Finished", Path.GetFileName(b) + ":Waiting" }, p.ShownList);

@@ -200,12 +200,15 @@ internal class CTsFilePlayer
 
 	private void StartItem(int iItem)
 	{
+		// Another item plays at its own rate; a loop of the same item keeps the rate it plays at
 		if (iItem != m_iCurItem)
+		{
 			m_iItemLoops = 0;
+			if (m_gPlayList[iItem].iFileBitrate > 0)
+				m_iBitrate = m_gPlayList[iItem].iFileBitrate;
+		}
 		m_iCurItem = iItem;
 		m_liPosition = m_gPlayList[iItem].liFileStartPosition;
-		if (m_gPlayList[iItem].iFileBitrate > 0)
-			m_iBitrate = m_gPlayList[iItem].iFileBitrate;
 		// An item with a start time to come waits for it, without an actual start
 		bool bWaits = WaitsForStart(iItem);
 		m_gPlayInfo[iItem].FilePlayingStatus = bWaits ? FilePlayingStatusType.Waiting : FilePlayingStatusType.Playing;

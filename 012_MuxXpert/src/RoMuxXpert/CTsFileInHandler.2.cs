@@ -217,10 +217,17 @@ namespace RoMuxXpert
         }
 
         //
-        // Fast UI poll: move the shown file position on at the bitrate while playing
+        // Fast UI poll: show a change of the player's status at once, else move the shown file
+        // position on at the bitrate while playing
         //
         public void DoSomethingFastUI()
         {
+            if (!m_bStop && m_gITsFileInEventHandler.GetPlayingStatusChanged())
+            {
+                m_bUpdateUI = true;
+                DoSomethingUI();
+                return;
+            }
             if (m_bStop || m_gTsFileInUiControl == null ||
                 m_PlayerStatus != ITsFileIn00.PlayerStatusType.Playing)
                 return;
