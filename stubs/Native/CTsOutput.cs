@@ -171,12 +171,9 @@ internal class CTsOutput
 		if (properties.TimeUpdate == TimeUpdateType.UTC && gSection.Length >= 8)
 		{
 			// UTC_time: modified Julian date, then hours, minutes and seconds in BCD
-			int iMjd = (int)(utcTime.Date - new DateTime(1858, 11, 17)).TotalDays;
-			int[] gHms = { utcTime.Hour, utcTime.Minute, utcTime.Second };
-			gSection[3] = (byte)(iMjd >> 8);
-			gSection[4] = (byte)iMjd;
-			for (int i = 0; i < 3; i++)
-				gSection[5 + i] = (byte)((gHms[i] / 10) << 4 | (gHms[i] % 10));
+			long lUtc = GarleRio.Mux.CommonTypes.TimeType.FromDateTime(utcTime).m_Time;
+			for (int i = 0; i < 5; i++)
+				gSection[3 + i] = (byte)(lUtc >> (8 * (4 - i)));
 		}
 		if (properties.bCrc32Update && gSection.Length > 4)
 		{
