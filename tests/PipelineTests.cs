@@ -14,6 +14,8 @@ using RemuxConfigData;
 using RemuxConfigDataTypes;
 using RemuxControls;
 using RoMuxXpert;
+using RmxRemotingTsInfo;
+using GarleRio.Mux.TsInfoItf;
 using TableAssembler;
 using TableDefinitions;
 using TableProcessor00;
@@ -366,28 +368,39 @@ public class PipelineTests
         Assert.Equal("1:1,1:2,2:7", outSvcs());
     }
 
-    // The output's service list shows each service's rate: its video PID's share of what the input
-    // plays through the PID map, at the play rate set in the file input's group, and its PMT
+    // The input's and the output's service lists show each service's rate: its PIDs' share of what the
+    // input plays (through the PID map, for the output), at the play rate set in the file input's group;
+    // the remote API's TsInfo of the input has the same PID rates; a paused input plays none
     [Fact]
-    public void OutputServiceRatesFollowThePlayRate()
+    public void ServiceRatesFollowThePlayRate()
     {
         var p = new Pipeline(FromComposition);
         p.Play();
-        Func<string> shown = () =>
+        Func<Control, string> shown = c =>
         {
             p.Mux.GetType().GetField("m_LastTsBitrateUpdate", Any).SetValue(p.Mux, DateTime.MinValue);
             p.Mux.DoSomethingUI();
-            return string.Join(" | ", p.Tree(p.OutControl).Nodes[0].Nodes.Cast<TreeNode>().Where(n => n.Text.StartsWith("One") || n.Text.StartsWith("Two"))
+            p.FileIn.GetType().GetField("m_LastTsBitrateUpdate", Any).SetValue(p.FileIn, DateTime.MinValue);
+            p.FileIn.DoSomethingUI();
+            return string.Join(" | ", p.Tree(c).Nodes[0].Nodes.Cast<TreeNode>().Where(n => n.Text.StartsWith("One") || n.Text.StartsWith("Two"))
                 .OrderBy(n => n.Text).Select(n => n.Text + ": " + n.Nodes.Cast<TreeNode>().Last().Text.Split('(')[1]));
         };
-        string at1M = shown();
+        string at1M = shown(p.OutControl);
         Assert.Matches(@"^One  \(\d.*\): 111 kbps\) \| Two  \(\d.*\): 222 kbps\)$", at1M);
         Assert.DoesNotContain("(0.00 kbps)", at1M);
+        Assert.Equal("One  (222 kbps): 111 kbps) | Two  (333 kbps): 222 kbps)", shown(p.InList));
+        TsRatesType rates = RoTsInfo.GetRoTsInfo().GetTsRates(new LogTsIdType(1));
+        Assert.Equal((1000000, 111111, 222222), (rates.TsRate, rates.PidRates[0x101], rates.PidRates[0x201]));
 
         ((Control)Field(p.InList, "rate1")).Controls.OfType<TextBox>().Single().Text = "2,000,000";
-        string at2M = shown();
+        string at2M = shown(p.OutControl);
         Assert.Matches(@"^One  \(\d.*\): 222 kbps\) \| Two  \(\d.*\): 444 kbps\)$", at2M);
         Assert.NotEqual(at1M.Split(':')[0], at2M.Split(':')[0]);
+        Assert.Equal("One  (444 kbps): 222 kbps) | Two  (667 kbps): 444 kbps)", shown(p.InList));
+
+        ((ToolStripButton)Field(Field(p.InList, "filePlay1"), "PauseStripButton2")).PerformClick();
+        Assert.Equal("One  (0.00 kbps): 0.00 kbps) | Two  (0.00 kbps): 0.00 kbps)", shown(p.InList));
+        Assert.Equal(0, RoTsInfo.GetRoTsInfo().GetTsRates(new LogTsIdType(1)).PidRates.Sum());
     }
 
     // Each table as its instructions say: not generated, from the composition, from scratch; a new
@@ -418,9 +431,9 @@ public class PipelineTests
     }
 
     // A custom table that the configuration supplies goes out on its PID with the other tables, its
-    // CRC_32 added
+    // CRC_32 added, while a new configuration keeps it; one without it takes it out
     [Fact]
-    public void ACustomTableGoesOutOnItsPid()
+    public void ACustomTableGoesOutOnItsPidWhileConfigured()
     {
         var p = new Pipeline(FromComposition);
         // table_id_extension 7, version 0, current, section 0 of 0, two bytes of private data
@@ -430,12 +443,30 @@ public class PipelineTests
             o.m_CustomTable[0x80] = true;
             o.m_TableAsmAndGenInstr[0x80] = new TableExternallySuppliedType(new ExternalTablePropertiesType(new TableIdType(0x80), new PidType(8000),
                 false, true, new FlagType(1), new FlagType(0)), new ValueType[] { new RawSubTableDataType(new[] { new RawSectionDataType(data, null) }) });
+            o.m_TableCycleProps[0x80] = new TableCyclePropertiesType(new TableIdType(0x80), CycleRateType.Undefined, CycleRateType.Undefined,
+                SectionDistanceType.Undefined, TablePriority.Normal, VersionNrType.Undefined, new VersionTimeType(0));
             return o;
         });
         p.Play();
         var custom = p.Record().First(r => r.Pid == 8000).Section;
         Assert.Equal(new byte[] { 0x80, 0xB0, (byte)(data.Length + 4) }.Concat(data), custom.Take(custom.Length - 4));
         Assert.Equal(0u, Crc(custom));
+
+        // A new configuration that keeps it keeps it going out; one without it takes it out and leaves the
+        // other tables
+        p.Configure(o => o);
+        p.Step(RemuxChangeType.ConfigChanged);
+        Assert.Contains(p.Record(), r => r.Pid == 8000);
+        p.Configure(o =>
+        {
+            o.m_CustomTable[0x80] = false;
+            o.m_TableAsmAndGenInstr[0x80] = null;
+            return o;
+        });
+        p.Step(RemuxChangeType.ConfigChanged);
+        var recorded = p.Record();
+        Assert.DoesNotContain(recorded, r => r.Pid == 8000 || r.Section[0] == 0x80);
+        Assert.Equal(new[] { 0x00, 0x02, 0x40, 0x42, 0x4E, 0x70, 0x73 }, recorded.Select(r => (int)r.Section[0]).Distinct().OrderBy(t => t));
     }
 
     // A service that the input's SDT does not describe gets an SDT entry with its undefined fields 0:

@@ -83,9 +83,9 @@ internal class CSwMuxEngine
 
 	//
 	// The multiplexer's bitrate of each output PID: an input PID that the PID mapper of the same
-	// index maps to it plays at its share of the packets its player plays, times the player's rate;
-	// the table inserter of the same index plays each cycled subtable's packets once per target
-	// cycle time (once per tick where it has none), as the TS output records them.
+	// index maps to it plays at its rate in its player (PlayerPidRates); the table inserter of the
+	// same index plays each cycled subtable's packets once per target cycle time (once per tick
+	// where it has none), as the TS output records them.
 	//
 	internal IMux00.BitrateInfoType[] PidBitrates(int iMuxIdx)
 	{
@@ -93,19 +93,7 @@ internal class CSwMuxEngine
 		IPidMap00.PidMapType[] gPidMap;
 		m_gPidMaps.TryGetValue(iMuxIdx, out gPidMap);
 		foreach (IPidMap00.PidMapType map in gPidMap ?? new IPidMap00.PidMapType[0])
-		{
-			CTsFilePlayer gPlayer;
-			if (!m_gPlayers.TryGetValue(map.iInTsIdx, out gPlayer))
-				continue;
-			ITsFileIn00.PlayerStatusType Status = ITsFileIn00.PlayerStatusType.Idle;
-			int iBitrate = 0, iFileIid = 0, iNumLoops = 0;
-			bool bActivePosition = false;
-			long liFileSize = 0, liCurPosition = 0;
-			ValueType gPlayInfo = null;
-			gPlayer.GetStatus(ref Status, ref iBitrate, ref bActivePosition, ref iFileIid, ref liFileSize, ref iNumLoops, ref liCurPosition, ref gPlayInfo);
-			if (Status == ITsFileIn00.PlayerStatusType.Playing)
-				gRates[map.iOutPid] += PidShares((ITsFileIn00.FilePlayInfoType)gPlayInfo)[map.iInPid] * iBitrate;
-		}
+			gRates[map.iOutPid] += PlayerPidRates(map.iInTsIdx)[map.iInPid];
 		CTableInserter gInserter;
 		if (m_gInserters.TryGetValue(iMuxIdx, out gInserter))
 		{
@@ -124,6 +112,31 @@ internal class CSwMuxEngine
 			}
 		}
 		return gBitrates.ToArray();
+	}
+
+	//
+	// The bitrate of each PID that a file player plays: its share of the packets in the part of
+	// the file played, times the player's rate; 0 while the player does not play.
+	//
+	internal double[] PlayerPidRates(int iInTsIdx)
+	{
+		double[] gRates = new double[8192];
+		CTsFilePlayer gPlayer;
+		if (!m_gPlayers.TryGetValue(iInTsIdx, out gPlayer))
+			return gRates;
+		ITsFileIn00.PlayerStatusType Status = ITsFileIn00.PlayerStatusType.Idle;
+		int iBitrate = 0, iFileIid = 0, iNumLoops = 0;
+		bool bActivePosition = false;
+		long liFileSize = 0, liCurPosition = 0;
+		ValueType gPlayInfo = null;
+		gPlayer.GetStatus(ref Status, ref iBitrate, ref bActivePosition, ref iFileIid, ref liFileSize, ref iNumLoops, ref liCurPosition, ref gPlayInfo);
+		if (Status == ITsFileIn00.PlayerStatusType.Playing)
+		{
+			double[] gShares = PidShares((ITsFileIn00.FilePlayInfoType)gPlayInfo);
+			for (int iPid = 0; iPid < gRates.Length; iPid++)
+				gRates[iPid] = gShares[iPid] * iBitrate;
+		}
+		return gRates;
 	}
 
 	//

@@ -6,6 +6,7 @@
  * event object; NativeModule allocates and releases these blocks and drops a sink's subscriptions.
  */
 using System;
+using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using IUnknownWrapper;
 
@@ -185,6 +186,28 @@ public struct CxIControlTsFileIn00
 		CSwMuxEngine gEngine = CSwMuxEngine.GetEngine();
 		lock (gEngine.m_Lock)
 			iFileBitrate = gEngine.Player(iInTsIdx).GetBitrate();
+		return 0;
+	}
+
+	public int GetAllPidBitrates(int iInTsIdx, ref ITsFileIn00.BitrateInfoType[] gBitrateInfo)
+	{
+		CSwMuxEngine gEngine = CSwMuxEngine.GetEngine();
+		List<ITsFileIn00.BitrateInfoType> gBitrates = new List<ITsFileIn00.BitrateInfoType>();
+		lock (gEngine.m_Lock)
+		{
+			double[] gRates = gEngine.PlayerPidRates(iInTsIdx);
+			for (int iPid = 0; iPid < gRates.Length; iPid++)
+			{
+				if (gRates[iPid] > 0)
+				{
+					ITsFileIn00.BitrateInfoType info = new ITsFileIn00.BitrateInfoType();
+					info.iPid = iPid;
+					info.iBitrate = (int)Math.Round(gRates[iPid]);
+					gBitrates.Add(info);
+				}
+			}
+		}
+		gBitrateInfo = gBitrates.ToArray();
 		return 0;
 	}
 

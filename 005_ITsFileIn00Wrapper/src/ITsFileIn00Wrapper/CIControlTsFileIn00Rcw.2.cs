@@ -107,6 +107,13 @@ namespace ITsFileIn00Wrapper
 			return result;
 		}
 
+		public unsafe int GetAllPidBitrates(int iInTsIdx, ref BitrateInfoType[] gBitrateInfo)
+		{
+			int result = m_pItf->GetAllPidBitrates(iInTsIdx, ref gBitrateInfo);
+			GC.KeepAlive(this);
+			return result;
+		}
+
 		public unsafe int GetMaxPlayListSize(int iInTsIdx, ref int iMaxPlayListSize)
 		{
 			int result = m_pItf->GetMaxPlayListSize(iInTsIdx, ref iMaxPlayListSize);

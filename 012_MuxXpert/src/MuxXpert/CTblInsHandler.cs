@@ -49,6 +49,7 @@ namespace MuxXpert
     private CCustomAssembler m_gCustomAsmbler;
 
     private DateTime m_LastTimeTables;
+    private bool[] m_bCustomTables = new bool[256];   // Custom tables, and ones no longer custom until assembled once more
 
     private CLogging m_gLogging;
 
@@ -248,9 +249,15 @@ namespace MuxXpert
         foreach (int iTableId in m_gActualTableIds)
           if (AssembleTable(iTableId) && iTableId == TableIdConst.Nit_Actual)
             RemuxChange |= RemuxChangeType.NitActualOutChanged;
+        // A table that is no longer custom is assembled once more: without instructions it has no
+        // subtables, so it leaves the cycle as a dropped standard table does
         for (int iTableId = 0; iTableId < 256; iTableId++)
-          if (m_gConfigData.IsCustomTable(m_gTsOut.LogTsId, new TableIdType(iTableId)))
+        {
+          bool bCustom = m_gConfigData.IsCustomTable(m_gTsOut.LogTsId, new TableIdType(iTableId));
+          if (bCustom || m_bCustomTables[iTableId])
             AssembleTable(iTableId);
+          m_bCustomTables[iTableId] = bCustom || m_gTableUpdatesAdm.IsUpdatePending(iTableId);
+        }
       }
       catch (Exception e)
       {

@@ -204,6 +204,22 @@ namespace RoMuxXpert
                         m_liPrevFilePosition = position;
                     }
                     m_bUpdateUI = false;
+
+                    // The PID bitrates of the file played, every 10 seconds, as a TS input does
+                    if (DateTime.UtcNow - m_LastTsBitrateUpdate > new TimeSpan(0, 0, 10))
+                    {
+                        m_LastTsBitrateUpdate = DateTime.UtcNow;
+                        ITsFileIn00.BitrateInfoType[] pidBitrateInfos = null;
+                        iErrorCode = m_gTsFileInSwMuxItf.GetAllPidBitrates(m_TsFileInIdx, ref pidBitrateInfos);
+                        if (iErrorCode != 0)
+                            throw new RemuxException("TsFileIn::GetAllPidBitrates() Failure, " +
+                                                     "ErrorCode : " + iErrorCode.ToString("X"));
+                        int[] pidBitrates = null;
+                        CTypeConvertor.Convert2PidBitrates(pidBitrateInfos, ref pidBitrates);
+                        if (m_gTsFileInUiControl != null)
+                            m_gTsFileInUiControl.UpdateTsBitrateInfo(pidBitrates);
+                        m_RoTsInfo.SetTsRates(m_gLogTsIdMapper.TopoInIdx2LogTsId(m_TsFileInIdx), tsBitrate, pidBitrates);
+                    }
                 }
             }
             catch (System.Exception ex)
