@@ -92,25 +92,30 @@ internal class CSwMuxEngine
 		double[] gRates = new double[8192];
 		IPidMap00.PidMapType[] gPidMap;
 		m_gPidMaps.TryGetValue(iMuxIdx, out gPidMap);
+		Dictionary<int, double[]> gPlayerRates = new Dictionary<int, double[]>();
 		foreach (IPidMap00.PidMapType map in gPidMap ?? new IPidMap00.PidMapType[0])
-			gRates[map.iOutPid] += PlayerPidRates(map.iInTsIdx)[map.iInPid];
+		{
+			double[] gInRates;
+			if (!gPlayerRates.TryGetValue(map.iInTsIdx, out gInRates))
+				gPlayerRates[map.iInTsIdx] = gInRates = PlayerPidRates(map.iInTsIdx);
+			gRates[map.iOutPid] += gInRates[map.iInPid];
+		}
 		CTableInserter gInserter;
 		if (m_gInserters.TryGetValue(iMuxIdx, out gInserter))
 		{
 			foreach (ITblIns00.SubTableKeyType key in gInserter.m_gCycleKeys)
 				gRates[key.iPid] += gInserter.SubTableBitrate(key);
 		}
-		List<IMux00.BitrateInfoType> gBitrates = new List<IMux00.BitrateInfoType>();
+		return BitrateInfos(gRates, (iPid, iBitrate) => new IMux00.BitrateInfoType { iPid = iPid, iBitrate = iBitrate });
+	}
+
+	// The PIDs that play, each with its bitrate rounded to bps, as an interface's record
+	internal static T[] BitrateInfos<T>(double[] gRates, Func<int, int, T> fInfo)
+	{
+		List<T> gBitrates = new List<T>();
 		for (int iPid = 0; iPid < gRates.Length; iPid++)
-		{
 			if (gRates[iPid] > 0)
-			{
-				IMux00.BitrateInfoType info = new IMux00.BitrateInfoType();
-				info.iPid = iPid;
-				info.iBitrate = (int)Math.Round(gRates[iPid]);
-				gBitrates.Add(info);
-			}
-		}
+				gBitrates.Add(fInfo(iPid, (int)Math.Round(gRates[iPid])));
 		return gBitrates.ToArray();
 	}
 

@@ -6,7 +6,6 @@
  * event object; NativeModule allocates and releases these blocks and drops a sink's subscriptions.
  */
 using System;
-using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using IUnknownWrapper;
 
@@ -192,22 +191,9 @@ public struct CxIControlTsFileIn00
 	public int GetAllPidBitrates(int iInTsIdx, ref ITsFileIn00.BitrateInfoType[] gBitrateInfo)
 	{
 		CSwMuxEngine gEngine = CSwMuxEngine.GetEngine();
-		List<ITsFileIn00.BitrateInfoType> gBitrates = new List<ITsFileIn00.BitrateInfoType>();
 		lock (gEngine.m_Lock)
-		{
-			double[] gRates = gEngine.PlayerPidRates(iInTsIdx);
-			for (int iPid = 0; iPid < gRates.Length; iPid++)
-			{
-				if (gRates[iPid] > 0)
-				{
-					ITsFileIn00.BitrateInfoType info = new ITsFileIn00.BitrateInfoType();
-					info.iPid = iPid;
-					info.iBitrate = (int)Math.Round(gRates[iPid]);
-					gBitrates.Add(info);
-				}
-			}
-		}
-		gBitrateInfo = gBitrates.ToArray();
+			gBitrateInfo = CSwMuxEngine.BitrateInfos(gEngine.PlayerPidRates(iInTsIdx),
+				(iPid, iBitrate) => new ITsFileIn00.BitrateInfoType { iPid = iPid, iBitrate = iBitrate });
 		return 0;
 	}
 
