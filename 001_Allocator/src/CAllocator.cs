@@ -148,7 +148,7 @@ namespace Allocator
             }
             m_gReservedPids[8188]                                              = true;
             m_gReservedPids[8189]                                              = true;
-            m_gReservedPids[8188]                                              = false;
+            m_gReservedPids[8190]                                              = false;
             m_gReservedPids[cNullPid]                                          = true;
             
             if(gPids != null)
@@ -498,7 +498,7 @@ namespace Allocator
                             {
                                 PidType gResultPid = AllocatePmtPid(gSvc.LogTsId, gSvc.SvcId, gSvc.PmtPid, true, false);
                                 gSvc.NewPmtPid = gResultPid;
-                                if (gSvc.NewPmtPid != gResultPid)
+                                if (gSvc.PmtPid != gResultPid)
                                 {
                                     m_gLogging.EventLog("PMT PID couldn\'t be mapped to it\'s incoming PID" 
                                         + " LogTsId: " + gSvc.LogTsId + " Pid: " + gSvc.NewPmtPid);
