@@ -105,6 +105,7 @@ namespace MultiplexConfig
             // The reassigned network and stream ids are carried over. Both loops are then
             // deep-copied, so the copy shares no descriptors with this network.
             Nw.m_NewTsId = this.m_NewTsId;
+            Nw.m_NewLogTsId = this.m_NewLogTsId;
 
             // Copy the Nit1LoopDescrs.
             Nw.m_gNit1LoopDescrs = this.m_gNit1LoopDescrs.DeepCopyDescrs();
