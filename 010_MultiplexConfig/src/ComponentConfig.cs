@@ -20,8 +20,7 @@ namespace MultiplexConfig
         private CasIdType m_CasId;
         private CDescr m_CaDescr;
         /// <summary>
-        /// Stream the CA entry applies to; IdsAreEqual tolerates null here, but DeepCopy
-        /// dereferences it.
+        /// Stream the CA entry applies to; IdsAreEqual and DeepCopy both tolerate null here.
         /// </summary>
         private CElem m_ElemStream;
 
@@ -65,11 +64,11 @@ namespace MultiplexConfig
         // IItem
         public virtual IItem DeepCopy()
         {
-            // Both the descriptor and the stream are deep-copied, so CaDescr and ElemStream must
-            // be non-null or this throws NullReferenceException.
+            // Both the descriptor and the stream are deep-copied, so CaDescr must be non-null or
+            // this throws NullReferenceException; a null ElemStream stays null in the copy.
             CDescr Tmp = (CDescr)m_CaDescr.DeepCopy();
             CasIdType CasId = m_CasId;
-            return new CCaComp((CElem)m_ElemStream.DeepCopy(), CasId, Tmp);
+            return new CCaComp(m_ElemStream == null ? null : (CElem)m_ElemStream.DeepCopy(), CasId, Tmp);
         }
 
         // IItem
