@@ -166,6 +166,10 @@ namespace GarleRio.Mux.IHandlers
             if (lMuxItf != null)
                 lMuxItf.Dispose();
             m_gMuxSwMuxItf = null;
+            var lMuxWorkerItf = m_gMuxControlItfWorker;
+            if (lMuxWorkerItf != null)
+                lMuxWorkerItf.Dispose();
+            m_gMuxControlItfWorker = null;
             var lMuxEventHandler = m_gIMuxEventHandler;
             if (lMuxEventHandler != null)
                 lMuxEventHandler.Dispose();
@@ -242,7 +246,7 @@ namespace GarleRio.Mux.IHandlers
                 m_gMuxSwMuxItf.GetOutputBitrates(m_MuxIdx, ref iDiscardedBitrate,
                     ref iOutputBitrate, ref iOutputNetsyncMpes);
                 RemuxControls.TsOutControl gTsOutControl1 = m_gTsOutUiControl;
-                gTsOutControl1?.SetTsOutStreamInfo(iOutputBitrate, bMuxOverflow);
+                gTsOutControl1?.SetTsOutStreamInfo(iOutputBitrate, (bMuxOverflow || bPidDeletionStatus));
 
                 CommonTypes.LogTsIdType gLogTsId
                     = m_gLogTsIdMapper.TopoOutIdx2LogTsId(m_MuxIdx);
@@ -252,7 +256,7 @@ namespace GarleRio.Mux.IHandlers
                 m_RoTsInfo = gRoTsInfo;
 
                 gRoTsInfo.AddTs(gLogTsId1);
-                m_RoTsInfo.SetTsOutStatus(gLogTsId1, bMuxOverflow);
+                m_RoTsInfo.SetTsOutStatus(gLogTsId1, (bMuxOverflow || bPidDeletionStatus));
 
                 m_bStop = false;
             }
