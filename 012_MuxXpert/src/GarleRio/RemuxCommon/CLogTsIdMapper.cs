@@ -209,6 +209,7 @@ namespace GarleRio.RemuxCommon
             System.Collections.Generic.Dictionary<int, LogTsIdDescrType> tsInIoMapping = new System.Collections.Generic.Dictionary<int, LogTsIdDescrType>();
             System.Collections.Generic.Dictionary<int, LogTsIdDescrType> tsOutIoMapping = new System.Collections.Generic.Dictionary<int, LogTsIdDescrType>();
 
+            lock (m_Lock)
             try
             {
                 // Fill a dict with the mapping of port-offsets read when selecting Topology
