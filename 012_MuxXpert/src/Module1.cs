@@ -210,7 +210,7 @@ internal class Module1
 
   internal static void SetGraphDataMemory(int graphDataMemMB)
   {
-    Registry.CurrentUser.OpenSubKey("SOFTWARE\\GarleRio\\SwMux\\SwiGraphDataLib", true);
+    Registry.CurrentUser.OpenSubKey("SOFTWARE\\GarleRio\\SwMux\\SwiGraphDataLib", true)?.Close();
     // CreateSubKey opens the key if it already exists, so MemGraphData is overwritten with the
     // decimal string, in the same form as the "180" default seeded at startup.
     RegistryKey registryKey = Registry.CurrentUser.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\SwiGraphDataLib");
