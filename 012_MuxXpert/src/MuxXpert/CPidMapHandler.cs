@@ -76,8 +76,9 @@ namespace MuxXpert
       }
       catch (Exception e)
       {
-        m_gLogging.EventLog("PidMapper Init error\n\t" +
-                e.Message.ToString());
+        if (m_gLogging != null)
+          m_gLogging.EventLog("PidMapper Init error\n\t" +
+                  e.Message.ToString());
 
         // Do debug logging
         if (m_gLogging != null && m_gLogging.IsInLevel(5))
