@@ -43,10 +43,13 @@ namespace MuxXpert
 
         public RemuxWindowMgr()
         {
-            System.Drawing.Graphics g = 
-                (new System.Windows.Forms.Control()).CreateGraphics();
-            float dpiX = g.DpiX;
-            float dpiY = g.DpiY;
+            float dpiX, dpiY;
+            using (System.Windows.Forms.Control c = new System.Windows.Forms.Control())
+            using (System.Drawing.Graphics g = c.CreateGraphics())
+            {
+                dpiX = g.DpiX;
+                dpiY = g.DpiY;
+            }
             double dbl_magX = 1.0;
             double dbl_magY = 1.0;
 
