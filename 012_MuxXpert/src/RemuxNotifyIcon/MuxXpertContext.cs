@@ -55,7 +55,7 @@ namespace RemuxNotifyIcon
             finally
             {
                 if (!initSucceeded)
-                    base.Dispose(true);
+                    Dispose(true);
             }
         }
 
@@ -348,7 +348,7 @@ namespace RemuxNotifyIcon
             if (m_LoggingForm != null)
             {
                 m_LoggingForm.Close();
-                m_AboutForm = null;
+                m_LoggingForm = null;
             }
         }
 
@@ -389,7 +389,9 @@ namespace RemuxNotifyIcon
             m_CurDebugLogLevel = e.LogLevel;
             try
             {
-                m_RemuxMain.SetLogLevel(e.LogLevel);
+                MuxXpert.RemuxMain RemuxMain = m_RemuxMain;
+                if (RemuxMain != null)
+                    RemuxMain.SetLogLevel(e.LogLevel);
             }
             catch (Exception exc)
             {
