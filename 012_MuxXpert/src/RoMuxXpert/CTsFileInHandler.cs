@@ -82,6 +82,10 @@ namespace RoMuxXpert
                 m_gTsFileInSwMuxItf.Dispose();
             m_gTsFileInSwMuxItf = null;
 
+            if (m_gTsFileInControlItfWork != null)
+                m_gTsFileInControlItfWork.Dispose();
+            m_gTsFileInControlItfWork = null;
+
             if (m_gITsFileInEventHandler != null)
                 m_gITsFileInEventHandler.Dispose();
             m_gITsFileInEventHandler = null;
@@ -1048,7 +1052,7 @@ namespace RoMuxXpert
                     break;
                 default:
                     Exception C_NIY = new ApplicationException("No implementation for: " + reqMsg.GetMsgName());
-                    break;
+                    throw C_NIY;
             }
             msgArg.RespMsg = respMsg;
             msgArg.Handled = true;        
