@@ -37,7 +37,7 @@ namespace RemoteControl
 					}
 
 				default:
-					new System.ApplicationException("No implementation for: " + ((RcAppCommonMsg)msg).ToString());
+					throw new System.ApplicationException("No implementation for: " + ((RcAppCommonMsg)msg).ToString());
 					break;
 			}
 
