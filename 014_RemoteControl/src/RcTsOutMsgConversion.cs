@@ -108,7 +108,7 @@ namespace RemoteControl
 				case RcTsOutMsg.GetTsOutStatusResp:
 				case RcTsOutMsg.SetErrorInjectionResp:
 				default:
-					new System.ApplicationException("No implementation for: " + ((RcTsOutMsg)msg).ToString());
+					throw new System.ApplicationException("No implementation for: " + ((RcTsOutMsg)msg).ToString());
 					break;
 			}
 
