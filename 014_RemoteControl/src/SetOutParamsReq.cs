@@ -123,6 +123,11 @@ namespace RemoteControl
 			}
 
 			System.Xml.XmlNode node = m_RcDeserializer.RootNode.FirstChild;
+			if (node == null)
+			{
+				GC.KeepAlive(this);
+				return ResultCode.FormatError;
+			}
 
 			if (node.Name == "AsiOutPars")
 			{
