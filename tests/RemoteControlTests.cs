@@ -85,6 +85,13 @@ public class RemoteControlTests
         rmc.StopRemoteControl();
         Assert.Equal(0, stream.Read(new byte[1], 0, 1));
         client.Close();
+
+        // Stopped right after a start, as a settings change can do, the server does not go on listening.
+        var server = new TcpServerConnection(null);
+        server.StartServer(IPAddress.Any, port);
+        server.StopServer();
+        Thread.Sleep(500);
+        Assert.Throws<SocketException>(() => new TcpClient().Connect(IPAddress.Loopback, port));
     }
 
     [Fact]

@@ -28,6 +28,7 @@ namespace RemoteControl
         private int m_PortNr;
         private bool m_WaitingAllStopped;
         private Semaphore m_AllStopped;
+        private bool m_StopRequested;
 
 		public TcpServerConnection(MsgHandler msgHandler)
 		{
@@ -41,7 +42,7 @@ namespace RemoteControl
         {
             if (afDisposing)
             {
-                if (m_TcpListener != null)
+                if (m_ListenThread != null)
                 {
                     StopServer();
                 }
@@ -79,6 +80,7 @@ namespace RemoteControl
             m_ClientArray = new ArrayList();
 			m_TcpListener = null;
             m_WaitingAllStopped = false;
+            m_StopRequested = false;
             m_AllStopped = new Semaphore(0, 1);
             m_IpAddress = ipAddress;
             m_PortNr = portNr;
@@ -124,6 +126,10 @@ namespace RemoteControl
 		{
 			try
 			{
+                lock (m_Lock)
+                {
+                    m_StopRequested = true;
+                }
                 if (m_TcpListener != null)
                 {
                     lock (m_Lock)
@@ -133,8 +139,22 @@ namespace RemoteControl
                         {
                             numClosed++;
                             m_WaitingAllStopped = true;
-                            clientTmp.Client.Shutdown(SocketShutdown.Both);
-                            clientTmp.Client.Close();
+                            try
+                            {
+                                if (clientTmp.Client != null)
+                                {
+                                    clientTmp.Client.Shutdown(SocketShutdown.Both);
+                                    clientTmp.Client.Close();
+                                }
+                            }
+                            catch (SocketException)
+                            {
+                                System.Diagnostics.Trace.WriteLine("Client socket already closed");
+                            }
+                            catch (ObjectDisposedException)
+                            {
+                                System.Diagnostics.Trace.WriteLine("Client socket already closed");
+                            }
                             clientTmp.Close();
                         }
 
@@ -168,8 +188,15 @@ namespace RemoteControl
         {
             try
             {
-                m_TcpListener = new TcpListener(new IPEndPoint(m_IpAddress, m_PortNr));
-                m_TcpListener.Start();
+                lock (m_Lock)
+                {
+                    if (m_StopRequested)
+                    {
+                        return;
+                    }
+                    m_TcpListener = new TcpListener(new IPEndPoint(m_IpAddress, m_PortNr));
+                    m_TcpListener.Start();
+                }
                 while (true)
                 {
                     Thread thread = new Thread(new ParameterizedThreadStart(ServeClient));
