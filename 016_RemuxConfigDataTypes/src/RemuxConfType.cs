@@ -275,7 +275,7 @@ namespace RemuxConfigDataTypes
         private RfFrequencyType m_RfFrequency;
 
         /// <summary>Constellation</summary>
-        public AtscModPar Constellation { get { return m_Constellation; } }
+        public AtscModPar Constellation { get { return m_Constellation; } set { m_Constellation = value; } }
 
         /// <summary>Get or set RF/IF frequency to tune to</summary>
         public RfFrequencyType RfFrequency { get { return m_RfFrequency; } set { m_RfFrequency = value; } }
