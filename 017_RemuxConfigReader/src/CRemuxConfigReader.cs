@@ -109,22 +109,28 @@ namespace RemuxConfigReader
                                                               Logger.LogHandlerType gDebugLogHandler,
                                                               int iLogLevel)
         {
-            if (m_gConfigReader == null)
+            lock (m_Lock)
             {
-                m_gConfigReader = new CRemuxConfigReader(gEventLogHandler,
-                                                         gDebugLogHandler,
-                                                         iLogLevel);
+                if (m_gConfigReader == null)
+                {
+                    m_gConfigReader = new CRemuxConfigReader(gEventLogHandler,
+                                                             gDebugLogHandler,
+                                                             iLogLevel);
+                }
+                return m_gConfigReader;
             }
-            return m_gConfigReader;
         }
 
         static public CRemuxConfigReader GetRemuxConfigReader()
         {
-            if (m_gConfigReader == null)
+            lock (m_Lock)
             {
-                m_gConfigReader = new CRemuxConfigReader();
+                if (m_gConfigReader == null)
+                {
+                    m_gConfigReader = new CRemuxConfigReader();
+                }
+                return m_gConfigReader;
             }
-            return m_gConfigReader;
         }
 
         /// <summary>
@@ -150,18 +156,21 @@ namespace RemuxConfigReader
 
         static public void Init(Stream configStream)
         {
-            Exception exRethrow = null;
-            try
+            lock (m_Lock)
             {
-                m_gXmlDoc = new XmlDocument();
-                m_gXmlDoc.XmlResolver = null;
-                m_gXmlDoc.Load(configStream);
-                m_gConfigRoot = m_gXmlDoc.DocumentElement;
-            }
-            catch (Exception exc)
-            {
-                exRethrow = exc;
-                throw new ConfigReaderException(exRethrow.Message);
+                Exception exRethrow = null;
+                try
+                {
+                    m_gXmlDoc = new XmlDocument();
+                    m_gXmlDoc.XmlResolver = null;
+                    m_gXmlDoc.Load(configStream);
+                    m_gConfigRoot = m_gXmlDoc.DocumentElement;
+                }
+                catch (Exception exc)
+                {
+                    exRethrow = exc;
+                    throw new ConfigReaderException(exRethrow.Message);
+                }
             }
         }
 
@@ -172,17 +181,20 @@ namespace RemuxConfigReader
         /// </summary>
         static public void New()
         {
-            m_gXmlDoc = new XmlDocument();
-            
-            XmlDeclaration xmldecl = m_gXmlDoc.CreateXmlDeclaration("1.0", "UTF-8", null);
-            m_gXmlDoc.AppendChild(xmldecl);
+            lock (m_Lock)
+            {
+                m_gXmlDoc = new XmlDocument();
+                
+                XmlDeclaration xmldecl = m_gXmlDoc.CreateXmlDeclaration("1.0", "UTF-8", null);
+                m_gXmlDoc.AppendChild(xmldecl);
 
-            XmlElement xmlRoot = ConfigUtils.CreateXmlChildElem(m_gXmlDoc, m_gXmlDoc, "RemuxConfig", "");
-            m_gConfigRoot = xmlRoot;
+                XmlElement xmlRoot = ConfigUtils.CreateXmlChildElem(m_gXmlDoc, m_gXmlDoc, "RemuxConfig", "");
+                m_gConfigRoot = xmlRoot;
 
-            xmlRoot.SetAttribute("xmlns:xsi", "http://www.w3.org/2001/XMLSchema-instance");
-            ConfigUtils.AddXmlComment(m_gXmlDoc, xmlRoot, "To enable validation, include the following attribute setting with the right path to the \n"
-                + " XSD-file in the line above: xsi:noNamespaceSchemaLocation = \"<path>\\RmcDataTempl00.xsd\"");
+                xmlRoot.SetAttribute("xmlns:xsi", "http://www.w3.org/2001/XMLSchema-instance");
+                ConfigUtils.AddXmlComment(m_gXmlDoc, xmlRoot, "To enable validation, include the following attribute setting with the right path to the \n"
+                    + " XSD-file in the line above: xsi:noNamespaceSchemaLocation = \"<path>\\RmcDataTempl00.xsd\"");
+            }
         }
 
         static public void Save(string filename)
