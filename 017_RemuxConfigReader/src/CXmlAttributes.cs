@@ -69,7 +69,7 @@ namespace RemuxConfigReader
                 }
             }
             Int32 iValue;
-            if (Int32.TryParse(x.Value, NumberStyles.Number, null, out iValue) == false)
+            if (Int32.TryParse(x.Value, NumberStyles.Number, m_EnUsNfi, out iValue) == false)
             {
                 throw new ConfigReaderException("GetInt32AttrValue() Invalid " + attr + " value." + " Value: " + x.Value);
             }
