@@ -10,7 +10,7 @@ namespace RemuxControls
     {
         [DllImport("user32.dll", EntryPoint = "SendMessage", CharSet = CharSet.Auto)]
         protected static extern IntPtr SendMessage(IntPtr hWnd, Int32 msg, Int32 wParam, IntPtr lParam);
-        const int EM_SETEVENTMASK = 1073;
+        const int EM_SETEVENTMASK = 1093;
 
         private int updating;
         private IntPtr oldEventMask;
