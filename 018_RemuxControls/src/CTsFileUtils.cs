@@ -241,6 +241,8 @@ public class CTsFileUtils
 				{
 					p.m_Valid = true;
 					pid[i].m_AvgTsRate = tsRate;
+					if (p.m_MaxTsRate == Int32.MinValue)
+						{p.m_MaxTsRate = tsRate; p.m_MinTsRate = tsRate;}
 					avg += tsRate;
 					p = pid[i];
 					varMaxAvg += p.m_MaxTsRate;
