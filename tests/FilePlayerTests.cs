@@ -128,6 +128,9 @@ public class FilePlayerTests
             PlayerInfoType info = p.Wait(() => RoTsFilePlayer.GetRoTsFilePlayer().GetPlayerInfo(p.LogTsId));
             Assert.Equal(1, info.FileIid);
             Assert.InRange(info.ByteOffset, 1000 * 188, 1400 * 188);
+            // A step of the bar from the keyboard seeks as well, with no mouse up to follow
+            bar.Value = bar.Maximum * 3 / 4;
+            Assert.InRange(p.Wait(() => RoTsFilePlayer.GetRoTsFilePlayer().GetPlayerInfo(p.LogTsId)).ByteOffset, 1500 * 188, 1900 * 188);
             Field<Rate>(p.Ui, "rate1").Controls.OfType<TextBox>().Single().Text = "1,504,000";
             Assert.Equal(1504000, p.Wait(() => RoTsFilePlayer.GetRoTsFilePlayer().GetPlayerInfo(p.LogTsId)).TsPlayRate.m_Bitrate);
             Field<Button>(p.Ui, "btnDefaultRate").PerformClick();

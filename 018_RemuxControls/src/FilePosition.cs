@@ -155,7 +155,15 @@ namespace RemuxControls
 		{
 			if (m_iSetFilePosition != FilePositionTrackBar.Value)
 			{
-				m_bEditingFilePosition = true;
+				if (Control.MouseButtons == System.Windows.Forms.MouseButtons.None)
+				{
+					// Keyboard or wheel edit: no mouse up will follow
+					FilePositionTrackBar_MouseUp(sender, null);
+				}
+				else
+				{
+					m_bEditingFilePosition = true;
+				}
 			}
 		}
 
