@@ -347,7 +347,7 @@ namespace RemuxControls
         /// </summary>
         private void GenSelectorComboBox_SelectedIndexChanged(object sender, System.EventArgs e)
         {
-            if( GenSelectorComboBox.SelectedIndex != m_CurSelection )
+            if( GenSelectorComboBox.Enabled && GenSelectorComboBox.SelectedIndex != m_CurSelection )
             {
                 // another option is selected signal this
                 NewGenSelectorEventArgs args = new NewGenSelectorEventArgs( );
@@ -364,7 +364,8 @@ namespace RemuxControls
                     // the options was accepted:
                     // all other methods then will have to provide the new index, therefore
                     // if the selection is accepted:
-                    m_CurSelection = GenSelectorComboBox.SelectedIndex;
+                    int newIdx = Array.IndexOf( m_SelectionItems, args.NewSelection );
+                    m_CurSelection = newIdx >= 0 ? newIdx : GenSelectorComboBox.SelectedIndex;
                 }
                 GenSelectorComboBox.SelectedIndex = m_CurSelection;
             }
