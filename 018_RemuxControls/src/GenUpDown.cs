@@ -167,6 +167,7 @@ namespace RemuxControls
             if( strLabel2 == "" )
             {
                 label2.Visible = false;
+                label2.Text = strLabel2;
             }
             else
             {
@@ -246,7 +247,12 @@ namespace RemuxControls
             else
             {
                 GenDomainUpDown.Enabled = false;
-                GenDomainUpDown.SelectedIndex = 0;
+                if( GenDomainUpDown.Items.Count > 0 )
+                {
+                    GenDomainUpDown.SelectedItemChanged -= new System.EventHandler(this.GenDomainUpDown_SelectedItemChanged);
+                    GenDomainUpDown.SelectedIndex = 0;
+                    GenDomainUpDown.SelectedItemChanged += new System.EventHandler(this.GenDomainUpDown_SelectedItemChanged);
+                }
             }
         }
         
