@@ -193,14 +193,14 @@ namespace RemuxControls
       // Init private data
       this.ipPort1.InitGenericNum("IP port", false,     // Readonly
                                 0,                    // currentOption
-                                0, 65536);             // Min,Max
+                                0, 65535);             // Min,Max
       this.protocol1.InitProtocol(true);              // readonly
       this.fecMode1.InitFecMode(true);                // readonly
       this.srcFltCheckBox.Checked = false;           // Source filter unchecked
       this.ipAddress2.Enabled = false;               // IP address source filter unchecked
       this.ipPort2.InitGenericNum("IP port", false,   // Readonly
                                     0,       // currentOption
-                                    0, 65536);  // Min,Max
+                                    0, 65535);  // Min,Max
       this.ipPort2.Enabled = false;                  // IP port source filter unchecked
       this.cbVarRateSpts.Checked = false;
       GC.KeepAlive(this);
