@@ -353,14 +353,14 @@ namespace RemuxControls
                 {
                     ipTextBox1.Text.Remove(ipTextBox1.Text.Length - 1, 1);
                 }
-                else if (!IsValid(ipTextBox1.Text + e.KeyChar))
+                else if (ipTextBox1.SelectionLength == 0 && !IsValid(ipTextBox1.Text.Insert(ipTextBox1.SelectionStart, e.KeyChar.ToString())))
                 {
                     ipTextBox1.SelectAll();
                     e.Handled = true;
                 }
-                else
+                else if (ipTextBox1.SelectionLength == 0)
                 {
-                    ipTextBox1.Text += e.KeyChar;
+                    ipTextBox1.Text = ipTextBox1.Text.Insert(ipTextBox1.SelectionStart, e.KeyChar.ToString());
                     ipTextBox2.Focus();
                     e.Handled = true;
                 }
@@ -417,14 +417,14 @@ namespace RemuxControls
                 {
                     ipTextBox2.Text.Remove(ipTextBox2.Text.Length - 1, 1);
                 }
-                else if (!IsValid(ipTextBox2.Text + e.KeyChar))
+                else if (ipTextBox2.SelectionLength == 0 && !IsValid(ipTextBox2.Text.Insert(ipTextBox2.SelectionStart, e.KeyChar.ToString())))
                 {
                     ipTextBox2.SelectAll();
                     e.Handled = true;
                 }
-                else
+                else if (ipTextBox2.SelectionLength == 0)
                 {
-                    ipTextBox2.Text += e.KeyChar;
+                    ipTextBox2.Text = ipTextBox2.Text.Insert(ipTextBox2.SelectionStart, e.KeyChar.ToString());
                     ipTextBox3.Focus();
                     e.Handled = true;
                 }
@@ -484,14 +484,14 @@ namespace RemuxControls
                 {
                     ipTextBox3.Text.Remove(ipTextBox3.Text.Length - 1, 1);
                 }
-                else if (!IsValid(ipTextBox3.Text + e.KeyChar))
+                else if (ipTextBox3.SelectionLength == 0 && !IsValid(ipTextBox3.Text.Insert(ipTextBox3.SelectionStart, e.KeyChar.ToString())))
                 {
                     ipTextBox3.SelectAll();
                     e.Handled = true;
                 }
-                else
+                else if (ipTextBox3.SelectionLength == 0)
                 {
-                    ipTextBox3.Text += e.KeyChar;
+                    ipTextBox3.Text = ipTextBox3.Text.Insert(ipTextBox3.SelectionStart, e.KeyChar.ToString());
                     ipTextBox4.Focus();
                     e.Handled = true;
                 }
@@ -535,15 +535,18 @@ namespace RemuxControls
                         GC.KeepAlive(this);
                         return;
                     }
-                    if (!IsValid(ipTextBox4.Text + e.KeyChar))
+                    if (ipTextBox4.SelectionLength == 0 && !IsValid(ipTextBox4.Text.Insert(ipTextBox4.SelectionStart, e.KeyChar.ToString())))
                     {
                         ipTextBox4.SelectAll();
                         e.Handled = true;
                         GC.KeepAlive(this);
                         return;
                     }
-                    ipTextBox4.Text += e.KeyChar;
-                    e.Handled = true;
+                    if (ipTextBox4.SelectionLength == 0)
+                    {
+                        ipTextBox4.Text = ipTextBox4.Text.Insert(ipTextBox4.SelectionStart, e.KeyChar.ToString());
+                        e.Handled = true;
+                    }
                 }
             }
             else if (ipTextBox4.Text.Length == 0 && e.KeyChar == '\b')
