@@ -304,6 +304,7 @@ namespace RemuxControls
             if( foundTabPage != null )
             {
                 foundTabPage.Hide();
+                foundTabPage.Dispose();
             }
         }
         #endregion
