@@ -302,6 +302,11 @@ namespace RemuxControls
         #region Class cleanup
         protected virtual void Dispose( bool disposing )
         {
+            if ( disposing && m_MuxApiSetting != null )
+            {
+                m_MuxApiSetting.Dispose();
+                m_MuxApiSetting = null;
+            }
         }
 
         /// <summary>
@@ -510,11 +515,13 @@ namespace RemuxControls
         }
 
         /// <summary>
-        /// Passes the values only to the dialog, so the fields compared after the next OK keep
-        /// their previous values.
+        /// Passes the values to the dialog and stores them as the fields compared after the next
+        /// OK.
         /// </summary>
         public void SetRemuxApiSettings( bool enabled, int portNr )
         {
+            m_MuxApiEnabled = enabled;
+            m_MuxApiPortNr  = portNr;
             m_MuxApiSetting.SetRmcSettings( enabled, portNr );
         }
     }
