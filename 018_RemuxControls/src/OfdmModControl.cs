@@ -402,6 +402,7 @@ namespace RemuxControls
                 TransModeComboBox.Items.AddRange(new object[] {
                             "2k",
                             "8k"});
+                m_iSelectedTransMode = (m_TransMode == OfdmTransmissionMode.TM_8K) ? cTmtSel8k : cTmtSel2k;
             }
             else
             {
@@ -415,7 +416,12 @@ namespace RemuxControls
                             "2k",
                             "4k",
                             "8k"});
+                m_iSelectedTransMode = (m_TransMode == OfdmTransmissionMode.TM_8K) ? cTmhSel8k :
+                    ((m_TransMode == OfdmTransmissionMode.TM_4K) ? cTmhSel4k : cTmhSel2k);
             }
+            m_bSelectionDirty = true;
+            TransModeComboBox.SelectedIndex = m_iSelectedTransMode;
+            m_bSelectionDirty = false;
             m_ioItf = ioItf;
         }
 
