@@ -439,6 +439,7 @@ namespace RemuxControls
 			}
 			catch (Exception)
 			{
+				SvcsTreeView.EndUpdate();
 				ClearTsInfo();
 				PrivInsertTsInfo(gTs);
 			}
