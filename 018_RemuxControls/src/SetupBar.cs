@@ -351,6 +351,8 @@ namespace RemuxControls
         public void SetRmcSettings([MarshalAs(UnmanagedType.U1)] bool enabled, int portNr)
         {
             m_RemoteContolSetting.SetRmcSettings(enabled, portNr);
+            m_RmcEnabled = enabled;
+            m_RmcPortNr = portNr;
             GC.KeepAlive(this);
         }
 
@@ -393,6 +395,8 @@ namespace RemuxControls
         public void SetRemuxApiSettings([MarshalAs(UnmanagedType.U1)] bool enabled, int portNr)
         {
             m_MuxApiSetting.SetRmcSettings(enabled, portNr);
+            m_MuxApiEnabled = enabled;
+            m_MuxApiPortNr = portNr;
             GC.KeepAlive(this);
         }
 
