@@ -55,6 +55,9 @@ namespace RemuxControls
       if (components != null) {
         components.Dispose();
       }
+      if (this.m_TsFileInForm != null) {
+        this.m_TsFileInForm.Dispose();
+      }
       GC.KeepAlive(this);
     }
 
