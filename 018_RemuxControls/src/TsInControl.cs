@@ -68,6 +68,11 @@ namespace RemuxControls
                     // Dispose of components
                     if (components != null)
                         components.Dispose();
+                    m_gAtscSettingsForm?.Dispose();
+                    m_gDvbs2SettingsForm?.Dispose();
+                    m_gDvbtSettingsForm?.Dispose();
+                    m_gQamSettingsForm?.Dispose();
+                    m_gIpSettingsForm?.Dispose();
                 }
             }
             finally
@@ -179,6 +184,8 @@ namespace RemuxControls
         /// <param name="ioItf">Input interface type</param>
         public virtual void SetTsInControlItfType(IoItfType ioItf)
         {
+            SettingsButton.Enabled = false;
+            SettingsButton.Visible = false;
             switch (ioItf)
             {
                 case IoItfType.None:
