@@ -238,6 +238,22 @@ namespace RemuxControls
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                m_gAtscSettingsForm?.Dispose();
+                m_gJ83SettingsForm?.Dispose();
+                m_gDvbc2SettingsForm?.Dispose();
+                m_gDvbhSettingsForm?.Dispose();
+                m_gDvbtSettingsForm?.Dispose();
+                m_gDvbt2SettingsForm?.Dispose();
+                m_gDvbsSettingsForm?.Dispose();
+                m_gAsiSettingsForm?.Dispose();
+                m_gSpiSettingsForm?.Dispose();
+                m_gIpSettingsForm?.Dispose();
+                m_gIsdbsSettingsForm?.Dispose();
+                m_gIsdbtSettingsForm?.Dispose();
+                m_gDtmbSettingsForm?.Dispose();
+            }
             base.Dispose(disposing);
         }
 
