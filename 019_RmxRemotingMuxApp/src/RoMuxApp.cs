@@ -37,12 +37,13 @@ namespace RmxRemotingMuxApp
 
             lock(m_Lock)
             {
-                m_MuxStateChanged(sender, e);	
+                if (m_MuxStateChanged != null)
+                    m_MuxStateChanged(sender, e);	
                 GC.KeepAlive(this);
             }
         }
 
-        private readonly Object m_Lock = new Object();
+        private static readonly Object m_Lock = new Object();
 
         // private constructor
         private RoMuxApp()
