@@ -143,7 +143,8 @@ namespace RmxRemotingMuxConfig
 		{
 		  lock(m_EvLock)
 		  {
-			m_CurrentConfigChanged(sender, e);
+			if (m_CurrentConfigChanged != null)
+				m_CurrentConfigChanged(sender, e);
 		  }
 		}
 
@@ -197,7 +198,8 @@ namespace RmxRemotingMuxConfig
 		{
 		  lock(m_EvLock)
 		  {
-			m_CurrentConfigError(sender, e);
+			if (m_CurrentConfigError != null)
+				m_CurrentConfigError(sender, e);
 		  }
 		}
 
