@@ -85,7 +85,14 @@ namespace RmxRemotingMuxConfig
 		private static void DynamicInvokeShim(object o)
 		{
 			TargetInfo ti = (TargetInfo)o;
-			ti.Target.DynamicInvoke(ti.Args);
+			try
+			{
+				ti.Target.DynamicInvoke(ti.Args);
+			}
+			catch (Exception)
+			{
+				// Fire and forget: exceptions from the target are not propagated.
+			}
 		}
 	}
 }
