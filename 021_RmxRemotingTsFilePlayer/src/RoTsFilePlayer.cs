@@ -28,7 +28,7 @@ namespace RmxRemotingTsFilePlayer {
         // Singleton object
         private static RoTsFilePlayer m_RoTsFilePlayer = null;
 		private readonly object m_Lock = new object();
-		private readonly object m_EvLock = new object();
+		private static readonly object m_EvLock = new object();
 
 		// Event handler for tsPlayer state changed event
 		private static TsFilePlayerStateChangedHandler m_TsPlayerStateChanged;
@@ -57,7 +57,8 @@ namespace RmxRemotingTsFilePlayer {
 		{
 			lock (m_EvLock)
 			{
-				m_TsPlayerStateChanged(sender, e);
+				if (m_TsPlayerStateChanged != null)
+					m_TsPlayerStateChanged(sender, e);
 			}
 		}
 
