@@ -25,7 +25,7 @@ namespace RmxRemotingTsInfo
  
 
         // Event locking object.
-        private readonly object m_EvLock = new object();
+        private static readonly object m_EvLock = new object();
 
 
         // Underlying event fields.  NOTE: These fields hold a list of delegates (the event subscribers).  
