@@ -81,6 +81,7 @@ namespace TableAssembler
         {
             m_gLogging.SetLogLevel(iLogLevel);
             m_gDescriptorUtils.SetLogLevel(iLogLevel);
+            m_gExtTableAssembler.SetLogLevel(iLogLevel);
             m_gTotCreator.SetLogLevel(iLogLevel);
 
             GC.KeepAlive(this);
