@@ -6,7 +6,7 @@ namespace TableDefinitions
 	{
 		/* Section size */
 		public const int CrcSize			= 4;
-		public const int MinSectSize		= 15;
+		public const int MinSectSize		= 16;
 		public const int MaxSectSize		= 1024;
 		public const int MaxNrSections		= 1;
 	
