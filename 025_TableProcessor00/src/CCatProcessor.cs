@@ -166,10 +166,10 @@ namespace TableProcessor00
                 Byte[] data = gSections[iSectionIdx].m_gSectionData;
 
                 // The basic checks
-                if (data[0] != 1 || data.Length < 12 || data.Length > 1024)
+                if (data.Length < 12 || data.Length > 1024 || data[0] != 1)
                 {
                     throw new TableContentException("ProcessCatLoop() Basic check failed" +
-                        " TableId: " + data[0] +
+                        " TableId: " + (data.Length > 0 ? data[0].ToString() : "none") +
                         " DataLength: " + data.Length +
                         " SectionNr: " + iSectionIdx);
                 }
