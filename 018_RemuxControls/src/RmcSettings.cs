@@ -108,7 +108,7 @@ namespace RemuxControls
         private void UserInit()
         {
             cbRmcEnabled.Checked = false;
-            ipPort1.InitGenericNum("IP port", false, 0, 0, 65536);
+            ipPort1.InitGenericNum("IP port", false, 0, 0, 65535);
             ipPort1.Enabled = false;
         }
 
