@@ -40,7 +40,7 @@ namespace RemuxConfigReader {
             long pds;
             if(!long.TryParse(attr.Value, 
                               NumberStyles.Number,
-                              null, 
+                              m_EnUsNfi, 
                               out pds)) {
                 throw new ConfigReaderException("GetPrivDataSpecifierAttr() "+
                                                 "Invalid value"+
@@ -199,7 +199,7 @@ namespace RemuxConfigReader {
             int evId;
             if(!int.TryParse(attr.Value, 
                               NumberStyles.Number,
-                              null, 
+                              m_EnUsNfi, 
                               out evId)) {
                 throw new ConfigReaderException("GetEventIdAttr() "+
                                                 "Invalid value"+
@@ -332,7 +332,7 @@ namespace RemuxConfigReader {
                         int seconds;
                         if (int.TryParse(attr.Value, 
                                   NumberStyles.Number,
-                                  null, 
+                                  m_EnUsNfi, 
                                   out seconds) == false) {
                             throw new ConfigReaderException("GetDurationAttr() "+
                                                     "Invalid value"+
@@ -386,7 +386,7 @@ namespace RemuxConfigReader {
                 int status;
                 if(int.TryParse(attr.Value, 
                                 NumberStyles.Number,
-                                null, 
+                                m_EnUsNfi, 
                                 out status) == false) {
                     throw new ConfigReaderException("GetRunningStatusAttr() "+
                                                     "Invalid value"+
@@ -420,7 +420,7 @@ namespace RemuxConfigReader {
                 int value=0;
                 if (int.TryParse(attr.Value, 
                               NumberStyles.Number, 
-                              null,
+                              m_EnUsNfi,
                               out value) == false) {
                     throw new ConfigReaderException("GetFlagAttr() "+
                                                     "Invalid value"+
@@ -458,7 +458,7 @@ namespace RemuxConfigReader {
                 int value;
                 if (int.TryParse(attr.Value, 
                                      NumberStyles.Number,
-                                     null, 
+                                     m_EnUsNfi, 
                                      out value) == false) {
                     throw new ConfigReaderException("GetNum3HourSegmentsAttr() "+
                                                     "Invalid value"+
@@ -549,7 +549,7 @@ namespace RemuxConfigReader {
             int value=0;
             if (int.TryParse(attr.Value, 
                           NumberStyles.Number, 
-                          null,
+                          m_EnUsNfi,
                           out value) == false) {
                 throw new ConfigReaderException("GetEitSchedFlagAttr() "+
                                                 "Invalid value"+
@@ -587,7 +587,7 @@ namespace RemuxConfigReader {
             int value=0;
             if (int.TryParse(attr.Value, 
                           NumberStyles.Number, 
-                          null,
+                          m_EnUsNfi,
                           out value) == false) {
                 throw new ConfigReaderException("GetEitPfFlagAttr() "+
                                                 "Invalid value"+
@@ -622,7 +622,7 @@ namespace RemuxConfigReader {
             int value=0;
             if (int.TryParse(attr.Value, 
                           NumberStyles.Number, 
-                          null,
+                          m_EnUsNfi,
                           out value) == false) {
                 throw new ConfigReaderException("GetRemoveLevelAttr() "+
                                                 "Invalid value"+
@@ -656,7 +656,7 @@ namespace RemuxConfigReader {
             int value=0;
             if (int.TryParse(attr.Value, 
                           NumberStyles.Number, 
-                          null,
+                          m_EnUsNfi,
                           out value) == false) {
                 throw new ConfigReaderException("GetSvcTypeAttr() "+
                                                 "Invalid value"+
@@ -689,7 +689,7 @@ namespace RemuxConfigReader {
             int value=0;
             if (int.TryParse(attr.Value, 
                           NumberStyles.Number, 
-                          null,
+                          m_EnUsNfi,
                           out value) == false) {
                 throw new ConfigReaderException("GetFlagAttr() "+
                                                 "Invalid value"+
@@ -729,7 +729,7 @@ namespace RemuxConfigReader {
             int value=0;
             if (int.TryParse(attr.Value, 
                           NumberStyles.Number, 
-                          null,
+                          m_EnUsNfi,
                           out value) == false) {
                 throw new ConfigReaderException("GetSyntaxIndicatorAttr() "+
                                                 "Invalid value"+
@@ -773,7 +773,7 @@ namespace RemuxConfigReader {
             int value=0;
             if (int.TryParse(attr.Value, 
                         NumberStyles.Number, 
-                        null,
+                        m_EnUsNfi,
                         out value) == false) {
                 throw new ConfigReaderException("GetPrivateIndicatorAttr() "+
                                                 "Invalid value"+

@@ -154,7 +154,7 @@ namespace RemuxConfigReader
                 return new SectionDistanceType(-1);
 
             int val;
-            if (!int.TryParse(xmlAttr.Value, NumberStyles.Number, null, out val))
+            if (!int.TryParse(xmlAttr.Value, NumberStyles.Number, m_EnUsNfi, out val))
                 throw new ConfigReaderException("GetMinimumSectionDistanceAttr() Invalid value" + " Value: " + xmlAttr.Value);
             SectionDistanceType sd = new SectionDistanceType(val);
             return sd;
@@ -200,7 +200,7 @@ namespace RemuxConfigReader
             XmlAttribute xmlAttr = gNode.Attributes["VersionNr"];
             if (xmlAttr == null) return new VersionNrType(-1);
             int val;
-            if (!int.TryParse(xmlAttr.Value, NumberStyles.Number, null, out val))
+            if (!int.TryParse(xmlAttr.Value, NumberStyles.Number, m_EnUsNfi, out val))
                 throw new ConfigReaderException("GetVersionNrAttr() Invalid value" + " Value: " + xmlAttr.Value);
             VersionNrType nr = new VersionNrType(val);
             return nr;
@@ -218,7 +218,7 @@ namespace RemuxConfigReader
             XmlAttribute xmlAttr = gNode.Attributes["MinimumVersionTime"];
             if (xmlAttr == null) return new VersionTimeType(-1);
             int val;
-            if (!int.TryParse(xmlAttr.Value, NumberStyles.Number, null, out val))
+            if (!int.TryParse(xmlAttr.Value, NumberStyles.Number, m_EnUsNfi, out val))
                 throw new ConfigReaderException("GetMinimumVersionTimeAttr() Invalid value" + " Value: " + xmlAttr.Value);
             VersionTimeType time = new VersionTimeType(val);
             return time;
@@ -309,7 +309,7 @@ namespace RemuxConfigReader
                 throw new ConfigReaderException("Bitrate() Attribute is missing" + " XML: " + gNode.OuterXml);
             }
             int val;
-            if (!int.TryParse(xmlAttr.Value, NumberStyles.Number, null, out val))
+            if (!int.TryParse(xmlAttr.Value, NumberStyles.Number, m_EnUsNfi, out val))
                 throw new ConfigReaderException("GetBitrate() Invalid value" + " Value: " + xmlAttr.Value);
             BitrateType bitrate = new BitrateType(val);
             return bitrate;
@@ -400,7 +400,7 @@ namespace RemuxConfigReader
             XmlAttribute xmlAttr = gNode.Attributes["RfFrequency"];
             if (xmlAttr == null) return RfFrequencyType.Undefined;
             long val;
-            if (!long.TryParse(xmlAttr.Value, NumberStyles.Number, null, out val))
+            if (!long.TryParse(xmlAttr.Value, NumberStyles.Number, m_EnUsNfi, out val))
                 throw new ConfigReaderException("GetRfFrequency() Invalid value" + " Value: " + xmlAttr.Value);
             RfFrequencyType rfFreq = new RfFrequencyType(val);
             return rfFreq;

@@ -635,7 +635,7 @@ namespace RemuxConfigReader
 
             // Try to parse the value
             int cellId;
-            if ( !int.TryParse(attrib.Value, System.Globalization.NumberStyles.Number, null, out cellId))
+            if ( !int.TryParse(attrib.Value, System.Globalization.NumberStyles.Number, m_EnUsNfi, out cellId))
                 throw new ConfigReaderException("GetOfdmCellIdentifier() Invalid value"
                     + " Value: " + attrib.Value);
 

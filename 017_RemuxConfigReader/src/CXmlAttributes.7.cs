@@ -617,7 +617,7 @@ namespace RemuxConfigReader
                 throw new ConfigReaderException("GetIpAddress() Invalid value" + " Value: " + gIpAddrAttr.Value);           
 
             int ip0;
-            if (!Int32.TryParse(gIpAddrAttr.Value.Substring(0, idx0), System.Globalization.NumberStyles.Number, null,
+            if (!Int32.TryParse(gIpAddrAttr.Value.Substring(0, idx0), System.Globalization.NumberStyles.Number, m_EnUsNfi,
                                 out ip0))
                 throw new ConfigReaderException("GetIpAddress() Invalid value" + " Value: " + gIpAddrAttr.Value);
 
@@ -628,7 +628,7 @@ namespace RemuxConfigReader
 
             int ip1;
             if (!Int32.TryParse(gIpAddrAttr.Value.Substring(idx1, idx0 - idx1),
-                                System.Globalization.NumberStyles.Number, null, out ip1))
+                                System.Globalization.NumberStyles.Number, m_EnUsNfi, out ip1))
                 throw new ConfigReaderException("GetIpAddress() Invalid value" + " Value: " + gIpAddrAttr.Value);
 
             idx1 = idx0 + 1;
@@ -638,13 +638,13 @@ namespace RemuxConfigReader
 
             int ip2;
             if (!Int32.TryParse(gIpAddrAttr.Value.Substring(idx1, idx0 - idx1),
-                                System.Globalization.NumberStyles.Number, null, out ip2))
+                                System.Globalization.NumberStyles.Number, m_EnUsNfi, out ip2))
                 throw new ConfigReaderException("GetIpAddress() Invalid value" + " Value: " + gIpAddrAttr.Value);
 
             idx1 = idx0 + 1;
             int ip3;
             if (!Int32.TryParse(gIpAddrAttr.Value.Substring(idx1, gIpAddrAttr.Value.Length - idx1),
-                                System.Globalization.NumberStyles.Number, null, out ip3))
+                                System.Globalization.NumberStyles.Number, m_EnUsNfi, out ip3))
                 throw new ConfigReaderException("GetIpAddress() Invalid value" + " Value: " + gIpAddrAttr.Value);
 
             if ((ip0 > 255) || (ip1 > 255) || (ip2 > 255) || (ip3 > 255) || (ip0 < 0) || (ip1 < 0) || (ip2 < 0) ||
@@ -673,7 +673,7 @@ namespace RemuxConfigReader
                 throw new ConfigReaderException("GetIpPortNr() Attribute missing");
             // Parse IP port number
             int ipPortNr;
-            if (!Int32.TryParse(gIpPortNrAttr.Value, System.Globalization.NumberStyles.Number, null, out ipPortNr))
+            if (!Int32.TryParse(gIpPortNrAttr.Value, System.Globalization.NumberStyles.Number, m_EnUsNfi, out ipPortNr))
                 throw new ConfigReaderException("GetIpPortNr() Invalid value" + " Value: " + gIpPortNrAttr.Value);
             // Done
             return ipPortNr;
@@ -707,7 +707,7 @@ namespace RemuxConfigReader
                 return 0;
             // Parse IP port number
             int ipPortNr;
-            if (!Int32.TryParse(gIpPortNrAttr.Value, System.Globalization.NumberStyles.Number, null, out ipPortNr))
+            if (!Int32.TryParse(gIpPortNrAttr.Value, System.Globalization.NumberStyles.Number, m_EnUsNfi, out ipPortNr))
                 throw new ConfigReaderException("GetSrcFltIpPortNr() Invalid value" + " Value: " + gIpPortNrAttr.Value);
             // Done
             return ipPortNr;
@@ -741,7 +741,7 @@ namespace RemuxConfigReader
                 return 0;
             // Parse TTL
             int ipTtl;
-            if (!Int32.TryParse(gIpTtlAttr.Value, System.Globalization.NumberStyles.Number, null, out ipTtl))
+            if (!Int32.TryParse(gIpTtlAttr.Value, System.Globalization.NumberStyles.Number, m_EnUsNfi, out ipTtl))
                 throw new ConfigReaderException("GetIpTimeToLive() Invalid value" + " Value: " +
                                                 gIpTtlAttr.Value);
             // Done
@@ -776,7 +776,7 @@ namespace RemuxConfigReader
                 return 7;
             // Parse number of TP-per-IP
             int numTpPerIp;
-            if (!Int32.TryParse(gNumTpPerIpAttr.Value, System.Globalization.NumberStyles.Number, null, out numTpPerIp))
+            if (!Int32.TryParse(gNumTpPerIpAttr.Value, System.Globalization.NumberStyles.Number, m_EnUsNfi, out numTpPerIp))
                 throw new ConfigReaderException("GetNumTpPerIp() Invalid value" + " Value: " + 
                                                 gNumTpPerIpAttr.Value);
             // Done
@@ -811,7 +811,7 @@ namespace RemuxConfigReader
                 return 0;
             // Parse FEC number of rows
             int numRows;
-            if (!Int32.TryParse(gNumRowsAttr.Value, System.Globalization.NumberStyles.Number, null, out numRows))
+            if (!Int32.TryParse(gNumRowsAttr.Value, System.Globalization.NumberStyles.Number, m_EnUsNfi, out numRows))
                 throw new ConfigReaderException("GetFecNumRows() Invalid value" + " Value: " + 
                                                 gNumRowsAttr.Value);
             // Done
@@ -846,7 +846,7 @@ namespace RemuxConfigReader
                 return 0;
             // Parse FEC number of columns
             int numCols;
-            if (!Int32.TryParse(gNumColsAttr.Value, System.Globalization.NumberStyles.Number, null, out numCols))
+            if (!Int32.TryParse(gNumColsAttr.Value, System.Globalization.NumberStyles.Number, m_EnUsNfi, out numCols))
                 throw new ConfigReaderException("GetFecNumCols() Invalid value" + " Value: " + 
                                                 gNumColsAttr.Value);
             // Done
@@ -1034,7 +1034,7 @@ namespace RemuxConfigReader
                 return -1;
             // Parse value
             int portNrAttr;
-            if (!Int32.TryParse(gPortNrAttr.Value, System.Globalization.NumberStyles.Number, null, out portNrAttr))
+            if (!Int32.TryParse(gPortNrAttr.Value, System.Globalization.NumberStyles.Number, m_EnUsNfi, out portNrAttr))
                 throw new ConfigReaderException(nameof(GetPortNrAttr) + "() Invalid value" + " Value: " +
                                                 gPortNrAttr.Value);
             // Done

@@ -377,7 +377,7 @@ namespace RemuxConfigReader
 
             PidType aVal;
             int aIVal;
-            if (!Int32.TryParse(attr.Value, System.Globalization.NumberStyles.Number, null, out aIVal))
+            if (!Int32.TryParse(attr.Value, System.Globalization.NumberStyles.Number, m_EnUsNfi, out aIVal))
                 throw new ConfigReaderException("GetIsdbtIipPid() Invalid value"
                                                     + " Value: " + attr.Value);
             aVal = new PidType(aIVal);
@@ -494,7 +494,7 @@ namespace RemuxConfigReader
                 throw new ConfigReaderException(ErrMsg);
             }
             int aVal;
-            if (!Int32.TryParse(attr.Value, System.Globalization.NumberStyles.Number, null, out aVal))
+            if (!Int32.TryParse(attr.Value, System.Globalization.NumberStyles.Number, m_EnUsNfi, out aVal))
                 throw new ConfigReaderException("GetIsdbtNumSegments() Invalid value"
                                                     + " Value: " + attr.Value);
             return aVal;
@@ -643,7 +643,7 @@ namespace RemuxConfigReader
                 throw new ConfigReaderException(ErrMsg);
             }
             int aVal;
-            if (!Int32.TryParse(attr.Value, System.Globalization.NumberStyles.Number, null, out aVal))
+            if (!Int32.TryParse(attr.Value, System.Globalization.NumberStyles.Number, m_EnUsNfi, out aVal))
                 throw new ConfigReaderException("GetIsdbtTimeInterleaving() Invalid value"
                                                     + " Value: " + attr.Value);
             return aVal;
@@ -749,7 +749,7 @@ namespace RemuxConfigReader
             if (attr == null)
                 throw new ConfigReaderException("GetRelDvcNrAttr() Attribute missing");
             int aVal;
-            if (!Int32.TryParse(attr.Value, System.Globalization.NumberStyles.Number, null, out aVal))
+            if (!Int32.TryParse(attr.Value, System.Globalization.NumberStyles.Number, m_EnUsNfi, out aVal))
                 throw new ConfigReaderException("GetRelDvcNrAttr() Invalid value"
                                                     + " Value: "+attr.Value);
             return aVal;
@@ -780,7 +780,7 @@ namespace RemuxConfigReader
             if (attr == null)
                 throw new ConfigReaderException("GetPlayerNrAttr() Attribute missing");
             int aVal;
-            if (!Int32.TryParse(attr.Value, System.Globalization.NumberStyles.Number, null, out aVal))
+            if (!Int32.TryParse(attr.Value, System.Globalization.NumberStyles.Number, m_EnUsNfi, out aVal))
                 throw new ConfigReaderException("GetPlayerNrAttr() Invalid value"
                                                     + " Value: " + attr.Value);
             return aVal;
@@ -897,7 +897,7 @@ namespace RemuxConfigReader
             if (attr == null)
                 return defaultValue;
             int aVal;
-            if (!Int32.TryParse(attr.Value, System.Globalization.NumberStyles.Number, null, out aVal))
+            if (!Int32.TryParse(attr.Value, System.Globalization.NumberStyles.Number, m_EnUsNfi, out aVal))
                 throw new ConfigReaderException("GetFileIidAttr() Invalid value"
                                                     + " Value: " + attr.Value);
             return aVal;
@@ -951,7 +951,7 @@ namespace RemuxConfigReader
                 return 0;
 
             long aVal;
-            if (!Int64.TryParse(attr.Value, System.Globalization.NumberStyles.Number, null, out aVal))
+            if (!Int64.TryParse(attr.Value, System.Globalization.NumberStyles.Number, m_EnUsNfi, out aVal))
                 throw new ConfigReaderException("GetStartPositionAttr() Invalid value"
                                                     + " Value: " + attr.Value);
             return aVal;
@@ -988,7 +988,7 @@ namespace RemuxConfigReader
                 return 0;
 
             long aVal;
-            if (!Int64.TryParse(attr.Value, System.Globalization.NumberStyles.Number, null, out aVal))
+            if (!Int64.TryParse(attr.Value, System.Globalization.NumberStyles.Number, m_EnUsNfi, out aVal))
                 throw new ConfigReaderException("GetEndPositionAttr() Invalid value"
                                                     + " Value: " + attr.Value);
             return aVal;

@@ -18,7 +18,7 @@ namespace RemuxConfigReader
                 return 0;
 
             int v;
-            if (!int.TryParse(attr.Value, System.Globalization.NumberStyles.Number, null, out v))
+            if (!int.TryParse(attr.Value, System.Globalization.NumberStyles.Number, m_EnUsNfi, out v))
             {
                 throw new ConfigReaderException("GetNrLoopsAttr() Invalid value"
                                                 + " Value: " + attr.Value);
@@ -118,7 +118,7 @@ namespace RemuxConfigReader
                 return -1;
 
             int v;
-            if (!int.TryParse(attr.Value, System.Globalization.NumberStyles.Number, null, out v))
+            if (!int.TryParse(attr.Value, System.Globalization.NumberStyles.Number, m_EnUsNfi, out v))
             {
                 throw new ConfigReaderException("GetOnwIdBitOffsetAttr() Invalid value"
                                                 + " Value: " + attr.Value);
@@ -147,7 +147,7 @@ namespace RemuxConfigReader
                 return -1;
 
             int v;
-            if (!int.TryParse(attr.Value, System.Globalization.NumberStyles.Number, null, out v))
+            if (!int.TryParse(attr.Value, System.Globalization.NumberStyles.Number, m_EnUsNfi, out v))
             {
                 throw new ConfigReaderException("GetOnwIdLengthAttr() Invalid value"
                                                 + " Value: " + attr.Value);
@@ -189,7 +189,7 @@ namespace RemuxConfigReader
                 return -1;
 
             int v;
-            if (!int.TryParse(attr.Value, System.Globalization.NumberStyles.Number, null, out v))
+            if (!int.TryParse(attr.Value, System.Globalization.NumberStyles.Number, m_EnUsNfi, out v))
             {
                 throw new ConfigReaderException("GetTsIdBitOffsetAttr() Invalid value"
                                                 + " Value: " + attr.Value);
@@ -218,7 +218,7 @@ namespace RemuxConfigReader
                 return -1;
 
             int v;
-            if (!int.TryParse(attr.Value, System.Globalization.NumberStyles.Number, null, out v))
+            if (!int.TryParse(attr.Value, System.Globalization.NumberStyles.Number, m_EnUsNfi, out v))
             {
                 throw new ConfigReaderException("GetTsIdLengthAttr() Invalid value"
                                                 + " Value: " + attr.Value);
@@ -247,7 +247,7 @@ namespace RemuxConfigReader
                 return -1;
 
             int v;
-            if (!int.TryParse(attr.Value, System.Globalization.NumberStyles.Number, null, out v))
+            if (!int.TryParse(attr.Value, System.Globalization.NumberStyles.Number, m_EnUsNfi, out v))
             {
                 throw new ConfigReaderException("GetSvcIdBitOffsetAttr() Invalid value"
                                                 + " Value: " + attr.Value);
@@ -276,7 +276,7 @@ namespace RemuxConfigReader
                 return -1;
 
             int v;
-            if (!int.TryParse(attr.Value, System.Globalization.NumberStyles.Number, null, out v))
+            if (!int.TryParse(attr.Value, System.Globalization.NumberStyles.Number, m_EnUsNfi, out v))
             {
                 throw new ConfigReaderException("GetSvcIdLengthAttr() Invalid value"
                                                 + " Value: " + attr.Value);
@@ -305,7 +305,7 @@ namespace RemuxConfigReader
                 return -1;
 
             int v;
-            if (!int.TryParse(attr.Value, System.Globalization.NumberStyles.Number, null, out v))
+            if (!int.TryParse(attr.Value, System.Globalization.NumberStyles.Number, m_EnUsNfi, out v))
             {
                 throw new ConfigReaderException("GetComponentTagBitOffsetAttr() Invalid value"
                                                 + " Value: " + attr.Value);
@@ -334,7 +334,7 @@ namespace RemuxConfigReader
                 return -1;
 
             int v;
-            if (!int.TryParse(attr.Value, System.Globalization.NumberStyles.Number, null, out v))
+            if (!int.TryParse(attr.Value, System.Globalization.NumberStyles.Number, m_EnUsNfi, out v))
             {
                 throw new ConfigReaderException("GetComponentTagLengthAttr() Invalid value"
                                                 + " Value: " + attr.Value);
@@ -363,7 +363,7 @@ namespace RemuxConfigReader
                 return -1;
 
             int v;
-            if (!int.TryParse(attr.Value, System.Globalization.NumberStyles.Number, null, out v))
+            if (!int.TryParse(attr.Value, System.Globalization.NumberStyles.Number, m_EnUsNfi, out v))
             {
                 throw new ConfigReaderException("GetPidBitOffsetAttr() Invalid value"
                                                 + " Value: " + attr.Value);
@@ -392,7 +392,7 @@ namespace RemuxConfigReader
                 return -1;
 
             int v;
-            if (!int.TryParse(attr.Value, System.Globalization.NumberStyles.Number, null, out v))
+            if (!int.TryParse(attr.Value, System.Globalization.NumberStyles.Number, m_EnUsNfi, out v))
             {
                 throw new ConfigReaderException("GetPidLengthAttr() Invalid value"
                                                 + " Value: " + attr.Value);
@@ -532,7 +532,7 @@ namespace RemuxConfigReader
             }
             BitrateType bitrate;
             int v;
-            if (!int.TryParse(attr.Value, System.Globalization.NumberStyles.Number, null, out v))
+            if (!int.TryParse(attr.Value, System.Globalization.NumberStyles.Number, m_EnUsNfi, out v))
             {
                 throw new ConfigReaderException("GetMaxTableBitrateAttr() Invalid value"
                                                 + " Value: " + attr.Value);

@@ -245,7 +245,7 @@ namespace RemuxConfigReader
                 throw new ConfigReaderException("GetNwIdAttr() Attribute is missing" + " XML: " + gNode.OuterXml);
             }
             Int32 iValue;
-            if (Int32.TryParse(x.Value, NumberStyles.Number, null, out iValue) == false)
+            if (Int32.TryParse(x.Value, NumberStyles.Number, m_EnUsNfi, out iValue) == false)
             {
                 throw new ConfigReaderException("GetNwIdAttr() Invalid value" + " Value: " + x.Value);
             }
@@ -287,7 +287,7 @@ namespace RemuxConfigReader
                 }
             }
             Int32 iValue;
-            if (Int32.TryParse(x.Value, NumberStyles.Number, null, out iValue) == false)
+            if (Int32.TryParse(x.Value, NumberStyles.Number, m_EnUsNfi, out iValue) == false)
             {
                 throw new ConfigReaderException("GetOnwIdAttr() Invalid value" + " Value: " + x.Value);
             }
@@ -334,7 +334,7 @@ namespace RemuxConfigReader
                 }
             }
             Int32 iValue;
-            if (Int32.TryParse(x.Value, NumberStyles.Number, null, out iValue) == false)
+            if (Int32.TryParse(x.Value, NumberStyles.Number, m_EnUsNfi, out iValue) == false)
             {
                 throw new ConfigReaderException("GetNewOnwIdAttr() Invalid value" + " Value: " + x.Value);
             }
@@ -374,7 +374,7 @@ namespace RemuxConfigReader
                 throw new ConfigReaderException("GetTsIdAttr() Attribute is missing" + " XML: " + gNode.OuterXml);
             }
             Int32 iValue;
-            if (Int32.TryParse(x.Value, NumberStyles.Number, null, out iValue) == false)
+            if (Int32.TryParse(x.Value, NumberStyles.Number, m_EnUsNfi, out iValue) == false)
             {
                 throw new ConfigReaderException("GetTsIdAttr() Invalid value" + " Value: " + x.Value);
             }
@@ -416,7 +416,7 @@ namespace RemuxConfigReader
                 }
             }
             Int32 iValue;
-            if (Int32.TryParse(x.Value, NumberStyles.Number, null, out iValue) == false)
+            if (Int32.TryParse(x.Value, NumberStyles.Number, m_EnUsNfi, out iValue) == false)
             {
                 throw new ConfigReaderException("GetNewTsIdAttr() Invalid value" + " Value: " + x.Value);
             }
@@ -457,7 +457,7 @@ namespace RemuxConfigReader
                 throw new ConfigReaderException("GetLogTsIdAttr() Attribute is missing" + " XML: " + gNode.OuterXml);
             }
             Int32 iValue;
-            if (Int32.TryParse(x.Value, NumberStyles.Number, null, out iValue) == false)
+            if (Int32.TryParse(x.Value, NumberStyles.Number, m_EnUsNfi, out iValue) == false)
             {
                 throw new ConfigReaderException("GetLogTsIdAttr() Invalid value" + " Value: " + x.Value);
             }
@@ -492,7 +492,7 @@ namespace RemuxConfigReader
                 throw new ConfigReaderException("GetSvcIdAttr() Attribute is missing" + " XML: " + gNode.OuterXml);
             }
             Int32 iValue;
-            if (Int32.TryParse(x.Value, NumberStyles.Number, null, out iValue) == false)
+            if (Int32.TryParse(x.Value, NumberStyles.Number, m_EnUsNfi, out iValue) == false)
             {
                 throw new ConfigReaderException("GetSvcIdAttr() Invalid value" + " Value: " + x.Value);
             }
@@ -534,7 +534,7 @@ namespace RemuxConfigReader
                 }
             }
             Int32 iValue;
-            if (Int32.TryParse(x.Value, NumberStyles.Number, null, out iValue) == false)
+            if (Int32.TryParse(x.Value, NumberStyles.Number, m_EnUsNfi, out iValue) == false)
             {
                 throw new ConfigReaderException("GetPidAttr() Invalid value" + " Value: " + x.Value);
             }
@@ -582,7 +582,7 @@ namespace RemuxConfigReader
                 }
             }
             Int32 iValue;
-            if (Int32.TryParse(x.Value, NumberStyles.Number, null, out iValue) == false)
+            if (Int32.TryParse(x.Value, NumberStyles.Number, m_EnUsNfi, out iValue) == false)
             {
                 throw new ConfigReaderException("GetMaxPidAttr() Invalid value" + " Value: " + x.Value);
             }
@@ -629,7 +629,7 @@ namespace RemuxConfigReader
                 }
             }
             Int32 iValue;
-            if (Int32.TryParse(x.Value, NumberStyles.Number, null, out iValue) == false)
+            if (Int32.TryParse(x.Value, NumberStyles.Number, m_EnUsNfi, out iValue) == false)
             {
                 throw new ConfigReaderException("GetMinPidAttr() Invalid value" + " Value: " + x.Value);
             }
@@ -669,7 +669,7 @@ namespace RemuxConfigReader
                 throw new ConfigReaderException("GetStreamTypeAttr() Attribute is missing" + " XML: " + gNode.OuterXml);
             }
             Int32 iValue;
-            if (Int32.TryParse(x.Value, NumberStyles.Number, null, out iValue) == false)
+            if (Int32.TryParse(x.Value, NumberStyles.Number, m_EnUsNfi, out iValue) == false)
             {
                 throw new ConfigReaderException("GetStreamTypeAttr() Invalid value" + " Value: " + x.Value);
             }
@@ -704,7 +704,7 @@ namespace RemuxConfigReader
                 throw new ConfigReaderException("GetComponentTagAttr() Attribute is missing" + " XML: " + gNode.OuterXml);
             }
             Int32 iValue;
-            if (Int32.TryParse(x.Value, NumberStyles.Number, null, out iValue) == false)
+            if (Int32.TryParse(x.Value, NumberStyles.Number, m_EnUsNfi, out iValue) == false)
             {
                 throw new ConfigReaderException("GetComponentTagAttr() Invalid value" + " Value: " + x.Value);
             }
@@ -739,7 +739,7 @@ namespace RemuxConfigReader
                 throw new ConfigReaderException("GetCasIdAttr() Attribute is missing" + " XML: " + gNode.OuterXml);
             }
             Int32 iValue;
-            if (Int32.TryParse(x.Value, NumberStyles.Number, null, out iValue) == false)
+            if (Int32.TryParse(x.Value, NumberStyles.Number, m_EnUsNfi, out iValue) == false)
             {
                 throw new ConfigReaderException("GetCasIdAttr() Invalid value" + " Value: " + x.Value);
             }
@@ -774,7 +774,7 @@ namespace RemuxConfigReader
                 throw new ConfigReaderException("GetBouquetIdAttr() Attribute is missing" + " XML: " + gNode.OuterXml);
             }
             Int32 iValue;
-            if (Int32.TryParse(x.Value, NumberStyles.Number, null, out iValue) == false)
+            if (Int32.TryParse(x.Value, NumberStyles.Number, m_EnUsNfi, out iValue) == false)
             {
                 throw new ConfigReaderException("GetBouquetIdAttr() Invalid value" + " Value: " + x.Value);
             }
@@ -816,7 +816,7 @@ namespace RemuxConfigReader
                 }
             }
             Int32 iValue;
-            if (Int32.TryParse(x.Value, NumberStyles.Number, null, out iValue) == false)
+            if (Int32.TryParse(x.Value, NumberStyles.Number, m_EnUsNfi, out iValue) == false)
             {
                 throw new ConfigReaderException("GetTableIdAttr() Invalid value" + " Value: " + x.Value);
             }
@@ -856,7 +856,7 @@ namespace RemuxConfigReader
                 throw new ConfigReaderException("GetDataBroadCastIdAttr() Attribute is missing" + " XML: " + gNode.OuterXml);
             }
             Int32 iValue;
-            if (Int32.TryParse(x.Value, NumberStyles.Number, null, out iValue) == false)
+            if (Int32.TryParse(x.Value, NumberStyles.Number, m_EnUsNfi, out iValue) == false)
             {
                 throw new ConfigReaderException("GetDataBroadCastIdAttr() Invalid value" + " Value: " + x.Value);
             }
@@ -891,7 +891,7 @@ namespace RemuxConfigReader
                 throw new ConfigReaderException("GetDescrTagAttr() Attribute is missing" + " XML: " + gNode.OuterXml);
             }
             Int32 iValue;
-            if (Int32.TryParse(x.Value, NumberStyles.Number, null, out iValue) == false)
+            if (Int32.TryParse(x.Value, NumberStyles.Number, m_EnUsNfi, out iValue) == false)
             {
                 throw new ConfigReaderException("GetDescrTagAttr() Invalid value" + " Value: " + x.Value);
             }
