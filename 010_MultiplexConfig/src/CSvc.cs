@@ -608,6 +608,7 @@ namespace MultiplexConfig
             // along with the service's own settings.
             gRetVal.m_NewOnwId = m_NewOnwId;
             gRetVal.m_NewTsId = m_NewTsId;
+            gRetVal.m_NewLogTsId = m_NewLogTsId;
             if (m_gNewPcr != null)
                 gRetVal.m_gNewPcr = (CElem)m_gNewPcr.DeepCopy();
             else

@@ -353,6 +353,7 @@ namespace MultiplexConfig
 			CTs gTs = new CTs(this.m_OnwId, this.m_TsId, this.m_LogTsId);
 			gTs.m_NewOnwId = this.m_NewOnwId;
 			gTs.m_NewTsId = this.m_NewTsId;
+			gTs.m_NewLogTsId = this.m_NewLogTsId;
 
 			// Create a Deep Copy of the services, unreferenced Elements, and Emms.
 			gTs.m_gTsSvcs = m_gTsSvcs.DeepCopySvcs();
