@@ -188,6 +188,10 @@ public partial class CTsInHandler : IHandler, IDisposable
           m_gTsInSwMuxItf.Dispose();
         // Nulling the field means a second release skips Dispose on the interface.
         m_gTsInSwMuxItf = null;
+
+        if (m_gTsInControlItfWork != null)
+          m_gTsInControlItfWork.Dispose();
+        m_gTsInControlItfWork = null;
 	}
     
 

@@ -132,6 +132,10 @@ public partial class CTsOutHandler : IHandler, IDisposable
     // Drop the reference so the COM object is not disposed again
     this.m_gTsOutSwMuxlItf = null;
 
+    if (m_gTsOutControlItfWork != null)
+      m_gTsOutControlItfWork.Dispose();
+    m_gTsOutControlItfWork = null;
+
     // Relinquish ptr to user data - avoid dangling ptrs
     m_gTsOut = null;
 
