@@ -84,6 +84,7 @@ namespace TableAssembler
         {
             m_gLogging.SetLogLevel(iLogLevel);
             m_gDescriptorUtils.SetLogLevel(iLogLevel);
+            m_gExtTableAssembler.SetLogLevel(iLogLevel);
             m_gBatCreator.SetLogLevel(iLogLevel);
 
             GC.KeepAlive(this);

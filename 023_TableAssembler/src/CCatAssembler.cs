@@ -80,6 +80,7 @@ namespace TableAssembler
         public void SetLogLevel(int iLogLevel)
         {
             m_gLogging.SetLogLevel(iLogLevel);
+            m_gExtTableAssembler.SetLogLevel(iLogLevel);
             m_gCatCreator.SetLogLevel(iLogLevel);
             m_gDescriptorUtils.SetLogLevel(iLogLevel);
 

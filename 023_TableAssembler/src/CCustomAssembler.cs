@@ -88,6 +88,7 @@ namespace TableAssembler
         {
             m_gLogging.SetLogLevel(iLogLevel);
             m_gDescriptorUtils.SetLogLevel(iLogLevel);
+            m_gExtTableAssembler.SetLogLevel(iLogLevel);
             GC.KeepAlive(this);
             return;
         }

@@ -236,6 +236,7 @@ namespace TableAssembler
             //
             m_gLogging.SetLogLevel(iLogLevel);
             m_gDescriptorUtils.SetLogLevel(iLogLevel);
+            m_gExtTableAssembler.SetLogLevel(iLogLevel);
 
             //
             // Make sure 'this' cannot be collected

@@ -147,6 +147,7 @@ namespace TableAssembler
 
 			m_gLogging.SetLogLevel(iLogLevel);
 			m_gDescriptorUtils.SetLogLevel(iLogLevel);
+			m_gExtTableAssembler.SetLogLevel(iLogLevel);
 			m_gNitCreator.SetLogLevel(iLogLevel);
 
 		}

@@ -90,6 +90,7 @@ namespace TableAssembler
         public void SetLogLevel(int iLogLevel)
         {
             m_gLogging.SetLogLevel(iLogLevel);
+            m_gExtTableAssembler.SetLogLevel(iLogLevel);
             m_gPatCreator.SetLogLevel(iLogLevel);
             GC.KeepAlive(this);
             return;

@@ -97,6 +97,7 @@ namespace TableAssembler
         {
             m_gLogging.SetLogLevel(iLogLevel);
             m_gDescriptorUtils.SetLogLevel(iLogLevel);
+            m_gExtTableAssembler.SetLogLevel(iLogLevel);
             m_gPmtCreator.SetLogLevel(iLogLevel);
             GC.KeepAlive(this);
             return;

@@ -87,6 +87,7 @@ namespace TableAssembler
             // Set log levels
             m_gLogging.SetLogLevel(iLogLevel);
             m_gDescriptorUtils.SetLogLevel(iLogLevel);
+            m_gExtTableAssembler.SetLogLevel(iLogLevel);
             m_gSdtCreator.SetLogLevel(iLogLevel);
         }
 

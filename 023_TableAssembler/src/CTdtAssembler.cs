@@ -73,6 +73,7 @@ namespace TableAssembler
         public void SetLogLevel(int iLogLevel)
         {
             m_gLogging.SetLogLevel(iLogLevel);
+            m_gExtTableAssembler.SetLogLevel(iLogLevel);
             m_gTdtCreator.SetLogLevel(iLogLevel);
 
             GC.KeepAlive(this);
