@@ -11,7 +11,7 @@ using RemuxConfigDataTypes;
 using RemuxControls;
 using Xunit;
 
-// The TS input and output handlers (they build once 020's RoMuxConfigs does)
+// The TS input and output handlers (they build once RmxRemotingMuxConfig's RoMuxConfigs does)
 public class IoHandlersTests
 {
     const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;

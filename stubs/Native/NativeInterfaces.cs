@@ -1,9 +1,10 @@
 /*
  * Stand-in for the native side of the engine's ITsIn00, ITsOut00, ITsFileIn00 and ITblIns00
- * components, as the project's wrappers (004, 005, 007, 009) hold it by raw pointer: each control
- * interface is a block of unmanaged memory whose first word is its reference count, and its calls
- * go to the one in-process engine object; each event sink (Ccw) holds a weak handle to its managed
- * event object; NativeModule allocates and releases these blocks and drops a sink's subscriptions.
+ * components, as the project's wrappers (ITblIns00, ITsFileIn00Wrapper, ITsIn00, ITsOut00) hold it
+ * by raw pointer: each control interface is a block of unmanaged memory whose first word is its
+ * reference count, and its calls go to the one in-process engine object; each event sink (Ccw)
+ * holds a weak handle to its managed event object; NativeModule allocates and releases these blocks
+ * and drops a sink's subscriptions.
  */
 using System;
 using System.Runtime.InteropServices;
