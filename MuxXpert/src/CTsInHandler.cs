@@ -1392,9 +1392,9 @@ public partial class CTsInHandler : IHandler, IDisposable
 	/// <summary>
 	/// Both the dispose and finalize paths run the same release.
 	/// </summary>
-	protected virtual void Dispose(Boolean A_0)
+	protected virtual void Dispose(Boolean disposing)
 	{
-		if (A_0)
+		if (disposing)
 		{
 			ReleaseResources();
 		}

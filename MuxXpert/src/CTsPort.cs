@@ -52,10 +52,10 @@ internal unsafe class CTsPort : IDisposable
 
     [global::System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
     protected virtual void Dispose([global::System.Runtime.InteropServices.MarshalAs(
-        global::System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0) 
+        global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing) 
     {
-        // Both branches free the same memory, so A_0 does not change the result.
-        if ((bool)(A_0))
+        // Both branches free the same memory, so disposing does not change the result.
+        if (disposing)
         {
             #region Free Unsafe Resources
             FreeUnsafeResourcesUninlined();

@@ -533,9 +533,9 @@ namespace RemuxControls
         private bool m_MuxApiEnabled;
         private int m_MuxApiPortNr;
 
-        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try
                 {

@@ -233,9 +233,9 @@ namespace RemuxControls
         [HandleProcessCorruptedStateExceptions]
         protected override void Dispose(
             [MarshalAs(UnmanagedType.U1)]
-            bool          A_0)
+            bool          disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try
                 {
@@ -247,12 +247,12 @@ namespace RemuxControls
                 }
                 finally
                 {
-                    base.Dispose(A_0);
+                    base.Dispose(disposing);
                 }
             }
             else
             {
-                base.Dispose(A_0);
+                base.Dispose(disposing);
             }
         }
         void UserInit()

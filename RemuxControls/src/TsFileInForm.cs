@@ -27,12 +27,12 @@ namespace RemuxControls
 
 		//Form overrides dispose to clean up the component list.
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions()]
-		protected override void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+		protected override void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
 		{
 			// True means explicit disposal. The private Dispose releases the component container,
 			// and the finally block makes sure the base Form still disposes its handle and child
 			// controls even if that step throws.
-			if (A_0) {
+			if (disposing) {
 				try {
 					Dispose();
 				} finally {

@@ -18,9 +18,9 @@ namespace ITsFileIn00Wrapper
 		private unsafe CIEventTsFileIn00Ccw* m_pIEventTsFileIn00Ccw;
 		
 		[HandleProcessCorruptedStateExceptions]
-		protected unsafe virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected unsafe virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0)
+			if (disposing)
 			{
 				this.Cleanup();
 				return;
