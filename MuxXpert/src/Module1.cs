@@ -40,18 +40,18 @@ internal class Module1
   {
     // The key is opened for write first and created only when null. Either way the existing values
     // under it are kept.
-    RegistryKey registryKey1 = Registry.CurrentUser.OpenSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\RemuxPlayerConfig", true);
-    if (registryKey1 == null)
-      registryKey1 = Registry.CurrentUser.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\RemuxPlayerConfig");
-    registryKey1.SetValue("NumTsIn", (object) iNumTsIn);
-    registryKey1.SetValue("NumTsFileIn", (object) iNumTsFileIn);
-    registryKey1.SetValue("NumTsOut", (object) iNumTsOut);
-    registryKey1.Close();
-    RegistryKey registryKey2 = Registry.CurrentUser.OpenSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\Topology", true);
-    if (registryKey2 == null)
-      registryKey2 = Registry.CurrentUser.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\Topology");
-    registryKey2.SetValue("ProgID", (object) gTopologyName);
-    registryKey2.Close();
+    RegistryKey playerConfigKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\RemuxPlayerConfig", true);
+    if (playerConfigKey == null)
+      playerConfigKey = Registry.CurrentUser.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\RemuxPlayerConfig");
+    playerConfigKey.SetValue("NumTsIn", iNumTsIn);
+    playerConfigKey.SetValue("NumTsFileIn", iNumTsFileIn);
+    playerConfigKey.SetValue("NumTsOut", iNumTsOut);
+    playerConfigKey.Close();
+    RegistryKey topologyKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\Topology", true);
+    if (topologyKey == null)
+      topologyKey = Registry.CurrentUser.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\Topology");
+    topologyKey.SetValue("ProgID", gTopologyName);
+    topologyKey.Close();
   }
 
   internal static void GetConfigFileName(ref string configFileName) => Module1.ReadAppConfigValue("ConfigFileName", ref configFileName);
@@ -141,7 +141,7 @@ internal class Module1
     RegistryKey registryKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\" + name1, true);
     if (registryKey == null)
       registryKey = Registry.CurrentUser.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\" + name1);
-    registryKey.SetValue(name, (object) value);
+    registryKey.SetValue(name, value);
     registryKey.Close();
   }
 
@@ -204,7 +204,7 @@ internal class Module1
       registryKey = Registry.CurrentUser.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\IoLocations");
     // Each port name is one string value under IoLocations, so writing the same name again
     // replaces its location.
-    registryKey.SetValue(gPortName, (object) str);
+    registryKey.SetValue(gPortName, str);
     registryKey.Close();
   }
 
@@ -214,8 +214,8 @@ internal class Module1
     // CreateSubKey opens the key if it already exists, so MemGraphData is overwritten with the
     // decimal string, in the same form as the "180" default seeded at startup.
     RegistryKey registryKey = Registry.CurrentUser.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\SwiGraphDataLib");
-    registryKey.SetValue("MemGraphData", (object) graphDataMemMB.ToString());
-    registryKey.SetValue("MemSizeNt", (object) "1");
+    registryKey.SetValue("MemGraphData", graphDataMemMB.ToString());
+    registryKey.SetValue("MemSizeNt", "1");
     registryKey.Close();
   }
 
@@ -226,86 +226,86 @@ internal class Module1
   internal static void InitAppConfigRegistry()
   {
     string name = System.Reflection.Assembly.GetExecutingAssembly().GetName().Name;
-    RegistryKey key1 = Registry.CurrentUser;
-    RegistryKey registryKey1 = key1.OpenSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\AppIDInfo", true);
-    if (registryKey1 != null)
-      registryKey1.Close();
+    RegistryKey currentUser = Registry.CurrentUser;
+    RegistryKey appIdInfoKey = currentUser.OpenSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\AppIDInfo", true);
+    if (appIdInfoKey != null)
+      appIdInfoKey.Close();
     else {
-      RegistryKey registryKey2 = key1.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\AppIDInfo");
-      registryKey2.SetValue("Build", (object) 1);
-      registryKey2.SetValue("MajorVersion", (object) 0);
-      registryKey2.SetValue("MinorVersion", (object) 0);
-      registryKey2.SetValue("ApplicationName", (object) "Re-Mux and Player");
-      registryKey2.SetValue("AuxInfo", (object) "6+2+1");
-      registryKey2.SetValue("Comment", (object) "0.0.1");
-      registryKey2.Close();
+      RegistryKey newAppIdInfoKey = currentUser.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\AppIDInfo");
+      newAppIdInfoKey.SetValue("Build", 1);
+      newAppIdInfoKey.SetValue("MajorVersion", 0);
+      newAppIdInfoKey.SetValue("MinorVersion", 0);
+      newAppIdInfoKey.SetValue("ApplicationName", "Re-Mux and Player");
+      newAppIdInfoKey.SetValue("AuxInfo", "6+2+1");
+      newAppIdInfoKey.SetValue("Comment", "0.0.1");
+      newAppIdInfoKey.Close();
     }
-    RegistryKey registryKey3 = key1.OpenSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\LogSettings", true);
-    if (registryKey3 == null)
+    RegistryKey logSettingsKey = currentUser.OpenSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\LogSettings", true);
+    if (logSettingsKey == null)
     {
-      registryKey3 = key1.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\LogSettings");
-      registryKey3.SetValue("DebugSetting", (object) 0);
-      registryKey3.SetValue("InfoSetting", (object) 0);
-      registryKey3.SetValue("PerformanceSetting", (object) 0);
-      registryKey3.SetValue("TraceSetting", (object) 0);
-      registryKey3.SetValue("LogBufferSize", (object) 10000);
-      registryKey3.SetValue("InternalLogSize", (object) 10240);
+      logSettingsKey = currentUser.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\LogSettings");
+      logSettingsKey.SetValue("DebugSetting", 0);
+      logSettingsKey.SetValue("InfoSetting", 0);
+      logSettingsKey.SetValue("PerformanceSetting", 0);
+      logSettingsKey.SetValue("TraceSetting", 0);
+      logSettingsKey.SetValue("LogBufferSize", 10000);
+      logSettingsKey.SetValue("InternalLogSize", 10240);
     }
-    registryKey3.Close();
-    RegistryKey registryKey4 = key1.OpenSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\Topology", true);
-    if (registryKey4 == null)
+    logSettingsKey.Close();
+    RegistryKey topologyKey = currentUser.OpenSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\Topology", true);
+    if (topologyKey == null)
     {
-      registryKey4 = key1.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\Topology");
-      registryKey4.SetValue("ProgID", (object) "ToRemuxPlayer6_2in1out00");
+      topologyKey = currentUser.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\Topology");
+      topologyKey.SetValue("ProgID", "ToRemuxPlayer6_2in1out00");
     }
-    registryKey4.Close();
-    RegistryKey registryKey5 = key1.OpenSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\WatchDog", true);
-    if (registryKey5 == null)
+    topologyKey.Close();
+    RegistryKey watchDogKey = currentUser.OpenSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\WatchDog", true);
+    if (watchDogKey == null)
     {
-      registryKey5 = key1.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\WatchDog");
-      registryKey5.SetValue("TimeOutValue", (object) 10000);
+      watchDogKey = currentUser.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\WatchDog");
+      watchDogKey.SetValue("TimeOutValue", 10000);
     }
-    registryKey5.Close();
-    RegistryKey registryKey6 = key1.OpenSubKey("SOFTWARE\\GarleRio\\SwMux\\SwiGraphDataLib", true);
-    if (registryKey6 == null)
+    watchDogKey.Close();
+    RegistryKey graphDataLibKey = currentUser.OpenSubKey("SOFTWARE\\GarleRio\\SwMux\\SwiGraphDataLib", true);
+    if (graphDataLibKey == null)
     {
-      registryKey6 = key1.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\SwiGraphDataLib");
-      registryKey6.SetValue("MemGraphData", (object) "180");
-      registryKey6.SetValue("MemSizeNt", (object) "1");
+      graphDataLibKey = currentUser.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\SwiGraphDataLib");
+      graphDataLibKey.SetValue("MemGraphData", "180");
+      graphDataLibKey.SetValue("MemSizeNt", "1");
     }
-    registryKey6.Close();
-    RegistryKey registryKey7 = key1.OpenSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\IoLocations", true);
-    if (registryKey7 == null)
-      registryKey7 = key1.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\IoLocations");
-    registryKey7.Close();
-    RegistryKey registryKey8 = key1.OpenSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\RemuxPlayerConfig", true);
-    if (registryKey8 == null)
+    graphDataLibKey.Close();
+    RegistryKey ioLocationsKey = currentUser.OpenSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\IoLocations", true);
+    if (ioLocationsKey == null)
+      ioLocationsKey = currentUser.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\IoLocations");
+    ioLocationsKey.Close();
+    RegistryKey playerConfigKey = currentUser.OpenSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\RemuxPlayerConfig", true);
+    if (playerConfigKey == null)
     {
-      registryKey8 = key1.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\RemuxPlayerConfig");
-      registryKey8.SetValue("NumTsIn", (object) 0);
-      registryKey8.SetValue("NumTsFileIn", (object) 0);
-      registryKey8.SetValue("NumTsOut", (object) 0);
+      playerConfigKey = currentUser.CreateSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\RemuxPlayerConfig");
+      playerConfigKey.SetValue("NumTsIn", 0);
+      playerConfigKey.SetValue("NumTsFileIn", 0);
+      playerConfigKey.SetValue("NumTsOut", 0);
     }
-    registryKey8.Close();
-    // LogSettings is reopened here after the block above made sure it exists, so registryKey9 is
+    playerConfigKey.Close();
+    // LogSettings is reopened here after the block above made sure it exists, so logLocationKey is
     // not null.
-    RegistryKey registryKey9 = key1.OpenSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\LogSettings", true);
-    string path1 = (string) registryKey9.GetValue("InternalLogLocation");
+    RegistryKey logLocationKey = currentUser.OpenSubKey("SOFTWARE\\GarleRio\\SwMux\\AppConfig\\LogSettings", true);
+    string logLocation = (string) logLocationKey.GetValue("InternalLogLocation");
     // A missing or empty InternalLogLocation is replaced with a default under the common
     // application data folder and stored back, so later starts reuse it.
-    if (path1 == null || path1 == "")
+    if (logLocation == null || logLocation == "")
     {
       string folderPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
-      path1 = folderPath + "\\GarleRio\\" + name + "\\Logging\\IntLog";
-      registryKey9.SetValue("InternalLogLocation", (object) path1);
+      logLocation = folderPath + "\\GarleRio\\" + name + "\\Logging\\IntLog";
+      logLocationKey.SetValue("InternalLogLocation", logLocation);
     }
     // GetDirectoryName drops the last segment, so for the default path the folder created is
     // Logging and IntLog itself is not created. CreateDirectory also creates any missing parent
     // folders.
-    string directoryName = Path.GetDirectoryName(path1);
+    string directoryName = Path.GetDirectoryName(logLocation);
     if (!Directory.Exists(directoryName))
       Directory.CreateDirectory(directoryName);
-    registryKey9.Close();
+    logLocationKey.Close();
   }
 
   [STAThread]
