@@ -332,7 +332,6 @@ public partial class CTsInHandler : IHandler, IDisposable
                             if (m_gTsInUiControl != null)
                             {
                                 GarleRio.Mux.CommonTypes.LogTsIdType gLogTsId2 = m_gLogTsIdMapper.TopoInIdx2LogTsId(m_TsInIdx);
-                                GarleRio.Mux.CommonTypes.LogTsIdType gTsId2 = gLogTsId2;
 
                                 // Refreshes the port label, because the logical id and description
                                 // may change with a new configuration.

@@ -209,10 +209,8 @@ namespace RemuxConfigData
                         {
                             var tableId = new TableIdType(j);
                             tsOutConfig.m_TableAsmAndGenInstr[j] = CRemuxConfigReader.GetTsTableAsmAndGeneration(logTsId, tableId, ref custom);
-                            var tableId1 = new TableIdType(j);
-                            tsOutConfig.m_TableCycleProps[j] = CRemuxConfigReader.GetTsTableCycleProperties(logTsId, tableId1, ref custom);
-                            var tableId2 = new TableIdType(j);
-                            tsOutConfig.m_TableDescrSorting[j] = CRemuxConfigReader.GetTsTableDescrSorting(logTsId, tableId2, ref custom);
+                            tsOutConfig.m_TableCycleProps[j] = CRemuxConfigReader.GetTsTableCycleProperties(logTsId, tableId, ref custom);
+                            tsOutConfig.m_TableDescrSorting[j] = CRemuxConfigReader.GetTsTableDescrSorting(logTsId, tableId, ref custom);
                             tsOutConfig.m_CustomTable[j] = custom;
                         }
                         // Set TS out config dictionary
@@ -386,22 +384,19 @@ namespace RemuxConfigData
                         var tableAsmAndGen = tsOutConfig.m_TableAsmAndGenInstr;
                         if (tableAsmAndGen[tableId] != null)
                         {
-                            TableIdType tableId1 = new TableIdType(tableId);
-                            CRemuxConfigReader.SetTsTableAsmAndGeneration(logTsId, tableId1, customTable, tableAsmAndGen[tableId]);
+                            CRemuxConfigReader.SetTsTableAsmAndGeneration(logTsId, new TableIdType(tableId), customTable, tableAsmAndGen[tableId]);
                         }
                         // Set table cycle properties
                         var tableCycleProps = tsOutConfig.m_TableCycleProps;
                         if (tableCycleProps[tableId] != null)
                         {
-                            var tableId3 = new TableIdType(tableId);
-                            CRemuxConfigReader.SetTsTableCycleProperties(logTsId, tableId3, customTable, tableCycleProps[tableId]);
+                            CRemuxConfigReader.SetTsTableCycleProperties(logTsId, new TableIdType(tableId), customTable, tableCycleProps[tableId]);
                         }
                         // Set table descriptor sorting
                         var tableDescrSort = tsOutConfig.m_TableDescrSorting;
                         if (tableDescrSort[tableId] != null)
                         {
-                            TableIdType tableId2 = new TableIdType(tableId);
-                            CRemuxConfigReader.SetTsTableDescrSorting(logTsId, tableId2, customTable, tableDescrSort[tableId]);
+                            CRemuxConfigReader.SetTsTableDescrSorting(logTsId, new TableIdType(tableId), customTable, tableDescrSort[tableId]);
                         }
                     }
                     // Set reserved PIDs

@@ -470,10 +470,7 @@ namespace RemuxControls
 				return;
 			}
 			TreeNode tsNode = SvcsTreeView.Nodes[0];
-			var assignedTsId = gTs.AssignedTsId;
-			var assignedOnwId = gTs.AssignedOnwId;
-			LogTsIdType item = gTs.AssignedLogTsId;
-			tsNode.Tag = new CTs(assignedOnwId, assignedTsId, item);
+			tsNode.Tag = new CTs(gTs.AssignedOnwId, gTs.AssignedTsId, gTs.AssignedLogTsId);
 			InsertServiceList(gTs, ref num, tsNode);
 			num++;
 			if (gTs.TsEmms.NumCaComps > 0)
@@ -483,39 +480,29 @@ namespace RemuxControls
 			}
 			m_gUnrefPidsNode = InsertItem(num, "Unreferrenced Streams", null, 3, tsNode, false);
 			num++;
-			var assignedTsId2 = gTs.AssignedTsId;
-			if (!assignedTsId2.IsUndefined)
+			if (!gTs.AssignedTsId.IsUndefined)
 			{
-				var assignedTsId3 = gTs.AssignedTsId;
-				InsertItem(num, "Transport Stream ID: " + assignedTsId3, null, 3, tsNode, false);
+				InsertItem(num, "Transport Stream ID: " + gTs.AssignedTsId, null, 3, tsNode, false);
 				num++;
 			}
-			var nwId = gTs.NwId;
-			var assignedOnwId2 = gTs.AssignedOnwId;
-			if (assignedOnwId2 == nwId)
+			if (gTs.AssignedOnwId == gTs.NwId)
 			{
-				var assignedOnwId3 = gTs.AssignedOnwId;
-				if (!assignedOnwId3.IsUndefined)
+				if (!gTs.AssignedOnwId.IsUndefined)
 				{
-					var assignedOnwId4 = gTs.AssignedOnwId;
-					InsertItem(num, "Network ID: " + assignedOnwId4, null, 3, tsNode, false);
+					InsertItem(num, "Network ID: " + gTs.AssignedOnwId, null, 3, tsNode, false);
 					num++;
 				}
 			}
 			else
 			{
-				var assignedOnwId5 = gTs.AssignedOnwId;
-				if (!assignedOnwId5.IsUndefined)
+				if (!gTs.AssignedOnwId.IsUndefined)
 				{
-					var assignedOnwId6 = gTs.AssignedOnwId;
-					InsertItem(num, "Original Network ID: " + assignedOnwId6, null, 3, tsNode, false);
+					InsertItem(num, "Original Network ID: " + gTs.AssignedOnwId, null, 3, tsNode, false);
 					num++;
 				}
-				var nwId2 = gTs.NwId;
-				if (!nwId2.IsUndefined)
+				if (!gTs.NwId.IsUndefined)
 				{
-					var nwId3 = gTs.NwId;
-					InsertItem(num, "Network ID: " + nwId3, null, 3, tsNode, false);
+					InsertItem(num, "Network ID: " + gTs.NwId, null, 3, tsNode, false);
 					num++;
 				}
 			}

@@ -245,8 +245,7 @@ namespace TableAssembler
                 
 				// Create Actual NIT subtable
 				SubTableKeyType tempKey = new SubTableKeyType();
-				NwIdType tempVar = gTsOut.NwId;
-				m_gNitCreator.CreateNitActualSubTable(gTssOut, gTsOut, gTs, tempVar, iVersionNr, gDescrSorting, true, ref rgNitSections, ref tempKey);
+				m_gNitCreator.CreateNitActualSubTable(gTssOut, gTsOut, gTs, gTsOut.NwId, iVersionNr, gDescrSorting, true, ref rgNitSections, ref tempKey);
 
 				SectionHolderType[] cached = m_gNitActVersions.GetCachedSubTable(key);
 				bool nitVersionNrIsUndefined = nitVersionNr.IsUndefined;
@@ -354,12 +353,10 @@ namespace TableAssembler
 						// Network not found
 						if (m_gLogging.IsInLevel(1))
 						{
-							TsIdType tempVar = gTsNit.TsId;
-							m_gLogging.DebugLog(1, "AssembleNitActualFromNitOther() Selected NW not found " + " TsId: " + tempVar.ToString());
+							m_gLogging.DebugLog(1, "AssembleNitActualFromNitOther() Selected NW not found " + " TsId: " + gTsNit.TsId.ToString());
 						}
 
-						TsIdType tempVar2 = gTsNit.TsId;
-						m_gLogging.EventLog("AssembleNitActualFromNitOther() Selected NW not found in TS" + " TsId: " + tempVar2.ToString());
+						m_gLogging.EventLog("AssembleNitActualFromNitOther() Selected NW not found in TS" + " TsId: " + gTsNit.TsId.ToString());
 						rgNitSubTables = new SubTableHolderType[0];
 						rgNitSubTableKeys = new SubTableKeyType[0];
 
@@ -367,8 +364,7 @@ namespace TableAssembler
 					}
 
 					// Get new network identification and build new NIT actual subtable
-					NwIdType tempVar3 = gTsOut.NwId;
-					SubTableKeyType key = new SubTableKeyType((Int32)TableIdConst.Nit_Actual, (Int32)tempVar3.m_NwId, 0x1, 0x10);
+					SubTableKeyType key = new SubTableKeyType((Int32)TableIdConst.Nit_Actual, (Int32)gTsOut.NwId.m_NwId, 0x1, 0x10);
 
 
 					SectionHolderType[] rgNitSections = null;
@@ -394,8 +390,7 @@ namespace TableAssembler
 						}
                         
 						SubTableKeyType tempKey = new SubTableKeyType();
-						NwIdType tempVar = gNwNit.NwId;
-						m_gNitCreator.CreateNitActualSubTable(gTssOut, gTsOut, gTsNit, tempVar, iVersionNr, gDescrSorting, true, ref rgNitSections, ref tempKey);
+						m_gNitCreator.CreateNitActualSubTable(gTssOut, gTsOut, gTsNit, gNwNit.NwId, iVersionNr, gDescrSorting, true, ref rgNitSections, ref tempKey);
 
 						// Check for duplicates
 						SectionHolderType[] cached = m_gNitActVersions.GetCachedSubTable(key);
@@ -682,8 +677,7 @@ namespace TableAssembler
 					m_gLogging.DebugLog(1, "AssembleNitActualFromNitActual() Selected NIT Actual not found " + " TsId: " + tmp.ToString());
 				}
 
-				TsIdType tempVar = gTsNit.TsId;
-				m_gLogging.EventLog("AssembleNitActualFromNitActual() Selected NIT Actual not found in TS" + " TsId: " + tempVar.ToString());
+				m_gLogging.EventLog("AssembleNitActualFromNitActual() Selected NIT Actual not found in TS" + " TsId: " + gTsNit.TsId.ToString());
 				// create empty NW for compile
 				gNwNit = new CNw(NwIdType.Undefined, TsIdType.Undefined, LogTsIdType.Undefined, NwIdType.Undefined);
 			}
@@ -727,8 +721,7 @@ namespace TableAssembler
 				}
                 
 				SubTableKeyType tempKey = new SubTableKeyType();
-				NwIdType tempVar = gTsOut.NwId;
-				m_gNitCreator.CreateNitActualSubTable(gTssOut, gTsOut, gTsNewNit, tempVar, iVersionNr, gDescrSorting, true, ref rgNitSections, ref tempKey);
+				m_gNitCreator.CreateNitActualSubTable(gTssOut, gTsOut, gTsNewNit, gTsOut.NwId, iVersionNr, gDescrSorting, true, ref rgNitSections, ref tempKey);
 
 				// Check for duplicates
 				SectionHolderType[] cached = m_gNitActVersions.GetCachedSubTable(key);
@@ -849,8 +842,7 @@ namespace TableAssembler
 					}
                     
 					SubTableKeyType tempKey2 = new SubTableKeyType();
-					NwIdType tempVar = gNwNit.NwId;
-					m_gNitCreator.CreateNitOtherSubTable(gTssOut, gTsOut, gTsNit, tempVar, iVersionNr, gDescrSorting, false, ref rgNitSections, ref tempKey2);
+					m_gNitCreator.CreateNitOtherSubTable(gTssOut, gTsOut, gTsNit, gNwNit.NwId, iVersionNr, gDescrSorting, false, ref rgNitSections, ref tempKey2);
 
 					// Check for duplicates
 					SectionHolderType[] cached = m_gNitOthVersions.GetCachedSubTable(key);
@@ -1091,8 +1083,7 @@ namespace TableAssembler
 						// No NIT other constructed yet for this network in this run
 						var i4Uid = m_gNitOtherUids.GetUid(key);
 						var dvbNwSelect = new DvbNwSelType(network);
-						var tempVar = gTsOut.TsNws;
-						CNw gNwNit = tempVar.GetNw((NwSelType)dvbNwSelect);
+						CNw gNwNit = gTsOut.TsNws.GetNw((NwSelType)dvbNwSelect);
 
 						System.Guid nitUid = System.Guid.Empty;
 						if(gNwNit!= null )
@@ -1120,8 +1111,7 @@ namespace TableAssembler
 							}
                             
 							SubTableKeyType tempKey2 = new SubTableKeyType();
-							NwIdType tempVar3 = gTsNit.NwId;
-							m_gNitCreator.CreateNitOtherSubTable(gTssOut, gTsOut, gTsNit, tempVar3, iVersionNr, gDescrSorting, false, ref rgNitSections, ref tempKey2);
+							m_gNitCreator.CreateNitOtherSubTable(gTssOut, gTsOut, gTsNit, gTsNit.NwId, iVersionNr, gDescrSorting, false, ref rgNitSections, ref tempKey2);
 
 							// Check for duplicates
 							SectionHolderType[] cached = m_gNitOthVersions.GetCachedSubTable(key);

@@ -445,21 +445,16 @@ namespace TableProcessor00
                     }
                     if (gOtherTs == null)
                     {
-                        var TsIdType1 = new TsIdType(iTsId);
-                        var NwIdType1 = new NwIdType(iOnwId);
-                        var gOtherTsSelection = new DvbTsSelType(NwIdType1, TsIdType1);
+                        var gOtherTsSelection = new DvbTsSelType(new NwIdType(iOnwId), new TsIdType(iTsId));
                         gOtherTs = gTs.TsOtherTss.GetTs(gOtherTsSelection);
                     }
                     if (gOtherTs == null)
                     {
-                        var TsIdType2 = new TsIdType(iTsId);
-                        var NwIdType2 = new NwIdType(iOnwId);
-                        gOtherTs = new CTs(NwIdType2, TsIdType2, LogTsIdType.Undefined);
+                        gOtherTs = new CTs(new NwIdType(iOnwId), new TsIdType(iTsId), LogTsIdType.Undefined);
                         gTs.AddOtherTs(gOtherTs);
                     }
-                    var gDvbBouquetSelection1 = new DvbBouquetSelType(
-                        new BouquetIdType(iBouquetId));
-                    gBouquet = gOtherTs.TsBouquets.GetBouquet(gDvbBouquetSelection1);
+                    gBouquet = gOtherTs.TsBouquets.GetBouquet(new DvbBouquetSelType(
+                        new BouquetIdType(iBouquetId)));
                     if (gBouquet == null)
                     {
                         //

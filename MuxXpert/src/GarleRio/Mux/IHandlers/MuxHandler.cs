@@ -245,18 +245,15 @@ namespace GarleRio.Mux.IHandlers
 
                 m_gMuxSwMuxItf.GetOutputBitrates(m_MuxIdx, ref iDiscardedBitrate,
                     ref iOutputBitrate, ref iOutputNetsyncMpes);
-                RemuxControls.TsOutControl gTsOutControl1 = m_gTsOutUiControl;
-                gTsOutControl1?.SetTsOutStreamInfo(iOutputBitrate, (bMuxOverflow || bPidDeletionStatus));
+                m_gTsOutUiControl?.SetTsOutStreamInfo(iOutputBitrate, (bMuxOverflow || bPidDeletionStatus));
 
                 CommonTypes.LogTsIdType gLogTsId
                     = m_gLogTsIdMapper.TopoOutIdx2LogTsId(m_MuxIdx);
-                CommonTypes.LogTsIdType gLogTsId1 = gLogTsId;
-
                 RoTsInfo gRoTsInfo = RoTsInfo.GetRoTsInfo();
                 m_RoTsInfo = gRoTsInfo;
 
-                gRoTsInfo.AddTs(gLogTsId1);
-                m_RoTsInfo.SetTsOutStatus(gLogTsId1, (bMuxOverflow || bPidDeletionStatus));
+                gRoTsInfo.AddTs(gLogTsId);
+                m_RoTsInfo.SetTsOutStatus(gLogTsId, (bMuxOverflow || bPidDeletionStatus));
 
                 m_bStop = false;
             }
@@ -319,14 +316,11 @@ namespace GarleRio.Mux.IHandlers
                             iErrorCode.ToString("X"));
                     }
 
-                    RemuxControls.TsOutControl gTsOutControl1 = m_gTsOutUiControl;
-                    gTsOutControl1?.SetTsOutStreamInfo(iOutputBitrate, (bMuxOverflow || bPidDeletionStatus));
+                    m_gTsOutUiControl?.SetTsOutStreamInfo(iOutputBitrate, (bMuxOverflow || bPidDeletionStatus));
 
                     CommonTypes.LogTsIdType gLogTsId
                         = m_gLogTsIdMapper.TopoOutIdx2LogTsId(m_MuxIdx);
-                    CommonTypes.LogTsIdType lLogTsId = gLogTsId;
-
-                    m_RoTsInfo.SetTsOutStatus(lLogTsId, (bMuxOverflow || bPidDeletionStatus));
+                    m_RoTsInfo.SetTsOutStatus(gLogTsId, (bMuxOverflow || bPidDeletionStatus));
 
 
                     // Determine whether it is time to update the TS bitrate info;
@@ -348,10 +342,9 @@ namespace GarleRio.Mux.IHandlers
                         f2ulPidBitrates = null;
                         CTypeConvertor.Convert2PidBitrates(f2xBitrateInfos, ref f2ulPidBitrates);
 
-                        RemuxControls.TsOutControl gTsOutControl2 = m_gTsOutUiControl;
-                        gTsOutControl2?.UpdateTsBitrateInfo(f2ulPidBitrates);
+                        m_gTsOutUiControl?.UpdateTsBitrateInfo(f2ulPidBitrates);
 
-                        m_RoTsInfo.SetTsRates(lLogTsId, iDiscardedBitrate, f2ulPidBitrates);
+                        m_RoTsInfo.SetTsRates(gLogTsId, iDiscardedBitrate, f2ulPidBitrates);
 
                         if (System.Threading.Monitor.TryEnter(m_Lock, 10)) // skip if busy...
                         {
@@ -377,8 +370,7 @@ namespace GarleRio.Mux.IHandlers
                                     }
                                 }
 
-                                RemuxControls.TsOutControl gTsOutControl3 = m_gTsOutUiControl;
-                                gTsOutControl3?.SetTsOutLayerInfo(ulLayerABits,
+                                m_gTsOutUiControl?.SetTsOutLayerInfo(ulLayerABits,
                                     ulLayerBBits, ulLayerCBits);
                             }
                             finally
@@ -438,11 +430,10 @@ namespace GarleRio.Mux.IHandlers
                     {
                         MultiplexConfig.CTs gTs = null;
                         CommonTypes.LogTsIdType gLogTsId = m_gLogTsIdMapper.TopoOutIdx2LogTsId(m_MuxIdx);
-                        CommonTypes.LogTsIdType lLogTsId = gLogTsId;
-                        if (!lLogTsId.IsUndefined)
+                        if (!gLogTsId.IsUndefined)
                         {
                             CommonTypes.LogTsSelType gLogTsSel
-                            = new CommonTypes.LogTsSelType(lLogTsId);
+                            = new CommonTypes.LogTsSelType(gLogTsId);
                             gTs = m_gTssOut.GetTs(gLogTsSel);
                         }
 
