@@ -59,7 +59,7 @@ namespace TableProcessor00
             // Sanity check
             //
             if (!LogTsIn.IsUndefined &&
-                SubTableKey.m_TableId == 0x4A && 
+                SubTableKey.m_TableId == TableIdConst.Bat && 
                 SubTableKey.m_CurrentNextIndicator == 0x01)
             {
                 //
@@ -136,7 +136,7 @@ namespace TableProcessor00
             // Sanity check
             //
             if (!LogTsIn.IsUndefined &&
-                SubTableKey.m_TableId == 0x4A &&
+                SubTableKey.m_TableId == TableIdConst.Bat &&
                 SubTableKey.m_CurrentNextIndicator == 0x01)
             {
                 var gTsSelection = new LogTsSelType(LogTsIn);
@@ -229,7 +229,7 @@ namespace TableProcessor00
             // Basic checks
             //
             var iTableId = (Byte)gSectionData[0x00];
-            if (iTableId == 0x4A)
+            if (iTableId == TableIdConst.Bat)
             {
                 Int32 iDataLength = gSectionData.Length;
                 if (iDataLength >= 16 && iDataLength <= 1024)
@@ -261,7 +261,7 @@ namespace TableProcessor00
                 //
                 var iTableId = (Byte) gSectionData[0];
                 var iDataLength = gSectionData.Length;
-                if (iTableId != 0x4A || iDataLength < 16 || iDataLength > 1024)
+                if (iTableId != TableIdConst.Bat || iDataLength < 16 || iDataLength > 1024)
                     throw new TableContentException("ProcessBatLoop() " +
                         "Basic check failed" +
                         " TableId: " + (Byte)gSectionData[0] +

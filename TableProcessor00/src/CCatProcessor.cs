@@ -166,7 +166,7 @@ namespace TableProcessor00
                 Byte[] data = gSections[iSectionIdx].m_gSectionData;
 
                 // The basic checks
-                if (data.Length < 12 || data.Length > 1024 || data[0] != 1)
+                if (data.Length < 12 || data.Length > 1024 || data[0] != TableIdConst.Cat)
                 {
                     throw new TableContentException("ProcessCatLoop() Basic check failed" +
                         " TableId: " + (data.Length > 0 ? data[0].ToString() : "none") +

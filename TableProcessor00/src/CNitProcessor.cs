@@ -66,7 +66,7 @@ namespace TableProcessor00
 			{
 				// Check for NIT-Actual or NIT-Other (otherwise throws table processing exception)
 				int iTableId = SubTableKey.m_TableId;
-				if (( iTableId == 0x40) || ( iTableId == 0x41))
+				if (( iTableId == TableIdConst.Nit_Actual) || ( iTableId == TableIdConst.Nit_Other))
 				{
 					// Check if current
 					if (SubTableKey.m_CurrentNextIndicator == 1)
@@ -79,7 +79,7 @@ namespace TableProcessor00
 							NwIdType NwId = GetNwIdFromNit(gSections);
 							OldNwId = NwId;
 							gTs = gInTss.GetTs(new LogTsSelType(LogTsIn));
-							if (SubTableKey.m_TableId == 0x40)
+							if (SubTableKey.m_TableId == TableIdConst.Nit_Actual)
 							{
 								if(gTs == null)
 								{
@@ -110,7 +110,7 @@ namespace TableProcessor00
 							CleanNitInfo(gTs, OldNwId);
 							if (m_gLogging.IsInLevel(2))
 							{
-								if (SubTableKey.m_TableId == 0x40)
+								if (SubTableKey.m_TableId == TableIdConst.Nit_Actual)
 									m_gLogging.DebugLog(2, "Processing NIT-Actual" + " OnwId: " + gTs.OnwId + " TsId: " + gTs.TsId + " LogTsIn: " + gTs.LogTsId + " NIT NwId: " + OldNwId.ToString());
 								else
 								{
@@ -156,7 +156,7 @@ namespace TableProcessor00
 			{
 				// Check for NIT-Actual or NIT-Other (otherwise throws table processing exception)
 				int iTableId = SubTableKey.m_TableId;
-				if (( iTableId == 0x40) || ( iTableId == 0x41))
+				if (( iTableId == TableIdConst.Nit_Actual) || ( iTableId == TableIdConst.Nit_Other))
 				{
 					// Check if current
 					if (SubTableKey.m_CurrentNextIndicator == 1)
@@ -167,7 +167,7 @@ namespace TableProcessor00
 						gTs = gInTss.GetTs(new LogTsSelType(LogTsIn));
 						if (gTs != null)
 						{
-							if (SubTableKey.m_TableId == 0x40)
+							if (SubTableKey.m_TableId == TableIdConst.Nit_Actual)
 							{
 								// NIT-Actual:
 								if (m_gLogging.IsInLevel(2))
@@ -250,12 +250,12 @@ namespace TableProcessor00
 		{
 			byte[] gSection = gSections[0].m_gSectionData;
 			byte chTableId = gSection[0];
-			if ((chTableId == 0x40) || (chTableId == 0x41))
+			if ((chTableId == TableIdConst.Nit_Actual) || (chTableId == TableIdConst.Nit_Other))
 			{
 				// Now section Length check
 				int iLength = gSection.Length;
-				int iMaxLength = 1024;
-				int iMinLength = 16;
+				int iMaxLength = NitConst.MaxSectSize;
+				int iMinLength = NitConst.MinSectSize;
 				if((iLength >= iMinLength) && (iLength <= iMaxLength))
 				{
 					Int32 iNetworkId = (gSection[3] << 8) + gSection[4];
@@ -287,7 +287,7 @@ namespace TableProcessor00
 				gSection = gSections[iSectionNr].m_gSectionData;
 				// Now section Length check
 				byte chTableId = gSection[0];
-				if (chTableId == 0x40 || chTableId == 0x41)
+				if (chTableId == TableIdConst.Nit_Actual || chTableId == TableIdConst.Nit_Other)
 				{
 					int iLength = gSection.Length;
 					if (iLength >= 16 && iLength <= 1024)  // Min and Max nr of bytes

@@ -67,7 +67,7 @@ namespace TableProcessor00
             // Basic check
 
             if (LogTsIn.IsUndefined
-                || SubTableKey.m_TableId != 66
+                || SubTableKey.m_TableId != TableIdConst.Sdt_Actual
                 || SubTableKey.m_CurrentNextIndicator != 1)
             {
                 // Log if required
@@ -166,7 +166,7 @@ namespace TableProcessor00
 
             // Basic check
             if (LogTsIn.IsUndefined
-                || SubTableKey.m_TableId != 66
+                || SubTableKey.m_TableId != TableIdConst.Sdt_Actual
                 || SubTableKey.m_CurrentNextIndicator != 1)
             {
                 // Log if required
@@ -207,7 +207,7 @@ namespace TableProcessor00
 
             // Basic check
             if (LogTsIn.IsUndefined
-                    || SubTableKey.m_TableId != 70 || SubTableKey.m_CurrentNextIndicator != 1)
+                    || SubTableKey.m_TableId != TableIdConst.Sdt_Other || SubTableKey.m_CurrentNextIndicator != 1)
             {
                 // Log if required
                 if (m_gLogging.IsInLevel(0))
@@ -310,7 +310,7 @@ namespace TableProcessor00
             }
 
             if (LogTsIn.IsUndefined
-                || SubTableKey.m_TableId != 70
+                || SubTableKey.m_TableId != TableIdConst.Sdt_Other
                 || SubTableKey.m_CurrentNextIndicator != 1)
             {
                 // Log if required
@@ -400,10 +400,10 @@ namespace TableProcessor00
                 int iSectionLength;
 
                 // Check there is an polulated table
-                if (((bsSecData[0] != 66)
-                        && (bsSecData[0] != 70))
-                    || ((iSectionLength = bsSecData.Length) < 15)
-                    || (iSectionLength > 1024))
+                if (((bsSecData[0] != TableIdConst.Sdt_Actual)
+                        && (bsSecData[0] != TableIdConst.Sdt_Other))
+                    || ((iSectionLength = bsSecData.Length) < SdtConst.MinSectSize)
+                    || (iSectionLength > SdtConst.MaxSectSize))
                 {
                     throw new TableContentException("ProcessSdtLoop() Basic check failed"
                        + " TableId: " + bsSecData[0]
@@ -617,10 +617,10 @@ namespace TableProcessor00
         {
             byte[] bsSecData = gSections[0].m_gSectionData;
 
-            if (((bsSecData[0] != 66)
-                        && (bsSecData[0] != 70))
-                    || (bsSecData.Length < 15)
-                    || (bsSecData.Length > 1024))
+            if (((bsSecData[0] != TableIdConst.Sdt_Actual)
+                        && (bsSecData[0] != TableIdConst.Sdt_Other))
+                    || (bsSecData.Length < SdtConst.MinSectSize)
+                    || (bsSecData.Length > SdtConst.MaxSectSize))
             {
                 throw new TableContentException("GetOnwTsIdsFromSdt() Basic check failed"
                     + " TableId: " + bsSecData[0]
