@@ -1051,8 +1051,7 @@ namespace RoMuxXpert
                     }
                     break;
                 default:
-                    Exception C_NIY = new ApplicationException("No implementation for: " + reqMsg.GetMsgName());
-                    throw C_NIY;
+                    throw new ApplicationException("No implementation for: " + reqMsg.GetMsgName());
             }
             msgArg.RespMsg = respMsg;
             msgArg.Handled = true;        
@@ -1069,7 +1068,7 @@ namespace RoMuxXpert
 
             if (msg != RemoteControl.RcFilePlayerMsg.WaitForPlayerStateChange)
             {
-                Exception C_NIY = new ApplicationException("No implementation for: " + reqMsg.GetMsgName());
+                throw new ApplicationException("No implementation for: " + reqMsg.GetMsgName());
             }
             else
             {
