@@ -188,11 +188,11 @@ namespace RemuxControls
 
         #region Event dispatchers
         // Event dispatchers.
-        protected void raise_NewRateSet(Object value0, NewRateEventArgs value1)
+        protected void raise_NewRateSet(Object sender, NewRateEventArgs e)
         {
-            NewRateEventHandler temp0 = NewRateSet;
-            if (null != temp0)
-                temp0(value0, value1); /* explicit event */
+            NewRateEventHandler handler = NewRateSet;
+            if (null != handler)
+                handler(sender, e); /* explicit event */
         }
         #endregion  
 

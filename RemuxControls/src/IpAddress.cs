@@ -68,14 +68,14 @@ namespace RemuxControls
         }
 
         [SpecialName]
-        protected void raise_NewIpAddrSet(Object value0, NewIpAddrEventArgs value1)
+        protected void raise_NewIpAddrSet(Object sender, NewIpAddrEventArgs e)
         {
             // The handler is copied to a local first, so a remove on another thread between the
             // null check and the call cannot turn the call into a null invocation.
             NewIpAddrEventHandler newIpAddrSet = newIpAddrSetHandler;
             if (newIpAddrSet != null)
             {
-                newIpAddrSet(value0, value1);
+                newIpAddrSet(sender, e);
             }
         }
 

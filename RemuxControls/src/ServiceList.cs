@@ -183,11 +183,11 @@ namespace RemuxControls
 		}
 
 		[SpecialName]
-		protected void raise_OnSvcSelAdd(object value0, SvcSelEventArgs value1)
+		protected void raise_OnSvcSelAdd(object sender, SvcSelEventArgs args)
 		{
 			SvcSelEventHandler e = m_OnSvcSelAdd;
 			if (e != null)
-				e.Invoke(value0, value1);
+				e.Invoke(sender, args);
 		}
 		public event SvcSelEventHandler OnSvcSelRemove
 		{
@@ -206,11 +206,11 @@ namespace RemuxControls
 		}
 
 		[SpecialName]
-		protected void raise_OnSvcSelRemove(object value0, SvcSelEventArgs value1)
+		protected void raise_OnSvcSelRemove(object sender, SvcSelEventArgs args)
 		{
 			SvcSelEventHandler e = m_OnSvcSelRemove;
 			if (e != null)
-				e.Invoke(value0, value1);
+				e.Invoke(sender, args);
 		}
 
 		public bool AllowSvcCopy

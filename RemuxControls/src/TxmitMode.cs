@@ -109,11 +109,11 @@ namespace RemuxControls
 
         #region Event dispatchers
         // Event dispatchers.
-        protected void raise_NewTxModeSet(Object value0, NewTxModeEventArgs value1)
+        protected void raise_NewTxModeSet(Object sender, NewTxModeEventArgs e)
         {
-            NewTxModeEventHandler temp0 = NewTxModeSet;
-            if (null != temp0)
-                temp0(value0, value1); /* explicit event */
+            NewTxModeEventHandler handler = NewTxModeSet;
+            if (null != handler)
+                handler(sender, e); /* explicit event */
         }
         #endregion  
 
