@@ -248,11 +248,7 @@ namespace RemuxControls
             {
                 GenDomainUpDown.Enabled = false;
                 if( GenDomainUpDown.Items.Count > 0 )
-                {
-                    GenDomainUpDown.SelectedItemChanged -= new System.EventHandler(this.GenDomainUpDown_SelectedItemChanged);
                     GenDomainUpDown.SelectedIndex = 0;
-                    GenDomainUpDown.SelectedItemChanged += new System.EventHandler(this.GenDomainUpDown_SelectedItemChanged);
-                }
             }
         }
         
@@ -337,7 +333,7 @@ namespace RemuxControls
         /// </summary>
         private void GenDomainUpDown_SelectedItemChanged( object sender, System.EventArgs e )
         {
-            if( GenDomainUpDown.SelectedIndex != m_CurSelection )
+            if( GenDomainUpDown.Enabled && GenDomainUpDown.SelectedIndex != m_CurSelection )
             {
                 // another option is selected signal this
                 NewGenUpDownEventArgs args = new NewGenUpDownEventArgs( );
