@@ -124,6 +124,14 @@ public class TableProcessorTests
         Assert.Equal(0, Svc(gTs, 1).SvcComps.NumComps);
         Assert.Null(Svc(gTs, 1).Pcr);
 
+        // SDT other of TS 5 in ONW 0x33 (the actual TS has no ONW yet): removed by its key's ONW
+        Assert.True(new CSdtProcessor().ProcessSdtOther(gInTss, LogTs, Key(0x46, 5),
+            Section(0x46, 5, 0, 0x00, 0x33, 0xFF, 0x00, 0x01, 0xFD, 0x80, 0x00)));
+        var otherTs = new DvbTsSelType(new NwIdType(0x33), new TsIdType(5));
+        Assert.NotNull(gTs.GetOtherTs(otherTs));
+        new CSdtProcessor().RemoveSdtOther(gInTss, LogTs, new SubTableKeyType(0x46, 5, 0x33, 0, 1, 0));
+        Assert.Null(gTs.GetOtherTs(otherTs));
+
         new CPatProcessor().RemovePat(gInTss, LogTs, Key(0x00, 1));
         Assert.Equal(0, gTs.TsSvcs.NumSvcs);
         Assert.Equal(Guid.Empty, gTs.PatUid);

@@ -328,7 +328,7 @@ namespace TableProcessor00
             {
                 // Find bundled TS
                 TsIdType TsId = new TsIdType(SubTableKey.m_TableIdExtension);
-                NwIdType OnwId = gPATTs.OnwId;
+                NwIdType OnwId = new NwIdType(SubTableKey.m_SubTableId1);
                 CTs gTs = gPATTs.GetOtherTs(new DvbTsSelType(OnwId, TsId));
                 if (gTs != null)
                 {
