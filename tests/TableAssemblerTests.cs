@@ -273,6 +273,20 @@ public class TableAssemblerTests
         Assert.Equal(2, Version(assemble(forced, VersionNrType.Undefined)));
         svc.PmtPid = new PidType(0x1FD);
         Assert.Equal(7, Version(assemble(forced, new VersionNrType(7))));
+
+        // NIT actual from scratch sends a forced version of the same content, and keeps its number
+        var tss = new CTsCollection();
+        tss.AddTs(ts);
+        var nitAsm = new CNitAssembler();
+        Func<ForceNewAsmGenType, string, SectionHolderType[]> nit = (force, name) =>
+        {
+            var fromScratch = new NitActualTableFromScratchType(new ValueType[] { NewDescr(0x40, name) }, null, null, false);
+            nitAsm.AssembleNitActualTable(null, tss, ts, VersionNrType.Undefined, force, fromScratch, null, ref subs, ref keys);
+            return subs[0].m_gSectionHolders;
+        };
+        Assert.Equal(0, Version(nit(ForceNewAsmGenType.None, "Net")));
+        Assert.Equal(1, Version(nit(forced, "Net")));
+        Assert.Equal(2, Version(nit(forced, "Net 2")));
     }
 
     [Fact]

@@ -251,12 +251,12 @@ namespace TableAssembler
 				bool nitVersionNrIsUndefined = nitVersionNr.IsUndefined;
 				if (m_gNitActVersions.CompareSubTables(rgNitSections, cached, nitVersionNrIsUndefined))
 				{
-					// Subtable exist already --> undo new version
+					// Subtable exist already --> undo new version, unless a new version is forced
 					if (!bForceNewVersion)
 					{
 						rgNitSections = new SectionHolderType[0];
+						m_gNitActVersions.UndoNewVersion(key);
 					}
-					m_gNitActVersions.UndoNewVersion(key);
 				}
 				else
 				{
